@@ -1,0 +1,9 @@
+namespace BelreNo
+{
+    public class APIResponse<T>
+    {
+        public string Message { get; set; }
+        public bool Status { get; set; }
+        public T Data { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public abstract class BaseCallPage: ContentPage
+    {
+        protected BaseCallPage()
+        {
+        }
+    }
+}

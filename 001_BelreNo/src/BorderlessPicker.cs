@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class BorderlessPicker : Picker
+    {
+        public BorderlessPicker()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class ButtonGreenBorder : Button
+    {
+        public Thickness Padding { get; set; }
+    }
+}

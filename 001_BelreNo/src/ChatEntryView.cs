@@ -1,0 +1,13 @@
+using BelreNo.Utils.Helpers;
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class ChatEntryView : BoxView
+    {
+        public ChatEntryView()
+        {
+
+        }
+    }
+}

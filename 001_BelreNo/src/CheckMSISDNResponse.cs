@@ -1,0 +1,7 @@
+namespace BelreNo
+{
+    public class CheckMSISDNResponse : APIResponse
+    {
+        public int Code { get; set; }
+    }
+}

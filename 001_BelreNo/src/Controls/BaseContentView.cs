@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+
+namespace BelreNo.Controls
+{
+    public class BaseContentView : ContentView
+    {
+        public BaseContentView()
+        {
+        }
+        protected virtual void OnAppearing()
+        {
+        }
+
+        internal void SendAppearing()
+        {
+            OnAppearing();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BelreNo.Controls
+{
+    public class BaseEditor : Editor
+    {
+        public bool ShowBorder { get; set; }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Pages;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using BelreNo.Helper;
+using BelreNo.Localization;
+using BelreNo.Models.Payment;
+using BelreNo.Service;
+using BelreNo.ViewModels;
+
+namespace BelreNo.Controls.Popups.PaymentMethods
+{
+    public partial class PaymentMethodBottomSheet : BasePopup
+    {
+        
+
+        public PaymentMethodBottomSheet(string paymentMethod, Product product)
+        {
+            InitializeComponent();
+
+            BindingContext = new PaymentMethodViewModel()
+            {
+                PaymentMethod = paymentMethod,
+                ProductDetail = product,
+            };
+        }
+
+        public PaymentMethodBottomSheet(string paymentMethod, string selectedVendor, string servicePlanName, Product product)
+        {
+            InitializeComponent();
+
+            BindingContext = new PaymentMethodViewModel()
+            {
+                PaymentMethod = paymentMethod,
+                ProductDetail = product,
+                SelectedVendor = selectedVendor,
+                ServicePlanName = servicePlanName
+            };
+
+        }
+
+        private void SetWebViewUrl()
+        {
+            webView.Uri = $"{App.BASE_API_NEW}/{Constants.DisplayProductWebView}?productCode={((PaymentMethodViewModel)BindingContext).ProductDetail.ProductCode}";
+        }
+
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            FileCacher cacher = new FileCacher(Constants.ObbeTixLocalDataKey);
+            string insuranceUrl = await cacher.Get(Constants.LocalMerchantInsurance);
+            
+            if (!string.IsNullOrEmpty(insuranceUrl))
+            {
+                ((PaymentMethodViewModel)BindingContext).IsInsurance = true;
+                ((PaymentMethodViewModel)BindingContext).InsuranceUrl = insuranceUrl;
+                webView.Uri = insuranceUrl;
+                webView.StopAction(data =>
+                {
+                    LoadingView.IsVisible = false;
+                });
+            }
+            else
+            {
+                SetWebViewUrl();
+
+                webView.StopAction(data =>
+                {
+                    if (data.Contains("tap"))
+                    {
+                        webView.Uri = $"tel:{Constants.ObbeTixOperatorCallCenter}";
+                    }
+                    else
+                    {
+                        LoadingView.IsVisible = false;
+                    }
+                });
+            }
+
+            ((PaymentMethodViewModel)BindingContext).GetPaymentDetailCommand.Execute(null);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+namespace BelreNo.EventArguments
+{
+    public class RadioItemChangedEventArgs : EventArgs
+    {
+        public string TextItem;
+        public bool IsSelected;
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelreNo
+{
+    public class InsuranceApplicationRequest : BaseRequest
+	{
+		public InsuranceApplicationRequest()
+		{
+		}
+
+        public string ProductId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelreNo
+{
+	public class InsuranceApplicationResponse : APIResponse
+	{
+		public InsuranceApplicationResponse()
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class MainCallPage : TabbedPage
+    {
+        public MainCallPage()
+        {
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using FFImageLoading;
+using FFImageLoading.Transformations;
+using System;
+using System.Security.Cryptography;
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public partial class MainPage : TabbedPage
+    {
+        public Action<int, bool> SetSelectedIndex;
+        public Action<bool> ChangeIcon = delegate (bool flag)
+        {
+        };
+
+        public MainPage()
+        {
+            if (Device.RuntimePlatform == Device.Android)
+            {
+                Children.Add(new BaseNavigationPage(new ZenvezaProductPage())
+                {
+                    Icon = "ic_menu_product.png",
+                    Title = ""
+                });
+            }
+            else
+            {
+                Children.Add(new BaseNavigationPage(new ZenvezaProductPage())
+                {
+                    Icon = "ic_menu_product.png",
+                    Title = "VNM Products"
+                });
+            }
+            Children.Add(PageService.Get("MusicPage", false));
+            Children.Add(PageService.Get("MoviePage", false));
+            if (Device.RuntimePlatform == Device.Android)
+            {
+                Children.Add(PageService.Get("GamePage", false));
+            }
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+
+        protected override void OnPagesChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            base.OnPagesChanged(e);
+            if (App.Root != null)
+            {
+                App.Root.homePage = null;
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+
+
+            if (CurrentPage is BaseNavigationPage && (CurrentPage as BaseNavigationPage).CurrentPage is ZenvezaProductPage)
+            {
+                return true;
+            }
+            else if (CurrentPage is ZenvezaProductPage || CurrentPage is MusicPage || CurrentPage is MoviePage
+            || CurrentPage is GamePage || CurrentPage is NCOPage || CurrentPage is SelviRioProductPage)
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace BelreNo.Models
+{
+    public class Deeplink
+    {
+        public string Url
+        {
+            get;
+            set;
+        }
+    }
+}

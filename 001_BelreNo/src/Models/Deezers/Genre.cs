@@ -1,0 +1,16 @@
+/*
+ * Genre has no members, and its constructor ignores the response it is given.
+ */
+using BelreNo.Services.APIDeezer;
+
+namespace BelreNo.Models.Deezers
+{
+    public class Genre
+    {
+
+        public Genre(GenreResponse genre)
+        {
+        }
+    }
+
+}

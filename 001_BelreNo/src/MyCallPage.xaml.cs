@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public partial class MyCallPage : ContentPage
+    {
+        public MyCallPage()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace BelreNo.NapasWebView
+{
+    public class NapasWebView : WebView
+    {
+        public NapasWebView()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BelreNo
+{
+    public class OTTResponse
+    {
+
+        public OTTResponse()
+        {
+        }
+    }
+}

@@ -1,0 +1,100 @@
+using BelreNo.Controls.Popups;
+using BelreNo.Pages.Account.ViewModels;
+using BelreNo.Pages.Account.Views;
+using BelreNo.Pages.Settings;
+using BelreNo.Utils.Localizations;
+using BelreNo.Utils;
+using BelreNo.Utils.NetworkCheckers;
+using BelreNo.Utils.Providers;
+using System;
+using System.Timers;
+using Xamarin.Forms;
+using BelreNo.Utils.AppCenters;
+using Xamarin.Forms.PancakeView;
+
+namespace BelreNo.Pages.Account
+{
+    public partial class AccountPage
+    {
+        AccountViewModel ViewModel => BindingContext as AccountViewModel;
+
+        private Timer aTimer;
+
+        public AccountPage()
+        {
+            InitializeComponent();
+
+            ViewModel.LoadProfile();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            AnaltyticsService.TrackScreen("Account", "AccountPage");
+        }
+
+        void OnProfileClicked(object sender, ClickedEventArgs e)
+        {
+            NavigationService.Push(new ProfilePage(), true);
+        }
+
+        void BillInfoClicked(object sender, ClickedEventArgs e)
+        {
+            var subscriptionType = AppPreferences.GetSubscriberType();
+            if (subscriptionType.ToLower().Equals("hybrid"))
+            {
+                NavigationService.Push(new HybridBillSummaryPage(), true);
+            }
+            else
+            {
+                NavigationService.Push(new BillSummaryPage(), true);
+            }
+        }
+
+        void OnSettingsClicked(object sender, ClickedEventArgs e)
+        {
+            NavigationService.Push(new SettingsPage(), true);
+        }
+
+        void OnLogoutClicked(object sender, ClickedEventArgs e)
+        {
+            NavigationService.PushPopup(new ConfirmationPopup("", TextResources.AreYouSureWantToLogout, TextResources.YesIAmSure, TextResources.Cancel,
+                () => {
+                    ViewModel.Logout();
+                }
+            ));
+        }
+
+        void TransactionHistoryTapped(object sender, EventArgs e)
+        {
+            NavigationService.Push(new TransactionHistoryPage(), true);
+        }
+
+        void OnViewScrolled(object sender, ScrolledEventArgs e)
+        {
+            var alpha = e.ScrollY / 150;
+            navigation.Opacity = alpha;
+            navigation.IsLightTheme = alpha > 0.3;
+
+            StartTimer();
+        }
+
+        void StartTimer()
+        {
+            aTimer?.Stop();
+
+            aTimer = new System.Timers.Timer();
+            aTimer.Elapsed += (sender, e) =>
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    navigation.Opacity = navigation.Opacity > 0.3 ? 1 : navigation.Opacity;
+                    navigation.IsLightTheme = navigation.Opacity > 0.3;
+                });
+            };
+            aTimer.Interval = 500;
+            aTimer.AutoReset = false;
+            aTimer.Start();
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using BelreNo.Controls.Bases;
+using BelreNo.Pages.Account.ViewModels;
+using BelreNo.ServiceAPI;
+using BelreNo.Utils;
+using Plugin.ImageEdit;
+using Xamarin.CommunityToolkit.Behaviors;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Essentials;
+using BelreNo.Utils.Commons;
+
+namespace BelreNo.Pages.Account
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EditEmailPage: BaseContentPage
+    {
+        EditEmailViewModel ViewModel => BindingContext as EditEmailViewModel;
+
+        public EditEmailPage(string email)
+        {
+            InitializeComponent();
+            ViewModel.Email = email;
+
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            AnaltyticsService.TrackScreen("Connected Email", "EditEmailPage");
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using BelreNo.ApiGenerator;
+using BelreNo.Behavior;
+using BelreNo.Controls;
+using BelreNo.Resources;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace BelreNo.Pages.CashLoan
+{
+    public partial class CashLoanStepOneView : BaseContentView
+    {
+        protected override void DisplayList(View view, IEnumerable<object> e)
+        {
+            var entry = new Entry { WidthRequest = 5, IsVisible = false };
+            var stack = new StackLayout();
+            stack.Children.Add(entry);
+            relativeLayout.Children.Add(stack);
+
+            var table = new ListView { WidthRequest = e is IEnumerable<KeyValue> ? 2.15 * view.Width : (double)view.Width, BackgroundColor = Colors.MidAqua, RowHeight = 60 };
+            table.ItemTemplate = new DataTemplate(() =>
+            {
+                var label = new Label { BackgroundColor = Colors.MidAqua, TextColor = Colors.White, HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Center };
+                label.SetBinding(Label.TextProperty, ".");
+                return new ViewCell { View = label };
+            });
+            table.ItemsSource = e.Select(str => str is string s ? s : (str as KeyValue)?.Key).ToList();
+
+            relativeLayout.Children.Add(table,
+                Constraint.RelativeToView(view, (parent, sibling) => sibling.X + 2),
+                Constraint.RelativeToView(view, (parent, sibling) => sibling.Y + 40),
+                Constraint.RelativeToParent(parent => parent.Width * 0.69));
+
+            table.ItemSelected += (listview, item) => {
+                entry.Text = item.SelectedItem as string;
+                if (relativeLayout != null || this.view != null)
+                    relativeLayout.Children.Remove(this.view);
+            };
+
+            this.view = table;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using BelreNo.Utils;
+using System;
+using BelreNo.Controls.Popups;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using System.Linq;
+using Xamarin.Forms.Xaml;
+using BelreNo.Controls.Bases;
+using BelreNo.Utils.Localizations;
+
+namespace BelreNo.Pages.Product
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class KikidaSelectNumberPage : BaseContentPage
+    {
+        public KikidaSelectNumberPage()
+        {
+            InitializeComponent();
+             buttonSelectDataPacket.IsEnabled = false;
+
+        }
+
+        void buttonSelectDataPacket_Clicked(System.Object sender, System.EventArgs e)
+        {
+            try
+            {
+                NavigationService.Push(new KikidaSelectPackageToSend());
+            }
+            catch { }
+        }
+
+        private void TransparentEntry_Clicked(object sender, ClickedEventArgs e)
+        {
+            try
+            {
+                var str = TextResources.KikidaConfirmationContactAccess;
+                NavigationService.PushPopup(new ConfirmationPopup("", str, TextResources.KikidaApproveButton123, TextResources.KikidaRejectButton123, async () =>
+                {
+                    try
+                    {
+                        var contact = await Contacts.PickContactAsync();
+
+                        if (contact == null)
+                            return;
+
+                        phoneNumber.Text = contact.Phones.FirstOrDefault().PhoneNumber;
+                        buttonSelectDataPacket.IsEnabled = true;
+                    }
+                    catch { }
+                }));
+            }
+            catch { }
+        }
+
+        private void phoneNumber_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (e.NewTextValue != string.Empty)
+                buttonSelectDataPacket.IsEnabled = true;
+            else
+                buttonSelectDataPacket.IsEnabled = false;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using Newtonsoft.Json;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using BelreNo.Controls.Bases;
+using BelreNo.Models;
+using BelreNo.Pages.Product.ViewModels;
+using BelreNo.Utils;
+using BelreNo.Utils.GoogleAnalytic;
+using BelreNo.Utils.Theme;
+
+namespace BelreNo.Pages.Product
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SearchPage : BaseContentPage
+    {
+        public SearchPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

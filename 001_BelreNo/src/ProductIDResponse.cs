@@ -1,0 +1,7 @@
+namespace BelreNo
+{
+    public class ProductIDResponse : APIResponse
+    {
+        public Product Product { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelreNo
+{
+    public class ProductVendorPrice
+    {
+
+        public string PlanName { get; set; }
+        public string Price { get; set; }
+    }
+}

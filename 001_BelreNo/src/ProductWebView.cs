@@ -1,0 +1,13 @@
+using BelreNo.Utils.Helpers;
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class ProductWebView : WebView
+    {
+        public ProductWebView()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelreNo
+{
+    public class QuickbloxLogger
+    {
+        public QuickbloxLogger()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelreNo
+{
+    public class QuickbloxMessage
+    {
+        public const string INIT_QUICKBLOX = "InitQuickblox";
+    }
+}

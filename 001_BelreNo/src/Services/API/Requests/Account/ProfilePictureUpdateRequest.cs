@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace BelreNo.Services.API.Requests.Account
+{
+    public class ProfilePictureUpdateRequest : BaseRequest
+    {
+        [JsonProperty("photo")]
+        public string Photo { get; set; }
+    }
+}

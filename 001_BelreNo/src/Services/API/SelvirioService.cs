@@ -1,0 +1,14 @@
+using System;
+using System.Threading.Tasks;
+using BelreNo.Models.Selvirio;
+using BelreNo.Services.API.Requests;
+using BelreNo.Utils;
+
+namespace BelreNo.Services.API
+{
+    public class SelvirioService : ApiService
+    {
+        public static async Task<SelvirioUrl> GetSelvirioUrl() => await Post<SelvirioUrl>("selvirio/get-url", new BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
+        public static async Task<SelvirioPoin> GetSelvirioPoin() => await Post<SelvirioPoin>("selvirio/getpoin", new BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
+    }
+}

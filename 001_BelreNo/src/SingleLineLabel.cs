@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class SingleLineLabel : Label
+    {
+        public SingleLineLabel() { }
+    }
+}

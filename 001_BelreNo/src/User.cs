@@ -1,0 +1,424 @@
+using BelreNo.API;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using static BelreNo.Models.User;
+
+namespace BelreNo
+{
+    public class User : APIResponse
+    {
+
+        public UserAppMode AppMode { get; set; } = UserAppMode.Normal;
+        private const string TAG = "Identity";
+
+        public User()
+        {
+            Clear();
+        }
+
+        public string SecretKey { get; set; }
+        public string SubscriberType { get; set; }
+        public DiscountResponse prepaidDiscountValue { get; set; }
+        
+
+        public UserLanguage Language { get; set; }
+
+        public bool IsRamChecked { get; set; }
+        public string CallPlan { get; set; }
+        public string Balance { get; set; }
+        public string CreditLimit { get; set; }
+        public string ProfileColor { get; set; }
+
+
+        public string token { get; set; }
+
+        public bool IsManualLogin { get; set; }
+
+        public UserProfile Profile { get; set; }
+
+        public UserCredit Credit { get; set; }
+
+        public RevampModel HomeProfile { get; set; }
+
+        public string PhoneMsisdn { get { return App.DeviceIdentifier.GetMSISDN(); } }
+
+        public string Msisdn { get; set; }
+
+        public String PhoneImsi { get { return App.DeviceIdentifier.GetIMSI(); } }
+
+        public string Imsi
+        {
+            get
+            {
+                if (Constant.DEVELOPER_MODE == true)
+                {
+                    return Constant.DUMMY_IMSI;
+                }
+
+                return PhoneImsi;
+
+            }
+        }
+        public string Imei { get { return App.DeviceIdentifier.GetIMEI(); } }
+        
+
+        public bool IsAlreadyRedeem { get; set; }
+
+        public bool IsAuthenticated { get; set; }
+
+        public ObservableRangeCollection<NotificationItem> Notifications { get; set; }
+
+        public void Save()
+        {
+            try
+            {
+                CacheService.Save(this, TAG);
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLineError(exc);
+            }
+        }
+
+        public void Update(User user, bool isManualLogin = false) 
+        {
+            try
+            {
+                if (user != null)
+                {
+                    Msisdn = user.Msisdn;
+                    SecretKey = user.SecretKey;
+                    SubscriberType = user.SubscriberType;
+                    Language = user.Language;
+                    Language = user.Language;
+
+                    App.Localize.SetCulture(user.Language);
+                    BelreNo.Localization.TextResources.Culture = App.Localize?.GetCulture();
+
+                    IsAuthenticated = user.Status;
+                    Status = user.Status;
+                    Profile = user.Profile;
+                    CallPlan = user.CallPlan;
+                    Balance = user.Balance;
+                    CreditLimit = user.CreditLimit;
+                    ProfileColor = user.ProfileColor;
+
+                    IsManualLogin = isManualLogin;
+
+                    try
+                    {
+                        if (!StringHelpers.IsEmpty(App.NativeHelper.FirebaseToken) && App.Identity.IsAuthenticated)
+                        {
+                            Task.Factory.StartNew(() =>
+                            {
+                                return NotificationService.RegisterDevice();
+                            });
+                        }
+                    }
+                    catch (Exception)
+                    {
+
+                    }
+
+                    Save();
+                }
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update() ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void Update(string text, TypeUpdateString typeUpdateString)
+        {
+            try
+            {
+                switch (typeUpdateString)
+                {
+                    case TypeUpdateString.Name:
+                        MessagingCenter.Send(this, "UpdateName", text);
+                        Profile.ProfileName = text;
+                        break;
+                    case TypeUpdateString.ProfilePicture:
+                        Profile.ProfilePicture = text;
+                        break;
+                }
+                Save();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update() ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+
+        public void Update(UserProfile profile, bool updateSidebar = true)
+        {
+            try
+            {
+                if (profile != null)
+                {
+                    Profile = profile;
+                    Save();
+                    RefreshProfileWidget();
+                }
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update UserProfile () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void Update(RevampModel homeRevamp)
+        {
+            try
+            {
+                if (homeRevamp != null)
+                {
+                    HomeProfile = homeRevamp;
+                    Save();
+                }
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update() ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+        public void Update(UserCredit credit)
+        {
+            try
+            {
+                Credit = credit;
+                Save();
+                RefreshProfileWidget();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update UserCredit () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void Update(List<NotificationItem> notifications)
+        {
+
+            try
+            {
+                Notifications = new ObservableRangeCollection<NotificationItem>();
+                Notifications.AddRange(notifications);
+
+                Device.BeginInvokeOnMainThread(
+                () =>
+                {
+                    try
+                    {
+                        // update notification icon
+                        var unreadIndicator = notifications
+                            .Count(c => (c.IsRead == 0));
+
+                        App.Root.RootMaster.UpdateNotificationBadge(unreadIndicator);
+
+                        MessagingCenter.Send(this, "UpdateBadge", unreadIndicator);
+
+                        // Update Application Icon Notification Badge in IOS and Android
+                        App.Notification.SetBadge(unreadIndicator);
+
+                    }
+                    catch (Exception exc)
+                    {
+                        DebugHelper.WriteLine("User Update List<NotificationItem> () ===> " + exc.Message + "\n" + exc.StackTrace);
+                    }
+                }
+                );
+
+                Save();
+            }
+            catch (Exception exc)
+            {
+                ToastHelper.SendToastError(exc);
+            }
+        }
+        public void Update(NotificationItem notification)
+        {
+            try
+            {
+                var OldNotificationItem = Notifications
+                .FirstOrDefault(x => x.Id == notification.Id);
+
+                if (OldNotificationItem != null)
+                {
+                    OldNotificationItem.IsRead = 1;
+                }
+
+
+                SetNotificationBadge();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update NotificationItem () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void Update(ViewModels.NotificationItemViewModel notification)
+        {
+            try
+            {
+                var OldNotificationItem = Notifications
+                    .FirstOrDefault(x => x.Id == notification.IdNotification);
+
+                if (OldNotificationItem != null)
+                {
+                    OldNotificationItem.IsRead = 1;
+                }
+
+                SetNotificationBadge();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update NotificationItem () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        private void SetNotificationBadge()
+        {
+            try
+            {
+                // update notification icon
+                var unreadIndicator = Notifications
+                    .Count(c => (c.IsRead == 0));
+
+                App.Root.RootMaster.UpdateNotificationBadge(unreadIndicator);
+
+                MessagingCenter.Send(this, "UpdateBadge", unreadIndicator);
+
+                // Update Application Icon Notification Badge in IOS and Android
+                App.Notification.SetBadge(unreadIndicator);
+
+                Save();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User SetNotificationBadge () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void SetRedeem(bool status)
+        {
+            try
+            {
+                IsAlreadyRedeem = status;
+                Save();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User SetRedeem () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void Clear(bool clearCache = false)
+        {
+            try
+            {
+                Msisdn = null;
+                SecretKey = null;
+                SubscriberType = "Prepaid";
+                Language = UserLanguage.Vietnamese;
+
+                Profile = null;
+
+                Credit = null;
+
+                Balance = null;
+                CallPlan = null;
+                CreditLimit = null;
+                ProfileColor = null;
+
+                IsAuthenticated = false;
+                IsManualLogin = false;
+
+                Notifications = new ObservableRangeCollection<NotificationItem>();
+
+                if (clearCache)
+                {
+                    APIService.CancelAll();
+                    PageService.RemoveAll();
+                    CacheService.RemoveAll();
+                    RefreshProfileWidget();
+                }
+
+                GC.Collect();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Clear () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void DeezerLogout()
+        {
+        }
+
+        public void ChangeLanguage(UserLanguage language, bool isFirst = true)
+        {
+
+            try
+            {
+                if (isFirst == true)
+                {
+                    //track event language
+                    GoogleAnalyticService.TrackEvent(this, "Setting", "Change Language", language.ToString());
+                    GoogleAnalyticService.TrackEvent(App.GoogleAdWord, "Setting", "Change Language", language.ToString());
+                }
+
+                Language = language;
+                App.Localize.SetCulture(language);
+                BelreNo.Localization.TextResources.Culture = App.Localize.GetCulture();
+
+                APIService.CancelAll();
+                PageService.RemoveAll();
+
+                Save();
+
+                GC.Collect();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User ChangeLanguage () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void ChangeAppMode(UserAppMode appMode)
+        {
+            try
+            {
+                AppMode = appMode;
+
+                APIService.CancelAll();
+                PageService.RemoveAll();
+
+                Save();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User ChangeAppMode () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void RefreshProfileWidget()
+        {
+            try
+            {
+                if (Device.RuntimePlatform == Device.Android)
+                {
+                    App.Widget?.RefreshProfile();
+                }
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User RefreshProfileWidget () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+    }
+}

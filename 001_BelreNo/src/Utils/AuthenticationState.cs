@@ -1,0 +1,9 @@
+namespace BelreNo.Utils
+{
+    public class AuthenticationState
+    {
+        public AuthenticationState()
+        {
+        }
+    }
+}

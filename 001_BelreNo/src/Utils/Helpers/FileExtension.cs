@@ -1,0 +1,7 @@
+namespace BelreNo.Utils.Helpers
+{
+    public enum FileExtension
+    {
+        Mp3,
+    }
+}

@@ -1,0 +1,20 @@
+using System.Threading.Tasks;
+using Xamanimation;
+using Xamarin.Forms;
+
+namespace BelreNo.Utils.Triggers
+{
+    public class AnimateBool : AnimationBaseTrigger<bool>
+    {
+        protected override async void Invoke(VisualElement sender)
+        {
+            if (TargetProperty == null)
+                throw new System.NullReferenceException("Null Target property.");
+
+            if (Delay > 0)
+                await Task.Delay(Delay);
+
+            sender.SetValue(TargetProperty, To);
+        }
+    }
+}

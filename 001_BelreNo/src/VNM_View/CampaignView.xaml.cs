@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using Microsoft.AppCenter.Analytics;
+using Plugin.GoogleAnalytics;
+using Plugin.Media;
+using Plugin.Share;
+using Plugin.Share.Abstractions;
+using Rg.Plugins.Popup.Extensions;
+using BelreNo.Helpers;
+using BelreNo.Models;
+using BelreNo.Service;
+using BelreNo.Themes;
+using BelreNo.ViewModels;
+using BelreNo.ViewModels.VNMVM;
+using CarouselView.FormsPlugin.Abstractions;
+using Plugin.Connectivity;
+using Plugin.Messaging;
+using Plugin.Settings;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static BelreNo.Models.CampaignModel;
+using static BelreNo.Models.faqModel;
+
+
+
+namespace BelreNo.VNM_View
+{
+    public partial class CampaignView : ContentPage
+    {
+        private async void Handle_Clicked(object sender, EventArgs e)
+        {
+            try
+            {
+                var button = sender as Button;
+
+                var data = _CampaignViewModel.DataListCollection
+        .Where(a => (object)a.productId == button.CommandParameter).FirstOrDefault();
+
+                if (data != null)
+                {
+                    if (data.buttonBuy == "Details")
+                    {
+                        if (data.isRedirectToLink)
+                        {
+                            if (data.isInappBrowser == 1)
+                            {
+                                if (Application.Current.MainPage is RootPage)
+                                {
+                                    var rootParentPage = Application.Current.MainPage as RootPage;
+                                    await rootParentPage.Detail.Navigation.PushAsync(
+                                                        new WebViewPage(data.redirectLink, false));
+                                }
+                                else
+                                    await Navigation.PushAsync(
+                                                       new WebViewPage(data.redirectLink, false));
+                            }
+                            else if (data.isInappBrowser == 0)
+                            {
+                                Device.OpenUri(new Uri(data.redirectLink));
+                            }
+                            else
+                            {
+                                await PaymentMatrixHelper.NavigateToStep(GetProductDataList(data),1);   
+                            }
+                        }
+                        else
+                        {
+                            await PaymentMatrixHelper.NavigateToStep(GetProductDataList(data),1);
+                        }
+                    }
+                    else
+                    {
+                        await PaymentMatrixHelper.NavigateToStep(GetProductDataList(data),1);
+                    }
+                }
+                else
+                {
+                    var data2 = _CampaignViewModel.VoiceListCollection
+            .Where(a => (object)a.productId == button.CommandParameter).FirstOrDefault();
+
+                    if (data2 != null)
+                    {
+                    if (data2.buttonBuy == "Details")
+                    {
+                        if (data2.isRedirectToLink)
+                        {
+                            if (data2.isInappBrowser == 1)
+                            {
+                                if (Application.Current.MainPage is RootPage)
+                                {
+                                    var rootParentPage = Application.Current.MainPage as RootPage;
+                                    await rootParentPage.Detail.Navigation.PushAsync(
+                                                        new WebViewPage(data2.redirectLink, false));
+                                }
+                                else
+                                    await Navigation.PushAsync(
+                                                       new WebViewPage(data2.redirectLink, false));
+                            }
+                            else if (data2.isInappBrowser == 0)
+                            {
+                                Device.OpenUri(new Uri(data2.redirectLink));
+                            }
+                            else
+                            {
+                                await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(data2), 1);
+                            }
+
+                        }
+                        else
+                        {
+                            await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(data2), 1);
+                        }
+                    }
+                    else
+                    {
+                        await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(data2), 1);
+                    }
+                }
+                    else
+                    {
+                        var data3 = _CampaignViewModel.ComboListCollection
+                           .Where(a => (object)a.productId == button.CommandParameter).FirstOrDefault();
+
+                        if (data3 != null)
+                        {
+                        if (data3.buttonBuy == "Details")
+                        {
+                            if (data3.isRedirectToLink)
+                            {
+                                if (data3.isInappBrowser == 1)
+                                {
+                                    if (Application.Current.MainPage is RootPage)
+                                    {
+                                        var rootParentPage = Application.Current.MainPage as RootPage;
+                                        await rootParentPage.Detail.Navigation.PushAsync(
+                                                            new WebViewPage(data3.redirectLink, false));
+                                    }
+                                    else
+                                        await Navigation.PushAsync(
+                                                           new WebViewPage(data3.redirectLink, false));
+                                }
+                                else if (data3.isInappBrowser == 0)
+                                {
+                                    Device.OpenUri(new Uri(data3.redirectLink));
+                                }
+                                else
+                                {
+                                    await PaymentMatrixHelper.NavigateToStep(GetProductComboList(data3), 1);
+                                }
+                            }
+                            else
+                            {
+                                await PaymentMatrixHelper.NavigateToStep(GetProductComboList(data3), 1);
+                            }
+                        }
+                        else
+                        {
+                            await PaymentMatrixHelper.NavigateToStep(GetProductComboList(data3), 1);
+                        }
+                    }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BelreNo.ViewModels.Pages.CustomerServices
+{
+    public class SydaRexSurveyPageViewModel
+    {
+        public SydaRexSurveyPageViewModel()
+        {
+        }
+    }
+}

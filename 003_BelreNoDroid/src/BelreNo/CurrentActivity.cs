@@ -1,0 +1,16 @@
+/*
+ * Sets the Forms context, cast to an Activity, as the CurrentActivity plugin's current activity
+ * for later plugin calls.
+ */
+using Xamarin.Forms;
+
+namespace BelreNo
+{
+    public class CurrentActivity : ICurrentActivity
+    {
+        public void AssignCurrentActivity()
+        {
+            Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = (Android.App.Activity)Xamarin.Forms.Forms.Context;
+        }
+    }
+}

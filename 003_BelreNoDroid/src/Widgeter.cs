@@ -1,0 +1,25 @@
+using Android.Content;
+using BelreNo.Droid;
+using BelreNo.Widgets;
+using Xamarin.Forms;
+using Activity = Android.App.Activity;
+
+namespace BelreNo.Droid
+{
+    public class Widgeter : IWidget
+    {
+        public void RefreshProfile()
+        {
+            try
+            {
+                var profileIntent = new Intent(Forms.Context as Activity, typeof(ProfileWidgetService));
+                profileIntent.PutExtra("IsTriggeredFromWidgeter", true);
+                (Forms.Context as Activity).StartService(profileIntent);
+            }
+            catch (System.Exception ex)
+            {
+                ToastHelper.SendToastError(ex); 
+            }
+        }
+    }
+}
