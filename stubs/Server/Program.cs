@@ -263,7 +263,7 @@ class Voucher { public string Code, UsedBy; public long Amount; public bool Used
 class Store { public string Name, Address, Hours; }
 class Subscriber
 {
-    public string Msisdn, Name, ProfileName, Type, CallPlan, Email, PendingEmail, Password, BirthDate, Hobby, AccountNumber, DukcapilName;
+    public string Msisdn, Name, ProfileName, Type, CallPlan, Email, PendingEmail, Password, Hobby, AccountNumber, DukcapilName;
     public long Balance, CreditLimit, Unbilled;
     public int ValidDays, Points, Language;
     public bool MicComplete, Ebill, RewardRedeemed;
