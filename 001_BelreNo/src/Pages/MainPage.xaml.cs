@@ -16,7 +16,7 @@ using BelreNo.Enums;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
 using BelreNo.Services.API;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Account;
 using BelreNo.Pages.Product;

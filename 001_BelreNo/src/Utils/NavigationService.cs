@@ -8,7 +8,7 @@ using BelreNo.Pages.Product;
 using BelreNo.Pages.Settings;
 using BelreNo.Services.API;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Specialized;

@@ -2,7 +2,7 @@ using BelreNo.Controls.Popups;
 using BelreNo.Pages.Account.ViewModels;
 using BelreNo.Pages.Account.Views;
 using BelreNo.Pages.Settings;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils;
 using BelreNo.Utils.NetworkCheckers;
 using BelreNo.Utils.Providers;

@@ -3,7 +3,7 @@ using BelreNo.Models.Account.BillPayment;
 using BelreNo.Pages.Account.ViewModels;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,7 @@
 using BelreNo.Pages.Account.ViewModels;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -7,7 +7,7 @@
 using BelreNo.Models.Account;
 using BelreNo.Models.Account.BillPayment;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -6,7 +6,7 @@ using BelreNo.Pages.Account.ViewModels;
 using BelreNo.Pages.Product.Views;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -26,7 +26,7 @@ namespace BelreNo.Pages.Account
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
-            Title = Utils.Localizations.TextResources.Payment;
+            Title = Localization.TextResources.Payment;
             this.Icon = "ic_profile_credit";
             BindingContext = this;
 
@@ -155,7 +155,7 @@ namespace BelreNo.Pages.Account
             }
             else
             {
-                Messenger.SendToast(Utils.Localizations.TextResources.CheckZenvezaNetworkConnection);
+                Messenger.SendToast(Localization.TextResources.CheckZenvezaNetworkConnection);
             }
             IsBusy = false;
         }
@@ -190,7 +190,7 @@ namespace BelreNo.Pages.Account
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            Title = Utils.Localizations.TextResources.Payment;
+            Title = Localization.TextResources.Payment;
         }
 
         void OnBackClicked(System.Object sender, System.EventArgs e)

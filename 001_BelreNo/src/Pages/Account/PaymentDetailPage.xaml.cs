@@ -2,7 +2,7 @@ using BelreNo.Models.Account.BillPayment;
 using BelreNo.Models.Product;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Xamarin.CommunityToolkit.ObjectModel;
 using System;
 using System.Collections.Generic;

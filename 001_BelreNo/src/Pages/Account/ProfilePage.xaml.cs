@@ -10,7 +10,7 @@ using static Xamarin.Essentials.MediaPicker;
 using BelreNo.Controls.Bases;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 
 namespace BelreNo.Pages.Account
 {

@@ -71,7 +71,7 @@ namespace BelreNo.Pages.Authentication
                     ViewModel.IsEmailLogin = true;
             }
             else
-                ViewModel.PhoneNumberErrorMessage = Utils.Localizations.TextResources.InputNumberOrEmail;
+                ViewModel.PhoneNumberErrorMessage = Localization.TextResources.InputNumberOrEmail;
         }
 
         void OnForgetPasswordClicked(object sender, System.EventArgs e)

@@ -32,7 +32,7 @@ using BelreNo.Utils.Converters;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Landing;
 using BelreNo.Utils.Entities;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 
 namespace BelreNo.Pages.Dashboard
 {

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 using System.Linq;
 using Xamarin.Forms.Xaml;
 using BelreNo.Controls.Bases;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 
 namespace BelreNo.Pages.Product
 {

@@ -98,7 +98,7 @@ namespace BelreNo.Pages.Product
         private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (isVoucher)
-                buttonBack.Text = ViewModel.PaymentStatus ? Utils.Localizations.TextResources.BackToDashboard : Utils.Localizations.TextResources.Back;
+                buttonBack.Text = ViewModel.PaymentStatus ? Localization.TextResources.BackToDashboard : Localization.TextResources.Back;
         }
     }
 }

@@ -4,7 +4,7 @@ using BelreNo.Pages.Product.Popups;
 using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Microsoft.AppCenter.Crashes;
 using Rg.Plugins.Popup.Extensions;
 using System;

@@ -14,7 +14,7 @@ using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Pages.Product.Views;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,7 +10,7 @@ using BelreNo.Controls.Bases;
 using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using System;
 using System.Linq;
 using Xamarin.Essentials;

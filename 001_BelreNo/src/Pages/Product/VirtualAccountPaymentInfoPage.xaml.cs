@@ -4,7 +4,7 @@
  */
 using BelreNo.Models.Product;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -44,7 +44,7 @@ namespace BelreNo.Pages.Account.Popups
             {
                 InitializeComponent();
                 labelFirstLogin.Text = profile.FirstLoginDate ?? "-";
-                labelSubscriberType.Text = profile.SubscriberType == "Prepaid" ? BelreNo.Utils.Localizations.TextResources.Prepaid : BelreNo.Utils.Localizations.TextResources.Postpaid;
+                labelSubscriberType.Text = profile.SubscriberType == "Prepaid" ? BelreNo.Localization.TextResources.Prepaid : BelreNo.Localization.TextResources.Postpaid;
                 labelValidityDate.Text = profile.ValidityDate;
                 labelCustomerSegmentation.Text = profile.CustomerSegmentation?.SegmentationName;
                 labelDeviceType.Text = $"{DeviceInfo.Manufacturer} {DeviceInfo.Model}";

@@ -1,7 +1,7 @@
 using BelreNo.Services.API;
 using BelreNo.Utils;
 using System;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Xamarin.Forms;
 using BelreNo.Utils.Logger;

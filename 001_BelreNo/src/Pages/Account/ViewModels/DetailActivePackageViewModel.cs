@@ -2,7 +2,7 @@ using BelreNo.Models.Account;
 using BelreNo.Services.API;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using System;
 using System.Collections.Generic;

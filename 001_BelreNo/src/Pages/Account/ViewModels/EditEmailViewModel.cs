@@ -1,7 +1,7 @@
 using BelreNo.Pages.Account.Popups;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System.Windows.Input;

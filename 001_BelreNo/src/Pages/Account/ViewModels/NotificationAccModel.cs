@@ -6,7 +6,7 @@ using BelreNo.Services.API;
 using BelreNo.Services.API.Response;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using System.Linq;
 using System.Windows.Input;

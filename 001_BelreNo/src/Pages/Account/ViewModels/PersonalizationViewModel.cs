@@ -2,7 +2,7 @@ using BelreNo.Models;
 using BelreNo.Services.API;
 using BelreNo.Utils;
 using BelreNo.Utils.Events;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using System;
 using System.Collections.Generic;

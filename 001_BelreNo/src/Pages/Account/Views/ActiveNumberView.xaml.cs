@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
 

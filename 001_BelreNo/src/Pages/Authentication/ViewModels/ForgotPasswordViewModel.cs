@@ -9,7 +9,7 @@ using BelreNo.Models;
 using BelreNo.Services.API;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Xamarin.CommunityToolkit.Helpers;
 

@@ -9,7 +9,7 @@
 using BelreNo.Models.Account;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using System;
 using System.Windows.Input;

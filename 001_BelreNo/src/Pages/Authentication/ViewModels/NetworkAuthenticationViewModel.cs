@@ -5,7 +5,7 @@ using BelreNo.Services.API;
 using BelreNo.Utils;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System;

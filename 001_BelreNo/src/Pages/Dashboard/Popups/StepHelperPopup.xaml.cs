@@ -1,5 +1,5 @@
 using BelreNo.Controls.Bases;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.Generic;

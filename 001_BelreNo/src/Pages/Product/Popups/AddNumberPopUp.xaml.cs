@@ -2,7 +2,7 @@ using BelreNo.Models;
 using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using Rg.Plugins.Popup.Pages;
 using System;
 using System.Text.RegularExpressions;

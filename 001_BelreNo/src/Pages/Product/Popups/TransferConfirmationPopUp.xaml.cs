@@ -4,7 +4,7 @@ using BelreNo.Services.API;
 using System;
 using static BelreNo.Utils.AppEnums;
 using Xamarin.Essentials;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils;
 using System.Linq;
 using BelreNo.Models.Product;

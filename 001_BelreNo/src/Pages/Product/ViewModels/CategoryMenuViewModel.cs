@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BelreNo.Models.Product;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using System.Linq;
 using Xamarin.Essentials;

@@ -5,7 +5,7 @@ using System.Linq;
 using BelreNo.Models.Product;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;

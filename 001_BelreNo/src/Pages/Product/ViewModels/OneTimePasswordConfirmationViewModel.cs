@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Xamarin.Forms;
 

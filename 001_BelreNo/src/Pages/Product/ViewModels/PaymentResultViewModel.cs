@@ -2,7 +2,7 @@ using System;
 using BelreNo.Models.Product;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 
 namespace BelreNo.Pages.Product.ViewModels

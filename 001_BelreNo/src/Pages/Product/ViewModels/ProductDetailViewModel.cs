@@ -6,7 +6,7 @@ using BelreNo.Models.Product;
 using BelreNo.Services.API;
 using BelreNo.Services.API.Response;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Xamarin.Essentials;
 

@@ -3,7 +3,7 @@ using BelreNo.Models.Product;
 using BelreNo.Services.API;
 using BelreNo.Utils;
 using BelreNo.Utils.Enums;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -7,7 +7,7 @@ using BelreNo.Services.API.Response;
 using BelreNo.Utils;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 
 namespace BelreNo.Pages.Product.ViewModels

@@ -2,7 +2,7 @@ using BelreNo.Controls.Popups;
 using BelreNo.Models;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using BelreNo.Utils.ViewModels;
 using System;
 using System.Windows.Input;

@@ -1,4 +1,4 @@
-using BelreNo.Utils.Localizations;
+using BelreNo.Localization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
