@@ -270,6 +270,7 @@ namespace BelreNo
 		/// </summary>
 		void Init()
 		{
+			Xamarin.CommunityToolkit.Helpers.LocalizationResourceManager.Current.Init(TextResources.ResourceManager);
             BelreNo.Utils.Helpers.Downloader.Init();
 			if (Device.RuntimePlatform == Device.Android)
 			{

@@ -375,6 +375,7 @@ namespace BelreNo
                 Language = language;
                 App.Localize.SetCulture(language);
                 BelreNo.Localization.TextResources.Culture = App.Localize.GetCulture();
+                Xamarin.CommunityToolkit.Helpers.LocalizationResourceManager.Current.CurrentCulture = BelreNo.Localization.TextResources.Culture;
 
                 APIService.CancelAll();
                 PageService.RemoveAll();
