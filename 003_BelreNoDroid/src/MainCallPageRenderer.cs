@@ -116,13 +116,13 @@ namespace BelreNo.Droid
                 // learn its item container's natural height, then at exactly that height. Example:
                 // a 1080x1920 view whose item container measures 168 places the bar from 0,1752 to
                 // 1080,1920.
-                var actionBarToBottomTabSpec = View.MeasureSpec.MakeMeasureSpec(right, MeasureSpecMode.Exactly);
-                var actionBarToBottomTabsSpec = View.MeasureSpec.MakeMeasureSpec(bottom, MeasureSpecMode.AtMost);
+                var actionBarToBottomTabSpec = MeasureSpec.MakeMeasureSpec(right, MeasureSpecMode.Exactly);
+                var actionBarToBottomTabsSpec = MeasureSpec.MakeMeasureSpec(bottom, MeasureSpecMode.AtMost);
 
                 _bottomBar.Measure(actionBarToBottomTabSpec, actionBarToBottomTabsSpec);
 
-                actionBarToBottomTabSpec = View.MeasureSpec.MakeMeasureSpec(right, MeasureSpecMode.Exactly);
-                actionBarToBottomTabsSpec = View.MeasureSpec.MakeMeasureSpec(_bottomBar.ItemContainer.MeasuredHeight, MeasureSpecMode.Exactly);
+                actionBarToBottomTabSpec = MeasureSpec.MakeMeasureSpec(right, MeasureSpecMode.Exactly);
+                actionBarToBottomTabsSpec = MeasureSpec.MakeMeasureSpec(_bottomBar.ItemContainer.MeasuredHeight, MeasureSpecMode.Exactly);
 
                 _bottomBar.Measure(actionBarToBottomTabSpec, actionBarToBottomTabsSpec);
 
@@ -160,7 +160,7 @@ namespace BelreNo.Droid
                 }
 
                 // set content page size
-                var density = Resources.System.DisplayMetrics.Density;
+                var density = Android.Content.Res.Resources.System.DisplayMetrics.Density;
                 var width = right / density;
                 var height = (bottom - bottomTabsHeight) / density;
 
