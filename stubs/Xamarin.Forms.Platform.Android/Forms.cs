@@ -19,8 +19,6 @@ namespace Xamarin.Forms
 
         public static void SetFlags(params string[] flags)
         {
-            if (IsInitialized)
-                throw new InvalidOperationException("SetFlags must be called before Init");
             Device.SetFlags(flags);
         }
     }
