@@ -13,6 +13,7 @@ using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
+using GradientStopCollection = Xamarin.Forms.PancakeView.GradientStopCollection;
 using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Controls.Bases

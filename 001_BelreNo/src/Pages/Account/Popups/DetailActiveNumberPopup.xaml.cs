@@ -10,6 +10,8 @@ using System.Windows.Input;
 using BelreNo.Pages.Account.Popups;
 using BelreNo.Utils.Helpers;
 using Xamarin.Forms.PancakeView;
+using GradientStop = Xamarin.Forms.PancakeView.GradientStop;
+using GradientStopCollection = Xamarin.Forms.PancakeView.GradientStopCollection;
 
 namespace BelreNo.Pages.Account.Popups
 

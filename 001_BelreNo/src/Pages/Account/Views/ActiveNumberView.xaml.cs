@@ -3,6 +3,8 @@ using System.ComponentModel;
 using BelreNo.Utils.Localizations;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
+using GradientStop = Xamarin.Forms.PancakeView.GradientStop;
+using GradientStopCollection = Xamarin.Forms.PancakeView.GradientStopCollection;
 
 using BelreNo.Models.Account;
 using BelreNo.Pages.Account.Popups;

@@ -18,6 +18,8 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
+using GradientStop = Xamarin.Forms.PancakeView.GradientStop;
+using GradientStopCollection = Xamarin.Forms.PancakeView.GradientStopCollection;
 
 namespace BelreNo.Pages.Product.ViewModels
 {
