@@ -41,7 +41,7 @@ using BelreNo.Models;
 using BelreNo.Pages.Shake;
 using BelreNo.Localization;
 using BelreNo.SplashAnimation;
-using static BelreNo.Models.User;
+using BelreNo.Models.User;
 using System.Net.Http;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
@@ -345,7 +345,7 @@ namespace BelreNo
 			// this mode to choose the light category page.
 			if (NativeHelper.IsLowDevice)
 			{
-				Identity.ChangeAppMode(User.UserAppMode.Light);
+				Identity.ChangeAppMode(Models.User.UserAppMode.Light);
 			}
 			Identity.IsRamChecked = true;
 
@@ -607,7 +607,7 @@ namespace BelreNo
                                     // choice is made whether the page is pushed through Root or
                                     // through MainPage.
                                     if (Root != null)
-                                        if (App.Identity.AppMode == User.UserAppMode.Normal)
+                                        if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
                                         {
                                             await Root.Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
                                         }
@@ -616,7 +616,7 @@ namespace BelreNo
                                             await Root.Detail.Navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
                                         }
 
-                                    else if (App.Identity.AppMode == User.UserAppMode.Normal)
+                                    else if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
                                     {
                                         await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
                                     }
@@ -930,7 +930,7 @@ namespace BelreNo
 							{
 								// Only the light page receives the parsed name; the normal page is
 								// given an empty name.
-								if (App.Identity.AppMode == User.UserAppMode.Normal)
+								if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
 								{
 									await navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, ""));
 								}

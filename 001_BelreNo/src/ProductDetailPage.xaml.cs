@@ -99,7 +99,7 @@ namespace BelreNo
                 }
                 if (App.Identity != null)
                 {
-                    if (App.Identity.AppMode == AppModeEnum.Live)
+                    if ((int)App.Identity.AppMode == (int)AppModeEnum.Live)
                     {
                         Task.Run(async () =>
                         {

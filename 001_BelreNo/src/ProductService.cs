@@ -17,7 +17,7 @@ namespace BelreNo
             Settings.APISecure = "0";
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
 
@@ -40,7 +40,7 @@ namespace BelreNo
             int isFullAccess = 1;
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
 
@@ -55,7 +55,7 @@ namespace BelreNo
             int isFullAccess = 1;
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
 
@@ -82,7 +82,7 @@ namespace BelreNo
             int isFullAccess = 1;
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
             return APIService.POST<ProductResponse>("homescreen/home", new
@@ -102,7 +102,7 @@ namespace BelreNo
             int isFullAccess = 1;
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
             return APIService.POST<ProductResponse>("homescreen/home?p=" + pages, new
@@ -243,7 +243,7 @@ namespace BelreNo
             int isFullAccess = 1;
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
             return APIService.POST<RecommendedForYouResponse>("recommended/", new
@@ -265,7 +265,7 @@ namespace BelreNo
             int isFullAccess = 1;
             if (App.Identity != null)
             {
-                if (App.Identity.AppMode == APPModeEnum.Light)
+                if ((int)App.Identity.AppMode == (int)APPModeEnum.Light)
                     isFullAccess = 0;
             }
             return APIService.POST<RecommendedForYouResponse>("recommended/all", new

@@ -1,11 +1,7 @@
 namespace BelreNo
 {
-    using Core.Helpers;
-    using Core.Models;
-    using Core.Services;
-    using static Core.Models.UserParamsModel;
     using Device = Xamarin.Forms.Device;
-    using static Core.Models.ProductCategoryEnum;
+    using static BelreNo.ProductCategoryEnum;
     using System;
     using Xamarin.Forms;
     using System.Collections.Generic;

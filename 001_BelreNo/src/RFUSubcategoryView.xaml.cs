@@ -23,7 +23,7 @@ namespace BelreNo
                 if (newValue is ProductContentPageViewModel subcategory)
                 {
                   webView.InitSubcategory(subcategory);
-                  if (subcategory.ProductList != null && App.Identity.AppMode == User.UserAppMode.Normal)
+                  if (subcategory.ProductList != null && App.Identity.AppMode == Models.User.UserAppMode.Normal)
                   {
                     foreach (ProductViewModel item in subcategory.ProductList)
                     {

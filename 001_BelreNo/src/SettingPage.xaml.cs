@@ -22,7 +22,7 @@ namespace BelreNo
                 NavigationPage.SetHasNavigationBar(this, false);
                 BindingContext = this;
                 bool isLowDevice = App.NativeHelper.IsLowDevice;
-                var values = Enum.GetValues(typeof(UserLanguage)).Cast<UserLanguage>().ToList();
+                var values = Enum.GetValues(typeof(UserLanguage)).Cast<UserLanguage>().Distinct().ToList();
                 foreach (var userLanguage in values)
                 {
                     LanguagePicker.Items.Add(userLanguage.ToString().ToTitleCase());

@@ -30,7 +30,7 @@ namespace BelreNo
 						{
 							view.InitSubcategory(columnObj, false);
 
-							if (columnObj.ProductList?.Any() == true && App.Identity.AppMode == User.UserAppMode.Normal)
+							if (columnObj.ProductList?.Any() == true && App.Identity.AppMode == Models.User.UserAppMode.Normal)
 							{
 								foreach (var product in columnObj.ProductList)
 								{

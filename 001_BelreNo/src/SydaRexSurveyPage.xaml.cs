@@ -129,7 +129,7 @@ namespace BelreNo
 				await ViewHelpers.LoadingFinishAsync(this);
 				if (result != null)
 				{
-					if (result.ResultCodeEnum == TransactionResponseCodeEnum.Success)
+					if ((int)result.ResultCodeEnum == (int)TransactionResponseCodeEnum.Success)
 					{
 						await ViewHelpers.ShowDialog(this, TextResources.ThankyouForYourFeedback, () =>
 						{

@@ -46,7 +46,7 @@ namespace BelreNo.MenuPage
             if (res != null && res.Code == 0)
             {
                 var imageurl = res.profilePictureUrl;
-                var currentLang = (App.Identity.Language == EnumLanguage.VI) ? "vn" : "en";
+                var currentLang = ((int)App.Identity.Language == (int)EnumLanguage.VI) ? "vn" : "en";
                 App.UserChatURl = res.chatURL + App.Identity.Msisdn +
                 "&uname=" + App.Identity.HomeProfile.profileName+
                 "&upicture=" + imageurl +

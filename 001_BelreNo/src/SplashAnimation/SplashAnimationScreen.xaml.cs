@@ -126,7 +126,7 @@ namespace BelreNo.SplashAnimation
 
 			if (App.NativeHelper.IsLowDevice)
 			{
-				App.Identity.ChangeAppMode(User.UserAppMode.Light);
+				App.Identity.ChangeAppMode(Models.User.UserAppMode.Light);
 			}
 
 			App.Identity.IsRamChecked = true;

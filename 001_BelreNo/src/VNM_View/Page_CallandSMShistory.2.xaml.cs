@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ActivityStates = BelreNo.Activity;
+using ActivityStates = BelreNo.ActivityStates;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;

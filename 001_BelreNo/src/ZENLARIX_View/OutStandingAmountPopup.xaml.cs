@@ -32,7 +32,7 @@ namespace BelreNo.ZENLARIX_View
             // unbilled "35,000 VND" parses to 35000, so the header shows the balance instead.
             if(uPDamount!=0)
             {
-                var credit = App.Identity.Language == Language.English ? "Your Outstanding Balance is " : "Tổng cước nợ của bạn là ";
+                var credit = App.Identity.Language == UserLanguage.English ? "Your Outstanding Balance is " : "Tổng cước nợ của bạn là ";
                 // The entry sits inside a layout with IsVisible false. It only carries the
                 // formatted amount for PaymentClicked to read back.
                 this.txtoutStandingAmount.Text = this.format(oustandingbalance.ToString());
@@ -40,7 +40,7 @@ namespace BelreNo.ZENLARIX_View
             }
             else
             {
-                var noncredit = App.Identity.Language == Language.English ? "Your Unbilled Amount is " : "Cước nóng của bạn là ";
+                var noncredit = App.Identity.Language == UserLanguage.English ? "Your Unbilled Amount is " : "Cước nóng của bạn là ";
                 this.lblHeader.Text = noncredit + this.format(uPDamount.ToString());
                 this.txtoutStandingAmount.Text = this.format(uPDamount.ToString());
             }
@@ -55,7 +55,7 @@ namespace BelreNo.ZENLARIX_View
         {
             var x = Convert.ToDouble(availableValue);
             var temp = x.ToString("C", System.Globalization.CultureInfo.CurrentCulture).Replace("$", "").Replace(".00", "") + " VND";
-            if (App.Identity.Language != Language.English)
+            if (App.Identity.Language != UserLanguage.English)
 
             { 
                 temp = temp.Replace(".", ",");

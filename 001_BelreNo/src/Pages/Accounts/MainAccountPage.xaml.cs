@@ -14,6 +14,7 @@ using BelreNo.Utils;
 using BelreNo.Controls;
 using BelreNo.ViewModels;
 using BelreNo.Utils.Helpers;
+using BelreNo.Pages.MenuPage;
 using BelreNo.Utils.Enums;
 using Xamarin.Essentials;
 using System.Linq;

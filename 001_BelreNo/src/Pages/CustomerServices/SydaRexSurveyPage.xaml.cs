@@ -13,7 +13,7 @@ namespace BelreNo.Pages.CustomerServices
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SydaRexSurveyPage : NewBasePage
     {
-        public SydaRexSurveyPage() : base(Constant.ProductCategoryEnum.Home)
+        public SydaRexSurveyPage() : base(ProductCategoryEnum.Home)
         {
             InitializeComponent();
             BindingContext = new SydaRexSurveyPageViewModel();

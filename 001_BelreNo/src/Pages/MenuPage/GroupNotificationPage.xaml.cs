@@ -11,7 +11,7 @@ namespace BelreNo.Pages.MenuPage
         ViewModels.Pages.GroupNotificationPageViewModel _viewModel =>
             BindingContext as ViewModels.Pages.GroupNotificationPageViewModel;
 
-        public GroupNotificationPage() : base(Utils.Enums.ProductCategoryEnum.Home)
+        public GroupNotificationPage() : base(ProductCategoryEnum.Home)
         {
             InitializeComponent();
 

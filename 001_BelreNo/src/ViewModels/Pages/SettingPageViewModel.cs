@@ -74,7 +74,7 @@ namespace BelreNo.ViewModels.Pages
                 OnPropertyChanged(nameof(NumberRequestPromo));
             }
         }
-        public List<UserLanguage> ListLanguange => Enum.GetValues(typeof(UserLanguage)).Cast<UserLanguage>().ToList();
+        public List<UserLanguage> ListLanguange => Enum.GetValues(typeof(UserLanguage)).Cast<UserLanguage>().Distinct().ToList();
         public UserLanguage SelectedLanguage
         {
             get => _selectedLanguage;

@@ -27,7 +27,7 @@ namespace BelreNo.Pages.Product.Popups
                     product.GetProduct().Payments.Add(new PaymentInfo()
                     {
                         Code = "00",
-                        Name = AppPreferences.GetLanguage() == LanguageTypeEnum.Id ? "Pulsa Utama" : "Main Balance"
+                        Name = (int)AppPreferences.GetLanguage() == (int)LanguageTypeEnum.Id ? "Pulsa Utama" : "Main Balance"
                     });
                 }
                 labelPaymentMethod.Text = product.GetProduct().Payments[0].Name;
@@ -45,7 +45,7 @@ namespace BelreNo.Pages.Product.Popups
             {
                 if (StringHelper.IsEmpty(entryOtp.Text))
                 {
-                    Messenger.SendToast(AppPreferences.GetLanguage() == LanguageTypeEnum.Id ? "Mohon isi kode OTP" : "Please fill in the OTP code");
+                    Messenger.SendToast((int)AppPreferences.GetLanguage() == (int)LanguageTypeEnum.Id ? "Mohon isi kode OTP" : "Please fill in the OTP code");
                     return;
                 }
                 var product = BindingContext as ProductInfoViewModel;

@@ -39,7 +39,7 @@ namespace BelreNo.Pages.Product.Popups
 		{
 			var productInfo = new ProductInfo()
 			{
-				Name = AppPreferences.GetLanguage() == LanguageType.EN ? $"Pulsa {labelNominal.Text} + Biaya kirim Rp500" : $"Balance {labelNominal.Text} + Transfer cost Rp500",
+				Name = (int)AppPreferences.GetLanguage() == (int)LanguageType.EN ? $"Pulsa {labelNominal.Text} + Biaya kirim Rp500" : $"Balance {labelNominal.Text} + Transfer cost Rp500",
 				Price = string.Format(new CultureInfo("id-ID"), "{0:N0}", amount)
 			};
 

@@ -66,7 +66,7 @@ namespace BelreNo.Pages.Product.ViewModels
                         cats.Add(new Category()
                         {
                             Id = -99,
-                            Name = AppPreferences.GetLanguage() == AppLanguage.ID ? "Semua" : "More",
+                            Name = (int)AppPreferences.GetLanguage() == (int)AppLanguage.ID ? "Semua" : "More",
                             Icon = "ic_more",
                             Color = "#FF0041",
                         });

@@ -85,12 +85,12 @@ namespace BelreNo.Pages.Product.ViewModels
                 if (Product.IsKikipu)
                 {
                     TextPaymentStatus = PaymentStatus ? 
-                        (AppPreferences.GetLanguage() == AppLanguage.ID ? "Kirim-Kirim Pulsa sedang diproses" : "Transfer Balance is in process") : 
-                        (AppPreferences.GetLanguage() == AppLanguage.ID ? "Kirim-Kirim Pulsa tidak berhasil" : "Transfer Balance is not success");
+                        ((int)AppPreferences.GetLanguage() == (int)AppLanguage.ID ? "Kirim-Kirim Pulsa sedang diproses" : "Transfer Balance is in process") : 
+                        ((int)AppPreferences.GetLanguage() == (int)AppLanguage.ID ? "Kirim-Kirim Pulsa tidak berhasil" : "Transfer Balance is not success");
 
                     TextPaymentInfo = PaymentStatus ?
-                        (AppPreferences.GetLanguage() == AppLanguage.ID ? "Saldo pulsa sedang ditambahkan ke nomor " + product.TargetMsisdn : "Balance is being added to number " + product.TargetMsisdn) :
-                        (AppPreferences.GetLanguage() == AppLanguage.ID ? "Saldo pulsa tidak berhasil ditambahkan ke nomor " + product.TargetMsisdn : "Balanc not successfully added to number " + product.TargetMsisdn);
+                        ((int)AppPreferences.GetLanguage() == (int)AppLanguage.ID ? "Saldo pulsa sedang ditambahkan ke nomor " + product.TargetMsisdn : "Balance is being added to number " + product.TargetMsisdn) :
+                        ((int)AppPreferences.GetLanguage() == (int)AppLanguage.ID ? "Saldo pulsa tidak berhasil ditambahkan ke nomor " + product.TargetMsisdn : "Balanc not successfully added to number " + product.TargetMsisdn);
                 }
                 else
                 {

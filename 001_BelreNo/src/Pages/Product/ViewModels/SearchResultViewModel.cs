@@ -131,7 +131,7 @@ namespace BelreNo.Pages.Product.ViewModels
         public long Id => subcategory.Id;
         public string CategoryId => subcategory.CategoryId;
 
-        public string Name => AppPreferences.GetLanguage() == Services.API.Request.Language.ID 
+        public string Name => AppPreferences.GetLanguage() == Language.ID 
             ? subcategory.NameId 
             : subcategory.NameEn;
 

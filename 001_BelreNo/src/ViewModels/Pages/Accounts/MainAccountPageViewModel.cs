@@ -7,6 +7,7 @@ using BelreNo.Pages.Accounts;
 using BelreNo.Pages.Inboxes;
 using BelreNo.Services;
 using BelreNo.Utils;
+using BelreNo.Pages.MenuPage;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
 using BelreNo.Utils.Interfaces;

@@ -4,6 +4,7 @@ using BelreNo.Models;
 using BelreNo.Pages.Accounts;
 using BelreNo.Services.API;
 using BelreNo.Socials;
+using BelreNo.Pages.MenuPage;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
 using System;

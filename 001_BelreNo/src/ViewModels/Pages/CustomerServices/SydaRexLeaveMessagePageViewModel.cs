@@ -106,7 +106,7 @@ namespace BelreNo.ViewModels.Pages.CustomerServices
                 var loadingPopup = new Popups.LoadingMessagePopup(Localization.TextResources.PleaseBePatient);
                 await NavigationService.PushPopup(loadingPopup);
                 var responseConnect = await IPCCProvider.Connect(NameText, SelectedIndexReply == 0 ? EmailText : PhoneNumberText, ListServiceType[SelectedIndexServices]);
-                if (responseConnect != null && responseConnect.ResultCodeEnum == Services.IPCCResultCode.Success) IPCCProvider.SESSION_ID = responseConnect.SessionId;
+                if (responseConnect != null && responseConnect.ResultCodeEnum == IPCCResultCode.Success) IPCCProvider.SESSION_ID = responseConnect.SessionId;
                 var result = await IPCCProvider.LeaveMessage(MessageTitleText, MessageBodyText, NameText,
                     SelectedIndexReply == 0 ? PhoneNumberText : EmailText, SelectedIndexServices + 1, SelectedIndexReply + 1);
                 await IPCCProvider.Disconnect(NameText);

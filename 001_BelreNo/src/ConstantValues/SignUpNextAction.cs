@@ -1,0 +1,12 @@
+/*
+ * Where to go after a sign-up step.
+ */
+namespace BelreNo.ConstantValues
+{
+    public enum SignUpNextAction
+    {
+        StayHere,
+        SignIn,
+        SignOut
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Direction of a GradientView.
+ */
+namespace BelreNo.Controls
+{
+    public enum GradientOrientation
+    {
+        Horizontal = 0
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Screen orientation asked of the device.
+ */
+namespace BelreNo.Enums
+{
+    public enum OrientationView
+    {
+        Potrait,
+        Landscape
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Kinds of insurance product.
+ */
+namespace BelreNo
+{
+    public enum InsuranceProductType
+    {
+        Life,
+        Motor,
+        Gadget
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * What the password popup is opened for.
+ */
+namespace BelreNo
+{
+    public enum PopupPassword
+    {
+        Create,
+        Update,
+        ChangePassword,
+        NewPassword,
+        ForgetPassword
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Subscriber types; the names are the values the server sends.
+ */
+namespace BelreNo
+{
+    public enum UserSubscriberType
+    {
+        Prepaid
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Which history list a check box belongs to.
+ */
+namespace BelreNo.VNM_View
+{
+    public enum ViewType
+    {
+        Call,
+        SMS
+    }
+}
