@@ -1,0 +1,10 @@
+/*
+ * Erases the cookies and web storage of the app's web views.
+ */
+namespace BelreNo
+{
+    public interface IClearCookies
+    {
+        void Clear();
+    }
+}

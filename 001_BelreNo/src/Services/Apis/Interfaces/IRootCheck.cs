@@ -1,0 +1,10 @@
+/*
+ * Tells whether the device is rooted.
+ */
+namespace BelreNo.Services.Apis.Interfaces
+{
+    public interface IRootCheck
+    {
+        bool CheckRootedDevice();
+    }
+}
