@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ExtensionMethods;
-using static BelreNo.Helpers.DownloadHelper;
 using BelreNo.Enumeration;
 using BelreNo.BL;
 using BelreNo.Localization;

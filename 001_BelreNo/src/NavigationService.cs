@@ -25,7 +25,6 @@ using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
-using static BelreNo.Utils.Helpers.RepeaterViewHelper;
 using Xamarin.Forms;
 
 namespace BelreNo

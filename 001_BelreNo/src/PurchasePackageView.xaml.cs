@@ -43,7 +43,7 @@ namespace BelreNo
             }
             catch(Exception ex)
             {
-                DebugHelper.WriteLine($"YourTransactionPage BuyAgainClicked() ===> {ex.Message}\n{ex.StackTrace}", show: true);
+                DebugHelper.WriteLine($"YourTransactionPage BuyAgainClicked() ===> {ex.Message}\n{ex.StackTrace}", isError: true);
             }
         }
 

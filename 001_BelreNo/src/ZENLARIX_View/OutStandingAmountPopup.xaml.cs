@@ -92,7 +92,7 @@ namespace BelreNo.ZENLARIX_View
                 }
                 catch (Exception ex)
                 {
-                    Helpers.DebugHelper.WriteLine("HomeRevamp OnReloadTapped() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                    DebugHelper.WriteLine("HomeRevamp OnReloadTapped() ===> " + ex.Message + "\n" + ex.StackTrace, true);
                 }
             }
         }
@@ -122,7 +122,7 @@ namespace BelreNo.ZENLARIX_View
             }
             catch (Exception ex)
             {
-                Helpers.DebugHelper.WriteLine("AddNumberPopUp Close_Tapped() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                DebugHelper.WriteLine("AddNumberPopUp Close_Tapped() ===> " + ex.Message + "\n" + ex.StackTrace, true);
             }
         }
 
@@ -142,7 +142,7 @@ namespace BelreNo.ZENLARIX_View
             }
             catch (Exception ex)
             {
-                Helpers.DebugHelper.WriteLine("Transfer PackageHandle_Focused() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                DebugHelper.WriteLine("Transfer PackageHandle_Focused() ===> " + ex.Message + "\n" + ex.StackTrace, true);
             }
         }
 
@@ -154,7 +154,7 @@ namespace BelreNo.ZENLARIX_View
             }
             catch (Exception ex)
             {
-                Helpers.DebugHelper.WriteLine("Transfer Package Handle_Unfocused() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                DebugHelper.WriteLine("Transfer Package Handle_Unfocused() ===> " + ex.Message + "\n" + ex.StackTrace, true);
             }
         }
     }

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using NavigationPage = Xamarin.Forms.NavigationPage;
-using EventHandlerHelper = BelreNo.Utils.Helpers.EventHandlerHelper;
 using MessageHelper = BelreNo.Utils.Helpers.MessageHelper;
 using System.Linq;
 using BelreNo.Pages.CashLoan.Models;

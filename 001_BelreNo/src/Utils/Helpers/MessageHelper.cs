@@ -14,5 +14,20 @@ namespace BelreNo.Utils.Helpers
         public static void ShowConsole(Exception exception, bool trackAnalytic = false)
         {
         }
+
+        public static void SendToast(string message, bool trackAnalytic = false)
+        {
+            Messenger.SendToast(message);
+        }
+
+        public static void Console(string message, bool trackAnalytic = false)
+        {
+            DebugHelper.WriteLine(message);
+        }
+
+        public static void Console(Exception exception, bool trackAnalytic = false)
+        {
+            DebugHelper.WriteLineError(exception, false);
+        }
     }
 }

@@ -1,0 +1,11 @@
+/*
+ * Analytics categories whose name is the category sent.
+ */
+namespace BelreNo
+{
+    public enum AnalyticTag
+    {
+        URL,
+        Product
+    }
+}
