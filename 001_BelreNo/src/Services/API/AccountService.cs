@@ -23,14 +23,14 @@ namespace BelreNo.Services.API
             return await Post<SummaryProfile>("homescreen/profile", request, true, cachePriority);
         }
 
-        public static async Task<ApiResponse<UserProfile>> GetProfile()
+        public static async Task<ApiResponse<Models.Account.UserProfile>> GetProfile()
         {
             var request = new BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
 
-            return await Post<ApiResponse<UserProfile>>("profile/account", request);
+            return await Post<ApiResponse<Models.Account.UserProfile>>("profile/account", request);
         }
 
         public static async Task<SocialAccount> GetSocialAccount()

@@ -38,7 +38,7 @@ namespace BelreNo.Pages.Account.Popups
         };
 
         public ICommand CloseCommand => new Command(Hide);
-        public DetailActiveNumberPopup(UserProfile profile)
+        public DetailActiveNumberPopup(Models.Account.UserProfile profile)
         {
             try
             {

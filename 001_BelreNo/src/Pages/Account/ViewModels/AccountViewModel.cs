@@ -18,7 +18,7 @@ namespace BelreNo.Pages.Account.ViewModels
     public class AccountViewModel : BaseViewModel
     {
         private LocalizedString version = new LocalizedString(() => $"{TextResources.Version} {Xamarin.Essentials.VersionTracking.CurrentVersion}");
-        private UserProfile profile;
+        private Models.Account.UserProfile profile;
         private List<PackageInfoViewModel> packages;
 
         public bool ShowBillInfo => AppPreferences.GetSubscriberType() != "Prepaid";
@@ -30,7 +30,7 @@ namespace BelreNo.Pages.Account.ViewModels
         }
 
 
-        public UserProfile Profile
+        public Models.Account.UserProfile Profile
         {
             get => profile;
             set => SetProperty(ref profile, value);

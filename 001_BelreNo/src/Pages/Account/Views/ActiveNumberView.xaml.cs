@@ -16,10 +16,10 @@ namespace BelreNo.Pages.Account.Views
     {
         #region Properties
 
-        public static readonly BindableProperty ProfileProperty = BindableProperty.Create("Profile", typeof(UserProfile), typeof(ActiveNumberView), default(UserProfile),
+        public static readonly BindableProperty ProfileProperty = BindableProperty.Create("Profile", typeof(Models.Account.UserProfile), typeof(ActiveNumberView), default(Models.Account.UserProfile),
             propertyChanged: (bindable, oldValue, newValue) =>
             {
-                if (bindable is ActiveNumberView control && newValue is UserProfile profile)
+                if (bindable is ActiveNumberView control && newValue is Models.Account.UserProfile profile)
                 {
                     control.labelPhoneNumber.Text = AppPreferences.GetMsisdn();
                     control.labelValidity.Text    = $"{profile.ValidityDate:dd MMMM yyyy}";
@@ -44,9 +44,9 @@ namespace BelreNo.Pages.Account.Views
             }
         );
 
-        public UserProfile Profile
+        public Models.Account.UserProfile Profile
         {
-            get { return (UserProfile) GetValue(ProfileProperty); }
+            get { return (Models.Account.UserProfile) GetValue(ProfileProperty); }
             set { SetValue(ProfileProperty, value); }
         }
 
