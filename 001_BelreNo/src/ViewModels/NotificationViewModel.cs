@@ -18,6 +18,7 @@ namespace BelreNo.ViewModels
 		bool _showCheck;
 		ImageSource _imageCheck;
 		bool _isExpand;
+		Color _fontState;
 		bool _isMp3;
 		LoadingMessagePopup popupLoading;
 

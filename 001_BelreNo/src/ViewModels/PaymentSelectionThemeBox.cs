@@ -9,6 +9,7 @@ namespace BelreNo.ViewModels
     {
         private string _backgroundImage;
         private bool _isVisible;
+        private Color _textColor;
 
         public Color TextColor
         {

@@ -155,6 +155,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
         }
 
         private string _statusRank;
+        private Color _statusRankColor;
 
         public string StatusRank
         {
