@@ -731,13 +731,13 @@ namespace BelreNo
             return GET<ContactUsDetail>(Constant.BASE_API + "api/v1/customercare/storeList/STORE_LIST", true);
         }
 
-        public static Task<CampaignRootMopdel> Get092()
+        public static Task<Models.CampaignModel.CampaignRootMopdel> Get092()
         {
             Settings.APISecure = "1";
 
             const string controller = "api/v1/get092Packages?msisdn=";
 
-            return GET<CampaignRootMopdel>(Constant.BASE_API+ controller + App.Identity?.Msisdn + "&lang=" + (int)App.Identity?.Language+ "&subscriberType=" + App.Identity?.SubscriberType +  "&imei=" + App.Identity?.Imei, true);
+            return GET<Models.CampaignModel.CampaignRootMopdel>(Constant.BASE_API+ controller + App.Identity?.Msisdn + "&lang=" + (int)App.Identity?.Language+ "&subscriberType=" + App.Identity?.SubscriberType +  "&imei=" + App.Identity?.Imei, true);
         }
 
         public static Task<ContactUsDetail> CheckPaymentStatus(string OderId)

@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using BelreNo.Localization;
 using Xamarin.Forms;
 
-using ViewHelpers = BelreNo.Helpers.ViewHelpers;
+using ViewHelpers = BelreNo.ViewHelpers;
 
 namespace BelreNo
 {

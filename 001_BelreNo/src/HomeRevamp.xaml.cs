@@ -762,7 +762,7 @@ namespace BelreNo
                 }
                 if (data.promotionBalance.totalValue > 0)
                 {
-                  await App.Root.Detail.Navigation.PushAsync(new VNM_View.DetailPromotionView(ProductCategoryEnum.Home, -99, true, "Just For You", false));
+                  await App.Root.Detail.Navigation.PushAsync(new ZENLARIX_View.DetailPromotionView(ProductCategoryEnum.Home, -99, true, "Just For You", false));
 
                 } 
             }
@@ -784,16 +784,16 @@ namespace BelreNo
             {
                 if (App.Identity.SubscriberType.ToLower().Equals("postpaid"))
                 {
-                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new TopupSelection_View());
+                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                 }
                 else if (!string.IsNullOrEmpty(data.deeplinkButton))
                 {
                     GoogleAnalyticService.TrackEvent(this, "Revamp", "Clicked", "Reload");
-                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new TopupSelection_View());
+                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                 }
                 else
                 {
-                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new TopupSelection_View());
+                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                 }
             }
             catch (Exception ex)

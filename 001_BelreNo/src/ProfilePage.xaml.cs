@@ -73,7 +73,7 @@ namespace BelreNo
                         {
                             if (!(App.Root.RootDetail.CurrentPage is ReloadPage))
                             {
-                                ((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new BelreNo.VNM_View.TopupSelection_View());
+                                ((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new BelreNo.ZENLARIX_View.TopupSelection_View());
 
 
                             }

@@ -174,7 +174,7 @@ namespace BelreNo
                                     try
                                     {
                                         await Navigation.PopModalAsync();
-                                        await App.Root.RootDetail.PushAsync(new VNM_View.WelecomeWebview(result.RedirectToLink));
+                                        await App.Root.RootDetail.PushAsync(new ZENLARIX_View.WelecomeWebview(result.RedirectToLink));
                                     }
                                     catch (Exception ex)
                                     {

@@ -3,7 +3,6 @@
  * kept as strings with no parsing.
  */
 using System.Collections.ObjectModel;
-using BelreNo.AppConstants;
 using BelreNo.Enums;
 using BelreNo.Services;
 using BelreNo.Services.API;

@@ -6,7 +6,6 @@
 using Newtonsoft.Json;
 using BelreNo.Services;
 using Xamarin.Forms;
-using static BelreNo.AppConstants.AppConstant;
 using BelreNo.Services.API;
 
 namespace BelreNo.Models

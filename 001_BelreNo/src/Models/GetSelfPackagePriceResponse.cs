@@ -4,7 +4,6 @@
  */
 using System;
 using System.Collections.Generic;
-using BelreNo.AppConstants;
 using BelreNo.Enums;
 using BelreNo.Services;
 using Newtonsoft.Json;

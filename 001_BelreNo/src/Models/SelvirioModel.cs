@@ -1,7 +1,6 @@
 /*
  * Carries one endpoint string as a plain settable property.
  */
-using BelreNo.AppConstants;
 using BelreNo.Enums;
 using BelreNo.Services;
 using BelreNo.Services.API;

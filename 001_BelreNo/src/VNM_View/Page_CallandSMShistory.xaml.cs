@@ -1,6 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using BelreNo.ZENLARIX_View;
 
 
 namespace BelreNo.VNM_View

@@ -189,7 +189,7 @@ namespace BelreNo.ViewModels
         {
             try
             {
-                App.Root.RootDetail.Navigation.PushAsync(new Pages.UploadPhotoPage(ref profileImage, obj.ToString().Equals("1")));
+                App.Root.RootDetail.Navigation.PushAsync(new BelreNo.Pages.UploadPhotoPage(ref profileImage, obj.ToString().Equals("1")));
             }
             catch (Exception e)
             {

@@ -1,4 +1,5 @@
 using BelreNo.Localization;
+using BelreNo.VNM_View;
 using FFImageLoading.Forms;
 using System;
 using Xamarin.Forms;

@@ -6,6 +6,7 @@
  */
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using BelreNo.Models.User;
 
 namespace BelreNo.Models.Account
 {

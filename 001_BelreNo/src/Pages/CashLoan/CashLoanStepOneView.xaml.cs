@@ -1,4 +1,5 @@
 using BelreNo.Controls;
+using BelreNo.Controls.Popups;
 using BelreNo.Pages.CashLoan.Controls;
 using BelreNo.Pages.CashLoan.ListItemCells;
 using BelreNo.Pages.CashLoan.Models;

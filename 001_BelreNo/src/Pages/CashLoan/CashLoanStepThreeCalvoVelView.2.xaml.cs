@@ -15,6 +15,7 @@ using Plugin.Media.Abstractions;
 using Plugin.Media;
 using BelreNo.Pages.CashLoan.ViewModels;
 using BelreNo.Controls;
+using BelreNo.Controls.Popups;
 
 namespace BelreNo.Pages.CashLoan
 {

@@ -1,5 +1,6 @@
 using BelreNo.Controls;
 using BelreNo.Pages.BasePages;
+using BelreNo.ViewModels;
 using BelreNo.ViewModels.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

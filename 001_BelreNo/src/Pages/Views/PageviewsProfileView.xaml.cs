@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BelreNo.Controls;
 using BelreNo.ViewModels;
+using BelreNo.Pages.BasePages;
 using BelreNo.Pages.Views.Child;
 using BelreNo.Services.Objects;
 using BelreNo.Services;

@@ -1,4 +1,3 @@
-using BelreNo.AppConstants;
 using BelreNo.Pages.Product.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -210,7 +210,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
         {
             try
             {
-                NavigationService.PushPopup(new Popups.ImagePopUpWithMessage(App.Identity.Profile.Segmentation.Description, App.Identity.Profile.Segmentation.Title));
+                NavigationService.PushPopup(new ImagePopUpWithMessage(App.Identity.Profile.Segmentation.Description, App.Identity.Profile.Segmentation.Title));
             }
             catch (System.Exception e)
             {

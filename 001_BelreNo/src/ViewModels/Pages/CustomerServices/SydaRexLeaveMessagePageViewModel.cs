@@ -103,7 +103,7 @@ namespace BelreNo.ViewModels.Pages.CustomerServices
             else
             {
                 MessageHelper.Console($"Phone number : {PhoneNumberText}\nName : {NameText}\nEmail : {EmailText}\nServices Type : {ListServiceType[SelectedIndexServices]}\nReply Type : {ListReplyType[SelectedIndexReply]}\nMessage Title : {MessageTitleText}\nMessage Body : {MessageBodyText}");
-                var loadingPopup = new Popups.LoadingMessagePopup(Localization.TextResources.PleaseBePatient);
+                var loadingPopup = new LoadingMessagePopup(Localization.TextResources.PleaseBePatient);
                 await NavigationService.PushPopup(loadingPopup);
                 var responseConnect = await IPCCProvider.Connect(NameText, SelectedIndexReply == 0 ? EmailText : PhoneNumberText, ListServiceType[SelectedIndexServices]);
                 if (responseConnect != null && responseConnect.ResultCodeEnum == IPCCResultCode.Success) IPCCProvider.SESSION_ID = responseConnect.SessionId;

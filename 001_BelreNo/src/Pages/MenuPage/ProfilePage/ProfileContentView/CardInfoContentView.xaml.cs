@@ -185,7 +185,7 @@ namespace BelreNo.Pages.MenuPage.ProfilePage.ProfileContentView
                     {
                         try
                         {
-                            (((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage)).Navigation.PushAsync(new VNM_View.TopupSelection_View());
+                            (((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage)).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                         }
                         catch (Exception ex)
                         {
@@ -207,7 +207,7 @@ namespace BelreNo.Pages.MenuPage.ProfilePage.ProfileContentView
                     {
                         try
                         {
-                            (((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage)).Navigation.PushAsync(new VNM_View.TopupSelection_View());
+                            (((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage)).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                         }
                         catch (Exception ex)
                         {
