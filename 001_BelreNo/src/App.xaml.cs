@@ -1264,6 +1264,50 @@ namespace BelreNo
 			ExecuteDeepLink(uri);
 			base.OnAppLinkRequestReceived(uri);
 		}
+		/// <summary>
+		/// The entry for a link that arrives as text (a push message, an app link): it goes to
+		/// ExecuteDeepLink. A link given as a path alone is read against DEEPLINK_ENDPOINT2, the
+		/// domain ExecuteDeepLink falls back to.
+		/// </summary>
+		public static void ProceessDeeplink(string link)
+		{
+			try
+			{
+				if (!Uri.TryCreate(link, UriKind.Absolute, out Uri uri))
+					uri = new Uri(new Uri(Constant.DEEPLINK_ENDPOINT2), link);
+				_ = ExecuteDeepLink(uri);
+			}
+			catch (Exception ex)
+			{
+				DebugHelper.WriteLineError(ex, false);
+			}
+		}
+		public static App Instance => (App)Current;
+		public static string ChatbotUrl { get; set; }
+		public static string LeaveMessageUrl { get; set; }
+		public static string KMS3CareUrl { get; set; }
+		public static string HomeMarketUrl { get; set; }
+		/// <summary>
+		/// Reads the app configuration from the server and keeps its chat, leave-message, 3Care and
+		/// web-shop addresses. Runs without being awaited; a failure leaves them as they were.
+		/// </summary>
+		public static async void GetSystemConfig()
+		{
+			try
+			{
+				var config = await SettingServices.GetSystemConfig();
+				if (config == null)
+					return;
+				ChatbotUrl = config.ChatbotUrl;
+				LeaveMessageUrl = config.LeaveMessageUrl;
+				KMS3CareUrl = config.KMS3CareUrl;
+				HomeMarketUrl = config.EcommerceUrl;
+			}
+			catch (Exception ex)
+			{
+				DebugHelper.WriteLineError(ex, false);
+			}
+		}
         public static bool IsLanguageChangefromSettingPage = false;
         public static bool IsFromNapas = false;
         /// <summary>

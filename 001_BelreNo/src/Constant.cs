@@ -130,6 +130,11 @@ namespace BelreNo
         public static readonly Color DARK_PROFILE_LINE_COLOR = Color.FromHex("8c8c8c");
         public static readonly Color DARK_SUB_PROFILE_COLOR = Color.FromHex("eeeeee");
 
+        //movie and highlight theme; read on each access, like the getter properties above
+        public static Color COLOR_ORANGE_THEME => Color.FromHex("f37521");
+        public static Color COLOR_BACKGROUND_MOVIE => Color.FromHex("333333");
+        public static Color COLOR_BUTTON_MOVIE => Color.FromHex("404041");
+
         //button theme
         public static int BUTTON_HEIGHT { get { return Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android ? 36 : 25; } }
 
@@ -166,6 +171,12 @@ namespace BelreNo
         /// </summary>
         public static string PRODUCT_DEEP_LINK { get { return SOCIAL_DEEPLINK_ENDPOINT + "product"; } }
         public static string DEFAULT_DEEP_LINK { get { return "https://play.google.com/store/apps/details?id=com.example.app"; } }
+
+        /// <summary>
+        /// AppConstant does the check. This touches no field of Constant, so it can run before
+        /// App.DeviceIdentifier and App.NativeHelper are ready.
+        /// </summary>
+        public static bool IsDeeplink(string url) => Utils.AppConstant.IsDeeplink(url);
 
         #endregion
 
@@ -266,6 +277,15 @@ namespace BelreNo
         public static string ImageBackgroundPortrait { get { return "product_portrait_rfu"; } }
         public static string ImageBackgroundSquare { get { return "product_square_rfu"; } }
         public static string ImageBackgroundHorizontalBanner { get { return "product_banner_rfu"; } }
+        public static string DEFAULT_IMAGE_SQUARE => ImageBackgroundSquare;
+        public static string DEFAULT_IMAGE_PORTRAIT => ImageBackgroundPortrait;
+
+        /// <summary>
+        /// The three colours of tag colour id, from AppConstant.TAG_COLORS (ids 0 to 14).
+        /// </summary>
+        public static List<Color> GetTagColor(int id) => Utils.AppConstant.TAG_COLORS[id];
+
+        public const bool GENERATE_DUMMY_DATA = false;
         #endregion
 
         #region Share to Social Media
@@ -281,5 +301,25 @@ namespace BelreNo
         #endregion
 
         public const int PRODUCT_SEARCH_CHARACTER_LIMIT = 2;
+
+        #region Google Analytics
+
+        /// <summary>
+        /// The category, action and labels the side menu sends, as SideMenuPage writes them.
+        /// </summary>
+        public const string GA_CATEGORY = "User";
+        public const string GA_SIDE_MENU = "Side Menu";
+        public const string GA_HOME = "Home";
+        public const string GA_PROFILE = "Profile";
+        public const string GA_CONTACT_ZENVEZA = "Contact Carrier";
+        public const string GA_SETTINGS = "Settings";
+        public const string GA_NOTIFICATION = "Notification";
+        public const string GA_INVOICE = "Invoice";
+        public const string GA_FRONTLINERS = "Frontliners";
+        public const string GA_KM3CARE = "KM3Care";
+        public const string GA_LOGIN = "Login";
+        public const string GA_LOGOUT = "Logout";
+
+        #endregion
     }
 }
