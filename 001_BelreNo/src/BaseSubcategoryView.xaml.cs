@@ -10,7 +10,6 @@
  */
 using BelreNo.Controls;
 using BelreNo.Localization;
-using BelreNo.Models.Entity;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
 using FFImageLoading.Forms;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using BelreNo.CustomClasses;
 using BelreNo.Interfaces;
 using Xamarin.Forms;
 

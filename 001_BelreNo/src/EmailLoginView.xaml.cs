@@ -7,7 +7,6 @@ using System;
 using BelreNo.Localization;
 using BelreNo.Models;
 using BelreNo.Revamp;
-using BelreNo.Revamp.Models.User.Volume;
 using BelreNo.Services;
 using BelreNo.ViewModels;
 using Xamarin.Forms;

@@ -6,18 +6,12 @@ using Xamarin.Forms;
 using BelreNo.Localization;
 using BelreNo.Utils;
 using BelreNo.VNM_View;
-using BelreNo.VNM_ViewModel;
-using BelreNo.SQLiteDB;
 using BelreNo.Controls;
 using System.Net.Http;
-using ObbeTixVNM.Model;
 using BelreNo.Pages.MenuPage;
 using BelreNo.Models;
 using Rg.Plugins.Popup.Services;
-using ObbeTixVNM.Helper;
-using BelreNo.Popup;
 
-using ObbeTixVNM.Models;
 using Plugin.Vibrate;
 using System.Linq;
 

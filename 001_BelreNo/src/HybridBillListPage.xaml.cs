@@ -2,9 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ExtensionMethods;
-using BelreNo.Enumeration;
-using BelreNo.BL;
 using BelreNo.Localization;
 using FFImageLoading.Forms;
 
@@ -12,7 +9,6 @@ using FFImageLoading.Transformations;
 using Rg.Plugins.Popup.Extensions;
 
 using System.Diagnostics;
-using BelreNo.Sendo;
 
 namespace BelreNo
 {

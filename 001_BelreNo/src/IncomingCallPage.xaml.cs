@@ -1,5 +1,4 @@
 using BelreNo.Helper;
-using BelreNo.DaldeTix.Model;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using PCLStorage;

@@ -1,8 +1,6 @@
 using BelreNo.Controls;
-using BelreNo.Handlers.JsonH;
 using BelreNo.Helpers;
 using BelreNo.Pages.BasePages;
-using BelreNo.Pages.PopUp;
 using ExpressShared;
 using Plugin.Connectivity;
 using System;

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelreNo.BindingContext;
-using BelreNo.BindingContext.API;
-using BelreNo.BindingContext.App;
 using BelreNo.Controls;
 using BelreNo.Localization;
 using BelreNo.Pages.BasePages;

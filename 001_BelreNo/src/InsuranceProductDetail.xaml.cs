@@ -1,13 +1,9 @@
 using System;
 using BelreNo.Pages.BasePages;
-using BelreNo.Resx;
 using PCLStorage;
 using Plugin.GoogleAnalytics;
 using Xam.Plugin.TabView;
-using BelreNo.Config;
-using BelreNo.Network;
 using Newtonsoft.Json;
-using BelreNo.InjectionClass;
 using Xamarin.Forms;
 using System.Linq;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using BelreNo.Util;
 using BelreNo.Localization;
 using Xamarin.Forms;
 using System.Runtime.CompilerServices;

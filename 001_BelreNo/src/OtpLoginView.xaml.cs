@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using BelreNo.Controls;
 using BelreNo.Localization;
 using BelreNo.Controls.Popups;
-using BelreNo.Pages.SupportService;
 using BelreNo.Revamp;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Extensions;

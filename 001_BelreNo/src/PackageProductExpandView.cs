@@ -3,7 +3,6 @@ using BelreNo.Controls;
 using BelreNo.Controls.Popups;
 using BelreNo.Pages.MenuPage;
 using BelreNo.Localization;
-using PCL.Helper;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

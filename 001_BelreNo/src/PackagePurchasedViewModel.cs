@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Obbetix.Controls.ObservableCollections;
 using BelreNo.Localization;
 using BelreNo.Services;
 using BelreNo.ViewModels;

@@ -1,7 +1,4 @@
-using BelreNo.Fragments;
 using BelreNo.Pages;
-using BelreNo.Pages.MainHomePage;
-using BelreNo.Views.PopupViews;
 using CarouselView.FormsPlugin.Abstractions;
 using FFImageLoading.Forms;
 using Plugin.GoogleAnalytics;

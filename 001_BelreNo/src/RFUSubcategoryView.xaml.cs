@@ -4,7 +4,6 @@ using BelreNo.Models;
 using BelreNo.Utils;
 using BelreNo.Utils.Extensions;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -12,7 +12,6 @@ using FFImageLoading.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using BelreNo.ViewModels;
-using BelreNo.Resources.dimen;
 using Rg.Plugins.Popup.Services;
 using Plugin.Vibrate.Abstractions;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using BelreNo.Models;
-using BelreNo.Util;
 using BelreNo.ViewModels;
 using System.Collections.Generic;
 using BelreNo.Localization;

@@ -1,7 +1,6 @@
 using BelreNo.Controls.Popups;
 using BelreNo.Localization;
 using BelreNo.Models.User;
-using BelreNo.Network.DAO;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -3,7 +3,6 @@ using System.Linq;
 using BelreNo.Models.Product;
 using BelreNo.Utils.Helpers;
 using BelreNo.ViewModels;
-using BelreNo.ViewModels.Product;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -4,7 +4,6 @@ using BelreNo.Controls;
 using BelreNo.Models.User;
 using BelreNo.Utils.Helpers;
 using BelreNo.ViewModels;
-using BelreNo.ViewModels.Product;
 using FFImageLoading.Work;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using BelreNo.Localization;
 using BelreNo.Models;
-using BelreNo.Util;
 using BelreNo.ViewModels;
 using System;
 using System.Collections.Generic;

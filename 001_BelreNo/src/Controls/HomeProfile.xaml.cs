@@ -16,7 +16,6 @@ using System;
 using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using GoogleAPIClient.UIHelper;
 
 namespace BelreNo.Controls
 {

@@ -11,10 +11,7 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BelreNo.Utils.Helpers;
-using BelreNo.Models.ContentModels;
 using BelreNo.ViewModels;
-using BelreNo.Models.ContentModels.ProductListingModels;
-using BelreNo.ViewModels.ContentViewModels;
 
 namespace BelreNo.Controls
 {

@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using BelreNo.Account;
 using Xamarin.Forms;
-using BelreNo.Products;
 using System.Threading.Tasks;
 using BelreNo;
 using BelreNo.ProductPage;
-using BelreNo.Account.Transactions;
 
 namespace BelreNo.Helpers
 {

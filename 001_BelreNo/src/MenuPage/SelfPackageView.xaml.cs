@@ -1,4 +1,3 @@
-using BelreNo.CustomRenderer;
 using BelreNo.Helpers;
 using BelreNo.Models;
 using BelreNo.Popups;

@@ -1,8 +1,5 @@
 using System;
-using BelreNo.KYC;
-using BelreNo.Libraries;
 using BelreNo.Models;
-using BelreNo.PackageOverview;
 using BelreNo.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

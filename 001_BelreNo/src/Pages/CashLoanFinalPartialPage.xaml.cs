@@ -8,7 +8,6 @@ using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Extensions;
 using System.Threading.Tasks;
 using BelreNo.Models;
-using BelreNo.REST;
 
 namespace BelreNo.Pages
 {

@@ -1,6 +1,5 @@
 using System;
 using BelreNo.Models;
-using BelreNo.Pages.KYC;
 using BelreNo.Services;
 using PCLStorage;
 using Plugin.Media;

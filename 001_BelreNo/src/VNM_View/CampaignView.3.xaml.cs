@@ -1,7 +1,4 @@
 using System;
-using BelreNo.Entities.VNM_Entities;
-using BelreNo.Entities.VNM_Entities.ContractDetailSimplyEntities;
-using BelreNo.VNM_ModelView;
 using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
 using Xamarin.Forms;

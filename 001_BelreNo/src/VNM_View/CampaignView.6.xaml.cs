@@ -1,6 +1,5 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
-using BelreNo.VNM_View.Maps;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Plugin.Connectivity;
@@ -10,12 +9,9 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using Plugin.Vibrate;
-using BelreNo.PgServices;
 using System.IO;
 using System.Runtime.CompilerServices;
-using BelreNo.Model;
 using BelreNo.Services;
-using BelreNo.VNM_Model;
 
 namespace BelreNo.VNM_View
 {

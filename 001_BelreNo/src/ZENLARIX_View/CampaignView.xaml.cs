@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using BelreNo.Customs;
 using BelreNo.Helpers;
 using BelreNo.Localization;
 using BelreNo.Models;
-using BelreNo.Models.CampaignModel;
 using BelreNo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@ using BelreNo.ViewModels;
 using Xamarin.Forms;
 using BelreNo.Controls;
 using BelreNo.Localization;
-using BelreNo.Models.PostpaidCallListModels;
 
 namespace BelreNo.ZENLARIX_View
 {

@@ -9,8 +9,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.Settings;
-using BelreNo.Model;
 using Rg.Plugins.Popup.Extensions;
 using System.Text.RegularExpressions;
 using BelreNo.Localization;

@@ -6,7 +6,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using BelreNo.Data;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

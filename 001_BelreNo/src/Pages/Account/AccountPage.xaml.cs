@@ -4,12 +4,9 @@ using BelreNo.Pages.Account.Views;
 using BelreNo.Pages.Settings;
 using BelreNo.Utils.Localizations;
 using BelreNo.Utils;
-using BelreNo.Utils.NetworkCheckers;
-using BelreNo.Utils.Providers;
 using System;
 using System.Timers;
 using Xamarin.Forms;
-using BelreNo.Utils.AppCenters;
 using Xamarin.Forms.PancakeView;
 
 namespace BelreNo.Pages.Account

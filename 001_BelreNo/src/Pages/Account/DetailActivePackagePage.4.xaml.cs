@@ -1,7 +1,5 @@
 using BelreNo.Controls.Bases;
-using BelreNo.Core.Informations.Commons;
 using BelreNo.Utils;
-using BelreNo.Utils.Commons;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

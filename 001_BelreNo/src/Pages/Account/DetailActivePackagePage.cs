@@ -1,8 +1,6 @@
-using BelreNo.Controllers.Network;
 using BelreNo.Controls.Bases;
 using BelreNo.Utils;
 using BelreNo.ViewModels.Account;
-using BelreNo.Views;
 using Xamanimation;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;

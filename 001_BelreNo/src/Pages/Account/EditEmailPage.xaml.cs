@@ -1,13 +1,11 @@
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Account.ViewModels;
-using BelreNo.ServiceAPI;
 using BelreNo.Utils;
 using Plugin.ImageEdit;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using BelreNo.Utils.Commons;
 
 namespace BelreNo.Pages.Account
 {

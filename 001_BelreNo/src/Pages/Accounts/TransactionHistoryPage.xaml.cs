@@ -7,8 +7,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Internals;
-using BelreNo.Pages.StaticPages;
-using BelreNo.CustomComponents;
 using BelreNo.Pages.BasePages;
 
 namespace BelreNo.Pages.Accounts

@@ -1,5 +1,3 @@
-using BelreNo.CommonClasses;
-using BelreNo.CommonClasses.Helper;
 using BelreNo.Controls;
 using BelreNo.Pages.CashLoan.ViewModels;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using BelreNo.Controls;
 using BelreNo.Controls.Popups;
 using BelreNo.Pages.CashLoan.Controls;
-using BelreNo.Pages.CashLoan.ListItemCells;
 using BelreNo.Pages.CashLoan.Models;
 using BelreNo.Pages.CashLoan.Popups;
 using BelreNo.Pages.CashLoan.ViewModels;

@@ -7,7 +7,6 @@ using BelreNo.Globalization;
 using BelreNo.Pages.CashLoan.CalvoVel;
 using BelreNo.API.CashLoanAPI.ResponseModel;
 using BelreNo.API.CashLoanAPI.RequestModel;
-using BelreNo.CrossCutting;
 using Newtonsoft.Json;
 
 using Xamarin.Forms;

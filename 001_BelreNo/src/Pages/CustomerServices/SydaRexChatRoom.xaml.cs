@@ -2,7 +2,6 @@
  * Builds the chat page from its XAML, binds a new view model that supplies Messages and
  * SendCommand, and reports each appearance to analytics.
  */
-using BelreNo.Models.DtoIn.CustomerServices;
 using BelreNo.ViewModels.Pages.CustomerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,7 +3,6 @@
  * reports a page view each time the page appears.
  */
 using BelreNo.Pages.BasePages;
-using BelreNo.Util.Analytics;
 using BelreNo.ViewModels.Pages.CustomerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

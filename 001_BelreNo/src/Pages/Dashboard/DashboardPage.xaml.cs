@@ -18,20 +18,11 @@ using BelreNo.Controls.Bases;
 using BelreNo.Pages.Dashboard.Views;
 using BelreNo.Pages.Dashboard.ViewModels;
 using BelreNo.Pages.Dashboard.Popups;
-using BelreNo.Pages.Registration.Views;
-using BelreNo.Pages.Pulsa;
-using BelreNo.Pages.Helper;
-using BelreNo.Pages.Order.Views;
 using BelreNo.Pages.Product.Views;
-using BelreNo.Pages.Welratra.Views;
-using BelreNo.Pages.Status.Views;
-using BelreNo.Pages.Registration;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
 using BelreNo.Utils.Converters;
 using BelreNo.Utils.Enums;
-using BelreNo.Utils.Landing;
-using BelreNo.Utils.Entities;
 using BelreNo.Utils.Localizations;
 
 namespace BelreNo.Pages.Dashboard

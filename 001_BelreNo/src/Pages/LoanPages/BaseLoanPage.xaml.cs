@@ -7,9 +7,7 @@ using BelreNo.Pages;
 using BelreNo.Utils.Helpers;
 
 using BelreNo.Localization;
-using BelreNo.Models.CashLoan;
 using BelreNo.Services.API.CashLoan;
-using BelreNo.Utils.DatabaseHandler;
 using Microsoft.AppCenter.Crashes;
 using XamEffects;
 using BelreNo.Extensions;

@@ -7,7 +7,6 @@ using BelreNo.Helpers;
 using BelreNo.Localization;
 using BelreNo.Services.API.CashLoan;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Helpers.Session;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

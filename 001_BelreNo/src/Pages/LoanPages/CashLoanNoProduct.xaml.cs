@@ -1,6 +1,4 @@
-using BelreNo.Badges;
 using BelreNo.Models;
-using BelreNo.ServiceClient;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
 using System;

@@ -17,9 +17,6 @@ using BelreNo.Api;
 using BelreNo.Api.Response;
 using BelreNo.BasePages;
 using BelreNo.Helper;
-using BelreNo.Lib;
-using BelreNo.Pages.RegisterForm;
-using BelreNo.XMLData;
 using static Xamarin.Forms.GridLength;
 using BelreNo;
 

@@ -5,7 +5,6 @@
 using System;
 using BelreNo.Models;
 using BelreNo.Pages.BasePages;
-using BelreNo.Service.Network;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using BelreNo.Pages.BasePages;
 using BelreNo.Resources;
 using BelreNo.Services.API.Frontliner;
-using BelreNo.Utils.Analytics;
 using BelreNo.Utils.Helpers;
 using BelreNo.ViewModels;
 using System;

@@ -11,7 +11,6 @@ using BelreNo.Services;
 using Newtonsoft.Json;
 using FFImageLoading;
 using FFImageLoading.Transformations;
-using BelreNo.Validation;
 using BelreNo.ViewModels;
 
 namespace BelreNo.Pages.MenuPage

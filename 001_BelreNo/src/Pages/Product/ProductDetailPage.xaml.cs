@@ -1,4 +1,3 @@
-using BelreNo.Adapters.DataSources;
 using BelreNo.Pages.Dashboard.Views;
 using BelreNo.Pages.Product.Popups;
 using BelreNo.Pages.Product.ViewModels;

@@ -6,8 +6,6 @@ using BelreNo.Controls.Bases;
 using BelreNo.Models;
 using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Utils;
-using BelreNo.Utils.GoogleAnalytic;
-using BelreNo.Utils.Theme;
 
 namespace BelreNo.Pages.Product
 {

@@ -1,4 +1,3 @@
-using BelreNo.Commons;
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Product.ViewModels;
 using Xamarin.CommunityToolkit.Effects;

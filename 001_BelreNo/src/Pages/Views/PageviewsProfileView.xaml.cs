@@ -4,8 +4,6 @@ using Xamarin.Forms.Xaml;
 using BelreNo.Controls;
 using BelreNo.ViewModels;
 using BelreNo.Pages.BasePages;
-using BelreNo.Pages.Views.Child;
-using BelreNo.Services.Objects;
 using BelreNo.Services;
 using BelreNo.Utils.Converters;
 using ImageButton = BelreNo.Controls.ImageButton;

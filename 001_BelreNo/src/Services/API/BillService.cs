@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using BelreNo.Models;
 using BelreNo.Models.Account.BillPayment;
 using BelreNo.Services.API.Requests;
-using BelreNo.Services.API.Requests.Event;
 using BelreNo.Services.API.Response;
 using BelreNo.Utils;
 

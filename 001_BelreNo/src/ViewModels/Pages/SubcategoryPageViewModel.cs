@@ -6,7 +6,6 @@ using System.Windows.Input;
 using BelreNo.Interfaces;
 using BelreNo.Localization;
 using BelreNo.Services;
-using BelreNo.Services.API_Response;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
 using Xamarin.Forms;

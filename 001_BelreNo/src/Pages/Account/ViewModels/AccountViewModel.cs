@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using BelreNo.Utils.Logger;
 
 namespace BelreNo.Pages.Account.ViewModels
 {

@@ -4,7 +4,6 @@ using System;
 using BelreNo.Utils.Localizations;
 using BelreNo.Utils.ViewModels;
 using Xamarin.Forms;
-using BelreNo.Utils.Logger;
 
 namespace BelreNo.Pages.Account.ViewModels
 {

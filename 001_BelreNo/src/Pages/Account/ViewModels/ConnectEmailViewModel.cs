@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using BelreNo.Utils.Logger;
 
 namespace BelreNo.Pages.Account.ViewModels
 {

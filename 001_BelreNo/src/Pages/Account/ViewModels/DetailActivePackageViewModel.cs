@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
-using BelreNo.Utils.Logger;
 
 namespace BelreNo.Pages.Account.ViewModels
 {

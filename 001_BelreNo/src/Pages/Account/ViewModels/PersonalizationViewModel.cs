@@ -1,7 +1,6 @@
 using BelreNo.Models;
 using BelreNo.Services.API;
 using BelreNo.Utils;
-using BelreNo.Utils.Events;
 using BelreNo.Utils.Localizations;
 using BelreNo.Utils.ViewModels;
 using System;

@@ -3,9 +3,6 @@
  * detail panel below it, which starts hidden and gets its data from the BalanceDetail binding.
  */
 using System;
-using BelreNo.BusinessObject;
-using BelreNo.BusinessObject.DTO;
-using BelreNo.BusinessObject.Linkage;
 using BelreNo.Controls;
 using BelreNo.Pages.BasePages;
 using BelreNo.Resources;

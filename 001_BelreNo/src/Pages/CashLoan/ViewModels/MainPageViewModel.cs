@@ -1,4 +1,3 @@
-using BelreNo.Pages.CashLoan.CashLoanCalculation;
 using BelreNo.Pages.CashLoan.Controls;
 using BelreNo.Pages.CashLoan.Models;
 using BelreNo.Pages.LoanPages;

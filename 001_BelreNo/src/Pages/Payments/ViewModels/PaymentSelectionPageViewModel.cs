@@ -1,10 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using BelreNo.Lib.Consts;
-using BelreNo.Lib.Manager;
 using BelreNo.Models;
-using BelreNo.Repositories.Product;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Extensions;
 using BelreNo.Utils.Helpers;

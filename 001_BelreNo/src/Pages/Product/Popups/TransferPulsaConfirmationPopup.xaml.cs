@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using BelreNo.AppDatas;
 using BelreNo.Models.Product;
-using BelreNo.Models.Validation;
 using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Utils;
 using Rg.Plugins.Popup.Pages;

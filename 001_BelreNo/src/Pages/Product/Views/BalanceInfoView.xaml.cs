@@ -6,12 +6,8 @@
  */
 using BelreNo.Controls;
 using BelreNo.Controls.Bases;
-using BelreNo.Controls.Lib;
 using BelreNo.Extensions;
 using BelreNo.Models;
-using BelreNo.Pages.Pending;
-using BelreNo.Pages.Transaction;
-using BelreNo.Pages.TransactionDetail;
 using BelreNo.Services;
 using BelreNo.Utils;
 using System;

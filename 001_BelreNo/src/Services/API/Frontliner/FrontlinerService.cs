@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelreNo.Utilities;
 using FFImageLoading;
 
 namespace BelreNo.Services.API.Frontliner

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using BelreNo.Pages.Accounts;
-using BelreNo.Pages.Inboxes;
 using BelreNo.Services;
 using BelreNo.Utils;
 using BelreNo.Pages.MenuPage;

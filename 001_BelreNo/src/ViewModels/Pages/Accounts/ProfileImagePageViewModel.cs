@@ -12,12 +12,10 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BelreNo.ViewModels;
-using BelreNo.Globals;
 using BelreNo.Utils.Enums;
 using System.Collections.Generic;
 using BelreNo.Controls.Popups;
 using BelreNo.Models;
-using BelreNo.Pages.Popup;
 using BelreNo.Socials;
 using BelreNo.SocialLogin;
 
