@@ -3,5 +3,6 @@ namespace BelreNo.Utils.Helpers
     public enum FileExtension
     {
         Mp3,
+        MP3 = Mp3,
     }
 }
