@@ -4,7 +4,6 @@ using BelreNo.Helpers;
 using BelreNo.Helpers.Analytic;
 using BelreNo.Helpers.Local;
 using BelreNo.Models;
-using BelreNo.Models.CampaignModel;
 using BelreNo.Models.User;
 using BelreNo.Services.API;
 using BelreNo.Services.API.Account;
@@ -731,13 +730,13 @@ namespace BelreNo
             return GET<ContactUsDetail>(Constant.BASE_API + "api/v1/customercare/storeList/STORE_LIST", true);
         }
 
-        public static Task<CampaignRootMopdel> Get092()
+        public static Task<Models.CampaignModel.CampaignRootMopdel> Get092()
         {
             Settings.APISecure = "1";
 
             const string controller = "api/v1/get092Packages?msisdn=";
 
-            return GET<CampaignRootMopdel>(Constant.BASE_API+ controller + App.Identity?.Msisdn + "&lang=" + (int)App.Identity?.Language+ "&subscriberType=" + App.Identity?.SubscriberType +  "&imei=" + App.Identity?.Imei, true);
+            return GET<Models.CampaignModel.CampaignRootMopdel>(Constant.BASE_API+ controller + App.Identity?.Msisdn + "&lang=" + (int)App.Identity?.Language+ "&subscriberType=" + App.Identity?.SubscriberType +  "&imei=" + App.Identity?.Imei, true);
         }
 
         public static Task<ContactUsDetail> CheckPaymentStatus(string OderId)

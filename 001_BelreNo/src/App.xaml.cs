@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System;
 using BelreNo;
-using BelreNo.Pages.Home;
 using Plugin.Connectivity.Abstractions;
 using Plugin.Connectivity;
 using Plugin.Settings;
@@ -32,16 +31,14 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using System.Diagnostics;
 using System.Net.NetworkInformation;
-using BelreNo.Pages.Menu;
 using BelreNo.ProductPage;
 using FFImageLoading.Forms;
 using BelreNo.Helpers;
 using Xamarin.Forms;
 using BelreNo.Models;
-using BelreNo.Pages.Shake;
 using BelreNo.Localization;
 using BelreNo.SplashAnimation;
-using static BelreNo.Models.User;
+using BelreNo.Models.User;
 using System.Net.Http;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
@@ -55,7 +52,6 @@ using FFImageLoading.Config;
 using Newtonsoft.Json.Linq;
 using BelreNo.Utils.Helpers;
 using static BelreNo.Pages.Chat.PTTAPI;
-using BelreNo.Controls.Helpers;
 using Xamarin.Forms.Xaml;
 using ZXing;
 using ZXing.Net.Mobile.Forms;
@@ -346,7 +342,7 @@ namespace BelreNo
 			// this mode to choose the light category page.
 			if (NativeHelper.IsLowDevice)
 			{
-				Identity.ChangeAppMode(User.UserAppMode.Light);
+				Identity.ChangeAppMode(Models.User.UserAppMode.Light);
 			}
 			Identity.IsRamChecked = true;
 
@@ -608,7 +604,7 @@ namespace BelreNo
                                     // choice is made whether the page is pushed through Root or
                                     // through MainPage.
                                     if (Root != null)
-                                        if (App.Identity.AppMode == User.UserAppMode.Normal)
+                                        if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
                                         {
                                             await Root.Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
                                         }
@@ -617,7 +613,7 @@ namespace BelreNo
                                             await Root.Detail.Navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
                                         }
 
-                                    else if (App.Identity.AppMode == User.UserAppMode.Normal)
+                                    else if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
                                     {
                                         await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
                                     }
@@ -931,7 +927,7 @@ namespace BelreNo
 							{
 								// Only the light page receives the parsed name; the normal page is
 								// given an empty name.
-								if (App.Identity.AppMode == User.UserAppMode.Normal)
+								if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
 								{
 									await navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, ""));
 								}
@@ -1264,6 +1260,50 @@ namespace BelreNo
 		{
 			ExecuteDeepLink(uri);
 			base.OnAppLinkRequestReceived(uri);
+		}
+		/// <summary>
+		/// The entry for a link that arrives as text (a push message, an app link): it goes to
+		/// ExecuteDeepLink. A link given as a path alone is read against DEEPLINK_ENDPOINT2, the
+		/// domain ExecuteDeepLink falls back to.
+		/// </summary>
+		public static void ProceessDeeplink(string link)
+		{
+			try
+			{
+				if (!Uri.TryCreate(link, UriKind.Absolute, out Uri uri))
+					uri = new Uri(new Uri(Constant.DEEPLINK_ENDPOINT2), link);
+				_ = ExecuteDeepLink(uri);
+			}
+			catch (Exception ex)
+			{
+				DebugHelper.WriteLineError(ex, false);
+			}
+		}
+		public static App Instance => (App)Current;
+		public static string ChatbotUrl { get; set; }
+		public static string LeaveMessageUrl { get; set; }
+		public static string KMS3CareUrl { get; set; }
+		public static string HomeMarketUrl { get; set; }
+		/// <summary>
+		/// Reads the app configuration from the server and keeps its chat, leave-message, 3Care and
+		/// web-shop addresses. Runs without being awaited; a failure leaves them as they were.
+		/// </summary>
+		public static async void GetSystemConfig()
+		{
+			try
+			{
+				var config = await SettingServices.GetSystemConfig();
+				if (config == null)
+					return;
+				ChatbotUrl = config.ChatbotUrl;
+				LeaveMessageUrl = config.LeaveMessageUrl;
+				KMS3CareUrl = config.KMS3CareUrl;
+				HomeMarketUrl = config.EcommerceUrl;
+			}
+			catch (Exception ex)
+			{
+				DebugHelper.WriteLineError(ex, false);
+			}
 		}
         public static bool IsLanguageChangefromSettingPage = false;
         public static bool IsFromNapas = false;

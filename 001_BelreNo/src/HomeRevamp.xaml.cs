@@ -6,18 +6,12 @@ using Xamarin.Forms;
 using BelreNo.Localization;
 using BelreNo.Utils;
 using BelreNo.VNM_View;
-using BelreNo.VNM_ViewModel;
-using BelreNo.SQLiteDB;
 using BelreNo.Controls;
 using System.Net.Http;
-using ObbeTixVNM.Model;
 using BelreNo.Pages.MenuPage;
 using BelreNo.Models;
 using Rg.Plugins.Popup.Services;
-using ObbeTixVNM.Helper;
-using BelreNo.Popup;
 
-using ObbeTixVNM.Models;
 using Plugin.Vibrate;
 using System.Linq;
 
@@ -762,7 +756,7 @@ namespace BelreNo
                 }
                 if (data.promotionBalance.totalValue > 0)
                 {
-                  await App.Root.Detail.Navigation.PushAsync(new VNM_View.DetailPromotionView(ProductCategoryEnum.Home, -99, true, "Just For You", false));
+                  await App.Root.Detail.Navigation.PushAsync(new ZENLARIX_View.DetailPromotionView(ProductCategoryEnum.Home, -99, true, "Just For You", false));
 
                 } 
             }
@@ -784,16 +778,16 @@ namespace BelreNo
             {
                 if (App.Identity.SubscriberType.ToLower().Equals("postpaid"))
                 {
-                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new TopupSelection_View());
+                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                 }
                 else if (!string.IsNullOrEmpty(data.deeplinkButton))
                 {
                     GoogleAnalyticService.TrackEvent(this, "Revamp", "Clicked", "Reload");
-                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new TopupSelection_View());
+                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                 }
                 else
                 {
-                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new TopupSelection_View());
+                    ((Application.Current.MainPage as Xamarin.Forms.MasterDetailPage).Detail as NavigationPage).Navigation.PushAsync(new ZENLARIX_View.TopupSelection_View());
                 }
             }
             catch (Exception ex)

@@ -2,10 +2,6 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ExtensionMethods;
-using static BelreNo.Helpers.DownloadHelper;
-using BelreNo.Enumeration;
-using BelreNo.BL;
 using BelreNo.Localization;
 using FFImageLoading.Forms;
 
@@ -13,7 +9,6 @@ using FFImageLoading.Transformations;
 using Rg.Plugins.Popup.Extensions;
 
 using System.Diagnostics;
-using BelreNo.Sendo;
 
 namespace BelreNo
 {

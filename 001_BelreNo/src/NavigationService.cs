@@ -11,21 +11,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BelreNo.Extension;
 using BelreNo.Localization;
 using BelreNo.Pages;
 using BelreNo.Pages.Accounts;
 using BelreNo.Pages.Authentications;
-using BelreNo.Pages.Profiles;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Response;
 using BelreNo.ViewModels;
-using BelreNo.ViewModels.Payment;
 using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
-using static BelreNo.Utils.Helpers.RepeaterViewHelper;
 using Xamarin.Forms;
 
 namespace BelreNo

@@ -4,7 +4,6 @@ using BelreNo.Models;
 using BelreNo.Utils;
 using BelreNo.Utils.Extensions;
 using BelreNo.Utils.Helpers;
-using BelreNo.Utils.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -23,7 +22,7 @@ namespace BelreNo
                 if (newValue is ProductContentPageViewModel subcategory)
                 {
                   webView.InitSubcategory(subcategory);
-                  if (subcategory.ProductList != null && App.Identity.AppMode == User.UserAppMode.Normal)
+                  if (subcategory.ProductList != null && App.Identity.AppMode == Models.User.UserAppMode.Normal)
                   {
                     foreach (ProductViewModel item in subcategory.ProductList)
                     {

@@ -1,7 +1,6 @@
 using BelreNo.Controls.Popups;
 using BelreNo.Localization;
 using BelreNo.Models.User;
-using BelreNo.Network.DAO;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -22,7 +21,7 @@ namespace BelreNo
                 NavigationPage.SetHasNavigationBar(this, false);
                 BindingContext = this;
                 bool isLowDevice = App.NativeHelper.IsLowDevice;
-                var values = Enum.GetValues(typeof(UserLanguage)).Cast<UserLanguage>().ToList();
+                var values = Enum.GetValues(typeof(UserLanguage)).Cast<UserLanguage>().Distinct().ToList();
                 foreach (var userLanguage in values)
                 {
                     LanguagePicker.Items.Add(userLanguage.ToString().ToTitleCase());

@@ -1,6 +1,5 @@
 using System;
 using BelreNo.Models;
-using BelreNo.Pages.KYC;
 using BelreNo.Services;
 using PCLStorage;
 using Plugin.Media;
@@ -126,7 +125,7 @@ namespace BelreNo.SplashAnimation
 
 			if (App.NativeHelper.IsLowDevice)
 			{
-				App.Identity.ChangeAppMode(User.UserAppMode.Light);
+				App.Identity.ChangeAppMode(Models.User.UserAppMode.Light);
 			}
 
 			App.Identity.IsRamChecked = true;

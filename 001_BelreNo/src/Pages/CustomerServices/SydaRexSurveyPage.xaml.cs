@@ -3,7 +3,6 @@
  * reports a page view each time the page appears.
  */
 using BelreNo.Pages.BasePages;
-using BelreNo.Util.Analytics;
 using BelreNo.ViewModels.Pages.CustomerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -13,7 +12,7 @@ namespace BelreNo.Pages.CustomerServices
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SydaRexSurveyPage : NewBasePage
     {
-        public SydaRexSurveyPage() : base(Constant.ProductCategoryEnum.Home)
+        public SydaRexSurveyPage() : base(ProductCategoryEnum.Home)
         {
             InitializeComponent();
             BindingContext = new SydaRexSurveyPageViewModel();

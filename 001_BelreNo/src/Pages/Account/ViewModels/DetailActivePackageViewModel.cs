@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
-using BelreNo.Utils.Logger;
 
 namespace BelreNo.Pages.Account.ViewModels
 {
@@ -88,7 +87,7 @@ namespace BelreNo.Pages.Account.ViewModels
                                     {
                                         UnsubscribeCommand = new Command(() =>
                                         {
-                                            NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () =>
+                                            NavigationService.PushPopup(new ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () =>
                                             {
                                                 UnsubscribeProduct(package.ProductId);
                                             }));

@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using BelreNo.AppDatas;
 using BelreNo.Models.Product;
-using BelreNo.Models.Validation;
 using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Utils;
 using Rg.Plugins.Popup.Pages;
@@ -39,7 +37,7 @@ namespace BelreNo.Pages.Product.Popups
 		{
 			var productInfo = new ProductInfo()
 			{
-				Name = AppPreferences.GetLanguage() == LanguageType.EN ? $"Pulsa {labelNominal.Text} + Biaya kirim Rp500" : $"Balance {labelNominal.Text} + Transfer cost Rp500",
+				Name = (int)AppPreferences.GetLanguage() == (int)LanguageType.EN ? $"Pulsa {labelNominal.Text} + Biaya kirim Rp500" : $"Balance {labelNominal.Text} + Transfer cost Rp500",
 				Price = string.Format(new CultureInfo("id-ID"), "{0:N0}", amount)
 			};
 
