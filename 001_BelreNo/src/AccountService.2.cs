@@ -23,7 +23,7 @@ using Xamarin.Forms;
 
 namespace BelreNo
 {
-    public static class AccountService
+    public partial class AccountService
     {
         /// <summary>
         /// Returns true only when the server answers SUCCESS. A refused terms check, an unactivated

@@ -4,7 +4,7 @@ using BelreNo.Helpers;
 using BelreNo.Helpers.Analytic;
 using BelreNo.Helpers.Local;
 using BelreNo.Models;
-using BelreNo.Models.CampaignModel;
+using static BelreNo.Models.CampaignModel;
 using BelreNo.Models.User;
 using BelreNo.Services.API;
 using BelreNo.Services.API.Account;
@@ -16,7 +16,7 @@ using Xamarin.Forms;
 
 namespace BelreNo
 {
-    public class AccountService : APIService
+    public partial class AccountService : APIService
     {
         public static Task<OTTResponse> OTTCall(string sessionId, string sender, string receiver)
         {
