@@ -127,48 +127,5 @@ namespace BelreNo.Controls
             get { return (bool)GetValue(ExtraButtonVisibilityProperty); }
             set { SetValue(ExtraButtonVisibilityProperty, value); }
         }
-
-        public HomeProfile()
-        {
-            InitializeComponent();
-        }
-
-        void NameTapped(object sender, EventArgs args)
-        {
-            OnNameChange?.Invoke(this, EventArgs.Empty);
-        }
-
-        void BalanceTapped(object sender, EventArgs args)
-        {
-            OnBalanceSent?.Invoke(this, EventArgs.Empty);
-        }
-
-        void RefreshAction(object sender, EventArgs args)
-        {
-            OnRefresh?.Invoke(sender, EventArgs.Empty);
-        }
-
-        void CustomerClassificationTapped(object sender, EventArgs args)
-        {
-            OnCustomerClassificationTapped?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void ButtonClicked(object sender, EventArgs args)
-        {
-            var bindable = (BindableObject)sender;
-            CommandName = (string)bindable.GetValue(Label.TextProperty);
-
-            OnButtonClicked?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void ImageTapped(object sender, EventArgs args)
-        {
-            OnImageTapped?.Invoke(sender, EventArgs.Empty);
-        }
-
-        private void ExtraButtonTapped(object sender, EventArgs e)
-        {
-            OnExtraButtonTapped?.Invoke(sender, e);
-        }
     }
 }

@@ -180,6 +180,8 @@ namespace BelreNo.Controls
 
         public void RefreshAction(object obj, EventArgs e)
         {
+            OnRefresh?.Invoke(obj, EventArgs.Empty);
+
             try
             {
                 LoadingLayout.IsVisible = true;
@@ -191,8 +193,10 @@ namespace BelreNo.Controls
             }
         }
 
-        void ImageTapped(object sender, EventArgs e)
+        public void ImageTapped(object sender, EventArgs e)
         {
+            OnImageTapped?.Invoke(sender, EventArgs.Empty);
+
             try
             {
                 var tappedMenu = sender as Image;
@@ -221,8 +225,13 @@ namespace BelreNo.Controls
             }
         }
 
-        void ButtonClicked(object sender, EventArgs e)
+        public void ButtonClicked(object sender, EventArgs e)
         {
+            var bindable = (BindableObject)sender;
+            CommandName = (string)bindable.GetValue(Label.TextProperty);
+
+            OnButtonClicked?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 var button = sender as Button;
@@ -247,6 +256,8 @@ namespace BelreNo.Controls
 
         private void ExtraButtonTapped(object sender, EventArgs e)
         {
+            OnExtraButtonTapped?.Invoke(sender, e);
+
             if (ExtraButton.ClassId == null)
             {
                 return;
@@ -256,6 +267,8 @@ namespace BelreNo.Controls
 
         void NameTapped(object sender, EventArgs e)
         {
+            OnNameChange?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 if ((StringHelpers.CheckNullOrNot(App.Identity.HomeData.SubscriberName).ToLower().Contains("complete")
@@ -280,6 +293,8 @@ namespace BelreNo.Controls
 
         void CustomerClassificationTapped(object sender, EventArgs e)
         {
+            OnCustomerClassificationTapped?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 App.Root.Navigation.PushPopupAsync(new ImagePopUpWithMessage(App.Identity.HomeData.DescriptionSegmentation, App.Identity.HomeData.TitleSegmentation));
@@ -292,6 +307,8 @@ namespace BelreNo.Controls
 
         void BalanceTapped(object sender, EventArgs e)
         {
+            OnBalanceSent?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 var page = new MainAccountPage(RedirectTo.Card);
