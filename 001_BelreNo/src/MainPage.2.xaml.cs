@@ -14,13 +14,8 @@ namespace BelreNo
 	// Learn more about making custom code visible in the Xamarin.Forms previewer
 	// by visiting https://aka.ms/xamarinforms-previewer
 	[DesignTimeVisible(false)]
-	public partial class MainPage : ContentPage
+	public partial class MainPage : TabbedPage
 	{
-		public MainPage ()
-		{
-			InitializeComponent ();
-		}
-
     
     protected override async void OnAppearing ()
 		{

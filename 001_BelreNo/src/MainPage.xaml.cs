@@ -15,6 +15,7 @@ namespace BelreNo
 
         public MainPage()
         {
+            InitializeComponent();
             if (Device.RuntimePlatform == Device.Android)
             {
                 Children.Add(new BaseNavigationPage(new ZenvezaProductPage())
