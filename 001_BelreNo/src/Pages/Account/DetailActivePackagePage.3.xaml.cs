@@ -11,13 +11,6 @@ namespace BelreNo.Pages.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DetailActivePackagePage : BaseContentPage
     {
-        public DetailActivePackagePage()
-        {
-            InitializeComponent();
-
-            BindingContext = new DetailActivePackageVM();
-        }
-
         private object FindResource(string key)
         {
             if (Resources != null && Resources.TryGetValue(key, out var value))

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Account
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DetailActivePackagePage : BaseContentPage
     {
         static DataTemplate CreateActivePackageTemplate()

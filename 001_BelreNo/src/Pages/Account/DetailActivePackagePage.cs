@@ -1,5 +1,6 @@
 using BelreNo.Controllers.Network;
 using BelreNo.Controls.Bases;
+using BelreNo.Pages.Account.ViewModels;
 using BelreNo.Utils;
 using BelreNo.ViewModels.Account;
 using BelreNo.Views;
@@ -11,22 +12,9 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Account
 {	
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DetailActivePackagePage : BaseContentPage
 	{	
 		#region FIELDS
-        #endregion
-
-        #region CONSTRUCTOR
-        /// <summary>
-        /// Kelas yang digunakan untuk inisialisasi beberapa method 
-        /// yang telah didefinisikan.
-        /// </summary>
-        public DetailActivePackagePage()
-        {
-            InitializeComponent();
-            DoActionLoadComponent();
-        }
         #endregion
 
         #region METHODS
@@ -40,7 +28,7 @@ namespace BelreNo.Pages.Account
         /// </summary>
         private void DoActionLoadComponent()
         {
-            BindingContext = ViewModelLocator.DetailActivePackagePage;
+            BindingContext = new DetailActivePackageViewModel();
         }
         #endregion
     }

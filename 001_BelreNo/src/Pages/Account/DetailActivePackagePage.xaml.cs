@@ -16,6 +16,7 @@ namespace BelreNo.Pages.Account
         public DetailActivePackagePage()
         {
             InitializeComponent();
+            DoActionLoadComponent();
 
             ViewModel.Load();
         }
