@@ -10,7 +10,9 @@ namespace BelreNo.Pages.CashLoan
 {
     public partial class CashLoanStepOneView : BaseContentView
     {
-        protected override void DisplayList(View view, IEnumerable<object> e)
+        View listView;
+
+        protected void DisplayList(View view, IEnumerable<object> e)
         {
             var entry = new Entry { WidthRequest = 5, IsVisible = false };
             var stack = new StackLayout();
@@ -33,11 +35,11 @@ namespace BelreNo.Pages.CashLoan
 
             table.ItemSelected += (listview, item) => {
                 entry.Text = item.SelectedItem as string;
-                if (relativeLayout != null || this.view != null)
-                    relativeLayout.Children.Remove(this.view);
+                if (relativeLayout != null || this.listView != null)
+                    relativeLayout.Children.Remove(this.listView);
             };
 
-            this.view = table;
+            this.listView = table;
         }
     }
 }
