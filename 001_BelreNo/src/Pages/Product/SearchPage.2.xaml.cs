@@ -12,20 +12,9 @@ namespace BelreNo.Pages.Product
 {
     public partial class SearchPage : BaseContentPage
     {
-        CategoryMenuView categoryView;
+        Views.CategoryMenuView categoryView;
         Grid layoutSearchBar;
         SearchEntry entrySearch;
-
-        public SearchPage()
-        {
-            InitializeComponent();
-
-            var viewModel = new SearchViewModel();
-            BindingContext = viewModel;
-
-            categoryView.BindingContext = viewModel;
-            categoryView.UseTitle = true;
-        }
 
         void InitializeComponent()
         {
@@ -62,7 +51,7 @@ namespace BelreNo.Pages.Product
                 Orientation = StackOrientation.Horizontal
             };
             lastSeenItems.SetBinding(BindableLayout.ItemsSourceProperty, "LastSeenProducts");
-            BindableLayout.SetItemTemplate(lastSeenItems, new DataTemplate(LoadLastSeenProductTemplate));
+            BindableLayout.SetItemTemplate(lastSeenItems, new DataTemplate(CreateProductItem));
 
             var lastSeenScroll = new BaseScrollView
             {
@@ -106,7 +95,7 @@ namespace BelreNo.Pages.Product
 
             var searchHistoryItems = new StackLayout { Spacing = 0 };
             searchHistoryItems.SetBinding(BindableLayout.ItemsSourceProperty, "SearchHistory");
-            BindableLayout.SetItemTemplate(searchHistoryItems, new DataTemplate(LoadSearchHistoryTemplate));
+            BindableLayout.SetItemTemplate(searchHistoryItems, new DataTemplate(CreateSearchHistoryItem));
             searchHistoryLayout.Children.Add(searchHistoryItems);
             startLayout.Children.Add(searchHistoryLayout);
 
@@ -145,13 +134,13 @@ namespace BelreNo.Pages.Product
                 Wrap = FlexWrap.Wrap
             };
             interestItems.SetBinding(BindableLayout.ItemsSourceProperty, "ProductsInterest");
-            BindableLayout.SetItemTemplate(interestItems, new DataTemplate(LoadProductInterestTemplate));
+            BindableLayout.SetItemTemplate(interestItems, new DataTemplate(CreateProductItem));
             interestLayout.Children.Add(interestItems);
             startLayout.Children.Add(interestLayout);
 
-            categoryView = new CategoryMenuView();
+            categoryView = new Views.CategoryMenuView();
             categoryView.StyleId = "categoryView";
-            categoryView.SetValue(CategoryMenuView.UseTitleProperty, true);
+            categoryView.SetValue(Views.CategoryMenuView.UseTitleProperty, true);
             startLayout.Children.Add(categoryView);
 
             var startScroll = new BaseScrollView { Content = startLayout };
@@ -177,7 +166,7 @@ namespace BelreNo.Pages.Product
             var keywordItems = new StackLayout { Spacing = 5 };
             Grid.SetRow(keywordItems, 1);
             keywordItems.SetBinding(BindableLayout.ItemsSourceProperty, "AutoCompleteKeywords");
-            BindableLayout.SetItemTemplate(keywordItems, new DataTemplate(LoadAutoCompleteKeywordTemplate));
+            BindableLayout.SetItemTemplate(keywordItems, LoadDataTemplate());
             suggestionGrid.Children.Add(keywordItems);
 
             var loadingView = new LoadingAutoCompleteView();
@@ -248,29 +237,5 @@ namespace BelreNo.Pages.Product
 
         static BindingBase Translate(string key) =>
             new Binding($"[{key}]", BindingMode.OneWay, source: LocalizationResourceManager.Current);
-
-        void OnClearSearchHistoryClicked(object sender, EventArgs e)
-        {
-            var viewModel = (SearchViewModel)BindingContext;
-            viewModel.DeleteSearchHistoryCommand.Execute(null);
-        }
-
-        void OnUpdateProductInterestClicked(System.Object sender, System.EventArgs e)
-        {
-            var viewModel = (SearchViewModel)BindingContext;
-            viewModel.UpdateInterestProductCommand.Execute(e);
-        }
-
-        void OnSearchCompleted(object sender, EventArgs e)
-        {
-            var viewModel = (SearchViewModel)BindingContext;
-            viewModel.SearchCommand.Execute(null);
-        }
-
-        void CancelClicked(object sender, System.EventArgs e)
-        {
-            var viewModel = (SearchViewModel)BindingContext;
-            viewModel.CancelSearchCommand.Execute(null);
-        }
     }
 }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Product
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : BaseContentPage
     {
         private DataTemplate ProductItemTemplate => new DataTemplate(CreateProductItem);
@@ -71,6 +70,34 @@ namespace BelreNo.Pages.Product
 
             nameGrid.Children.Add(nameLabel);
             layout.Children.Add(nameGrid);
+
+            return layout;
+        }
+
+        private View LoadCategoryTemplate()
+        {
+            var layout = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal,
+                Spacing = 20,
+                Padding = new Thickness(25, 15)
+            };
+
+            var tapGesture = new TapGestureRecognizer();
+            tapGesture.Tapped += OnCategorySuggestionTapped;
+            tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            layout.GestureRecognizers.Add(tapGesture);
+
+            var icon = new BaseImage { HeightRequest = 30, WidthRequest = 30, VerticalOptions = LayoutOptions.Center };
+            icon.SetBinding(Image.SourceProperty, "Icon");
+            layout.Children.Add(icon);
+
+            var nameLabel = new BaseLabel();
+            nameLabel.SetBinding(Label.TextProperty, "Name");
+            nameLabel.FontFamily = (string)GetStaticResource("FontBold");
+            nameLabel.VerticalTextAlignment = TextAlignment.Center;
+            nameLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+            layout.Children.Add(nameLabel);
 
             return layout;
         }

@@ -14,9 +14,5 @@ namespace BelreNo.Pages.Product
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : BaseContentPage
     {
-        public SearchPage()
-        {
-            InitializeComponent();
-        }
     }
 }

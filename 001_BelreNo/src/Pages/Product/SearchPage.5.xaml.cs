@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Product
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : BaseContentPage
     {
         #region DataTemplate

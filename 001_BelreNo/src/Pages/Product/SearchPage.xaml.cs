@@ -20,6 +20,12 @@ namespace BelreNo.Pages.Product
         public SearchPage(string keyword = null, bool loadFromCache = false)
 		{
 			InitializeComponent();
+
+            var viewModel = new SearchViewModel();
+            BindingContext = viewModel;
+
+            categoryView.BindingContext = viewModel;
+            categoryView.UseTitle = true;
 			entrySearch.Placeholder = AppPreferences.GetSearchPlaceholder() ?? "Cari paket di welratra+";
             ViewModel.LookForAutoComplete(keyword, loadFromCache);
             ViewModel.Init();
