@@ -40,11 +40,6 @@ namespace BelreNo
 		private Button ThirdRowEntryButton;
 		private Button DeleteRowEntryButton;
 
-		public ShareQuotaPage()
-		{
-			InitializeComponent();
-		}
-
 		private void InitializeComponent()
 		{
 			Title = TranslateText("ShareKuota");
@@ -220,31 +215,7 @@ namespace BelreNo
 			return (Style)Application.Current.Resources[key];
 		}
 
-		void FirstRowEntry_Focused(object sender, FocusEventArgs e)
-		{
-			if (e.IsFocused == true)
-				FirstRowEntrySubContainer.BackgroundColor = Constant.DARK_PROFILE_COLOR;
-			else
-			FirstRowEntrySubContainer.BackgroundColor = Constant.DARK_SUB_PROFILE_COLOR;
-		}
-
-		void SecondRowEntry_Focused(object sender, FocusEventArgs e)
-		{
-			if (e.IsFocused == true)
-				SecondRowEntrySubContainer.BackgroundColor = Constant.DARK_PROFILE_COLOR;
-			else
-			SecondRowEntrySubContainer.BackgroundColor = Constant.DARK_SUB_PROFILE_COLOR;
-		}
-		void ThirdRowEntry_Focused(object sender, FocusEventArgs e)
-		{
-			if (e.IsFocused == true)
-				ThirdRowEntrySubContainer.BackgroundColor = Constant.DARK_PROFILE_COLOR;
-			else
-			ThirdRowEntrySubContainer.BackgroundColor = Constant.DARK_SUB_PROFILE_COLOR;
-		}
-
-
-		private void FirstRowTapGestureRecognizer(object sender, EventArgs e)
+		private void FirstRowContactTapGestureRecognizer(object sender, EventArgs e)
 		{
 			string action = FirstRowEntry_CheckBox.Value;
 			if (action == "1")
@@ -257,7 +228,7 @@ namespace BelreNo
 			}
 		}
 
-		private void SecondRowTapGestureRecognizer(object sender, EventArgs e)
+		private void SecondRowContactTapGestureRecognizer(object sender, EventArgs e)
 		{
 			string action = SecondRowEntry_CheckBox.Value;
 			if (action == "1")
@@ -270,7 +241,7 @@ namespace BelreNo
 			}
 		}
 
-		private void ThirdRowTapGestureRecognizer(object sender, EventArgs e)
+		private void ThirdRowContactTapGestureRecognizer(object sender, EventArgs e)
 		{
 			string action = ThirdRowEntry_CheckBox.Value;
 			if (action == "1")
@@ -283,7 +254,7 @@ namespace BelreNo
 			}
 		}
 
-		private void DeleteRowTapGestureRecognizer(object sender, EventArgs e)
+		private void DeleteRowRemoveQuotaTapGestureRecognizer(object sender, EventArgs e)
 		{
 			string numberShare;
 			TransparentEntry numberEntry;

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShareQuotaPage : ContentPage
     {
         protected override async void OnAppearing()

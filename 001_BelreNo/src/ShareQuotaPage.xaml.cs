@@ -146,7 +146,7 @@ namespace BelreNo
             });
         }
 
-        async Task DeleteRowTapGestureRecognizer(object sender, EventArgs e)
+        async void DeleteRowTapGestureRecognizer(object sender, EventArgs e)
         {
             try
             {
@@ -558,16 +558,28 @@ namespace BelreNo
         void FirstRowEntry_Focused(object sender, FocusEventArgs e)
         {
             Highligher(1);
+            if (e.IsFocused == true)
+                FirstRowEntrySubContainer.BackgroundColor = Constant.DARK_PROFILE_COLOR;
+            else
+            FirstRowEntrySubContainer.BackgroundColor = Constant.DARK_SUB_PROFILE_COLOR;
         }
 
         void SecondRowEntry_Focused(object sender, FocusEventArgs e)
         {
             Highligher(2);
+            if (e.IsFocused == true)
+                SecondRowEntrySubContainer.BackgroundColor = Constant.DARK_PROFILE_COLOR;
+            else
+            SecondRowEntrySubContainer.BackgroundColor = Constant.DARK_SUB_PROFILE_COLOR;
         }
 
         void ThirdRowEntry_Focused(object sender, FocusEventArgs e)
         {
             Highligher(3);
+            if (e.IsFocused == true)
+                ThirdRowEntrySubContainer.BackgroundColor = Constant.DARK_PROFILE_COLOR;
+            else
+            ThirdRowEntrySubContainer.BackgroundColor = Constant.DARK_SUB_PROFILE_COLOR;
         }
     }
 }
