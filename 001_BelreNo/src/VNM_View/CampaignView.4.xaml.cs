@@ -16,7 +16,7 @@ namespace BelreNo.VNM_View
     public partial class CampaignView : ContentPage
     {
 
-        void Handle_Clicked(object sender, System.EventArgs e)
+        void Handle_OfflineProductsClicked(object sender, System.EventArgs e)
         {
             var nextPage = new NavigationPage(new OfflineProductsPage());
             App.Current.MainPage = nextPage;
