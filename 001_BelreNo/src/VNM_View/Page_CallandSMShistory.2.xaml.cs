@@ -55,14 +55,12 @@ namespace BelreNo.VNM_View
 
         #region Constructor
             /// <summary>
-            /// Initializes a new instance of the <see cref="BelreNo.VNM_View.Page_CallandSMShistory"/> class.
+            /// Sets up the history upload of <see cref="BelreNo.VNM_View.Page_CallandSMShistory"/>.
             /// Opens the Call History Page by Default
             /// Sets the height of the List View (Call History and SMS History)
             /// </summary>
-            public Page_CallandSMShistory()
+            void InitHistoryUpload()
             {
-                InitializeComponent();
-
                 Analytics.TrackPage("Page 3.11 - History Upload");
                 activityLayout.IsServiceSpecific = false;
                 BackgroundColor = Color.Transparent;
@@ -355,7 +353,7 @@ namespace BelreNo.VNM_View
                 callHeader.Children.Add(callDivider);
 
                 CallHistoryList.Header = callHeader;
-                CallHistoryList.ItemTemplate = new DataTemplate(new CallItemTemplate { root = this }.LoadDataTemplate);
+                CallHistoryList.ItemTemplate = CreateCallHistoryItemTemplate();
 
                 callGrid.Children.Add(CallHistoryList);
                 callStack.Children.Add(callGrid);
@@ -416,7 +414,7 @@ namespace BelreNo.VNM_View
                 smsHeader.Children.Add(smsDivider);
 
                 SMSHistoryList.Header = smsHeader;
-                SMSHistoryList.ItemTemplate = new DataTemplate(new SmsItemTemplate { root = this }.LoadDataTemplate);
+                SMSHistoryList.ItemTemplate = CreateSmsHistoryItemTemplate();
 
                 SMSHistoryFrame = new Frame
                 {

@@ -1,6 +1,5 @@
 /*
- * Builds the history list's row layout in code and attaches it to the XAML element named View. The
- * constructor loads the XAML, clears the title, then assigns a DataTemplate whose factory returns
+ * Builds the SMS history list's row layout in code: a DataTemplate whose factory returns
  * a disabled ViewCell holding a three-column Grid of bound labels. Items must expose
  * smsSerialText, destinationNumber and timeStampAsString, or those labels stay blank.
  */
@@ -14,13 +13,8 @@ namespace BelreNo.VNM_View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_CallandSMShistory : ContentPage
     {
-        public Page_CallandSMShistory()
+        private static DataTemplate CreateSmsHistoryItemTemplate()
         {
-            // Must run first so that View exists before its ItemTemplate is set below.
-            InitializeComponent();
-
-			Title = "";
-
 		    // The factory runs once for each cell the list creates, so every row gets its own
 		    // labels.
 		    DataTemplate template = new DataTemplate(() =>
@@ -71,7 +65,7 @@ namespace BelreNo.VNM_View
                 cell.View = cellLayout;
 		        return cell;
 		    });
-			View.ItemTemplate = template;
+			return template;
         }
     }
 }

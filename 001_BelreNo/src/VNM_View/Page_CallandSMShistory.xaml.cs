@@ -10,6 +10,7 @@ namespace BelreNo.VNM_View
 		public Page_CallandSMShistory ()
 		{
 			InitializeComponent ();
+			Title = "";
 			NavigationPage.SetHasNavigationBar (this, false);
 			activityLayout.SideMenuHeader.IsVisible = false;
 			SerialNumLabel.Text = Localization.TextResources.SerialNumber;
@@ -160,7 +161,7 @@ namespace BelreNo.VNM_View
 			}
 		}
 
-		void OnSMSTapped(object sender, EventArgs args)
+		void OnSMSHistoryTapped(object sender, EventArgs args)
 		{
 			Navigation.PushAsync(new CallAndSMSHistoryWebPage());
 		}
