@@ -41,7 +41,7 @@ using BelreNo.Models;
 using BelreNo.Pages.Shake;
 using BelreNo.Localization;
 using BelreNo.SplashAnimation;
-using static BelreNo.Models.User;
+using BelreNo.Models.User;
 using System.Net.Http;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;

@@ -7,7 +7,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.Constant.News;
 using BelreNo.Utils.Converters.Product.News;
 using BelreNo.Utils.Helpers;
 

@@ -8,7 +8,6 @@
  */
 using System;
 using Xamarin.Forms;
-using BelreNo.Constant.News;
 using BelreNo.Utils.Converters.Product.News;
 using BelreNo.Utils.Helpers;
 

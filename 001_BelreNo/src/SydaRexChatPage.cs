@@ -7,6 +7,7 @@ using Plugin.Share;
 using Plugin.Share.Abstractions;
 using System.Net;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using BelreNo.Controls.Popups;
 using BelreNo.Localization;
 using System.Linq;

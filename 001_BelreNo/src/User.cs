@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static BelreNo.Models.User;
+using BelreNo.Models.User;
 
 namespace BelreNo
 {
