@@ -127,7 +127,7 @@ namespace BelreNo.Pages
                 });
 
                 Icons.Add("ic_tab_purchase");
-                Children.Add(new ProductPage
+                Children.Add(new Product.ProductPage
                 {
                     Title = TextResources.Buy,
                     IconImageSource = "ic_tab_purchase"

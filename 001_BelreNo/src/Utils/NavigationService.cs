@@ -228,7 +228,7 @@ namespace BelreNo.Utils
                                 NavigationService.BackToHome();
                                 NavigationService.TabbedPage.SwitchTab(1);
 
-                                var productPage = (NavigationService.TabbedPage.Children[1] as ProductPage);
+                                var productPage = (NavigationService.TabbedPage.Children[1] as Pages.Product.ProductPage);
                                 productPage.SwitchTab(id, mainCategoryId);
                             }
                             return;
