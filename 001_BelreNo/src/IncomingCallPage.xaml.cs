@@ -12,6 +12,7 @@ namespace BelreNo {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class IncomingCallPage : BaseCallPage {
 		public IncomingCallPage () {
+			InitializeComponent();
 		}
 	}
 }

@@ -6,6 +6,7 @@ namespace BelreNo
     {
         public MyCallPage()
         {
+            InitializeComponent();
         }
     }
 }

@@ -9,6 +9,7 @@ namespace BelreNo
 	{
 		public MyChatPage()
 		{
+			InitializeComponent();
 		}
 	}
 }

@@ -12,6 +12,7 @@ namespace BelreNo
     {
         public MyContactPage()
         {
+            InitializeComponent();
         }
     }
 }

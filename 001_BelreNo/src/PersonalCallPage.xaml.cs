@@ -7,6 +7,7 @@ namespace BelreNo
     {
         public PersonalCallPage()
         {
+            InitializeComponent();
         }
     }
 }
