@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using FFImageLoading.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using BelreNo.ViewModels;
 using BelreNo.Resources.dimen;
 using Rg.Plugins.Popup.Services;

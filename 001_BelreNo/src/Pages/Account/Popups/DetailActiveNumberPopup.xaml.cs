@@ -6,6 +6,7 @@ using Rg.Plugins.Popup.Pages;
 using BelreNo.Models.Account;
 using Xamarin.Forms.Internals;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using System.Windows.Input;
 using BelreNo.Pages.Account.Popups;
 using BelreNo.Utils.Helpers;

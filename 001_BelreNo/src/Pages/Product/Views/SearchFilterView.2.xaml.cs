@@ -5,6 +5,8 @@ using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
+using BaseButton = BelreNo.Controls.Bases.BaseButton;
+using RadioButtonGroup = Xamarin.Forms.RadioButtonGroup;
 
 namespace BelreNo.Pages.Product.Views
 {
