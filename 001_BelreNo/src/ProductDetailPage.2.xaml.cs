@@ -90,7 +90,7 @@ namespace BelreNo
 				HorizontalOptions = LayoutOptions.StartAndExpand
 			};
 			var wishlistTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-			wishlistTap.Tapped += AddWishList;
+			wishlistTap.Tapped += (sender, e) => AddWishList(sender, (TappedEventArgs)e);
 			wishlistTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "Product.ProductId");
 			btnWishlist.GestureRecognizers.Add(wishlistTap);
 			infoLayout.Children.Add(btnWishlist);
@@ -131,7 +131,7 @@ namespace BelreNo
 			};
 			labelTransferPackage.SetBinding(VisualElement.IsVisibleProperty, "IsTransferable");
 			var transferTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-			transferTap.Tapped += TransferPackageClicked;
+			transferTap.Tapped += (sender, e) => TransferPackageClicked(sender, (TappedEventArgs)e);
 			transferTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Product", source: PRODUCT_PURCHASE_BUTTON));
 			labelTransferPackage.GestureRecognizers.Add(transferTap);
 			contentLayout.Children.Add(labelTransferPackage);
