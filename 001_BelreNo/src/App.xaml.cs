@@ -674,7 +674,7 @@ namespace BelreNo
 						case "notification":
 							if (App.Identity.IsAuthenticated && App.Identity != null)
 							{
-								(Application.Current.MainPage as RootPage).Detail = new BaseNavigationPage(new NotificationPage());
+								(Application.Current.MainPage as RootPage).Detail = new BaseNavigationPage(new Pages.Account.NotificationPage());
 							}
                             GoogleAnalyticService.TrackEvent(null, "Push Notification", "Go To Notification", "Notification");
 
@@ -974,7 +974,7 @@ namespace BelreNo
 						case "notification":
 							if (App.Identity.IsAuthenticated && App.Identity != null)
 							{
-								await navigation.PushAsync(new NotificationPage());
+								await navigation.PushAsync(new Pages.Account.NotificationPage());
 							}
 							break;
 						case "leave-message":

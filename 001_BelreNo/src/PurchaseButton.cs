@@ -280,11 +280,11 @@ namespace BelreNo
                             {
                                 if (Application.Current.MainPage is RootPage)
                                 {
-                                    await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new WebViewPage(urlLink, productPurchased: false));
+                                    await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new WebViewPage(urlLink, false));
                                 }
                                 else
                                 {
-                                    await this.Navigation.PushAsync(new WebViewPage(urlLink, productPurchased: false));
+                                    await this.Navigation.PushAsync(new WebViewPage(urlLink, false));
                                 }
                             }
                             else

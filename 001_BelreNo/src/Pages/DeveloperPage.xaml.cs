@@ -20,7 +20,7 @@ namespace BelreNo.Pages
 
         private void CloseClicked(object sender, EventArgs e)
         {
-            NavigationService.PopModal(true);
+            Utils.NavigationService.PopModal(true);
         }
 
         private void SaveClicked(object sender, EventArgs e)
@@ -31,7 +31,7 @@ namespace BelreNo.Pages
                 ApiService.SetClient(entryApiEndpoint.Text);
             }
 
-            NavigationService.PopModal(true);
+            Utils.NavigationService.PopModal(true);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace BelreNo.Pages
                 // rebuilt.
                 if (!AppPreferences.IsAuthenticated() && CurrentPage is AccountPage)
                 {
-                    await NavigationService.Push(new LoginPage());
+                    await Utils.NavigationService.Push(new Authentication.LoginPage());
                     // The one-second wait comes after the login page is pushed and before the
                     // account tab is left.
                     await Task.Delay(1000);
@@ -168,7 +168,7 @@ namespace BelreNo.Pages
                 if (AppPreferences.IsAuthenticated() == true
                     && !StringHelper.IsEmpty(firebaseToken))
                 {
-                    AccountService.RegisterDevice(firebaseToken);
+                    Services.API.AccountService.RegisterDevice(firebaseToken);
                 }
             }
             catch (Exception ex)

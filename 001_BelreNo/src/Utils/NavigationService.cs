@@ -23,11 +23,11 @@ namespace BelreNo.Utils
     {
         private static bool onProgress;
 
-        public static MainPage TabbedPage
+        public static Pages.MainPage TabbedPage
         {
             get
             {
-                return (Application.Current.MainPage as NavigationPage)?.RootPage as MainPage;
+                return (Application.Current.MainPage as NavigationPage)?.RootPage as Pages.MainPage;
             }
         }
         public static Page CurrentPage
@@ -36,7 +36,7 @@ namespace BelreNo.Utils
             {
                 if (Application.Current.MainPage is NavigationPage navigation)
                 {
-                    if (navigation.CurrentPage is MainPage main)
+                    if (navigation.CurrentPage is Pages.MainPage main)
                         return main.CurrentPage;
 
                     return navigation.CurrentPage;
@@ -88,7 +88,7 @@ namespace BelreNo.Utils
             {
                 foreach (var page in pages)
                 {
-                    if (!(page is MainPage))
+                    if (!(page is Pages.MainPage))
                         Remove(page);
                 }
             }
@@ -194,7 +194,7 @@ namespace BelreNo.Utils
                                 };
 
                                 if (!StringHelper.IsEmpty(id))
-                                    await NavigationService.Push(new ProductDetailPage(id, utmInfo));
+                                    await NavigationService.Push(new Pages.Product.ProductDetailPage(id, utmInfo));
                             }
                             return;
                         }
@@ -240,7 +240,7 @@ namespace BelreNo.Utils
                                 string url = InteractionData.Current.Ecommerce?.HomepageUrl;
                                 if (url == null || StringHelper.IsEmpty(url))
                                 {
-                                    var summary = await AccountService.GetHomeProfile(false);
+                                    var summary = await BelreNo.Services.API.AccountService.GetHomeProfile(false);
                                     if (summary != null)
                                     {
                                         InteractionData.Current.Ecommerce = summary.Ecommerce;
@@ -249,13 +249,13 @@ namespace BelreNo.Utils
                                 }
 
                                 if (!StringHelper.IsEmpty(url))
-                                    await Push(new WebViewPage(url, "Welratra Market"));
+                                    await Push(new Pages.WebViewPage(url, "Welratra Market"));
                             }
                             else
                             {
                                 var ecommerceUrl = AppPreferences.GetEcommerceUrl();
                                 if (ecommerceUrl != null)
-                                    await Push(new WebViewPage(ecommerceUrl, "Welratra Market"));
+                                    await Push(new Pages.WebViewPage(ecommerceUrl, "Welratra Market"));
                             }
 
                             return;
@@ -265,7 +265,7 @@ namespace BelreNo.Utils
                             if (AppPreferences.IsAuthenticated())
                                 await Push(new PurchaseBalancePage());
                             else
-                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new LoginPage()); });
+                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new Pages.Authentication.LoginPage()); });
 
                             return;
                         }
@@ -274,16 +274,16 @@ namespace BelreNo.Utils
                             if (AppPreferences.IsAuthenticated())
                                 await Push(new TransferBalancePage());
                             else
-                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new LoginPage()); });
+                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new Pages.Authentication.LoginPage()); });
 
                             return;
                         }
                     case "/profile":
                         {
                             if (AppPreferences.IsAuthenticated())
-                                await Push(new ProfilePage());
+                                await Push(new Pages.Account.ProfilePage());
                             else
-                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new LoginPage()); });
+                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new Pages.Authentication.LoginPage()); });
 
                             return;
                         }
@@ -305,7 +305,7 @@ namespace BelreNo.Utils
                             if (AppPreferences.IsAuthenticated())
                                 NavigationService.TabbedPage.SwitchTab(2);
                             else
-                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new LoginPage()); });
+                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new Pages.Authentication.LoginPage()); });
 
                             return;
                         }
@@ -319,13 +319,13 @@ namespace BelreNo.Utils
                             if (AppPreferences.IsAuthenticated())
                                 await Push(new NotificationPage());
                             else
-                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new LoginPage()); });
+                                Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Push(new Pages.Authentication.LoginPage()); });
 
                             return;
                         }
                     default:
                         {
-                            var deeplinkInfo = await ProductService.GetDeeplink(uri.AbsolutePath?.Remove(0, 1));
+                            var deeplinkInfo = await BelreNo.Services.API.ProductService.GetDeeplink(uri.AbsolutePath?.Remove(0, 1));
                             if (deeplinkInfo != null && !StringHelper.IsEmpty(deeplinkInfo.Url))
                                 NavigationService.ExecuteDeeplink(new Uri(deeplinkInfo.Url));
 
@@ -346,7 +346,7 @@ namespace BelreNo.Utils
                     if (CurrentPage is ConnectEmailPage connect)
                         connect.SetPassword();
 
-                    if (CurrentPage is ProfilePage profile)
+                    if (CurrentPage is Pages.Account.ProfilePage profile)
                         profile.ReloadPage();
                 }
                 else

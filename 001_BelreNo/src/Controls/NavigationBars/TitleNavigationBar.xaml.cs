@@ -89,7 +89,7 @@ namespace BelreNo.Controls.NavigationBars
 
         void NotificationClicked(object sender, EventArgs e)
         {
-            NavigationService.Push(new NotificationPage(), true);
+            Utils.NavigationService.Push(new NotificationPage(), true);
         }
         void CustomerServiceClicked(object sender, EventArgs e)
         {
@@ -97,7 +97,7 @@ namespace BelreNo.Controls.NavigationBars
             // The pattern match is false for null, so the tap does nothing when no URL is stored.
             if (url is string)
             {
-                NavigationService.Push(new WebViewPage(url, "3Care"), true);
+                Utils.NavigationService.Push(new Pages.WebViewPage(url, "3Care"), true);
             }
         }
     }

@@ -73,7 +73,7 @@ namespace BelreNo.Controls.Popups
         {
             await layoutPopup.TranslateTo(0, layoutPopup.Height, 250);
             
-            await NavigationService.RemovePopup(this);
+            await Utils.NavigationService.RemovePopup(this);
 
             negativeAction?.Invoke();
         }

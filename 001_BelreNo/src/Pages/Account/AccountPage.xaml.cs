@@ -35,7 +35,7 @@ namespace BelreNo.Pages.Account
 
         void OnProfileClicked(object sender, ClickedEventArgs e)
         {
-            NavigationService.Push(new ProfilePage(), true);
+            Utils.NavigationService.Push(new ProfilePage(), true);
         }
 
         void BillInfoClicked(object sender, ClickedEventArgs e)
@@ -43,22 +43,22 @@ namespace BelreNo.Pages.Account
             var subscriptionType = AppPreferences.GetSubscriberType();
             if (subscriptionType.ToLower().Equals("hybrid"))
             {
-                NavigationService.Push(new HybridBillSummaryPage(), true);
+                Utils.NavigationService.Push(new HybridBillSummaryPage(), true);
             }
             else
             {
-                NavigationService.Push(new BillSummaryPage(), true);
+                Utils.NavigationService.Push(new BillSummaryPage(), true);
             }
         }
 
         void OnSettingsClicked(object sender, ClickedEventArgs e)
         {
-            NavigationService.Push(new SettingsPage(), true);
+            Utils.NavigationService.Push(new SettingsPage(), true);
         }
 
         void OnLogoutClicked(object sender, ClickedEventArgs e)
         {
-            NavigationService.PushPopup(new ConfirmationPopup("", TextResources.AreYouSureWantToLogout, TextResources.YesIAmSure, TextResources.Cancel,
+            Utils.NavigationService.PushPopup(new ConfirmationPopup("", TextResources.AreYouSureWantToLogout, TextResources.YesIAmSure, TextResources.Cancel,
                 () => {
                     ViewModel.Logout();
                 }
@@ -67,7 +67,7 @@ namespace BelreNo.Pages.Account
 
         void TransactionHistoryTapped(object sender, EventArgs e)
         {
-            NavigationService.Push(new TransactionHistoryPage(), true);
+            Utils.NavigationService.Push(new TransactionHistoryPage(), true);
         }
 
         void OnViewScrolled(object sender, ScrolledEventArgs e)

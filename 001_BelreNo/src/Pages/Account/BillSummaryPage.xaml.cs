@@ -84,7 +84,7 @@ namespace BelreNo.Pages.Account
                     return;
                 IsLoading = true;
 
-                var invoiceSummaryResponse = await BillService.GetLast3MonthInvoices();
+                var invoiceSummaryResponse = await Services.API.BillService.GetLast3MonthInvoices();
                 if (invoiceSummaryResponse != null)
                 {
                     var invoiceSummaryModel = invoiceSummaryResponse.RptInvoiceSummarys?.Select(x => new InvoiceSummaryViewModel(x)).ToList();
@@ -100,7 +100,7 @@ namespace BelreNo.Pages.Account
                     if (invoiceSummaryModel == null || !invoiceSummaryModel.Any())
                         NoBillLabel.IsVisible = true;
 
-                    var paymentStatus = await BillService.GetPaymentStatus(invoices);
+                    var paymentStatus = await Services.API.BillService.GetPaymentStatus(invoices);
                     if (paymentStatus != null && paymentStatus.Content != null)
                     {
                         foreach (var item in paymentStatus.Content)
@@ -156,12 +156,12 @@ namespace BelreNo.Pages.Account
 
         private void OnBackClicked(object sender, EventArgs e)
         {
-            NavigationService.Pop(true);
+            Utils.NavigationService.Pop(true);
         }
 
         private void HomeIconClicekd(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
+            Utils.NavigationService.BackToHome();
         }
         #endregion
 

@@ -35,14 +35,14 @@ namespace BelreNo.Pages.Account
 
         private void OnSelvirioTapped(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
-            NavigationService.TabbedPage.SwitchTab(2);
+            Utils.NavigationService.BackToHome();
+            Utils.NavigationService.TabbedPage.SwitchTab(2);
         }
 
         private void AddMorePackagesTapped(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
-            NavigationService.TabbedPage.SwitchTab(1);
+            Utils.NavigationService.BackToHome();
+            Utils.NavigationService.TabbedPage.SwitchTab(1);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace BelreNo.Pages.Account
             try
             {
                 HybridInvoiceSummary _selectedBill = e.Item as HybridInvoiceSummary;
-                await Navigation.PushAsync(new HybridBillDetailPage(_selectedBill, Data.BillingName));
+                await Navigation.PushAsync(new BelreNo.HybridBillDetailPage(_selectedBill, Data.BillingName));
             }
             catch (Exception ex)
             {
@@ -103,11 +103,11 @@ namespace BelreNo.Pages.Account
 
         private void OnBackClicked(object sender, EventArgs e)
         {
-            NavigationService.Pop();
+            Utils.NavigationService.Pop();
         }
         private void HomeIconClicekd(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
+            Utils.NavigationService.BackToHome();
         }
     }
 }

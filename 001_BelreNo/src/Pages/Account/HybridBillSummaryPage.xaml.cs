@@ -100,7 +100,7 @@ namespace BelreNo.Pages.Account
 
                 IsLoading = true;
 
-                this.Response = await BillService.GetHybridBills();
+                this.Response = await Services.API.BillService.GetHybridBills();
                 if (this.Response != null)
                 {
                     this.InvoiceList.Clear();
@@ -149,12 +149,12 @@ namespace BelreNo.Pages.Account
         #region Top Navigation Icon Events
         private void OnBackClicked(object sender, EventArgs e)
         {
-            NavigationService.Pop();
+            Utils.NavigationService.Pop();
         }
 
         private void HomeIconClicekd(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
+            Utils.NavigationService.BackToHome();
         }
         #endregion
     }

@@ -17,13 +17,13 @@ namespace BelreNo.Pages.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HybridPaymentPage : BaseContentPage
     {
-        private HybridInvoiceSummary Data;
+        private Models.Account.BillPayment.HybridInvoiceSummary Data;
         private string PackageName;
         public ObservableRangeCollection<PaymentInfo> MethodList = new ObservableRangeCollection<PaymentInfo>();
 
         private bool isLoading;
 
-        public HybridPaymentPage(HybridInvoiceSummary _data, string _packageName)
+        public HybridPaymentPage(Models.Account.BillPayment.HybridInvoiceSummary _data, string _packageName)
         {
             InitializeComponent();
             try
@@ -91,7 +91,7 @@ namespace BelreNo.Pages.Account
                 }
                 IsLoading = true;
                 var tempPaymentMethod = new List<PaymentInfo>();
-                var bodyResult = await PaymentService.GetPaymentMethods();
+                var bodyResult = await Services.API.PaymentService.GetPaymentMethods();
                 if (!(bodyResult is null))
                 {
                     foreach (var (view, index) in bodyResult.Select((view, index) => (view, index)))
@@ -127,13 +127,13 @@ namespace BelreNo.Pages.Account
                 if(amount >= 15000 && amount <= Convert.ToDecimal(MaxPaymentValue.Text))
                 {
                     var selectedMethod = PaymentMethodPicker.SelectedItem as PaymentInfo;
-                    var body = new PaymentDetail
+                    var body = new Models.Account.BillPayment.PaymentDetail
                     {
                         PackageName = PackageName,
                         Amount = amount,
                         TotalBill = Data.CurrentDue.ToAmount(),
-                        Credit = new UserCredit(),
-                        Bill = new Bill(),
+                        Credit = new Models.Account.BillPayment.UserCredit(),
+                        Bill = new Models.Account.BillPayment.Bill(),
                         HybridInvoice = Data,
                         PaymentMethod = MethodList.Where(x => x.Code == selectedMethod.Code).FirstOrDefault()
                     };
@@ -152,12 +152,12 @@ namespace BelreNo.Pages.Account
 
         private void OnBackClicked(object sender, EventArgs e)
         {
-            NavigationService.Pop(true);
+            Utils.NavigationService.Pop(true);
         }
 
         private void HomeIconClicekd(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
+            Utils.NavigationService.BackToHome();
         }
     }
 }

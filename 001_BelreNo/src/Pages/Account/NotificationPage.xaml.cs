@@ -45,7 +45,7 @@ namespace BelreNo.Pages.Account
                     var categoryId = ViewModel.Categories[tabNavigation.SelectedIndex].Id;
                     var typeId = ViewModel.Types[tabType.SelectedIndex].Id;
 
-                    NavigationService.PushPopup(new NotificationMenuPopup(() =>
+                    Utils.NavigationService.PushPopup(new NotificationMenuPopup(() =>
                     {
                         ViewModel.ReadAllNotificationByType(categoryId, typeId);
                     }, () =>
@@ -95,7 +95,7 @@ namespace BelreNo.Pages.Account
                 
                 if (AppConstant.IsDeeplink(itemViewModel.Link))
                 {
-                    NavigationService.ExecuteDeeplink(new Uri(itemViewModel.Link));
+                    Utils.NavigationService.ExecuteDeeplink(new Uri(itemViewModel.Link));
                 }
                 else
                 {

@@ -22,7 +22,7 @@ namespace BelreNo.Pages.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentConfirmationPage : BaseContentPage
     {
-        public PaymentConfirmationPage(PaymentDetail paymentDetail, Bill bill)
+        public PaymentConfirmationPage(Models.Account.BillPayment.PaymentDetail paymentDetail, Models.Account.BillPayment.Bill bill)
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
@@ -67,7 +67,7 @@ namespace BelreNo.Pages.Account
             };
         }
 
-        private async void ExecutePayment(PaymentDetail paymentDetail, Bill bill)
+        private async void ExecutePayment(Models.Account.BillPayment.PaymentDetail paymentDetail, Models.Account.BillPayment.Bill bill)
         {
             string method = paymentDetail.HybridInvoice != null ? "hybrid" : "postpaid";
 
@@ -80,7 +80,7 @@ namespace BelreNo.Pages.Account
                 Name = AppPreferences.GetSubscriberName(),
             };
 
-            var json = await PaymentService.PostpaidGatewayFintech(paymentDetail.PaymentMethod.Code, transactionPostpaidInfo);
+            var json = await Services.API.PaymentService.PostpaidGatewayFintech(paymentDetail.PaymentMethod.Code, transactionPostpaidInfo);
 
             if (json != null)
             {
@@ -90,7 +90,7 @@ namespace BelreNo.Pages.Account
                     {
                         if (paymentDetail?.PaymentMethod?.Code == "17")
                         {
-                            await NavigationService.Push(new WebViewPage(json.Actions.DeeplinkUrl), true);
+                            await Utils.NavigationService.Push(new WebViewPage(json.Actions.DeeplinkUrl), true);
                             return;
 
                         }
@@ -122,7 +122,7 @@ namespace BelreNo.Pages.Account
 
         private async Task<bool> OpenAppAsync(string url) => await Launcher.TryOpenAsync(url);
 
-        private async void ExecuteVirtualPaymentMethods(PaymentDetail paymentDetail, Bill bill)
+        private async void ExecuteVirtualPaymentMethods(Models.Account.BillPayment.PaymentDetail paymentDetail, Models.Account.BillPayment.Bill bill)
         {
             string method = paymentDetail.HybridInvoice != null ? "hybrid" : "postpaid";
 
@@ -140,13 +140,13 @@ namespace BelreNo.Pages.Account
 
             IsBusy = true;
 
-            var jsonVa = await PaymentService.PostpaidPaymentGateway(transactionPostpaidInfo.BillAmount ,transactionPostpaidInfo.Amount, paymentDetail.PaymentMethod.Code, transactionPostpaidInfo.Email, bill.AccountNumber);
+            var jsonVa = await Services.API.PaymentService.PostpaidPaymentGateway(transactionPostpaidInfo.BillAmount ,transactionPostpaidInfo.Amount, paymentDetail.PaymentMethod.Code, transactionPostpaidInfo.Email, bill.AccountNumber);
 
             if (jsonVa != null)
             {
                 if (jsonVa.Status)
                 {
-                    await NavigationService.Push(new VirtualAccountPaymentInfoPage(jsonVa.Data), true);
+                    await Utils.NavigationService.Push(new VirtualAccountPaymentInfoPage(jsonVa.Data), true);
                 }
                 else
                 {
@@ -195,12 +195,12 @@ namespace BelreNo.Pages.Account
 
         void OnBackClicked(System.Object sender, System.EventArgs e)
         {
-            NavigationService.Pop();
+            Utils.NavigationService.Pop();
         }
 
         void HomeIconClicekd(System.Object sender, System.EventArgs e)
         {
-            NavigationService.BackToHome();
+            Utils.NavigationService.BackToHome();
         }
     }
 }

@@ -18,8 +18,8 @@ namespace BelreNo.Pages.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentDetailPage : BaseContentPage
     {
-        private PaymentDetail _paymentDetail;
-        private Bill _bill;
+        private Models.Account.BillPayment.PaymentDetail _paymentDetail;
+        private Models.Account.BillPayment.Bill _bill;
         private bool isLoading;
         public bool IsShow
         {
@@ -43,7 +43,7 @@ namespace BelreNo.Pages.Account
 
 		public ObservableRangeCollection<PaymentInfo> MethodList = new ObservableRangeCollection<PaymentInfo>();
         bool isShow = true;
-        public PaymentDetailPage(PaymentDetail paymentDetail, Bill bill)
+        public PaymentDetailPage(Models.Account.BillPayment.PaymentDetail paymentDetail, Models.Account.BillPayment.Bill bill)
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
@@ -88,7 +88,7 @@ namespace BelreNo.Pages.Account
                 return;
 
             IsLoading = true;
-            var result = await PaymentService.GetPaymentMethods();
+            var result = await Services.API.PaymentService.GetPaymentMethods();
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -159,12 +159,12 @@ namespace BelreNo.Pages.Account
 
         private void OnBackClicked(object sender, EventArgs e)
         {
-            NavigationService.Pop(true);
+            Utils.NavigationService.Pop(true);
         }
 
         private void HomeIconClicekd(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
+            Utils.NavigationService.BackToHome();
         }
 
     }

@@ -100,7 +100,7 @@ namespace BelreNo.Pages.Account
 
         void OnChangePersonalizationClicked(object sender, EventArgs e)
         {
-            NavigationService.Push(new PersonalizationPage(false));
+            Utils.NavigationService.Push(new PersonalizationPage(false));
         }
 
         void OnInteresRemoveClicked(object sender, EventArgs e)

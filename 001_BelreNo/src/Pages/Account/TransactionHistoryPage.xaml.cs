@@ -219,7 +219,7 @@ namespace BelreNo.Pages.Account
                             return;
                         }
 
-                        NavigationService.Push(new ProductDetailPage(context.ProductId, null));
+                        Utils.NavigationService.Push(new Product.ProductDetailPage(context.ProductId, null));
                     }
                 }
             }

@@ -78,7 +78,7 @@ namespace BelreNo.Pages.Authentication
         {
             // The entry is passed on only when it holds an email; otherwise the reset page
             // receives null.
-            NavigationService.Push(new ForgotEmailPasswordPage(StringHelper.IsEmail(ViewModel.PhoneNumberOrEmail) ? ViewModel.PhoneNumberOrEmail : null), true);
+            Utils.NavigationService.Push(new ForgotEmailPasswordPage(StringHelper.IsEmail(ViewModel.PhoneNumberOrEmail) ? ViewModel.PhoneNumberOrEmail : null), true);
         }
 
         void OnGoogleClicked(object sender, System.EventArgs e)

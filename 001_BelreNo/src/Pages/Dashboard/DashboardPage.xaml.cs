@@ -160,18 +160,18 @@ namespace BelreNo.Pages.Dashboard
             {
                 // The step count, 3 before login and 2 after, matches the cases handled by the
                 // step methods; the confirmation popup is pushed on top of this one.
-                NavigationService.PushPopup(stepPopup = new StepHelperPopup(isBeforeLogin ? 3 : 2, scrollView));
+                Utils.NavigationService.PushPopup(stepPopup = new StepHelperPopup(isBeforeLogin ? 3 : 2, scrollView));
                 // Used when the user declines: it marks the tutorial as seen, closes the step
                 // popup and loads the banner.
                 void cancelAction()
                 {
                     SaveProgressTutorial(isBeforeLogin);
-                    NavigationService.RemovePopup(stepPopup);
+                    Utils.NavigationService.RemovePopup(stepPopup);
                     ViewModel.LoadPromoBanner();
                 }
                 if (isBeforeLogin)
                 {
-                    NavigationService.PushPopup(new TutorialConfirmationPopup(() =>
+                    Utils.NavigationService.PushPopup(new TutorialConfirmationPopup(() =>
                     {
                         ExecuteStepsBeforeLogin();
                     }, cancelAction));
@@ -179,7 +179,7 @@ namespace BelreNo.Pages.Dashboard
                 else if (await profileView.Result)
                 {
                     // Reached only when profileView.Result completes true.
-                    NavigationService.PushPopup(new TutorialConfirmationPopup(() =>
+                    Utils.NavigationService.PushPopup(new TutorialConfirmationPopup(() =>
                     {
                         ExecuteStepsAfterLogin();
                     }, cancelAction));
@@ -188,7 +188,7 @@ namespace BelreNo.Pages.Dashboard
                 {
                     // Progress is not saved on this path, so the after-login tutorial is offered
                     // again on a later first appearance.
-                    await NavigationService.RemovePopup(stepPopup);
+                    await Utils.NavigationService.RemovePopup(stepPopup);
                 }
             }
             catch (Exception e)
@@ -232,7 +232,7 @@ namespace BelreNo.Pages.Dashboard
                     break;
             }
             // Pushed after ShowStep on every step, so the popup appears with that step's content.
-            NavigationService.PushPopup(stepPopup);
+            Utils.NavigationService.PushPopup(stepPopup);
             if ((int)await stepPopup.Result == 0)
             {
                 Logger.Send("Next");
@@ -241,7 +241,7 @@ namespace BelreNo.Pages.Dashboard
             else
             {
                 SaveProgressTutorial(isBeforeLogin: true);
-                await NavigationService.RemovePopup(stepPopup);
+                await Utils.NavigationService.RemovePopup(stepPopup);
             }
         }
 
@@ -320,7 +320,7 @@ namespace BelreNo.Pages.Dashboard
             else
             {
                 SaveProgressTutorial(false);
-                await NavigationService.RemovePopup(stepPopup);
+                await Utils.NavigationService.RemovePopup(stepPopup);
             }
         }
 
@@ -345,7 +345,7 @@ namespace BelreNo.Pages.Dashboard
         void OnWelratraMarketClicked(object sender, ClickedEventArgs e)
         {
             // Opens the store through NavigationService's deeplink handling.
-            NavigationService.ExecuteDeeplink(new Uri("http://market.example/officialstore"));
+            Utils.NavigationService.ExecuteDeeplink(new Uri("http://market.example/officialstore"));
         }
 
         /// <summary>

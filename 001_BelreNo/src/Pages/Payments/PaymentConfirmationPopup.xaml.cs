@@ -262,7 +262,7 @@ namespace BelreNo.Pages.Payments
                         {
                             NavigationService.CurrentPage.Navigation.RemovePage(paymentPage);
                         }
-                        App.Root?.RootDetail?.Navigation.PushAsync(new WebViewPage(result.Actions.DeeplinkUrl, false));
+                        App.Root?.RootDetail?.Navigation.PushAsync(new BelreNo.WebViewPage(result.Actions.DeeplinkUrl, false));
                     }
                     else if (await App.NativeHelper.LaunchApp(result.Actions.DeeplinkUrl))
                     {

@@ -24,7 +24,7 @@ namespace BelreNo.Pages.Product
         {
             try
             {
-                NavigationService.Push(new KikidaSelectPackageToSend());
+                Utils.NavigationService.Push(new KikidaSelectPackageToSend());
             }
             catch { }
         }
@@ -34,7 +34,7 @@ namespace BelreNo.Pages.Product
             try
             {
                 var str = TextResources.KikidaConfirmationContactAccess;
-                NavigationService.PushPopup(new ConfirmationPopup("", str, TextResources.KikidaApproveButton123, TextResources.KikidaRejectButton123, async () =>
+                Utils.NavigationService.PushPopup(new ConfirmationPopup("", str, TextResources.KikidaApproveButton123, TextResources.KikidaRejectButton123, async () =>
                 {
                     try
                     {

@@ -81,18 +81,18 @@ namespace BelreNo.Pages.Product
         {
             if (isVoucher && !ViewModel.PaymentStatus)
             {
-                NavigationService.Remove(this);
+                Utils.NavigationService.Remove(this);
                 return;
             }
 
-            NavigationService.BackToHome();
-            (NavigationService.TabbedPage.Children[0] as DashboardPage).RefreshSummaryProfile();
+            Utils.NavigationService.BackToHome();
+            (Utils.NavigationService.TabbedPage.Children[0] as DashboardPage).RefreshSummaryProfile();
         }
 
         private void OnBuyPackageClicked(object sender, EventArgs e)
         {
-            NavigationService.BackToHome();
-            NavigationService.TabbedPage.SwitchTab(1);
+            Utils.NavigationService.BackToHome();
+            Utils.NavigationService.TabbedPage.SwitchTab(1);
         }
 
         private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)

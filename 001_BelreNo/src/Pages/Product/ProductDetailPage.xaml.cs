@@ -93,7 +93,7 @@ namespace BelreNo.Pages.Product
 
                 if (AppConstant.IsDeeplink(url))
                 {
-                    NavigationService.ExecuteDeeplink(new Uri(url));
+                    Utils.NavigationService.ExecuteDeeplink(new Uri(url));
                 }
                 else
                 {
@@ -143,9 +143,9 @@ namespace BelreNo.Pages.Product
             {
                 var e = (TappedEventArgs)(object)ea;
                 if (AppPreferences.IsAuthenticated())
-                    await NavigationService.PushPopup(new AddNumberPopUp(ViewModel.Product));
+                    await Utils.NavigationService.PushPopup(new Popups.AddNumberPopUp(ViewModel.Product));
                 else
-                    Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => NavigationService.Push(new Authentication.LoginPage(), true));
+                    Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => Utils.NavigationService.Push(new Authentication.LoginPage(), true));
             }
             catch (Exception ex)
             {

@@ -40,7 +40,7 @@ namespace BelreNo.Pages.Product
 
         private void OnTransferPulsaClicked(object sender, System.EventArgs e)
         {
-            NavigationService.Push(new TransferBalancePage(), true);
+            Utils.NavigationService.Push(new TransferBalancePage(), true);
         }
 
         private void OnPurchaseDetailViewPropertyChanged(object sender, PropertyChangedEventArgs e)

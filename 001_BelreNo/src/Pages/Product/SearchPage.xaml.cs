@@ -48,8 +48,8 @@ namespace BelreNo.Pages.Product
         {
             var item = sender as BaseLabel;
             var keyword = item.CommandParameter?.ToString();
-            await NavigationService.Push(new SearchResultPage(keyword), true);
-            NavigationService.PopModal(false);
+            await Utils.NavigationService.Push(new SearchResultPage(keyword), true);
+            Utils.NavigationService.PopModal(false);
             AnaltyticsService.LogEvent("Search", "Keyword", keyword);
             AnaltyticsService.LogEvent("search", new Dictionary<string, string>
             {
@@ -95,8 +95,8 @@ namespace BelreNo.Pages.Product
             {
                 var category = args.Parameter as Category;
                 if (!StringHelper.IsEmpty(category.Url))
-                    NavigationService.ExecuteDeeplink(new Uri(category.Url));
-                NavigationService.PopModal(false);
+                    Utils.NavigationService.ExecuteDeeplink(new Uri(category.Url));
+                Utils.NavigationService.PopModal(false);
                 AnaltyticsService.LogEvent("Search", "Category Suggestion", category.Name);
                 AnaltyticsService.LogEvent("search", new Dictionary<string, string>
                 {
@@ -111,8 +111,8 @@ namespace BelreNo.Pages.Product
             var product = args.Parameter as ProductInfoViewModel;
             if (product != null)
             {
-                await NavigationService.Push(new ProductDetailPage(product.Id, (UtmInfo)null), true);
-                NavigationService.PopModal(false);
+                await Utils.NavigationService.Push(new ProductDetailPage(product.Id, (UtmInfo)null), true);
+                Utils.NavigationService.PopModal(false);
                 AnaltyticsService.LogEvent("Search", "Last Seen Product", product.Name);
                 AnaltyticsService.LogEvent("search", new Dictionary<string, string>
                 {
@@ -127,8 +127,8 @@ namespace BelreNo.Pages.Product
             var product = args.Parameter as ProductInfoViewModel;
             if (product != null)
             {
-                await NavigationService.Push(new ProductDetailPage(product.Id, (UtmInfo)null), true);
-                NavigationService.PopModal(false);
+                await Utils.NavigationService.Push(new ProductDetailPage(product.Id, (UtmInfo)null), true);
+                Utils.NavigationService.PopModal(false);
                 AnaltyticsService.LogEvent("Search", "Product Interest", product.Name);
                 AnaltyticsService.LogEvent("search", new Dictionary<string, string>
                 {
@@ -147,8 +147,8 @@ namespace BelreNo.Pages.Product
                 if (history.Count > 5) history.RemoveAt(0);
                 CacheProvider.Save(history, "search_history", "Default");
             }
-            await NavigationService.Push(new SearchResultPage(keyword), true);
-            NavigationService.PopModal(false);
+            await Utils.NavigationService.Push(new SearchResultPage(keyword), true);
+            Utils.NavigationService.PopModal(false);
             AnaltyticsService.LogEvent("Search", "Keyword", keyword);
             AnaltyticsService.LogEvent("search", new Dictionary<string, string>
             {

@@ -73,7 +73,7 @@ namespace BelreNo.Pages.Product
 
         void OnSearchClicked(object sender, System.EventArgs e)
         {
-            NavigationService.PushModal(new SearchPage(keyword, true), false);
+            Utils.NavigationService.PushModal(new SearchPage(keyword, true), false);
         }
 
         void OnFilterSaved(object sender, EventArgs e)

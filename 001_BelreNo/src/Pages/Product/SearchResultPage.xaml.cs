@@ -60,12 +60,12 @@ namespace BelreNo.Pages.Product
 
         private void OnSearchClicked(object sender, EventArgs e)
         {
-            NavigationService.PushModal(new SearchPage(ViewModel.SearchText, true));
+            Utils.NavigationService.PushModal(new SearchPage(ViewModel.SearchText, true));
         }
 
         private void OnSeeMoreClicked(object sender, EventArgs e)
         {
-            NavigationService.Push(new SearchResultMorePage((sender as BaseLabel).CommandParameter as SearchSubcategoryViewModel, ViewModel.SearchText));
+            Utils.NavigationService.Push(new SearchResultMorePage((sender as BaseLabel).CommandParameter as SearchSubcategoryViewModel, ViewModel.SearchText));
         }
 
         private void OnFilterSaved(object sender, EventArgs e)
@@ -107,7 +107,7 @@ namespace BelreNo.Pages.Product
             {
                 var category = t.Parameter as Category;
                 if (!StringHelper.IsEmpty(category.Url))
-                    NavigationService.ExecuteDeeplink(new Uri(category.Url));
+                    Utils.NavigationService.ExecuteDeeplink(new Uri(category.Url));
             }
         }
     }

@@ -69,7 +69,7 @@ namespace BelreNo.Pages.Product
                 {
                     // Shows an explanation first and asks the system for permission only if the
                     // user approves; on Reject nothing else happens.
-                    await NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup("", TextResources.RequestPermissionAccessContact, TextResources.Approve, TextResources.Reject, async () =>
+                    await Utils.NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup("", TextResources.RequestPermissionAccessContact, TextResources.Approve, TextResources.Reject, async () =>
                     {
                         try
                         {
@@ -186,7 +186,7 @@ namespace BelreNo.Pages.Product
 
                         // The popup receives the number as typed, not the stripped copy used for
                         // the checks.
-                        NavigationService.PushPopup(new Pages.Product.Popups.TransferPulsaConfirmationPopup(entryPhoneNumber.Text, nominalAmount));
+                        Utils.NavigationService.PushPopup(new Pages.Product.Popups.TransferPulsaConfirmationPopup(entryPhoneNumber.Text, nominalAmount));
                     }
                     // These checks run even after a successful send, so each invalid field gets
                     // its own message in the same tap.

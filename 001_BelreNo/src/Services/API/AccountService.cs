@@ -15,7 +15,7 @@ namespace BelreNo.Services.API
     {
         public static async Task<SummaryProfile> GetHomeProfile(bool cachePriority = false)
         {
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -25,7 +25,7 @@ namespace BelreNo.Services.API
 
         public static async Task<ApiResponse<UserProfile>> GetProfile()
         {
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -35,7 +35,7 @@ namespace BelreNo.Services.API
 
         public static async Task<SocialAccount> GetSocialAccount()
         {
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -92,7 +92,7 @@ namespace BelreNo.Services.API
             return await Post<BaseModel>("profile/remove-email-social", request);
         }
 
-        public static async Task<User> RegisterDevice(string token)
+        public static async Task<Models.Account.User> RegisterDevice(string token)
         {
             var request = new RegisterDeviceRequest
             {
@@ -101,13 +101,13 @@ namespace BelreNo.Services.API
                 ApnId = token
             };
 
-            return await Post<User>("push-notification/device-id", request);
+            return await Post<Models.Account.User>("push-notification/device-id", request);
         }
         
         public static async Task<ApiResponse<List<TransactionInfo>>> GetTransactionHistory(string category, string status, bool cachePriority = false)
         {
             var router = $"profile/transaction-history?category={category}&status={status}";
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };

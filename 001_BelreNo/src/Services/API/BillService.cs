@@ -22,8 +22,8 @@ namespace BelreNo.Services.API
                 SubscriptionBill = isSubscribe ? 1 : 0
             });
 
-        public static async Task<Bill> PostpaidInfo() => await Post<Bill>("profile/postpaid/get-info", new BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
-        public static async Task<Bill> PostpaidPaid(string accountNumber, decimal amount, string paymentMethod) => await Post<Bill>("profile/postpaid/paid", new
+        public static async Task<Models.Account.BillPayment.Bill> PostpaidInfo() => await Post<Models.Account.BillPayment.Bill>("profile/postpaid/get-info", new Requests.BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
+        public static async Task<Models.Account.BillPayment.Bill> PostpaidPaid(string accountNumber, decimal amount, string paymentMethod) => await Post<Models.Account.BillPayment.Bill>("profile/postpaid/paid", new
         {
             Imei = AppPreferences.GetMsisdn(),
             Manufacturer = App.NativeHelper.UniqueIdentifier,
@@ -36,9 +36,9 @@ namespace BelreNo.Services.API
             PaymentMethod = paymentMethod
         });
 
-        public static async Task<HybridInvoiceResponse> GetHybridBills() => await Post<HybridInvoiceResponse>("hybrid/bills", new BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
+        public static async Task<HybridInvoiceResponse> GetHybridBills() => await Post<HybridInvoiceResponse>("hybrid/bills", new Requests.BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
 
-        public static async Task<InvoiceSummaryResponse> GetLast3MonthInvoices() => await Post<InvoiceSummaryResponse>("invoices/last-3", new BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
+        public static async Task<InvoiceSummaryResponse> GetLast3MonthInvoices() => await Post<InvoiceSummaryResponse>("invoices/last-3", new Requests.BaseRequest { SecretKey = await AppPreferences.GetSecretKey() });
 
         public static async Task<MainBillStatus> GetPaymentStatus(List<string> listIdInvoice)
         {

@@ -8,7 +8,7 @@ namespace BelreNo.Services.API
 {
     public class NotificationService : ApiService
     {
-        public static async Task<NotificationResponse> GetNotifications(bool isGroup = false)
+        public static async Task<Response.NotificationResponse> GetNotifications(bool isGroup = false)
         {
             var request = new NotificationRequest
             {
@@ -17,7 +17,7 @@ namespace BelreNo.Services.API
                 IsGroup = isGroup ? "1" : "0"
             };
 
-            return await Post<NotificationResponse>("notification/get", request);
+            return await Post<Response.NotificationResponse>("notification/get", request);
         }
 
         public static async Task<BaseModel> ReadNotificationById(long id)
@@ -45,7 +45,7 @@ namespace BelreNo.Services.API
         public static async Task<BaseModel> ReadAllNotificationByTypeId(string categoryId, string typeId)
         {
             var router = "notification/read/all?category=" + categoryId + "&type=" + typeId;
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -56,7 +56,7 @@ namespace BelreNo.Services.API
         public static async Task<BaseModel> DeleteAllNotificationByTypeId(string categoryId, string typeId)
         {
             var router = "notification/remove/all?category=" + categoryId + "&type=" + typeId;
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -66,7 +66,7 @@ namespace BelreNo.Services.API
 
         public static async Task<ApiResponse<NotificationHomeResponse>> NotificationHome()
         {
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };

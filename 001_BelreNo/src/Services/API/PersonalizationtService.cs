@@ -11,7 +11,7 @@ namespace BelreNo.Services.API
     {
         public static async Task<ApiResponse<List<InterestInfo>>> GetListPersonalization()
         {
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -23,7 +23,7 @@ namespace BelreNo.Services.API
 
         public static async Task<ApiResponse<List<InterestInfo>>> GetProfilePersonalization()
         {
-            var request = new BaseRequest
+            var request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };

@@ -13,7 +13,7 @@ namespace BelreNo.Services.API
     {
         public static async Task<List<ProductLastPurchase>> GetLastPurchase(bool cachePriority = false)
         {
-            BaseRequest request = new BaseRequest()
+            Requests.BaseRequest request = new Requests.BaseRequest()
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -34,7 +34,7 @@ namespace BelreNo.Services.API
 
         public static async Task<List<ProductInfo>> GetProductVoucher()
         {
-            BaseRequest request = new BaseRequest()
+            Requests.BaseRequest request = new Requests.BaseRequest()
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -43,7 +43,7 @@ namespace BelreNo.Services.API
 
         public static async Task<ApiResponse<List<Category>>> GetCategoryMenu(bool enableCache = false, bool cachePriority = false)
         {
-            BaseRequest request = new BaseRequest()
+            Requests.BaseRequest request = new Requests.BaseRequest()
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -124,7 +124,7 @@ namespace BelreNo.Services.API
             bool cachePriority = false)
         {
 
-            BaseRequest request = new BaseRequest
+            Requests.BaseRequest request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };

@@ -13,7 +13,7 @@ namespace BelreNo.Services.API
     {
         public static async Task<ApiResponse<List<ProductInfo>>> GetPromoBanner()
         {
-            BaseRequest request = new BaseRequest
+            Requests.BaseRequest request = new Requests.BaseRequest
             {
                 SecretKey = await AppPreferences.GetSecretKey()
             };
@@ -21,7 +21,7 @@ namespace BelreNo.Services.API
             return await Post<ApiResponse<List<ProductInfo>>>("recommended/promo", request);
         }
 
-        public static async Task<RecommendedForYouResponse> GetRecommendedProducts(int page = 0, bool showAll = false, bool cachePriority = false)
+        public static async Task<Response.RecommendedForYouResponse> GetRecommendedProducts(int page = 0, bool showAll = false, bool cachePriority = false)
         {
             var param = showAll ? "all" : "";
             
@@ -31,7 +31,7 @@ namespace BelreNo.Services.API
                 SecretKey = await AppPreferences.GetSecretKey(), Page = page,
                 IsFull = (int) AppPreferences.GetAppMode()
             };
-            return await Post<RecommendedForYouResponse>(uri, request, enableCache: true, cachePriority: cachePriority,
+            return await Post<Response.RecommendedForYouResponse>(uri, request, enableCache: true, cachePriority: cachePriority,
                 useTokenFromCache: true);
         }
 

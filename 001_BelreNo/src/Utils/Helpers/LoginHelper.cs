@@ -16,25 +16,25 @@ namespace BelreNo.Utils.Helpers
         {
             if (StringHelpers.IsElleMex(msisdn))
             {
-                await NavigationService.PushPopup(LoadingPopup);
+                await BelreNo.NavigationService.PushPopup(LoadingPopup);
                 //Get OTP from service
                 var resultRequestOtp = await AccountService.GetOTP(msisdn);
-                await NavigationService.RemovePopupPage(LoadingPopup);
+                await BelreNo.NavigationService.RemovePopupPage(LoadingPopup);
                 if (resultRequestOtp != null)
                 {
                     if (resultRequestOtp.Status)
                     {
-                        await NavigationService.PushPopup(new MessagePopup(TextResources.SendOTPMessage));
+                        await BelreNo.NavigationService.PushPopup(new MessagePopup(TextResources.SendOTPMessage));
                     }
                     else
                     {
-                        await NavigationService.PushPopup(new MessagePopup(StringHelpers.IsEmpty(resultRequestOtp.Message) ? TextResources.PleaseCheckYourPhoneNumber : resultRequestOtp.Message));
+                        await BelreNo.NavigationService.PushPopup(new MessagePopup(StringHelpers.IsEmpty(resultRequestOtp.Message) ? TextResources.PleaseCheckYourPhoneNumber : resultRequestOtp.Message));
                         return false;
                     }
                 }
                 else
                 {
-                    await NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
+                    await BelreNo.NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
                     return false;
                 }
             }
@@ -43,9 +43,9 @@ namespace BelreNo.Utils.Helpers
         }
         public static async Task<bool> LoginWithOtp(string msisdn, string otp)
         {
-            await NavigationService.PushPopup(LoadingPopup);
+            await BelreNo.NavigationService.PushPopup(LoadingPopup);
             var resutlLoginOtp = await AccountService.Login(msisdn, otp);
-            await NavigationService.RemovePopupPage(LoadingPopup);
+            await BelreNo.NavigationService.RemovePopupPage(LoadingPopup);
             if (resutlLoginOtp != null)
             {
                 if (resutlLoginOtp.Status)
@@ -54,12 +54,12 @@ namespace BelreNo.Utils.Helpers
                 }
                 else
                 {
-                    await NavigationService.PushPopup(new MessagePopup(resutlLoginOtp.Message));
+                    await BelreNo.NavigationService.PushPopup(new MessagePopup(resutlLoginOtp.Message));
                 }
             }
             else
             {
-                await NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
+                await BelreNo.NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
             }
             return true;
         }
@@ -67,9 +67,9 @@ namespace BelreNo.Utils.Helpers
         //LOGIN SOCIAL ACCOUNT
         public static async Task<bool> LoginWithSocialAccount(CommonUser commonUser)
         {
-            await NavigationService.PushPopup(LoadingPopup);
+            await BelreNo.NavigationService.PushPopup(LoadingPopup);
             var resultSocialLogin = await AccountService.LoginWithSocialMedia(commonUser);
-            await NavigationService.RemovePopupPage(LoadingPopup);
+            await BelreNo.NavigationService.RemovePopupPage(LoadingPopup);
             if (resultSocialLogin != null)
             {
                 if (resultSocialLogin.Status)
@@ -78,13 +78,13 @@ namespace BelreNo.Utils.Helpers
                 }
                 else
                 {
-                    await NavigationService.PushPopup(new MessagePopup(resultSocialLogin.Message));
+                    await BelreNo.NavigationService.PushPopup(new MessagePopup(resultSocialLogin.Message));
                     return false;
                 }
             }
             else
             {
-                await NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
+                await BelreNo.NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
                 return false;
             }
             return true;
@@ -94,9 +94,9 @@ namespace BelreNo.Utils.Helpers
         //LOGIN EMAIL
         public static async Task<bool> LoginWithEmail(string email, string password)
         {
-            await NavigationService.PushPopup(LoadingPopup);
+            await BelreNo.NavigationService.PushPopup(LoadingPopup);
             var resultLoginEmail = await AccountService.LoginWithEmail(email, password);
-            await NavigationService.RemovePopupPage(LoadingPopup);
+            await BelreNo.NavigationService.RemovePopupPage(LoadingPopup);
             if (resultLoginEmail != null)
             {
                 if (resultLoginEmail.Status)
@@ -105,21 +105,21 @@ namespace BelreNo.Utils.Helpers
                 }
                 else
                 {
-                    await NavigationService.PushPopup(new MessagePopup(resultLoginEmail.Message));
+                    await BelreNo.NavigationService.PushPopup(new MessagePopup(resultLoginEmail.Message));
                 }
             }
             else
             {
-                await NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
+                await BelreNo.NavigationService.PushPopup(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
             }
             return true;
         }
         //AUTO LOGIN
         public static async Task<bool> AutoLogin()
         {
-            await NavigationService.PushPopup(LoadingPopup);
+            await BelreNo.NavigationService.PushPopup(LoadingPopup);
             var resultAutoLogin = await AccountService.AutoLogin();
-            await NavigationService.RemovePopupPage(LoadingPopup);
+            await BelreNo.NavigationService.RemovePopupPage(LoadingPopup);
             ExecuteAfterLogin(resultAutoLogin, true);
             return true;
         }
@@ -130,7 +130,7 @@ namespace BelreNo.Utils.Helpers
             {
                 try
                 {
-                    await NavigationService.PushPopup(new LoadingMessagePopup(TextResources.PleaseBePatient));
+                    await BelreNo.NavigationService.PushPopup(new LoadingMessagePopup(TextResources.PleaseBePatient));
 
                     App.Identity.Update(user, !isAutoLogin);
 
@@ -147,11 +147,11 @@ namespace BelreNo.Utils.Helpers
                     {
                         await Task.Delay(2000);
                     }
-                    await NavigationService.PopPopupPage();
+                    await BelreNo.NavigationService.PopPopupPage();
 
                     if (App.Identity.IsAuthenticated)
                     {
-                        App.Current.MainPage = new AfterLoginPage();
+                        App.Current.MainPage = new Pages.Authentications.AfterLoginPage();
                     }
                     else
                     {
@@ -161,7 +161,7 @@ namespace BelreNo.Utils.Helpers
                         }
                         else
                         {
-                            await NavigationService.PushPopup(new MessagePopup(user?.Message));
+                            await BelreNo.NavigationService.PushPopup(new MessagePopup(user?.Message));
                         }
                     }
                 }

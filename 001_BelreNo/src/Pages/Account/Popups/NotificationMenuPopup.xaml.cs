@@ -24,7 +24,7 @@ namespace BelreNo.Pages.Account.Popups
 		/// <summary>
 		/// Each read of this property builds a new Command.
 		/// </summary>
-		public ICommand CloseCommand => new Command(() => NavigationService.RemovePopup(this));
+		public ICommand CloseCommand => new Command(() => Utils.NavigationService.RemovePopup(this));
 		private Action readAllAction;
         private Action deleteAllAction;
 

@@ -54,12 +54,12 @@ namespace BelreNo.Pages.Account.ViewModels
 
             try
             {
-                var response = await AccountService.GetProfile();
+                var response = await Services.API.AccountService.GetProfile();
                 if (response?.Status == true)
                 {
                     Profile = response.Data;
                     Packages = response.Data.Packages?.Select(x => new PackageInfoViewModel(x) { UnsubscribeCommand = new Command(() => {
-                        NavigationService.PushPopup(new ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () => {
+                        Utils.NavigationService.PushPopup(new ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () => {
                             UnsubscribeProduct(x.ProductId);
                         }));
                     })}).ToList();
@@ -93,7 +93,7 @@ namespace BelreNo.Pages.Account.ViewModels
                 if (response?.Status ?? false)
                 {
                     AppPreferences.Clear();
-                    NavigationService.ChangePage(new NavigationPage(new MainPage() { }));
+                    Utils.NavigationService.ChangePage(new NavigationPage(new MainPage() { }));
                 }
             }
             catch (Exception e)
@@ -115,7 +115,7 @@ namespace BelreNo.Pages.Account.ViewModels
 
             try
             {
-                var response = await PaymentService.Unsubscribe(productId);
+                var response = await Services.API.PaymentService.Unsubscribe(productId);
                 if (response?.Status ?? false)
                 {
                     IsLoading = false;

@@ -31,7 +31,7 @@ namespace BelreNo.Pages.Account.ViewModels
                 if (response != null) {
                     if (response.Status)
                     {
-                        await NavigationService.Pop(true);
+                        await Utils.NavigationService.Pop(true);
                         Messenger.SendToast(TextResources.PasswordChangeSuccessfully);
                     }
                     else
@@ -71,7 +71,7 @@ namespace BelreNo.Pages.Account.ViewModels
                 {
                     if (response.Status)
                     {
-                        await NavigationService.Pop(true);
+                        await Utils.NavigationService.Pop(true);
                         Messenger.SendToast(TextResources.PasswordChangeSuccessfully);
                     }
                     else

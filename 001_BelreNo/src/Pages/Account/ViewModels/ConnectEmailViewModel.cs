@@ -69,9 +69,9 @@ namespace BelreNo.Pages.Account.ViewModels
                             CurrentEmail = Email;
                             IsVerified = false;
                             await PopupNavigation.Instance.PushAsync(new EmailVerificationInfoPopup(Email, ResendEmailVerification));
-                            var page = NavigationService.GetNavigation()?.NavigationStack?.FirstOrDefault(x => x is EditEmailPage);
+                            var page = Utils.NavigationService.GetNavigation()?.NavigationStack?.FirstOrDefault(x => x is EditEmailPage);
                             if (page != null)
-                                NavigationService.Remove(page);
+                                Utils.NavigationService.Remove(page);
                             MessagingCenter.Send(this, "LoadProfile");
                         }
                         else
@@ -169,7 +169,7 @@ namespace BelreNo.Pages.Account.ViewModels
                 {
                     if (response.Status)
                     {
-                        await NavigationService.Pop(true);
+                        await Utils.NavigationService.Pop(true);
                         Messenger.SendToast(TextResources.PasswordSuccessfullySet);
                         MessagingCenter.Send(this, "LoadProfile");
                     }

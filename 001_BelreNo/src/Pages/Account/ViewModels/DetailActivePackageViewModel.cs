@@ -53,7 +53,7 @@ namespace BelreNo.Pages.Account.ViewModels
         {
             try
             {
-                var profile = await AccountService.GetProfile();
+                var profile = await Services.API.AccountService.GetProfile();
                 if (profile != null)
                 {
                     if (profile.Data != null)
@@ -88,7 +88,7 @@ namespace BelreNo.Pages.Account.ViewModels
                                     {
                                         UnsubscribeCommand = new Command(() =>
                                         {
-                                            NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () =>
+                                            Utils.NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () =>
                                             {
                                                 UnsubscribeProduct(package.ProductId);
                                             }));
@@ -162,7 +162,7 @@ namespace BelreNo.Pages.Account.ViewModels
 
             try
             {
-                var response = await PaymentService.Unsubscribe(productId);
+                var response = await Services.API.PaymentService.Unsubscribe(productId);
                 if (response?.Status ?? false)
                 {
                     IsLoading = false;

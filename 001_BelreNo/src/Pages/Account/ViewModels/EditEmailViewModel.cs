@@ -30,12 +30,12 @@ namespace BelreNo.Pages.Account.ViewModels
 
         private void EditEmailAction(object obj)
         {
-            NavigationService.Push(new ConnectEmailPage(Email, false));
+            Utils.NavigationService.Push(new ConnectEmailPage(Email, false));
         }
 
         private void EditPasswordAction(object obj)
         {
-            NavigationService.Push(new ChangeEmailPasswordPage());
+            Utils.NavigationService.Push(new ChangeEmailPasswordPage());
         }
     }
 }

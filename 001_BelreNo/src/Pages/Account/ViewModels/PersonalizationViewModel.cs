@@ -71,11 +71,11 @@ namespace BelreNo.Pages.Account.ViewModels
                         if (response.Status)
                         {
                             if (IsLogin)
-                                NavigationService.ChangePage(new NavigationPage(new MainPage()));
+                                Utils.NavigationService.ChangePage(new NavigationPage(new MainPage()));
                             else
                             {
-                                await NavigationService.Pop(true);
-                                if (NavigationService.CurrentPage is ProfilePage page)
+                                await Utils.NavigationService.Pop(true);
+                                if (Utils.NavigationService.CurrentPage is ProfilePage page)
                                     page.ReloadPage();
                             }
                         }

@@ -99,7 +99,7 @@ namespace BelreNo.Pages.Account.Views
         {
             if(Profile == null) return;
             
-            NavigationService.PushPopup(new DetailActiveNumberPopup(Profile));
+            Utils.NavigationService.PushPopup(new DetailActiveNumberPopup(Profile));
         }
         
         #endregion

@@ -51,7 +51,7 @@ namespace BelreNo.Pages.Account.Views
 
         private void OnSeeDetailsTapped(object sender, EventArgs e)
         {
-            NavigationService.Push(new DetailActivePackagePage(), true);
+            Utils.NavigationService.Push(new DetailActivePackagePage(), true);
         }
 
         private void BaseLabel_Clicked(object sender, EventArgs e)

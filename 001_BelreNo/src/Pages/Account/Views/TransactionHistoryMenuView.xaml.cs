@@ -26,7 +26,7 @@ namespace BelreNo.Pages.Account.Views
         /// </summary>
         private void TransactionHistoryTapped(object sender, EventArgs e)
         {
-            NavigationService.Push(new TransactionHistoryPage(), true);
+            Utils.NavigationService.Push(new TransactionHistoryPage(), true);
         }
     }
 }

@@ -79,7 +79,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
                 {
                     if (result.Status)
                     {
-                        await NavigationService.Pop();
+                        await Utils.NavigationService.Pop();
                         Messenger.SendToast(TextResources.ForgotPasswordLinkSent);
                     }
                     else

@@ -118,7 +118,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
                 {
                     if (result.Status)
                     {
-                        await NavigationService.Push(new OneTimePasswordPage(PhoneNumberOrEmail));
+                        await Utils.NavigationService.Push(new OneTimePasswordPage(PhoneNumberOrEmail));
                     }
                     else
                     {
@@ -161,7 +161,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
                         // Saving and navigation are both awaited in order. If saving throws,
                         // navigation and analytics are skipped and the exception is only logged.
                         await AppPreferences.SaveUser(result);
-                        await NavigationService.Push(new PersonalizationPage(true), false);
+                        await Utils.NavigationService.Push(new PersonalizationPage(true), false);
                         
                         AnaltyticsService.LogEvent("Login", "Method", media);
                         // The same login is logged twice: once under "Login" with a single
@@ -197,13 +197,13 @@ namespace BelreNo.Pages.Authentication.ViewModels
             {
                 // The shared field is used as the email address here. A result with a false Status
                 // surfaces its message like the social-media path.
-                User result = await AuthService.LoginWithEmail(PhoneNumberOrEmail, password);
+                Models.Account.User result = await AuthService.LoginWithEmail(PhoneNumberOrEmail, password);
                 if (result != null)
                 {
                     if (result.Status)
                     {
                         await AppPreferences.SaveUser(result);
-                        await NavigationService.Push(new PersonalizationPage(true), false);
+                        await Utils.NavigationService.Push(new PersonalizationPage(true), false);
 
                         AnaltyticsService.LogEvent("Login", "Method", "Email");
                         AnaltyticsService.LogEvent("login", new System.Collections.Generic.Dictionary<string, string> { { "method", "Email" } });
@@ -234,7 +234,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
 
             if (url != null)
             {
-                NavigationService.Push(new WebViewPage(url), true);
+                Utils.NavigationService.Push(new WebViewPage(url), true);
                 
             }
         }

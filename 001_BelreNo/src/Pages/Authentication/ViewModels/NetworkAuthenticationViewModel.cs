@@ -112,7 +112,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
                     {
                         case VersionUpdateType.Optional:
                         case VersionUpdateType.Required:
-                            await NavigationService.PushPopup(new UpdateVersionPopup(response.UpdateType,
+                            await Utils.NavigationService.PushPopup(new UpdateVersionPopup(response.UpdateType,
                                 () =>
                                 {
                                     Launcher.TryOpenAsync(response.Link);
@@ -189,7 +189,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
             {
                 LoadingMessage = TextResources.CheckZenvezaNetworkConnection;
 
-                User data = await AuthService.AutoLogin();
+                Models.Account.User data = await AuthService.AutoLogin();
 
                 if (data?.Status == true)
                 {
@@ -246,12 +246,12 @@ namespace BelreNo.Pages.Authentication.ViewModels
 
             Action action = new Action(() =>
             {
-                NavigationService.ChangePage(new Xamarin.Forms.NavigationPage(new MainPage()));
+                Utils.NavigationService.ChangePage(new Xamarin.Forms.NavigationPage(new MainPage()));
             });
 
             if (isLoggedIn && !AppPreferences.IsTermAndConditionAgreed())
             {
-                await NavigationService.PushModal(new TermAndConditionPage(action));
+                await Utils.NavigationService.PushModal(new TermAndConditionPage(action));
             }
             else
             {
@@ -276,7 +276,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
 
         internal void OpenDeveloperPage()
         {
-            NavigationService.PushModal(new DeveloperPage());
+            Utils.NavigationService.PushModal(new DeveloperPage());
         }
 
         #endregion Methods

@@ -119,7 +119,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
                         await AppPreferences.SaveUser(data);
 
                         // Navigate to personalization page.
-                        await NavigationService.Push(new PersonalizationPage(true), false);
+                        await Utils.NavigationService.Push(new PersonalizationPage(true), false);
 
                         AnaltyticsService.LogEvent("Login", "Method", "Phone Number");
 

@@ -74,7 +74,7 @@ namespace BelreNo.Pages.CashLoan.ViewModels
             // and a null or empty URL shows a toast instead of a page.
             if (!string.IsNullOrEmpty(CashLoanStatus.RepaymentInfoUrl))
             {
-                await NavigationService.PushPage(new WebViewPage(CashLoanStatus.RepaymentInfoUrl, false));
+                await NavigationService.PushPage(new BelreNo.WebViewPage(CashLoanStatus.RepaymentInfoUrl, false));
             }
             else
             {
@@ -86,7 +86,7 @@ namespace BelreNo.Pages.CashLoan.ViewModels
         {
             if (!string.IsNullOrEmpty(CashLoanStatus.LoanInfoUrl))
             {
-                await NavigationService.PushPage(new WebViewPage(CashLoanStatus.LoanInfoUrl, false));
+                await NavigationService.PushPage(new BelreNo.WebViewPage(CashLoanStatus.LoanInfoUrl, false));
             }
             else
             {
@@ -98,7 +98,7 @@ namespace BelreNo.Pages.CashLoan.ViewModels
         {
             if (!string.IsNullOrEmpty(CashLoanStatus.LoanAgreementUrl))
             {
-                await NavigationService.PushPage(new WebViewPage(CashLoanStatus.LoanAgreementUrl, false));
+                await NavigationService.PushPage(new BelreNo.WebViewPage(CashLoanStatus.LoanAgreementUrl, false));
             }
             else
             {

@@ -23,14 +23,14 @@ namespace BelreNo.Pages.Dashboard.Popups
 
         private async void OnPositiveButtonClicked(object sender, EventArgs e)
         {
-            await NavigationService.RemovePopup(this);
+            await Utils.NavigationService.RemovePopup(this);
 
             positiveAction?.Invoke();
         }
 
         private void OnNegativeButtonClicked(object sender, EventArgs e)
         {
-            NavigationService.RemovePopup(this);
+            Utils.NavigationService.RemovePopup(this);
 
             negativeAction?.Invoke();
         }

@@ -21,7 +21,7 @@ namespace BelreNo.Pages.Dashboard.Views
         {
             var url = AppPreferences.GetPurchaseSimCardUrl();
             // A null address makes the tap do nothing, with no message shown.
-            if (url != null) NavigationService.Push(new WebViewPage(url, null), true);
+            if (url != null) Utils.NavigationService.Push(new WebViewPage(url, null), true);
         }
     }
 }

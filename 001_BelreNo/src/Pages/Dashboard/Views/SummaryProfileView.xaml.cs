@@ -34,12 +34,12 @@ namespace BelreNo.Pages.Dashboard.Views
 
         private void OnBuyClicked(object sender, System.EventArgs e)
         {
-            NavigationService.Push(new ProductDetailPage(ViewModel.Product.Id), true);
+            Utils.NavigationService.Push(new Product.ProductDetailPage(ViewModel.Product.Id), true);
         }
 
         private void OnSeeDetailClicked(object sender, System.EventArgs e)
         {
-            NavigationService.Push(new DetailActivePackagePage(), true);
+            Utils.NavigationService.Push(new DetailActivePackagePage(), true);
         }
 
         private void OnBalanceTapped(object sender, System.EventArgs e)
@@ -49,12 +49,12 @@ namespace BelreNo.Pages.Dashboard.Views
 
         private void OnSelvirioTapped(object sender, System.EventArgs e)
         {
-            NavigationService.TabbedPage.SwitchTab(2);
+            Utils.NavigationService.TabbedPage.SwitchTab(2);
         }
 
         private void OnGoToProductDetailTapped(object sender, System.EventArgs e)
         {
-            NavigationService.Push(new ProductDetailPage(ViewModel.Product.Id), true);
+            Utils.NavigationService.Push(new Product.ProductDetailPage(ViewModel.Product.Id), true);
         }
     }
 }

@@ -59,13 +59,13 @@ namespace BelreNo.Pages.Product.Popups
                         IsNotValid = false;
                         Product.TargetMsisdn = txtZenvezaNumber.Text;
                         CacheProvider.Save(txtZenvezaNumber.Text, "PreviousTransferredNumber");
-                        var response = await ProductService.TransferMyPackageRequestOtp(txtZenvezaNumber.Text, Product.GetProduct().Price, Product.Id);
+                        var response = await Services.API.ProductService.TransferMyPackageRequestOtp(txtZenvezaNumber.Text, Product.GetProduct().Price, Product.Id);
                         if (response != null)
                         {
                             if (response.Status)
                             {
                                 Messenger.SendToast(response.Message);
-                                await NavigationService.PushPopup(new TransferConfirmationPopUp(Product));
+                                await Utils.NavigationService.PushPopup(new TransferConfirmationPopUp(Product));
                             }
                             else
                             {
@@ -95,7 +95,7 @@ namespace BelreNo.Pages.Product.Popups
         {
             try
             {
-                NavigationService.RemovePopup(this);
+                Utils.NavigationService.RemovePopup(this);
             }
             catch (Exception ex)
             {

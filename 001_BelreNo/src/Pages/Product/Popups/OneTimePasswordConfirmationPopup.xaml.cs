@@ -71,7 +71,7 @@ namespace BelreNo.Pages.Product.Popups
             ViewModel.Result?.TrySetResult(false);
             // The hardware back path lets the base class close the pop-up, but this path removes
             // it directly through NavigationService.
-            NavigationService.RemovePopup(this);
+            Utils.NavigationService.RemovePopup(this);
         }
 
         /// <summary>

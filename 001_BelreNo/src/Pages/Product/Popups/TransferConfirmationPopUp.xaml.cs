@@ -49,12 +49,12 @@ namespace BelreNo.Pages.Product.Popups
                     return;
                 }
                 var product = BindingContext as ProductInfoViewModel;
-                var data = await ProductService.TransferMyPackageWithOtp(product.TargetMsisdn, product.GetProduct().Price, product.Id, entryOtp.Text);
+                var data = await Services.API.ProductService.TransferMyPackageWithOtp(product.TargetMsisdn, product.GetProduct().Price, product.Id, entryOtp.Text);
                 if (data != null)
                 {
                     if (data.Status)
                     {
-                        await NavigationService.PushPopup(new PaymentSuccessPopup(product.GetProduct().Vendors?.FirstOrDefault()?.PriceList?.FirstOrDefault()));
+                        await Utils.NavigationService.PushPopup(new PaymentSuccessPopup(product.GetProduct().Vendors?.FirstOrDefault()?.PriceList?.FirstOrDefault()));
                     }
                     else
                     {
@@ -76,7 +76,7 @@ namespace BelreNo.Pages.Product.Popups
         {
             try
             {
-                await NavigationService.RemovePopup(this);
+                await Utils.NavigationService.RemovePopup(this);
             }
             catch (Exception ex)
             {
@@ -89,7 +89,7 @@ namespace BelreNo.Pages.Product.Popups
             entryOtp.Text = "";
 
             var product = BindingContext as ProductInfoViewModel;
-            var data = await ProductService.TransferMyPackageRequestOtp(product.TargetMsisdn, product.Price, product.Id);
+            var data = await Services.API.ProductService.TransferMyPackageRequestOtp(product.TargetMsisdn, product.Price, product.Id);
             if (data != null)
             {
                 if (data.Status)

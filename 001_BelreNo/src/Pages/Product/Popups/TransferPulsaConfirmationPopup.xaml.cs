@@ -31,7 +31,7 @@ namespace BelreNo.Pages.Product.Popups
 
 		void OnCancelClicked(object sender, EventArgs e)
 		{
-			NavigationService.RemovePopup(this);
+			Utils.NavigationService.RemovePopup(this);
 		}
 
 
@@ -47,8 +47,8 @@ namespace BelreNo.Pages.Product.Popups
 			productInfoViewModel.TargetMsisdn = targetMsisdn;
 			productInfoViewModel.IsKikipu = true;
 
-			NavigationService.Push(new PaymentResultPage(productInfoViewModel));
-			await NavigationService.RemovePopup(this);
+			Utils.NavigationService.Push(new PaymentResultPage(productInfoViewModel));
+			await Utils.NavigationService.RemovePopup(this);
 		}
 	}
 }

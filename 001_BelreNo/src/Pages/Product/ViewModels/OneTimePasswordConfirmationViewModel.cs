@@ -61,7 +61,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.RequestOtpTransferPulsa(targetMsisdn, amount);
+                var result = await Services.API.ProductService.RequestOtpTransferPulsa(targetMsisdn, amount);
                 if (result?.Status ?? false)
                 {
                     StartTimer();
@@ -91,7 +91,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.TransferPulsaWithOtp(targetMsisdn, amount, otp);
+                var result = await Services.API.ProductService.TransferPulsaWithOtp(targetMsisdn, amount, otp);
                 if (result == null)
                 {
                     ErrorMessage = TextResources.UnableToConnectTryAgain;
@@ -99,7 +99,7 @@ namespace BelreNo.Pages.Product.ViewModels
                 else if (result.Status == true)
                 {
                     Result?.TrySetResult(true);
-                    NavigationService.PopPopup();
+                    Utils.NavigationService.PopPopup();
                 }
                 else
                 {
@@ -113,7 +113,7 @@ namespace BelreNo.Pages.Product.ViewModels
                 Logger.SendExecption(e, nameof(SubmitOtpConfirmation));
 
                 Result?.TrySetResult(false);
-                NavigationService.PopPopup();
+                Utils.NavigationService.PopPopup();
             }
             finally
             {

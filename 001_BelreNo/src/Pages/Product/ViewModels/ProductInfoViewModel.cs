@@ -318,7 +318,7 @@ namespace BelreNo.Pages.Product.ViewModels
         #region Action
         private void ProductDetailAction(object obj)
         {
-            NavigationService.Push(new ProductDetailPage(this));
+            Utils.NavigationService.Push(new ProductDetailPage(this));
         }
 
         private async void GoToPaymentSelectionAction(object obj)
@@ -332,7 +332,7 @@ namespace BelreNo.Pages.Product.ViewModels
                         await ExecuteRedeem();
                     }
 
-                    NavigationService.ExecuteDeeplink(new Uri(product.DeeplinkUrl));
+                    Utils.NavigationService.ExecuteDeeplink(new Uri(product.DeeplinkUrl));
                     return;
                 }
 
@@ -345,7 +345,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
                     if (product.IsInAppBrowser == 1)
                     {
-                        await NavigationService.Push(new WebViewPage(product.RedirectUrl));
+                        await Utils.NavigationService.Push(new WebViewPage(product.RedirectUrl));
                     }
                     else
                     {
@@ -361,11 +361,11 @@ namespace BelreNo.Pages.Product.ViewModels
 
                 if (AppPreferences.IsAuthenticated())
                 {
-                    await NavigationService.Push(new PaymentMethodPage(this));
+                    await Utils.NavigationService.Push(new PaymentMethodPage(this));
                 }
                 else
                 {
-                    Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { NavigationService.Push(new Authentication.LoginPage()); });
+                    Messenger.SendSnackBar(TextResources.PleaseLoginUsingZenvezaNumberToContinue, TextResources.Login, () => { Utils.NavigationService.Push(new Authentication.LoginPage()); });
                 }
             }
             catch (Exception ex)
@@ -376,7 +376,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
         private void PurchaseConfirmationAction(object obj)
         {
-            NavigationService.PushPopup(new PaymentConfirmationPopup(this));
+            Utils.NavigationService.PushPopup(new PaymentConfirmationPopup(this));
         }
 
         /// <summary>
@@ -401,7 +401,7 @@ namespace BelreNo.Pages.Product.ViewModels
                     if (price > 0)
                     {
                         var otpConfrimartionPopup = new OneTimePasswordConfirmationPopup(TargetMsisdn, price);
-                        await NavigationService.PushPopup(otpConfrimartionPopup);
+                        await Utils.NavigationService.PushPopup(otpConfrimartionPopup);
                         var otpResult = await otpConfrimartionPopup.Result;
 
                         return otpResult ? PaymentStatusType.Success : PaymentStatusType.Failed;
@@ -461,7 +461,7 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var purchasedProduct = await PaymentService.Purchase(this, selectedVendor, selectedPrice, Utm);
+                var purchasedProduct = await Services.API.PaymentService.Purchase(this, selectedVendor, selectedPrice, Utm);
 
                 if (purchasedProduct is null)
                 {
@@ -492,7 +492,7 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var response = await PaymentService.GetFintechPaymentInfo(this, selectedVendor, selectedPrice, null, Utm);
+                var response = await Services.API.PaymentService.GetFintechPaymentInfo(this, selectedVendor, selectedPrice, null, Utm);
 
                 if (response is null)
                 {
@@ -503,7 +503,7 @@ namespace BelreNo.Pages.Product.ViewModels
                 {
                     if (SelectedPayment.Code == "17")
                     {
-                        await NavigationService.Push(new WebViewPage(response.Actions.DeeplinkUrl, SelectedPayment.Name));
+                        await Utils.NavigationService.Push(new WebViewPage(response.Actions.DeeplinkUrl, SelectedPayment.Name));
                         return true;
                     }
 
@@ -563,14 +563,14 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var response = await PaymentService.GetVirtualAccountPaymentInfo(this, selectedVendor, selectedPrice, Utm);
+                var response = await Services.API.PaymentService.GetVirtualAccountPaymentInfo(this, selectedVendor, selectedPrice, Utm);
 
                 if (response is null)
                 {
                     return false;
                 }
 
-                await NavigationService.Push(new VirtualAccountPaymentInfoPage(response.Data), false);
+                await Utils.NavigationService.Push(new VirtualAccountPaymentInfoPage(response.Data), false);
 
                 return true;
             }
@@ -583,7 +583,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
         private async Task<bool> ExecutePaymentGateway()
         {
-            await NavigationService.Push(new WebViewPage($"{AppConstant.API_ENDPOINT}{PaymentService.GeneratePaymentGatewayUrl(this, selectedVendor, selectedPrice, Utm)}", SelectedPayment.Name));
+            await Utils.NavigationService.Push(new WebViewPage($"{AppConstant.API_ENDPOINT}{Services.API.PaymentService.GeneratePaymentGatewayUrl(this, selectedVendor, selectedPrice, Utm)}", SelectedPayment.Name));
 
             return true;
         }

@@ -29,7 +29,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
         private void GoToSubcategoryAction(object obj)
         {
-            NavigationService.Push(new ProductPerSubcategoryPage(Id, Name));
+            Utils.NavigationService.Push(new ProductPerSubcategoryPage(Id, Name));
         }
     }
 }

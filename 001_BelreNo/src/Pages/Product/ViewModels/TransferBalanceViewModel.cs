@@ -92,16 +92,16 @@ namespace BelreNo.Pages.Product.ViewModels
             if (infoWording == null)
                 return;
 
-            NavigationService.PushPopup(new TermAndConditionPopup(infoWording.Title, infoWording.Description, () =>
+            Utils.NavigationService.PushPopup(new TermAndConditionPopup(infoWording.Title, infoWording.Description, () =>
             {
                 if (AppPreferences.IsTermAndConditionTermAndConditionTransferPulsaAgreed())
                     return;
                 AppPreferences.SetTermAndConditionTransferPulsaAnsweer(true);
-                NavigationService.PopPopup();
+                Utils.NavigationService.PopPopup();
             }, () => {
                 if (AppPreferences.IsTermAndConditionTermAndConditionTransferPulsaAgreed())
                     return;
-                NavigationService.Pop(true);
+                Utils.NavigationService.Pop(true);
             }));
         }
     }

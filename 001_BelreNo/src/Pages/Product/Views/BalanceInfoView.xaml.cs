@@ -35,20 +35,20 @@ namespace BelreNo.Pages.Product.Views
         {
             // An existing PurchaseBalancePage anywhere in the stack is reused rather than stacking
             // a second copy.
-            if (NavigationService.GetNavigation().NavigationStack.Where(x =>
+            if (Utils.NavigationService.GetNavigation().NavigationStack.Where(x =>
             {
                 return x is PurchaseBalancePage;
             }).Any())
             {
                 // Every page of any other type is collected, including pages below the purchase
                 // page, so removing them leaves only purchase pages in the stack.
-                var items = NavigationService.GetNavigation().NavigationStack.Where(x => x.GetType() != typeof(PurchaseBalancePage)).ToArray();
+                var items = Utils.NavigationService.GetNavigation().NavigationStack.Where(x => x.GetType() != typeof(PurchaseBalancePage)).ToArray();
 
-                NavigationService.Remove(items);
+                Utils.NavigationService.Remove(items);
             }
             else
             {
-                NavigationService.Push(new PurchaseBalancePage(), true);
+                Utils.NavigationService.Push(new PurchaseBalancePage(), true);
             }
         }
 

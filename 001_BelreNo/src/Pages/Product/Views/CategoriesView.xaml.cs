@@ -84,7 +84,7 @@ namespace BelreNo.Pages.Product.Views
                     var data = obj as Models.Product.Category;
                     if(data.Id == -99)
                     {
-                        NavigationService.PushPopup(new CategoryMenuPopup());
+                        Utils.NavigationService.PushPopup(new CategoryMenuPopup());
                     }
                     else
                     {
@@ -95,9 +95,9 @@ namespace BelreNo.Pages.Product.Views
                             var popup = Rg.Plugins.Popup.Services.PopupNavigation.Instance?.PopupStack?.FirstOrDefault(x => x is CategoryMenuPopup);
                             if(popup != null)
                             {
-                                NavigationService.RemovePopup(popup);
+                                Utils.NavigationService.RemovePopup(popup);
                             }
-                            NavigationService.ExecuteDeeplink(new Uri(data.Url));
+                            Utils.NavigationService.ExecuteDeeplink(new Uri(data.Url));
                             // Two events are logged: one with category, action and label strings,
                             // and one named category that carries the entry's name and Url.
                             AnaltyticsService.LogEvent("Category", "Clicked", data.Name);

@@ -183,7 +183,7 @@ namespace BelreNo.Pages.Product.Views
                 // package-selection pages are then removed, which returns the user to the page
                 // below them.
                 InteractionData.Current.SelectedKikida = Product;
-                NavigationService.Remove(NavigationService
+                Utils.NavigationService.Remove(Utils.NavigationService
                     .GetNavigation()
                     ?.NavigationStack
                     ?.Where(x => x is ProductDetailPage || x is KikidaSelectPackageToSend)
