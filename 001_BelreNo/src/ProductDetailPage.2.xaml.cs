@@ -18,6 +18,26 @@ namespace BelreNo
 {
 	public partial class ProductDetailPage : ContentPage
 	{
+		private NavigationRenderer nav;
+		private AbsoluteLayout FullscreenLayout;
+		private StackLayout ProductDetailLayout;
+		private CachedImage BANNER_PICTURE;
+		private Image BANNER_PICTURE_PLAY;
+		private CachedImage PRODUCT_PICTURE;
+		private Image btnWishlist;
+		private RatingStars PRODUCT_RATING;
+		private PurchaseButton PRODUCT_PURCHASE_BUTTON;
+		private Label labelTransferPackage;
+		private ContentLabel DescriptionCollapseLabel;
+		private Label DescriptionExpandLabel;
+		private StackLayout MoreButtonContainer;
+		private Label MoreButton;
+		private Label downloadtext;
+		private Image DownloadButton;
+		private ProductDetailViewWeb HowToWebView;
+		private StackLayout VwUpSell;
+		private VideoWebView BANNER_VIDEO;
+
 		private void InitializeComponent()
 		{
 			var rootGrid = new Grid { RowSpacing = 0 };

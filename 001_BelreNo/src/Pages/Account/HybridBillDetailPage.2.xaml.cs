@@ -11,6 +11,27 @@ namespace BelreNo.Pages.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class HybridBillDetailPage : BaseContentPage
 	{
+		private BaseImage button;
+		private BaseImage buttonHome;
+		private Label HeaderLabel;
+		private Label MonthLabel;
+		private Label MonthValueLabel;
+		private Label ThisMonthLabel;
+		private Label ThisMonthValueLabel;
+		private Label OutstandingLabel;
+		private Label OutstandingValueLabel;
+		private Label TotalBillLabel;
+		private Label TotalBillValueLabel;
+		private Label DueDateLabel;
+		private Label DueDateValueLabel;
+		private Label UsageDetailLabel;
+		private Label DateLabel;
+		private Label PackageLabel;
+		private Label NominalLabel;
+		private ListView UsageListView;
+		private Button EmailButton;
+		private Button PayButton;
+
 		public HybridBillDetailPage ()
 		{
 			InitializeComponent ();
@@ -48,6 +69,16 @@ namespace BelreNo.Pages.Account
 
 			stack.Children.Add (label);
 			return stack;
+		}
+
+		void OnBackClicked(object sender, System.EventArgs e)
+		{
+			Utils.NavigationService.Pop();
+		}
+
+		void HomeIconClicekd(object sender, System.EventArgs e)
+		{
+			Utils.NavigationService.BackToHome();
 		}
 	}
 }

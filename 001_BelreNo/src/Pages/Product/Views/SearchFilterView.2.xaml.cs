@@ -12,6 +12,10 @@ namespace BelreNo.Pages.Product.Views
 {
     public partial class SearchFilterView : PancakeView
     {
+        private PancakeView layoutFilter;
+        private Grid layoutHeaderFilter;
+        private Grid layoutHeaderTitle;
+
         private void InitializeComponent()
         {
             layoutFilter = this;
