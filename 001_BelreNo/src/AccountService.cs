@@ -4,7 +4,7 @@ using BelreNo.Helpers;
 using BelreNo.Helpers.Analytic;
 using BelreNo.Helpers.Local;
 using BelreNo.Models;
-using static BelreNo.Models.CampaignModel;
+using BelreNo.Models.CampaignModel;
 using BelreNo.Models.User;
 using BelreNo.Services.API;
 using BelreNo.Services.API.Account;

@@ -7,6 +7,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using BelreNo.Constant.News;
 using BelreNo.Utils.Converters.Product.News;
 using BelreNo.Utils.Helpers;
 

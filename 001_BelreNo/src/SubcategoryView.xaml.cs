@@ -8,6 +8,7 @@
  */
 using System;
 using Xamarin.Forms;
+using BelreNo.Constant.News;
 using BelreNo.Utils.Converters.Product.News;
 using BelreNo.Utils.Helpers;
 

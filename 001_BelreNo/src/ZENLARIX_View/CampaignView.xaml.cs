@@ -5,7 +5,7 @@ using BelreNo.Customs;
 using BelreNo.Helpers;
 using BelreNo.Localization;
 using BelreNo.Models;
-using static BelreNo.Models.CampaignModel;
+using BelreNo.Models.CampaignModel;
 using BelreNo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

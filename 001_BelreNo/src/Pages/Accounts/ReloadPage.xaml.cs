@@ -6,15 +6,8 @@
  */
 using System;
 using BelreNo.Controls;
-using BelreNo.Entities.Response.Other;
-using BelreNo.Entities.Response.Product;
-using BelreNo.Logics;
 using BelreNo.Pages.BasePages;
-using BelreNo.Pages.Bill;
 using BelreNo.Pages.Product;
-using BelreNo.Pages.Promo;
-using BelreNo.Pages.Transactions;
-using BelreNo.Pages.General;
 using BelreNo.ViewModels.Pages.Accounts;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;

@@ -69,7 +69,7 @@ namespace BelreNo.Pages.Product
                 {
                     // Shows an explanation first and asks the system for permission only if the
                     // user approves; on Reject nothing else happens.
-                    await Utils.NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup("", TextResources.RequestPermissionAccessContact, TextResources.Approve, TextResources.Reject, async () =>
+                    await NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup("", TextResources.RequestPermissionAccessContact, TextResources.Approve, TextResources.Reject, async () =>
                     {
                         try
                         {

@@ -88,7 +88,7 @@ namespace BelreNo.Pages.Account.ViewModels
                                     {
                                         UnsubscribeCommand = new Command(() =>
                                         {
-                                            Utils.NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () =>
+                                            NavigationService.PushPopup(new Controls.Popups.ConfirmationPopup(TextResources.AreYouSureWantToUnsubscribe, TextResources.ByUnsubscribingYourDataPlanWillNotBeRenewed, TextResources.Continue, TextResources.Cancel, () =>
                                             {
                                                 UnsubscribeProduct(package.ProductId);
                                             }));
