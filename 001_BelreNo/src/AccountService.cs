@@ -15,7 +15,7 @@ using Xamarin.Forms;
 
 namespace BelreNo
 {
-    public class AccountService : APIService
+    public partial class AccountService : APIService
     {
         public static Task<OTTResponse> OTTCall(string sessionId, string sender, string receiver)
         {

@@ -15,6 +15,26 @@ namespace BelreNo
 {
 	public partial class ProductDetailPage : ContentPage
 	{
+		private NavigationRenderer nav;
+		private AbsoluteLayout FullscreenLayout;
+		private StackLayout ProductDetailLayout;
+		private CachedImage BANNER_PICTURE;
+		private Image BANNER_PICTURE_PLAY;
+		private CachedImage PRODUCT_PICTURE;
+		private Image btnWishlist;
+		private RatingStars PRODUCT_RATING;
+		private PurchaseButton PRODUCT_PURCHASE_BUTTON;
+		private Label labelTransferPackage;
+		private ContentLabel DescriptionCollapseLabel;
+		private Label DescriptionExpandLabel;
+		private StackLayout MoreButtonContainer;
+		private Label MoreButton;
+		private Label downloadtext;
+		private Image DownloadButton;
+		private ProductDetailViewWeb HowToWebView;
+		private StackLayout VwUpSell;
+		private VideoWebView BANNER_VIDEO;
+
 		private void InitializeComponent()
 		{
 			var rootGrid = new Grid { RowSpacing = 0 };
@@ -87,7 +107,7 @@ namespace BelreNo
 				HorizontalOptions = LayoutOptions.StartAndExpand
 			};
 			var wishlistTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-			wishlistTap.Tapped += AddWishList;
+			wishlistTap.Tapped += (sender, e) => AddWishList(sender, (TappedEventArgs)e);
 			wishlistTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "Product.ProductId");
 			btnWishlist.GestureRecognizers.Add(wishlistTap);
 			infoLayout.Children.Add(btnWishlist);
@@ -128,7 +148,7 @@ namespace BelreNo
 			};
 			labelTransferPackage.SetBinding(VisualElement.IsVisibleProperty, "IsTransferable");
 			var transferTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
-			transferTap.Tapped += TransferPackageClicked;
+			transferTap.Tapped += (sender, e) => TransferPackageClicked(sender, (TappedEventArgs)e);
 			transferTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Product", source: PRODUCT_PURCHASE_BUTTON));
 			labelTransferPackage.GestureRecognizers.Add(transferTap);
 			contentLayout.Children.Add(labelTransferPackage);

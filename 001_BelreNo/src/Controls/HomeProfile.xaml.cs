@@ -179,6 +179,8 @@ namespace BelreNo.Controls
 
         public void RefreshAction(object obj, EventArgs e)
         {
+            OnRefresh?.Invoke(obj, EventArgs.Empty);
+
             try
             {
                 LoadingLayout.IsVisible = true;
@@ -190,8 +192,10 @@ namespace BelreNo.Controls
             }
         }
 
-        void ImageTapped(object sender, EventArgs e)
+        public void ImageTapped(object sender, EventArgs e)
         {
+            OnImageTapped?.Invoke(sender, EventArgs.Empty);
+
             try
             {
                 var tappedMenu = sender as Image;
@@ -220,8 +224,13 @@ namespace BelreNo.Controls
             }
         }
 
-        void ButtonClicked(object sender, EventArgs e)
+        public void ButtonClicked(object sender, EventArgs e)
         {
+            var bindable = (BindableObject)sender;
+            CommandName = (string)bindable.GetValue(Label.TextProperty);
+
+            OnButtonClicked?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 var button = sender as Button;
@@ -246,6 +255,8 @@ namespace BelreNo.Controls
 
         private void ExtraButtonTapped(object sender, EventArgs e)
         {
+            OnExtraButtonTapped?.Invoke(sender, e);
+
             if (ExtraButton.ClassId == null)
             {
                 return;
@@ -255,6 +266,8 @@ namespace BelreNo.Controls
 
         void NameTapped(object sender, EventArgs e)
         {
+            OnNameChange?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 if ((StringHelpers.CheckNullOrNot(App.Identity.HomeData.SubscriberName).ToLower().Contains("complete")
@@ -279,6 +292,8 @@ namespace BelreNo.Controls
 
         void CustomerClassificationTapped(object sender, EventArgs e)
         {
+            OnCustomerClassificationTapped?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 App.Root.Navigation.PushPopupAsync(new ImagePopUpWithMessage(App.Identity.HomeData.DescriptionSegmentation, App.Identity.HomeData.TitleSegmentation));
@@ -291,6 +306,8 @@ namespace BelreNo.Controls
 
         void BalanceTapped(object sender, EventArgs e)
         {
+            OnBalanceSent?.Invoke(this, EventArgs.Empty);
+
             try
             {
                 var page = new MainAccountPage(RedirectTo.Card);

@@ -186,7 +186,7 @@ namespace BelreNo.Pages.Product
 
                         // The popup receives the number as typed, not the stripped copy used for
                         // the checks.
-                        NavigationService.PushPopup(new Pages.Product.Popups.TransferPulsaConfirmationPopup(entryPhoneNumber.Text, nominalAmount));
+                        Utils.NavigationService.PushPopup(new Pages.Product.Popups.TransferPulsaConfirmationPopup(entryPhoneNumber.Text, nominalAmount));
                     }
                     // These checks run even after a successful send, so each invalid field gets
                     // its own message in the same tap.

@@ -5,11 +5,17 @@ using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
+using BaseButton = BelreNo.Controls.Bases.BaseButton;
+using RadioButtonGroup = Xamarin.Forms.RadioButtonGroup;
 
 namespace BelreNo.Pages.Product.Views
 {
     public partial class SearchFilterView : PancakeView
     {
+        private PancakeView layoutFilter;
+        private Grid layoutHeaderFilter;
+        private Grid layoutHeaderTitle;
+
         private void InitializeComponent()
         {
             layoutFilter = this;
