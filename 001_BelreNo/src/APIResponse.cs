@@ -1,9 +1,13 @@
 namespace BelreNo
 {
-    public class APIResponse<T>
+    public class APIResponse
     {
         public string Message { get; set; }
         public bool Status { get; set; }
+    }
+
+    public class APIResponse<T> : APIResponse
+    {
         public T Data { get; set; }
     }
 }

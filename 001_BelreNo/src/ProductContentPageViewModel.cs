@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 
 namespace BelreNo
 {
-    public class ProductContentPageViewModel
+    public class ProductContentPageViewModel : BaseModel
     {
         private string EMPTY_LABEL = "N/A";
         private ProductCategory _category;
