@@ -190,6 +190,8 @@ namespace BelreNo
         public List<Product> UpSell { get; set; }
         public int isTransferable { get; set; }
         public int? campaign { get; set; }
+        public bool IsArticle { get; set; }
+        public UtmModel Utm { get; set; }
 
         public event PropertyChangedEventHandler PropertyChanged;
 

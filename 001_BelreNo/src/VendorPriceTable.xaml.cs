@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BelreNo.Models;
-using BelreNo.Models.Product.Vendor;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

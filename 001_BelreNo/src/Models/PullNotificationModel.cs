@@ -8,6 +8,6 @@ namespace BelreNo.Models
 {
     public class PullNotificationModel : BaseModel
     {
-        [JsonProperty("listOfPromo")] public List<Product> ListOfPromo { get; set; }
+        [JsonProperty("listOfPromo")] public List<BelreNo.Product> ListOfPromo { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace BelreNo.Models
 {
     public class ValtaNia : BaseModel
     {
-        [JsonProperty("bannerList")] public List<Product> BannerList { get; set; }
+        [JsonProperty("bannerList")] public List<BelreNo.Product> BannerList { get; set; }
         [JsonProperty("tabList")] public List<ZalneVikModel> TabList { get; set; }
     }
 }

@@ -19,7 +19,6 @@ using Plugin.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static BelreNo.Models.CampaignModel;
-using static BelreNo.Models.faqModel;
 
 
 

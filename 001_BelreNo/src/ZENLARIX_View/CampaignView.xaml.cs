@@ -9,8 +9,6 @@ using BelreNo.Models.CampaignModel;
 using BelreNo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BelreNo.Models.ProductArticleModel;
-using static BelreNo.Models.ProductModel;
 
 namespace BelreNo.ZENLARIX_View
 {

@@ -10,6 +10,7 @@ using BelreNo.Services.API.Request;
 using BelreNo.Services.API.Response;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
+using TransactionFintechAction = BelreNo.Actions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Threading.Tasks;

@@ -283,7 +283,7 @@ namespace BelreNo.Pages.BasePages
         {
             try
             {
-                var command = (e as TappedEventArgs)?.Parameter as Product;
+                var command = (e as TappedEventArgs)?.Parameter as BelreNo.Product;
                 if (command != null)
                 {
                     NavigationService.PushPage(new ProductDetailPage(new ProductViewModel(command, _category)));

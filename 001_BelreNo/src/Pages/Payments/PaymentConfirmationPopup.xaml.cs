@@ -26,14 +26,14 @@ namespace BelreNo.Pages.Payments
         readonly IFacebookAnalytic facebookAnalytic;
         bool isCampaign = false;
         bool isBuyTapped = false;
-        Product product;
+        BelreNo.Product product;
         ProductVendor selectedVendor;
         ProductVendorPrice selectedVendorPrice;
         ProductPayment selectedPayment;
         public static bool isRecentPurchased = false;
         bool isInsurance = false;
         InsuranceCreateRequest insuranceCreateRequest;
-        public PaymentConfirmationPopup(Product product, ProductVendor selectedVendor, ProductVendorPrice selectedVendorPrice, ProductPayment selectedPayment, bool isInsurance = false, InsuranceCreateRequest insuranceCreateRequest = null)
+        public PaymentConfirmationPopup(BelreNo.Product product, ProductVendor selectedVendor, ProductVendorPrice selectedVendorPrice, ProductPayment selectedPayment, bool isInsurance = false, InsuranceCreateRequest insuranceCreateRequest = null)
         {
             InitializeComponent();
             facebookAnalytic = DependencyService.Get<IFacebookAnalytic>();

@@ -19,7 +19,7 @@ namespace BelreNo.Pages.Payments
     {
         PaymentSelectionPageViewModel viewModel { get => BindingContext as PaymentSelectionPageViewModel; }
 
-        public PaymentSelectionPage(Product product, ProductVendor vendor) : base(ProductCategoryEnum.Home)
+        public PaymentSelectionPage(BelreNo.Product product, ProductVendor vendor) : base(ProductCategoryEnum.Home)
         {
             InitializeComponent();
             BindingContext = new PaymentSelectionPageViewModel(product, vendor);

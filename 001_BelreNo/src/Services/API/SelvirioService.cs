@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using BelreNo.Models.Selvirio;
 using BelreNo.Services.API.Requests;
 using BelreNo.Utils;
+using SelvirioUrl = BelreNo.SelvirioSeemlesLoginResponse;
 
 namespace BelreNo.Services.API
 {

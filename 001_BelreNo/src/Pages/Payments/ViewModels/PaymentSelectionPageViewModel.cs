@@ -18,8 +18,8 @@ namespace BelreNo.Pages.Payments.ViewModels
     {
         int previousPosition = -1;
 
-        Product product;
-        public Product Product
+        BelreNo.Product product;
+        public BelreNo.Product Product
         {
             get => product;
             set => SetProperty(ref product, value);
@@ -125,7 +125,7 @@ namespace BelreNo.Pages.Payments.ViewModels
         }
         #endregion
 
-        public PaymentSelectionPageViewModel(Product product, ProductVendor vendor) : base()
+        public PaymentSelectionPageViewModel(BelreNo.Product product, ProductVendor vendor) : base()
         {
             selectedPaymentTheme = new PaymentSelectionThemeBox(Color.White, "ic_gradient");
             unselectedPaymentTheme = new PaymentSelectionThemeBox(Color.FromHex("#666766"), "ic_border_orange");

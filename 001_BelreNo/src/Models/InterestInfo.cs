@@ -1,0 +1,6 @@
+namespace BelreNo.Models
+{
+    public class InterestInfo
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelreNo.Models.Product
+{
+    public class ProductLastPurchase
+    {
+    }
+}

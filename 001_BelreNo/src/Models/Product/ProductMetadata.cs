@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace BelreNo.Models.Product
+{
+    public class ProductMetadata
+    {
+        [JsonProperty("imageSquare")] public string ImageSquare { get; set; }
+    }
+}

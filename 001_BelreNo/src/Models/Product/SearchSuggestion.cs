@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace BelreNo.Models.Product
+{
+    public class SearchSuggestion
+    {
+        [JsonProperty("productsInterest")] public List<ProductInfo> ProductsInterest { get; set; }
+    }
+}

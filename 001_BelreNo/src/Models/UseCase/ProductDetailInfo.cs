@@ -1,0 +1,6 @@
+namespace BelreNo.Models.UseCase
+{
+    public class ProductDetailInfo
+    {
+    }
+}

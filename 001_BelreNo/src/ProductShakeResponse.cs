@@ -1,0 +1,7 @@
+namespace BelreNo
+{
+    public class ProductShakeResponse : APIResponse
+    {
+        public Product Product { get; set; }
+    }
+}

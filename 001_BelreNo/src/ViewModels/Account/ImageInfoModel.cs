@@ -1,0 +1,6 @@
+namespace BelreNo.ViewModels.Account
+{
+    public class ImageInfoModel
+    {
+    }
+}
