@@ -1,6 +1,7 @@
 using BelreNo.Enums;
 using System.Collections.Generic;
 using BelreNo.Localization;
+using BelreNo.API;
 using BelreNo.Models;
 using Xamarin.Forms;
 

@@ -1,0 +1,6 @@
+namespace BelreNo.Apis
+{
+    public class UserLogin
+    {
+    }
+}

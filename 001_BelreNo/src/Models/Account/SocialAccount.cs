@@ -1,0 +1,6 @@
+namespace BelreNo.Models.Account
+{
+    public class SocialAccount
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace BelreNo
+{
+    public delegate void OTTMethod();
+}

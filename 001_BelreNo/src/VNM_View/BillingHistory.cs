@@ -1,0 +1,6 @@
+namespace BelreNo.VNM_View
+{
+    public class BillingHistory
+    {
+    }
+}

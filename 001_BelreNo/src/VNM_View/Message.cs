@@ -1,0 +1,10 @@
+using System;
+
+namespace BelreNo.VNM_View
+{
+    public class Message
+    {
+        public string Number { get; set; }
+        public DateTime SMStime { get; set; }
+    }
+}
