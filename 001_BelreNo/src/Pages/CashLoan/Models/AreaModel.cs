@@ -1,0 +1,6 @@
+namespace BelreNo.Pages.CashLoan.Models
+{
+    public class AreaModel
+    {
+    }
+}

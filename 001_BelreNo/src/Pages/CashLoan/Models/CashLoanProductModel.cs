@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace BelreNo.Pages.CashLoan.Models
+{
+    public class CashLoanProductModel
+    {
+        [JsonProperty("partnerId")]
+        public long PartnerId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BelreNo.Resources
+{
+    public class KeyValue
+    {
+        public string Key { get; set; }
+    }
+}
