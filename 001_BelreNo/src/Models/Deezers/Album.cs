@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using BelreNo.Services.APIDeezer;
+using AlbumResponse = BelreNo.Models.Deezers.Album;
 
 namespace BelreNo.Models.Deezers
 {

@@ -4,6 +4,7 @@
  */
 using System;
 using BelreNo.Services.APIDeezer;
+using ArtistResponse = BelreNo.Models.Deezers.Artist;
 
 namespace BelreNo.Models.Deezers
 {

@@ -3,6 +3,7 @@
  * from the response, so every property stays null or false until set directly.
  */
 using BelreNo.Services.APIDeezer;
+using ContributorResponse = BelreNo.Models.Deezers.Contributor;
 
 namespace BelreNo.Models.Deezers
 {

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using CreatorResponse = BelreNo.Models.Deezers.Creator;
 
 namespace BelreNo.Services.APIDeezer
 {

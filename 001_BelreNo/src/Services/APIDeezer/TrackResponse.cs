@@ -1,4 +1,6 @@
 using Newtonsoft.Json;
+using AlbumResponse = BelreNo.Models.Deezers.Album;
+using ArtistResponse = BelreNo.Models.Deezers.Artist;
 
 namespace BelreNo.Services.APIDeezer
 {
