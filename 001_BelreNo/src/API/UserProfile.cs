@@ -24,7 +24,7 @@ namespace BelreNo.API
         public string CreditLimitHybrid { get; set; }
         public string unbilledAmount { get; set; }
         public string CashBack { get; set; }
-        public List<BalanceDetail> BalanceDetails { get; set; }
+        public Dictionary<string, BalanceDetail> BalanceDetails { get; set; }
         public string Validity { get; set; }
         public string DueDate { get; set; }
         public string FirstLogin { get; set; }
