@@ -7,8 +7,6 @@ using BelreNo.Models;
 using BelreNo.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BelreNo.Models.ProductArticleModel;
-using static BelreNo.Models.ProductModel;
 
 namespace BelreNo.ZENLARIX_View
 {
