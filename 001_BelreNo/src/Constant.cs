@@ -1,10 +1,11 @@
 /*
  * Settings shared across the app, held as static members of one class. Most values are constants
- * or getter properties that work out their result on every read. Static fields such as Version,
- * IPCC_ENDPOINT and HEIGHT_BANNER_NOTIFICATION are set once, when the first non-const member is
- * touched. They read App.DeviceIdentifier and App.NativeHelper, so those must be ready before
- * then. Endpoint properties chain: DEEPLINK_ENDPOINT2 feeds BASE_API, which feeds API_ENDPOINT and
- * then PAYMENT_GATEWAY_URL. Checks on Device.RuntimePlatform choose the fonts, the button heights
+ * or getter properties that work out their result on every read. Static fields such as Version
+ * and HEIGHT_BANNER_NOTIFICATION are set once, when the first non-const member is touched. They
+ * read App.DeviceIdentifier and App.NativeHelper, so those must be ready before then. Endpoint
+ * properties chain: DEEPLINK_ENDPOINT2 feeds BASE_API, which feeds API_ENDPOINT and then
+ * PAYMENT_GATEWAY_URL; the API endpoint setting, when set, takes the place of BASE_API,
+ * API_ENDPOINT and the IPCC host. Checks on Device.RuntimePlatform choose the fonts, the button heights
  * and the IsCompressed result.
  */
 using System;
@@ -34,22 +35,22 @@ namespace BelreNo
         /// <summary>
         /// Each base ends with a slash, so appending gives a well-formed path: API_ENDPOINT is the
         /// DEEPLINK_ENDPOINT2 value plus api/v1/, and PAYMENT_GATEWAY_URL adds payment-gateway to
-        /// that; changing DEEPLINK_ENDPOINT2 moves all three.
+        /// that; changing DEEPLINK_ENDPOINT2 moves all three. The API endpoint setting, once set,
+        /// stands for both BASE_API and API_ENDPOINT (the HTTP core moves .../api/v1/... URLs onto it).
         /// </summary>
-        public static string BASE_API { get { return DEEPLINK_ENDPOINT2; } }
-        public static string API_ENDPOINT { get { return BASE_API + "api/v1/"; } }
+        public static string BASE_API { get { return Utils.AppPreferences.GetApiEndpoint() ?? DEEPLINK_ENDPOINT2; } }
+        public static string API_ENDPOINT { get { return Utils.AppPreferences.GetApiEndpoint() ?? BASE_API + "api/v1/"; } }
         /// <summary>
         /// A const is copied into callers at compile time, so changing it needs every referencing
         /// assembly rebuilt.
         /// </summary>
         public const decimal POSTPAID_MINIMUM_PAYMENT_AMOUNT = 15000;
         public static string PAYMENT_GATEWAY_URL { get { return API_ENDPOINT + "payment-gateway"; } }
-        public static string IPCC_ENDPOINT_DEVELOPMENT { get { return "http://203.0.113.30:8081/csp-magent-client/WebchatServerlet"; } }
+        public static string IPCC_ENDPOINT_DEVELOPMENT { get { return (Utils.AppPreferences.GetApiEndpoint() ?? "http://203.0.113.30:8081/") + "csp-magent-client/WebchatServerlet"; } }
         /// <summary>
-        /// A writable field copied once from the development property at type initialization;
-        /// assigning it later changes the value for every reader.
+        /// Read from the development property each time, so it follows the API endpoint setting.
         /// </summary>
-        public static string IPCC_ENDPOINT = IPCC_ENDPOINT_DEVELOPMENT;
+        public static string IPCC_ENDPOINT { get { return IPCC_ENDPOINT_DEVELOPMENT; } }
         public static string PASSPHRASE_CIPHER { get { return "<PASSPHRASE_CIPHER>"; } }
         public const string NotificationKey = "NotificationKey";
         /// <summary>

@@ -1,7 +1,8 @@
 /*
  * Holds app-wide constants and a check for whether a URI points at one of the two deep-link hosts.
- * The address fields are static and writable. API_ENDPOINT is built from BASE_ENDPOINT once, when
- * the type is initialised, while PAYMENT_GATEWAY_URL is rebuilt from API_ENDPOINT on every read.
+ * The other address fields are static and writable. API_ENDPOINT and SEARCH_API_ENDPOINT are the
+ * API endpoint setting when it is set, else their fixed addresses (API_ENDPOINT built from
+ * BASE_ENDPOINT); PAYMENT_GATEWAY_URL is rebuilt from API_ENDPOINT on every read.
  */
 using System;
 using System.Collections.Generic;
@@ -14,10 +15,10 @@ namespace BelreNo.Utils
         public const string APP_NAME = "welratra 3.0";
 
         public static string BASE_ENDPOINT = "https://portal.example/";
-        public static string SEARCH_API_ENDPOINT = "https://search.example/api/v1/";
-        public static string API_ENDPOINT = $"{BASE_ENDPOINT}api/v1/";
+        public static string SEARCH_API_ENDPOINT => AppPreferences.GetApiEndpoint() ?? "https://search.example/api/v1/";
+        public static string API_ENDPOINT => AppPreferences.GetApiEndpoint() ?? $"{BASE_ENDPOINT}api/v1/";
         /// <summary>
-        /// Because this is a property, it follows any reassignment of API_ENDPOINT.
+        /// Because this is a property, it follows API_ENDPOINT, and with it the setting.
         /// </summary>
         public static string PAYMENT_GATEWAY_URL => $"{API_ENDPOINT}payment-gateway";
 

@@ -28,7 +28,7 @@ namespace BelreNo.ZENLARIX_View
                 var msisdn = App.Identity?.Msisdn;
                 var bsicToken = BelreNo.Helpers.Settings.Authorization;
                 var localStorage = Convert.ToBase64String(Encoding.UTF8.GetBytes(bsicToken));
-                var url = $"https://portal.example/usagehistory/{localStorage}";
+                var url = $"{Utils.AppPreferences.GetApiEndpoint() ?? "https://portal.example/"}usagehistory/{localStorage}";
 
                 act.IsRunning = true;
                 storeWebView.Source = new Uri(url);
