@@ -1,9 +1,86 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using BelreNo.Pages.MenuPage.Frontliners.Models;
 using BelreNo.Utilities;
 using FFImageLoading;
 
 namespace BelreNo.Services.API.Frontliner
 {
+    /// <summary>
+    /// The frontliner (sales agent) programme: registration with an identity-card photo, the
+    /// agent's profile, bookings of new customers, usage graphs and the FAQ.
+    /// </summary>
+    public class FrontlinerService : APIService
+    {
+        public static Task<FrontlinerQueryResponse> FrontlinerQuery() => POST<FrontlinerQueryResponse>("frontliner/query", Session());
+
+        public static Task<FrontlinerQueryResponse> FrontlinerFAQ() => POST<FrontlinerQueryResponse>("frontliner/faq", Session());
+
+        public static Task<FrontlinerImageUploadResponse> FrontlinerImageUpload(string fileName) => POST_IMAGE<FrontlinerImageUploadResponse>("frontliner/upload-picture", fileName);
+
+        public static Task<FrontlinerQueryResponse> FrontlinerRegister(string phoneNumber, string name, string nik, string address, string city, string email,
+            string npwp, string npwpAddress, string npwpName, string picturePath)
+        {
+            return POST<FrontlinerQueryResponse>("frontliner/register", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                secretKey = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                phoneNumber, name, nik, address, city, email, npwp, npwpAddress, npwpName, picturePath
+            });
+        }
+
+        public static Task<APIResponse<List<FrontlinerBookingModel>>> GetBookingList(int page, string search = null)
+        {
+            return POST<APIResponse<List<FrontlinerBookingModel>>>("frontliner/booking-list", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                secretKey = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                page,
+                search
+            });
+        }
+
+        public static Task<APIResponse> AddBookingList(List<string> phoneNumbers, string qrcode)
+        {
+            return POST<APIResponse>("frontliner/booking-add", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                secretKey = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                bookingMsisdn = phoneNumbers,
+                qrcode
+            });
+        }
+
+        public static Task<APIResponse<FrontlinerGraphPelangganModel>> GetFrontlinerPelangganGraph() => POST<APIResponse<FrontlinerGraphPelangganModel>>("frontliner/graph-pelanggan", Session());
+
+        public static Task<APIResponse<FrontlinerGraphPulsaModel>> GetFrontlinerPulsaGraph() => POST<APIResponse<FrontlinerGraphPulsaModel>>("frontliner/graph-pulsa", Session());
+
+        public static Task<APIResponse<FrontlinerEditableModel>> GetFrontlinerProfileIsUpdateable() => POST<APIResponse<FrontlinerEditableModel>>("frontliner/profile-editable", Session());
+
+        public static Task<APIResponse<FrontlinerResponseData>> GetFrontlinerDetailProfile() => POST<APIResponse<FrontlinerResponseData>>("frontliner/profile", Session());
+
+        public static Task<APIResponse> UpdateFrontlinerDetailProfile(string name, string nik, string address, string city)
+        {
+            return POST<APIResponse>("frontliner/profile-update", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                secretKey = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                name, nik, address, city
+            });
+        }
+
+        static object Session() => new
+        {
+            msisdn = App.Identity?.Msisdn,
+            secretKey = App.Identity?.SecretKey,
+            language = (int)App.Identity?.Language
+        };
+    }
+
     public class FrontlinerImageUploadResponse : APIResponse
     {
         public string profilePicture { get; set; }
