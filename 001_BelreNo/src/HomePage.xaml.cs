@@ -72,7 +72,7 @@ namespace BelreNo
         }
         async Task LoadDetails()
         {
-            var data = await AccountService.GetContactUsZENLARIX();
+            var data = await AccountService.GetContactUsVNM();
             if (data != null)
             {
                 App.CALLUS_PHONENUMBER_EN = data.cPhone;

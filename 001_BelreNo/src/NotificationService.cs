@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace BelreNo
@@ -56,6 +57,35 @@ namespace BelreNo
                 language = (int)App.Identity?.Language,
                 sub_type = CallPlan,
                 last = last
+            });
+        }
+
+        public static Task<NewNotificationResponse> GetNotifications(int isGroup)
+        {
+            Helpers.Settings.APISecure = "1";
+
+            return POST<NewNotificationResponse>("notification/get", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                imei = App.Identity?.Imei,
+                secretKey = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                sub_type = CallPlan,
+                last = 1,
+                isGroup = isGroup
+            });
+        }
+
+        public static Task<AuthResponse> BulkDeleteNotification(List<long> ids)
+        {
+            Helpers.Settings.APISecure = "1";
+
+            return POST<AuthResponse>("notification/delete", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                secretKey = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                ids = ids
             });
         }
 

@@ -469,5 +469,109 @@ namespace BelreNo
                 productId = productId,
             }, false, false);
         }
+
+        public static Task<ProductCategory> GetMarketSubcategory(int subcategoryId, int page, bool isFromHome)
+        {
+            return APIService.GET<ProductCategory>($"marketplace/product-per-sub-category?subCategoryId={subcategoryId}&page={page}&language={(int)App.Identity?.Language}" +
+                $"&subscriberType={App.Identity?.SubscriberType}&callPlan={APIService.CallPlan}&msisdn={App.Identity?.Msisdn}&imei={App.Identity?.Imei}&isHome={(isFromHome ? 1 : 0)}", useAuth: page == 1);
+        }
+
+        public static Task<ProductCategory> GetMarketZenvezaSubcategory(int tabId, int subcategoryId, int page, bool isFromHome)
+        {
+            return APIService.GET<ProductCategory>($"marketplace/product-per-sub-category?tabId={tabId}&subCategoryId={subcategoryId}&page={page}&language={(int)App.Identity?.Language}" +
+                $"&subscriberType={App.Identity?.SubscriberType}&callPlan={APIService.CallPlan}&msisdn={App.Identity?.Msisdn}&imei={App.Identity?.Imei}&isHome={(isFromHome ? 1 : 0)}", useAuth: page == 1);
+        }
+
+        public static Task<ArticleDetailResponse> GetArticleDetail(int subMenuCategoryId, int articleId)
+        {
+            return APIService.POST<ArticleDetailResponse>("article/detail", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                key = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                subMenuCategoryId = subMenuCategoryId,
+                articleId = articleId
+            }, false, false);
+        }
+
+        public static Task<APIResponse> CheckWishListArticle(string articleId)
+        {
+            return APIService.POST<APIResponse>("article/is-wishlist", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                key = App.Identity?.SecretKey,
+                articleId = articleId
+            }, false, false);
+        }
+
+        public static Task<APIResponse> AddMyWishListArticle(string articleId)
+        {
+            return APIService.POST<APIResponse>("article/set-wishlist", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                key = App.Identity?.SecretKey,
+                articleId = articleId
+            }, false, false);
+        }
+
+        public static Task<APIResponse> RemoveMyWishListArticle(string articleId)
+        {
+            return APIService.POST<APIResponse>("article/remove-wishlist", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                key = App.Identity?.SecretKey,
+                articleId = articleId
+            }, false, false);
+        }
+
+        public static Task<APIResponse> GiveRatingArticle(string articleId, int starRating)
+        {
+            Settings.APISecure = "1";
+            return APIService.POST<APIResponse>("article/give-rating", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                key = App.Identity?.SecretKey,
+                articleId = articleId,
+                ratingScore = starRating,
+                subscriberType = App.Identity?.SubscriberType,
+            }, false, false);
+        }
+
+        public static Task<RedeemResponse> RedeemPullNotification(string productId, int quantity, UtmModel utm)
+        {
+            Settings.APISecure = "1";
+            return APIService.POST<RedeemResponse>("pull-notification/redeem", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                imei = App.Identity?.Imei,
+                key = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                subscriberType = App.Identity?.SubscriberType,
+                callPlan = APIService.CallPlan,
+                productId = productId,
+                quantity = quantity,
+                utm = utm?.Utm,
+                utmSource = utm?.UtmSource,
+                utmMedium = utm?.UtmMedium,
+                utmCampaign = utm?.UtmCampaign,
+                utmContent = utm?.UtmContent,
+                utmTerm = utm?.UtmTerm
+            }, false, false);
+        }
+
+        public static Task<APIResponse> UpdateSurvey(int subMenuCategoryId, int surveyType, int surveyId, string value)
+        {
+            Settings.APISecure = "1";
+            return APIService.POST<APIResponse>("survey/update", new
+            {
+                msisdn = App.Identity?.Msisdn,
+                key = App.Identity?.SecretKey,
+                language = (int)App.Identity?.Language,
+                subMenuCategoryId = subMenuCategoryId,
+                surveyType = surveyType,
+                surveyId = surveyId,
+                value = value
+            }, false, false);
+        }
     }
 }

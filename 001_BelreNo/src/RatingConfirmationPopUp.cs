@@ -64,7 +64,7 @@ namespace BelreNo
                     }
                     else
                     {
-                        result = await ProductService.GiveRating(_product.Id, starValue);
+                        result = await ProductService.giveRating(_product.Id, starValue);
                     }
 
                     if (result != null)

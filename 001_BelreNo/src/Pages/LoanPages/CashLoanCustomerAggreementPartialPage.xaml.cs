@@ -79,7 +79,7 @@ namespace BelreNo.Pages.LoanPages
                                 Value = System.IO.Path.GetFileName(valueMessage.Data?.FileName)
                             };
                             var result =
-                                await  CashLoanService.SubmitCashLoanApplication_GarviLor(this.kycData,
+                                await  CashLoanService.SubmitCashLoanApplication_KreditPintar(this.kycData,
                                     this.productSelected);
                             if (result != null)
                             {

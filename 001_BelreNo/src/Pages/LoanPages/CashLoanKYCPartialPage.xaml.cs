@@ -92,7 +92,7 @@ namespace BelreNo.Pages.LoanPages
                     {
                         mainScroll.IsEnabled = true;
 
-                        var provinceList = await CashLoanService.GetListProvinceArea_GarviLor(false);
+                        var provinceList = await CashLoanService.GetListProvinceArea_KreditPintar(false);
                         var listProvince = new List<AreaResponse>(provinceList);
 						AssignDataToPickerAndSetSelected(pickerBirthplace, listProvince, data, "KYC_FORM_BIRTH_PLACE");
 						await PopulatePickerAndSetDataParameter("KYC_FORM_EDUCATION", pickerEducation, true, data);
@@ -186,7 +186,7 @@ namespace BelreNo.Pages.LoanPages
 					pickerKecamatan.SelectedIndex = 0;
 				}
 
-				var resAreaKelurahan = await CashLoanService.GetListAreaBasedOnID_GarviLor(((AreaResponse)pickerKecamatan.SelectedItem).Id);
+				var resAreaKelurahan = await CashLoanService.GetListAreaBasedOnID_KreditPintar(((AreaResponse)pickerKecamatan.SelectedItem).Id);
 				
 				if(resAreaKelurahan != null)
 				{
@@ -209,7 +209,7 @@ namespace BelreNo.Pages.LoanPages
 				pickerKecamatan.ItemsSource = new List<AreaResponse>();
 				pickerKelurahan.ItemsSource = new List<AreaResponse>();
 				
-				var resAreaKecamatan = await CashLoanService.GetListAreaBasedOnID_GarviLor(((AreaResponse)pickerKabupaten.SelectedItem).Id);
+				var resAreaKecamatan = await CashLoanService.GetListAreaBasedOnID_KreditPintar(((AreaResponse)pickerKabupaten.SelectedItem).Id);
 				
 				if(resAreaKecamatan != null)
 				{
@@ -234,7 +234,7 @@ namespace BelreNo.Pages.LoanPages
 		{
 			try
 			{
-				var resAreaKabupaten = await CashLoanService.GetListAreaBasedOnID_GarviLor(((AreaResponse)pickerProvince.SelectedItem).Id);
+				var resAreaKabupaten = await CashLoanService.GetListAreaBasedOnID_KreditPintar(((AreaResponse)pickerProvince.SelectedItem).Id);
 				
 				if(resAreaKabupaten != null)
 				{

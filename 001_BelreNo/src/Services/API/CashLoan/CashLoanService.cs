@@ -170,6 +170,21 @@ namespace BelreNo.Services.API.CashLoan
             );
         }
 
+        public static Task<LoanProductGarviLor[]> GetLoanProductGarviLor(long ammount, long tenorLoan)
+        {
+            return APIService.POST<LoanProductGarviLor[]>("cash-loan/products",
+                new
+                {
+                    msisdn = App.Identity?.Msisdn,
+                    imei = App.Identity?.Imei,
+                    secretKey = App.Identity?.SecretKey,
+                    language = (int)App.Identity?.Language,
+                    tenorLoan,
+                    loanAmount = ammount
+                }
+            );
+        }
+
         public static Task<CashLoanSubmitResponse> SubmitCashLoanApplication_KreditPintar(Dictionary<string, KYCSubmitData> data, string productIdSelected)
         {
             return APIService.POST<CashLoanSubmitResponse>("cash-loan/submit",
