@@ -168,7 +168,7 @@ namespace BelreNo.Pages
                 if (AppPreferences.IsAuthenticated() == true
                     && !StringHelper.IsEmpty(firebaseToken))
                 {
-                    AccountService.RegisterDevice(firebaseToken);
+                    Services.API.AccountService.RegisterDevice(firebaseToken);
                 }
             }
             catch (Exception ex)

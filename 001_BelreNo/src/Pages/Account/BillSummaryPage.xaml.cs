@@ -100,7 +100,7 @@ namespace BelreNo.Pages.Account
                     if (invoiceSummaryModel == null || !invoiceSummaryModel.Any())
                         NoBillLabel.IsVisible = true;
 
-                    var paymentStatus = await BillService.GetPaymentStatus(invoices);
+                    var paymentStatus = await Services.API.BillService.GetPaymentStatus(invoices);
                     if (paymentStatus != null && paymentStatus.Content != null)
                     {
                         foreach (var item in paymentStatus.Content)

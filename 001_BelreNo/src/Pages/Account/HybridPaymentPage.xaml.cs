@@ -91,7 +91,7 @@ namespace BelreNo.Pages.Account
                 }
                 IsLoading = true;
                 var tempPaymentMethod = new List<PaymentInfo>();
-                var bodyResult = await PaymentService.GetPaymentMethods();
+                var bodyResult = await Services.API.PaymentService.GetPaymentMethods();
                 if (!(bodyResult is null))
                 {
                     foreach (var (view, index) in bodyResult.Select((view, index) => (view, index)))

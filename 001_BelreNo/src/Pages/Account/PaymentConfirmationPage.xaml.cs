@@ -80,7 +80,7 @@ namespace BelreNo.Pages.Account
                 Name = AppPreferences.GetSubscriberName(),
             };
 
-            var json = await PaymentService.PostpaidGatewayFintech(paymentDetail.PaymentMethod.Code, transactionPostpaidInfo);
+            var json = await Services.API.PaymentService.PostpaidGatewayFintech(paymentDetail.PaymentMethod.Code, transactionPostpaidInfo);
 
             if (json != null)
             {
@@ -140,7 +140,7 @@ namespace BelreNo.Pages.Account
 
             IsBusy = true;
 
-            var jsonVa = await PaymentService.PostpaidPaymentGateway(transactionPostpaidInfo.BillAmount ,transactionPostpaidInfo.Amount, paymentDetail.PaymentMethod.Code, transactionPostpaidInfo.Email, bill.AccountNumber);
+            var jsonVa = await Services.API.PaymentService.PostpaidPaymentGateway(transactionPostpaidInfo.BillAmount ,transactionPostpaidInfo.Amount, paymentDetail.PaymentMethod.Code, transactionPostpaidInfo.Email, bill.AccountNumber);
 
             if (jsonVa != null)
             {

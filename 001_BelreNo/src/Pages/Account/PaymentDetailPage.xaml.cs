@@ -88,7 +88,7 @@ namespace BelreNo.Pages.Account
                 return;
 
             IsLoading = true;
-            var result = await PaymentService.GetPaymentMethods();
+            var result = await Services.API.PaymentService.GetPaymentMethods();
 
             Device.BeginInvokeOnMainThread(() =>
             {

@@ -50,7 +50,7 @@ namespace BelreNo.Pages.Account
             if (IsLoading) return;
             IsLoading = true;
 
-            var paymentBill = await BillService.PostpaidInfo();
+            var paymentBill = await Services.API.BillService.PostpaidInfo();
 
             if (paymentBill != null)
             {

@@ -54,7 +54,7 @@ namespace BelreNo.Pages.Account.ViewModels
 
             try
             {
-                var response = await AccountService.GetProfile();
+                var response = await Services.API.AccountService.GetProfile();
                 if (response?.Status == true)
                 {
                     Profile = response.Data;
@@ -115,7 +115,7 @@ namespace BelreNo.Pages.Account.ViewModels
 
             try
             {
-                var response = await PaymentService.Unsubscribe(productId);
+                var response = await Services.API.PaymentService.Unsubscribe(productId);
                 if (response?.Status ?? false)
                 {
                     IsLoading = false;

@@ -53,7 +53,7 @@ namespace BelreNo.Pages.Account.ViewModels
         {
             try
             {
-                var profile = await AccountService.GetProfile();
+                var profile = await Services.API.AccountService.GetProfile();
                 if (profile != null)
                 {
                     if (profile.Data != null)
@@ -162,7 +162,7 @@ namespace BelreNo.Pages.Account.ViewModels
 
             try
             {
-                var response = await PaymentService.Unsubscribe(productId);
+                var response = await Services.API.PaymentService.Unsubscribe(productId);
                 if (response?.Status ?? false)
                 {
                     IsLoading = false;

@@ -104,7 +104,7 @@ namespace BelreNo.Pages.Account.ViewModels
             IsLoading = true;
             try
             {
-                var data = await NotificationService.NotificationHome();
+                var data = await Services.API.NotificationService.NotificationHome();
                 if (data != null)
                 {
                     if (data.Status && data.Data != null)
@@ -148,7 +148,7 @@ namespace BelreNo.Pages.Account.ViewModels
         internal async void ReadNotificationById(long id)
         {
             DecreaseNotificationBadge();
-            await NotificationService.ReadNotificationById(id);
+            await Services.API.NotificationService.ReadNotificationById(id);
         }
 
         internal void DeleteSelectedNotification(long id)
@@ -166,7 +166,7 @@ namespace BelreNo.Pages.Account.ViewModels
                             if (first.Value < DateTime.Now)
                             {
                                 Logger.Send($"Delete notification running {first.Value} === {DateTime.Now}");
-                                await NotificationService.DeleteNotificationById(first.Key);
+                                await Services.API.NotificationService.DeleteNotificationById(first.Key);
                                 deletionQueue.Remove(first.Key);
                                 DecreaseNotificationBadge();
                             }
@@ -202,7 +202,7 @@ namespace BelreNo.Pages.Account.ViewModels
             IsLoading = true;
             try
             {
-                var data = await NotificationService.ReadAllNotificationByTypeId(categoryId, typeId);
+                var data = await Services.API.NotificationService.ReadAllNotificationByTypeId(categoryId, typeId);
                 if (data != null)
                 {
                     if (data.Status)
@@ -239,7 +239,7 @@ namespace BelreNo.Pages.Account.ViewModels
             IsLoading = true;
             try
             {
-                var data = await NotificationService.DeleteAllNotificationByTypeId(categoryId, typeId);
+                var data = await Services.API.NotificationService.DeleteAllNotificationByTypeId(categoryId, typeId);
                 if (data != null)
                 {
                     if (data.Status)

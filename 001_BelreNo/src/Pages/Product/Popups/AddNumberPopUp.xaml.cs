@@ -59,7 +59,7 @@ namespace BelreNo.Pages.Product.Popups
                         IsNotValid = false;
                         Product.TargetMsisdn = txtZenvezaNumber.Text;
                         CacheProvider.Save(txtZenvezaNumber.Text, "PreviousTransferredNumber");
-                        var response = await ProductService.TransferMyPackageRequestOtp(txtZenvezaNumber.Text, Product.GetProduct().Price, Product.Id);
+                        var response = await Services.API.ProductService.TransferMyPackageRequestOtp(txtZenvezaNumber.Text, Product.GetProduct().Price, Product.Id);
                         if (response != null)
                         {
                             if (response.Status)

@@ -49,7 +49,7 @@ namespace BelreNo.Pages.Product.Popups
                     return;
                 }
                 var product = BindingContext as ProductInfoViewModel;
-                var data = await ProductService.TransferMyPackageWithOtp(product.TargetMsisdn, product.GetProduct().Price, product.Id, entryOtp.Text);
+                var data = await Services.API.ProductService.TransferMyPackageWithOtp(product.TargetMsisdn, product.GetProduct().Price, product.Id, entryOtp.Text);
                 if (data != null)
                 {
                     if (data.Status)
@@ -89,7 +89,7 @@ namespace BelreNo.Pages.Product.Popups
             entryOtp.Text = "";
 
             var product = BindingContext as ProductInfoViewModel;
-            var data = await ProductService.TransferMyPackageRequestOtp(product.TargetMsisdn, product.Price, product.Id);
+            var data = await Services.API.ProductService.TransferMyPackageRequestOtp(product.TargetMsisdn, product.Price, product.Id);
             if (data != null)
             {
                 if (data.Status)

@@ -49,7 +49,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetCategoryMenu(true, useCache);
+                var result = await Services.API.ProductService.GetCategoryMenu(true, useCache);
                 if (result == null)
                 {
                     IsError = true;

@@ -55,7 +55,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetSubcategories(Convert.ToInt32(categoryId), Convert.ToInt32(mainCategoryId));
+                var result = await Services.API.ProductService.GetSubcategories(Convert.ToInt32(categoryId), Convert.ToInt32(mainCategoryId));
                 if (result == null)
                 {
                     Messenger.SendSnackBar(TextResources.UnableToConnectTryAgain, TextResources.TryAgain, () => LoadSubcategories("3", "1"));
@@ -86,7 +86,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetProductsBySubcategoryId(subcategoryId, Page);
+                var result = await Services.API.ProductService.GetProductsBySubcategoryId(subcategoryId, Page);
                 if (result == null)
                 {
                     Messenger.SendSnackBar(TextResources.UnableToConnectTryAgain, TextResources.TryAgain, () => LoadProductsBySubcategoryId(subcategoryId, subcategoryName));

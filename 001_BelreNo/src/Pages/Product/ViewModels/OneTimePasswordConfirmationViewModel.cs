@@ -61,7 +61,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.RequestOtpTransferPulsa(targetMsisdn, amount);
+                var result = await Services.API.ProductService.RequestOtpTransferPulsa(targetMsisdn, amount);
                 if (result?.Status ?? false)
                 {
                     StartTimer();
@@ -91,7 +91,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.TransferPulsaWithOtp(targetMsisdn, amount, otp);
+                var result = await Services.API.ProductService.TransferPulsaWithOtp(targetMsisdn, amount, otp);
                 if (result == null)
                 {
                     ErrorMessage = TextResources.UnableToConnectTryAgain;

@@ -49,7 +49,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var response = await AccountService.TopUpViaVoucher(VoucherCode);
+                var response = await Services.API.AccountService.TopUpViaVoucher(VoucherCode);
                 if (response != null)
                 {
                     PaymentStatus = response.Status;

@@ -54,7 +54,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetProductById(id);
+                var result = await Services.API.ProductService.GetProductById(id);
                 if (result == null)
                 {
                     Messenger.SendSnackBar(TextResources.UnableToConnectTryAgain, TextResources.TryAgain, () => LoadProduct(id));
@@ -93,14 +93,14 @@ namespace BelreNo.Pages.Product.ViewModels
             Product.ProductAddOn = null;
             UpdateLastSeenProduct();
 
-            ProductService.GetProductById(product.Id);
+            Services.API.ProductService.GetProductById(product.Id);
         }
 
         internal async void LoadAddOnProducts(string id)
         {
             try
             {
-                var result = await ProductService.GetAddOnProductById(id);
+                var result = await Services.API.ProductService.GetAddOnProductById(id);
                 if (result != null && result.Any())
                 {
                     var products = result?.Select(x => new ProductInfoViewModel(x, product?.CategoryId) { SubcategoryId = product?.SubcategoryId?.ToString(), SubcategoryName = product?.SubcategoryName })?.ToList();
@@ -117,7 +117,7 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var result = await ProductService.GetUpsellProductById(id);
+                var result = await Services.API.ProductService.GetUpsellProductById(id);
                 if (result != null && result.Any())
                 {
                     var products = result?.Select(x => new ProductInfoViewModel(x, product?.CategoryId) { SubcategoryId = product?.SubcategoryId?.ToString(), SubcategoryName = product?.SubcategoryName })?.ToList();

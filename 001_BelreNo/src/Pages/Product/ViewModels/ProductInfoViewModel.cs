@@ -461,7 +461,7 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var purchasedProduct = await PaymentService.Purchase(this, selectedVendor, selectedPrice, Utm);
+                var purchasedProduct = await Services.API.PaymentService.Purchase(this, selectedVendor, selectedPrice, Utm);
 
                 if (purchasedProduct is null)
                 {
@@ -492,7 +492,7 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var response = await PaymentService.GetFintechPaymentInfo(this, selectedVendor, selectedPrice, null, Utm);
+                var response = await Services.API.PaymentService.GetFintechPaymentInfo(this, selectedVendor, selectedPrice, null, Utm);
 
                 if (response is null)
                 {
@@ -563,7 +563,7 @@ namespace BelreNo.Pages.Product.ViewModels
         {
             try
             {
-                var response = await PaymentService.GetVirtualAccountPaymentInfo(this, selectedVendor, selectedPrice, Utm);
+                var response = await Services.API.PaymentService.GetVirtualAccountPaymentInfo(this, selectedVendor, selectedPrice, Utm);
 
                 if (response is null)
                 {
@@ -583,7 +583,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
         private async Task<bool> ExecutePaymentGateway()
         {
-            await NavigationService.Push(new WebViewPage($"{AppConstant.API_ENDPOINT}{PaymentService.GeneratePaymentGatewayUrl(this, selectedVendor, selectedPrice, Utm)}", SelectedPayment.Name));
+            await NavigationService.Push(new WebViewPage($"{AppConstant.API_ENDPOINT}{Services.API.PaymentService.GeneratePaymentGatewayUrl(this, selectedVendor, selectedPrice, Utm)}", SelectedPayment.Name));
 
             return true;
         }

@@ -64,7 +64,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetProductsBySubcategoryId(id, page, false, "Default");
+                var result = await Services.API.ProductService.GetProductsBySubcategoryId(id, page, false, "Default");
                 if (result != null)
                 {
                     if (result.Products?.Any() == true)
@@ -116,7 +116,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetHomescreenBanner(page);
+                var result = await Services.API.ProductService.GetHomescreenBanner(page);
                 if (result != null)
                 {
                     if (result.Banners?.Any() == true)

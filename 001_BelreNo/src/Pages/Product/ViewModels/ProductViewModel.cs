@@ -61,7 +61,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetSubcategories(categoryId, mainCategoryId, "Product");
+                var result = await Services.API.ProductService.GetSubcategories(categoryId, mainCategoryId, "Product");
                 if (result != null)
                 {
                     if (result.Status && result.Data?.Any() == true)
@@ -97,7 +97,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetProductsBySubcategoryId(subcategoryId, page, true, "Product");
+                var result = await Services.API.ProductService.GetProductsBySubcategoryId(subcategoryId, page, true, "Product");
 
                 if (result != null)
                 {

@@ -50,7 +50,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
             try
             {
-                var result = await ProductService.GetProductVoucher();
+                var result = await Services.API.ProductService.GetProductVoucher();
 
                 if (result != null)
                 {

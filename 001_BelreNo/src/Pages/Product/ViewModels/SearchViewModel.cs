@@ -152,7 +152,7 @@ namespace BelreNo.Pages.Product.ViewModels
             if (StringHelper.IsEmpty(SearchText))
                 return;
 
-            var result = await ProductService.GetCategoryMenu(true, true);
+            var result = await Services.API.ProductService.GetCategoryMenu(true, true);
             if (result?.Status == true)
             {
                 Categories = result.Data
