@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using BelreNo.Pages.MenuPage.Frontliners.Models;
 using BelreNo.Utilities;
 using FFImageLoading;
+using System.Threading.Tasks;
+using BelreNo.Pages.MenuPage.Frontliners.Models;
 
 namespace BelreNo.Services.API.Frontliner
 {
