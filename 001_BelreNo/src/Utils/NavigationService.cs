@@ -240,7 +240,7 @@ namespace BelreNo.Utils
                                 string url = InteractionData.Current.Ecommerce?.HomepageUrl;
                                 if (url == null || StringHelper.IsEmpty(url))
                                 {
-                                    var summary = await Services.API.AccountService.GetHomeProfile(false);
+                                    var summary = await AccountService.GetHomeProfile(false);
                                     if (summary != null)
                                     {
                                         InteractionData.Current.Ecommerce = summary.Ecommerce;

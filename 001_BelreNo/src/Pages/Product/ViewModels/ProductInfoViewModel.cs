@@ -583,7 +583,7 @@ namespace BelreNo.Pages.Product.ViewModels
 
         private async Task<bool> ExecutePaymentGateway()
         {
-            await NavigationService.Push(new WebViewPage($"{AppConstant.API_ENDPOINT}{Services.API.PaymentService.GeneratePaymentGatewayUrl(this, selectedVendor, selectedPrice, Utm)}", SelectedPayment.Name));
+            await NavigationService.Push(new WebViewPage($"{AppConstant.API_ENDPOINT}{PaymentService.GeneratePaymentGatewayUrl(this, selectedVendor, selectedPrice, Utm)}", SelectedPayment.Name));
 
             return true;
         }
