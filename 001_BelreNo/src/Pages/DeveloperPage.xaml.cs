@@ -28,7 +28,7 @@ namespace BelreNo.Pages
             if (!StringHelper.IsEmpty(entryApiEndpoint.Text))
             {
                 AppPreferences.SetApiEndpoint(entryApiEndpoint.Text);
-                ApiService.SetClient(entryApiEndpoint.Text);
+                Services.API.ApiService.SetClient(entryApiEndpoint.Text);
             }
 
             NavigationService.PopModal(true);
