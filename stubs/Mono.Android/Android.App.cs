@@ -123,6 +123,9 @@ namespace Android.App
         public void CallActivityOnDestroy(Activity activity) { activity.OnDestroy(); }
 
         public void CallActivityOnNewIntent(Activity activity, Intent intent) { activity.OnNewIntent(intent); }
+
+        // Stand-in hook: an activity started for a result finished with this one.
+        public void CallActivityOnActivityResult(Activity activity, int requestCode, Result resultCode, Intent data) { activity.OnActivityResult(requestCode, resultCode, data); }
     }
 
     public enum StartCommandResult
@@ -358,7 +361,12 @@ namespace Android.Appwidget
 
     public class AppWidgetProvider : BroadcastReceiver
     {
-        public override void OnReceive(Context context, Intent intent) { }
+        // The home screen holds one placed widget of each provider.
+        public override void OnReceive(Context context, Intent intent)
+        {
+            if (intent.Action == "android.appwidget.action.APPWIDGET_UPDATE")
+                OnUpdate(context, AppWidgetManager.GetInstance(context), new[] { 1 });
+        }
 
         public virtual void OnUpdate(Context context, AppWidgetManager appWidgetManager, int[] appWidgetIds) { }
     }

@@ -53,6 +53,8 @@ namespace Rg.Plugins.Popup.Services
             // Resources of the application reach the popup as they reach a page.
             if (page.Parent == null)
                 page.Parent = Application.Current;
+            // Shown by its renderer: what the page held back for one (an alert) goes on now.
+            page.IsPlatformEnabled = true;
             page.SendAppearing();
             return Task.CompletedTask;
         }
