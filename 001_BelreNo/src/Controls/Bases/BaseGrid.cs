@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace BelreNo.Controls.Bases
+{
+    public class BaseGrid : Grid
+    {
+    }
+}
