@@ -1,0 +1,9 @@
+/*
+ * Tab of a TabViewLine.
+ */
+namespace BelreNo.Controls
+{
+    public class TabViewLineItem : TabViewItem
+    {
+    }
+}
