@@ -26,6 +26,8 @@ namespace BelreNo.Controls
         public bool ShowBorder { get; set; }
  
         public TextAlignment HorizontalTextAlignment { get; set; }
+
+        public Color BgColor { get; set; } = Color.Transparent;
  
     }
 }
