@@ -3,6 +3,7 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Text;
 using BelreNo.Controls;
+using BelreNo.Controls.Bases;
 using BelreNo.Utils.Helpers;
 using Java.Interop;
 using Xamarin.Forms;

@@ -1,6 +1,7 @@
 using BelreNo.Pages.Account.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using BelreNo.Controls;
 using BelreNo.Controls.Bases;
 using Xamanimation;
 using Xamarin.CommunityToolkit.Extensions;

@@ -14,6 +14,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using Xamarin.CommunityToolkit.Extensions;
 
+using BelreNo.Controls;
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Dashboard.Views;
 using BelreNo.Pages.Dashboard.ViewModels;

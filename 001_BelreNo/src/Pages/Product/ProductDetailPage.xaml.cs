@@ -303,7 +303,7 @@ namespace BelreNo.Pages.Product
                     TargetNullValue = "img_placeholder_square"
                 });
 
-                var frame = new Controls.Bases.BaseFrame
+                var frame = new Controls.BaseFrame
                 {
                     BackgroundColor = Color.White,
                     CornerRadius = 5,

@@ -1,3 +1,4 @@
+using BelreNo.Controls;
 using BelreNo.Controls.Bases;
 using FFImageLoading.Forms;
 using Xamarin.Forms;

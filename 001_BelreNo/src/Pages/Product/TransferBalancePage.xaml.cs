@@ -135,7 +135,7 @@ namespace BelreNo.Pages.Product
                 ViewModel.NominalTextInfo = nominalTexInfo;
 
 
-                if (sender is Controls.TransparentEntry entryNominal)
+                if (sender is TransparentEntry entryNominal)
                 {
                     // Strips the "Rp" prefix and dot separators, then writes the value back
                     // formatted. For example, typing "Rp10.0005" gives "100005", which is shown as

@@ -3,6 +3,7 @@
  * which reads the stored purchase address and opens it in a pushed web page.
  */
 using System;
+using BelreNo.Controls;
 using BelreNo.Controls.Bases;
 using BelreNo.Utils;
 using Xamarin.Forms;

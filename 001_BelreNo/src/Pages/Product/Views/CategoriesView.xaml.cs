@@ -65,7 +65,7 @@ namespace BelreNo.Pages.Product.Views
         {
             StackLayout stackLayout = new StackLayout();
 
-            stackLayout.Children.Add(new BaseImageButton 
+            stackLayout.Children.Add(new BaseImage 
             {
                 Source = item.Icon,
                 IconColor = StringHelper.IsEmpty(item.Color) ? Color.Default : Color.FromHex(item.Color),
