@@ -1,8 +1,9 @@
 /*
  * A ScrollView whose indicator flags default to true and whose bounce flag defaults to false.
- * IsBounces is the bounce flag as a bindable property. With EnableCardScroll, drags on it are
- * reported through OnXChanged so the page can move its cards one by one (DistanceSwipe is the
- * platform's swipe threshold); OnTapped is raised by a tap on it.
+ * IsBounces is the bounce flag as a bindable property. With EnableCardScroll the Android renderer
+ * reports horizontal drags (scaled down by DistanceSwipe) through ScrollHorizontal, which raises
+ * OnXChanged so the page can move its cards one by one, and reports a tap through OnTap, which
+ * raises OnTapped.
  */
 using System;
 using Xamarin.Forms;
@@ -25,41 +26,30 @@ namespace BelreNo
             set => SetValue(IsBouncesProperty, value);
         }
 
-        public double DistanceSwipe { get; set; }
+        public bool EnableCardScroll { get; set; }
+
+        public double DistanceSwipe { get; set; } = 1;
 
         public event EventHandler<PanUpdatedEventArgs> OnXChanged;
 
-        bool enableCardScroll;
-        public bool EnableCardScroll
+        public event EventHandler OnTapped;
+
+        public void ScrollHorizontal(GestureStatus status, int x)
         {
-            get => enableCardScroll;
-            set
-            {
-                if (value && !enableCardScroll)
-                {
-                    var panGesture = new PanGestureRecognizer();
-                    panGesture.PanUpdated += (sender, e) => OnXChanged?.Invoke(this, e);
-                    GestureRecognizers.Add(panGesture);
-                }
-                enableCardScroll = value;
-            }
+            OnXChanged?.Invoke(this, new PanUpdatedEventArgs(status, 1, x, 0));
         }
 
-        EventHandler onTapped;
-        TapGestureRecognizer tapGesture;
-        public event EventHandler OnTapped
+        /// <summary>
+        /// Called when a card drag ends, just before the Completed ScrollHorizontal that tells the
+        /// page; nothing more is needed here.
+        /// </summary>
+        public void ScrollEnded()
         {
-            add
-            {
-                if (tapGesture == null)
-                {
-                    tapGesture = new TapGestureRecognizer();
-                    tapGesture.Tapped += (sender, e) => onTapped?.Invoke(this, EventArgs.Empty);
-                    GestureRecognizers.Add(tapGesture);
-                }
-                onTapped += value;
-            }
-            remove { onTapped -= value; }
+        }
+
+        public void OnTap()
+        {
+            OnTapped?.Invoke(this, EventArgs.Empty);
         }
     }
 }

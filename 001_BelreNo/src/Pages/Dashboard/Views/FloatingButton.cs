@@ -1,11 +1,20 @@
 /*
- * Round image button floating over the dashboard.
+ * Image floating over the dashboard; a tap on it raises Clicked.
  */
+using System;
 using Xamarin.Forms;
 
 namespace BelreNo.Pages.Dashboard.Views
 {
-    public class FloatingButton : ImageButton
+    public class FloatingButton : Image
     {
+        public event EventHandler<ClickedEventArgs> Clicked;
+
+        public FloatingButton()
+        {
+            var tapGesture = new TapGestureRecognizer();
+            tapGesture.Tapped += (sender, e) => Clicked?.Invoke(this, new ClickedEventArgs(ButtonsMask.Primary, null));
+            GestureRecognizers.Add(tapGesture);
+        }
     }
 }
