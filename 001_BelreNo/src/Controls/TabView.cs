@@ -3,9 +3,10 @@
  * view to show for it) or from TabItemsSource / Items through TabItemTemplate / ItemTemplate.
  * Tapping a tab, SelectIndex or setting SelectedIndex selects it: the tab turns active, its view
  * (if it has one) replaces the content, and SelectedPositionChanged and OnPositionChanged are
- * raised. CurrentPosition keeps the last selected position across ClearTab. Views written inside
- * the TabView in XAML stay under the strip. The menu button is shown once OnMenuClicked has a
- * handler.
+ * raised. CurrentPosition keeps the last position chosen by a tap or SelectIndex across ClearTab;
+ * AddMenu shows the first tab (or the one added as selected) without changing it. Views written
+ * inside the TabView in XAML stay under the strip. The menu button is shown once OnMenuClicked has
+ * a handler.
  */
 using System;
 using System.Collections;
@@ -18,7 +19,10 @@ namespace BelreNo.Controls
     public class TabView : StackLayout
     {
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(TabView), -1, BindingMode.TwoWay,
-            propertyChanged: (bindable, oldValue, newValue) => ((TabView)bindable).SelectIndex((int)newValue));
+            propertyChanged: (bindable, oldValue, newValue) =>
+            {
+                if (!((TabView)bindable).selecting) ((TabView)bindable).SelectIndex((int)newValue);
+            });
 
         public int SelectedIndex
         {
@@ -77,6 +81,7 @@ namespace BelreNo.Controls
         readonly BaseImage buttonMenu;
         readonly List<View> tabContents = new List<View>();
         int currentIndex = -1;
+        bool selecting;
 
         public TabView()
         {
@@ -96,7 +101,7 @@ namespace BelreNo.Controls
             layoutContent.IsVisible = true;
             if (isSelected || currentIndex < 0)
             {
-                SelectIndex(layoutTabs.Children.Count - 1);
+                Select(layoutTabs.Children.Count - 1);
             }
         }
 
@@ -110,7 +115,16 @@ namespace BelreNo.Controls
 
         public void SelectIndex(int index)
         {
-            if (index < 0 || index >= layoutTabs.Children.Count || index == currentIndex)
+            if (index >= 0 && index < layoutTabs.Children.Count)
+            {
+                CurrentPosition = index;
+                Select(index);
+            }
+        }
+
+        void Select(int index)
+        {
+            if (index == currentIndex)
             {
                 return;
             }
@@ -120,8 +134,10 @@ namespace BelreNo.Controls
             {
                 layoutContent.Content = tabContents[index];
             }
-            currentIndex = CurrentPosition = index;
+            currentIndex = index;
+            selecting = true;
             SelectedIndex = index;
+            selecting = false;
 
             var args = new SelectedPositionChangedEventArgs(index);
             SelectedPositionChanged?.Invoke(this, args);
