@@ -23,7 +23,7 @@ namespace BelreNo
                     {
                         if (paymentMartix[0].Equals(1) && i == 1)
                         {
-                            await App.Root.Navigation.PushPopupAsync(new PurchasePaymentSelectionPopUp(product, defaultVendor, defaultVendorRate));
+                            await App.Root.Detail.Navigation.PushAsync(new Pages.Payments.PaymentSelectionPage(product, defaultVendor));
                             return;
                         }
                         else if (paymentMartix[1].Equals(1) && i == 2)
@@ -48,7 +48,7 @@ namespace BelreNo
                     switch (paymentStep)
                     {
                         case 1:
-                            await App.Root.Navigation.PushPopupAsync(new PurchasePaymentSelectionPopUp(product, defaultVendor, defaultVendorRate));
+                            await App.Root.Detail.Navigation.PushAsync(new Pages.Payments.PaymentSelectionPage(product, defaultVendor));
                             break;
                         case 2:
                             await App.Root.Detail.Navigation.PushPopupAsync(new PurchaseVendorSelectionPopUp(product));

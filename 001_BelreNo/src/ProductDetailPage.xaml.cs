@@ -208,7 +208,7 @@ namespace BelreNo
 					{
 						try
 						{
-							await Navigation.PushPopupAsync(new ZoomImagePopup(viewModel.IsSquare ? viewModel.IMG_PRODUCT_SQUARE : viewModel.IMG_PRODUCT_PORTRAIT));
+							await Navigation.PushPopupAsync(new ZoomViewPopUp(viewModel.IsSquare ? viewModel.IMG_PRODUCT_SQUARE : viewModel.IMG_PRODUCT_PORTRAIT));
 						}
 						catch(Exception e)
 						{

@@ -78,7 +78,7 @@ namespace BelreNo
 						try
 						{
 							GoogleAnalyticService.TrackEvent(this, "User", "Side Menu", "Contact Carrier");
-							this.NavigateTo(PageService.Get("ContactPage"));
+							this.NavigateTo(PageService.Get("MenuPage.SidePage_ContactUs"));
 						}
 						catch (Exception ex)
 						{
@@ -141,7 +141,7 @@ namespace BelreNo
 					var itemNotification = new MenuViewModel(7, "ic_sidemenu_notif", TextResources.Notification, () =>
 						{
 							GoogleAnalyticService.TrackEvent(this, "User", "Side Menu", "Notification");
-							this.NavigateTo(new NotificationPage());
+							this.NavigateTo(new Pages.Account.NotificationPage());
 						},
 						true);
 					items.Add(itemNotification);

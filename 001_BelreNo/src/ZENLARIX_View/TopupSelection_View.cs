@@ -31,7 +31,7 @@ namespace BelreNo.ZENLARIX_View
             var gestureRecognizer = new TapGestureRecognizer();
             gestureRecognizer.Tapped += async (s, e) =>
             {
-                await Navigation.PushAsync(new Page_ScratchCard());
+                await Navigation.PushAsync(new ReloadPage());
             };
             ScratchCardButton.GestureRecognizers.Add(gestureRecognizer);
 
