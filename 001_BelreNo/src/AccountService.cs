@@ -1,13 +1,10 @@
 using BelreNo.Account;
 using BelreNo.API;
 using BelreNo.Helpers;
-using BelreNo.Helpers.Analytic;
-using BelreNo.Helpers.Local;
 using BelreNo.Models;
 using BelreNo.Models.User;
 using BelreNo.Services.API;
 using BelreNo.Services.API.Account;
-using BelreNo.Services.Device;
 using BelreNo.Socials;
 using System.Collections.Generic;
 using System.Threading.Tasks;

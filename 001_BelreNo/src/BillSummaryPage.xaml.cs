@@ -7,9 +7,7 @@
  */
 using System;
 using BelreNo.Localization;
-using BelreNo.ZENLARIX_DataService;
 using BelreNo.ZENLARIX_View;
-using BelreNo.ZENLARIX_ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

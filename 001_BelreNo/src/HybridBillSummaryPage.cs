@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using BelreNo.Behaviors;
 using BelreNo.Resources;
 using BelreNo.Classes;
 using BelreNo.Localization;

@@ -1,4 +1,3 @@
-using BelreNo.Helper;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using PCLStorage;

@@ -6,7 +6,6 @@
  * matching item in the list's items source and push either the detail page or the application
  * form, while a failed load shows a toast and closes the page.
  */
-using BelreNo.Requests.Responses;
 using BelreNo.Utils.Helpers;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BelreNo.Models;
 using BelreNo.Utils;
-using BelreNo.Utils.Extensions;
 using BelreNo.Utils.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

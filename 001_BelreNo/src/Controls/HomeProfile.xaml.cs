@@ -1,13 +1,10 @@
 using BelreNo.Controls.Popups;
-using BelreNo.ExceptionHandler;
 using BelreNo.Helpers;
 using BelreNo.Localization;
 using BelreNo.Pages;
 using BelreNo.Pages.Accounts;
 using BelreNo.Pages.BasePages;
 using BelreNo.Pages.MenuPage;
-using BelreNo.Service;
-using BelreNo.Utils.API;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
 using BelreNo.ViewModels;

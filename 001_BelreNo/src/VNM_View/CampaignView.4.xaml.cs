@@ -1,11 +1,8 @@
 using System;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
-using BelreNo.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.ViewModels.VNM_View;
-using BelreNo.Models.VNM_View;
 using BelreNo.Models;
 using BelreNo;
 using FFImageLoading.Forms;

@@ -8,7 +8,6 @@ using Plugin.Share.Abstractions;
 using Rg.Plugins.Popup.Extensions;
 using BelreNo.Helpers;
 using BelreNo.Models;
-using BelreNo.Service;
 using BelreNo.ViewModels;
 using CarouselView.FormsPlugin.Abstractions;
 using Plugin.Connectivity;

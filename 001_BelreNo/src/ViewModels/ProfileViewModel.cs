@@ -102,7 +102,7 @@ namespace BelreNo.ViewModels
 
         #region Constructor
 
-        public ProfileViewModel(Page page, ActivityLayout activityLayout, TabView tabMenu, CachedImage image, Pages.MenuPage.RedirectTo viewSelected)
+        public ProfileViewModel(Page page, ActivityLayout activityLayout, TabView tabMenu, CachedImage image, BelreNo.Pages.MenuPage.RedirectTo viewSelected)
         {
             Title = TextResources.WelratraAccount;
             Icon = "ic_sidemenu_profile";
@@ -123,7 +123,7 @@ namespace BelreNo.ViewModels
 
         #region Method
 
-        public async Task InitProfile(Pages.MenuPage.RedirectTo viewSelected = Pages.MenuPage.RedirectTo.Automatic)
+        public async Task InitProfile(BelreNo.Pages.MenuPage.RedirectTo viewSelected = BelreNo.Pages.MenuPage.RedirectTo.Automatic)
         {
             try
             {
@@ -151,13 +151,13 @@ namespace BelreNo.ViewModels
 
                 switch (viewSelected)
                 {
-                    case Pages.MenuPage.RedirectTo.Paket:
+                    case BelreNo.Pages.MenuPage.RedirectTo.Paket:
                         TabMenu.SelectIndex(1);
                         break;
-                    case Pages.MenuPage.RedirectTo.ForgetPassword:
+                    case BelreNo.Pages.MenuPage.RedirectTo.ForgetPassword:
                         TabMenu.SelectIndex(2);
                         break;
-                    case Pages.MenuPage.RedirectTo.Automatic:
+                    case BelreNo.Pages.MenuPage.RedirectTo.Automatic:
                         TabMenu.SelectIndex(TabMenu.CurrentPosition);
                         break;
                     default:

@@ -1,5 +1,4 @@
 using System;
-using BelreNo.Helper;
 using BelreNo.Localization;
 using BelreNo.ViewModels;
 using Rg.Plugins.Popup.Pages;

@@ -1,7 +1,6 @@
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Account.ViewModels;
 using BelreNo.Utils;
-using Plugin.ImageEdit;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,3 @@
-using BelreNo.ApiGenerator;
-using BelreNo.Behavior;
 using BelreNo.Controls;
 using BelreNo.Resources;
 using System.Collections.Generic;

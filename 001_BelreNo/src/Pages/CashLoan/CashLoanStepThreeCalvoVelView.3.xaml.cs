@@ -2,11 +2,6 @@ using FFImageLoading.Forms;
 using BelreNo.Controls;
 using Syncfusion.SfPicker.XForms;
 using BelreNo.Pages.CashLoan.Models;
-using BelreNo.Helper;
-using BelreNo.Globalization;
-using BelreNo.Pages.CashLoan.CalvoVel;
-using BelreNo.API.CashLoanAPI.ResponseModel;
-using BelreNo.API.CashLoanAPI.RequestModel;
 using Newtonsoft.Json;
 
 using Xamarin.Forms;

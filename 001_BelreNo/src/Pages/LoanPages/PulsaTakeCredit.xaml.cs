@@ -5,7 +5,6 @@
  * passed in are kept as they are and are only handed to the success page when the user continues;
  * cancelling returns without using them.
  */
-using BelreNo.Api.Models;
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -13,10 +12,6 @@ using System.Xml.Serialization;
 using System.Security.Cryptography;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.Api;
-using BelreNo.Api.Response;
-using BelreNo.BasePages;
-using BelreNo.Helper;
 using static Xamarin.Forms.GridLength;
 using BelreNo;
 

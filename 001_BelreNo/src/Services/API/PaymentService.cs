@@ -7,7 +7,6 @@ using BelreNo.Pages.Product.ViewModels;
 using BelreNo.Services.API.Requests;
 using BelreNo.Services.API.Response;
 using BelreNo.Utils;
-using BelreNo.Utils.Extensions;
 using TransactionFintech = BelreNo.GoPayResponse;
 using BelreNo.Utils.Helpers;
 using Xamarin.Essentials;

@@ -25,7 +25,7 @@ namespace BelreNo.Utils.Helpers
             DebugHelper.WriteLine(message);
         }
 
-        public static void Console(Exception exception, bool trackAnalytic = false)
+        public static void Console(this Exception exception, bool trackAnalytic = false)
         {
             DebugHelper.WriteLineError(exception, false);
         }

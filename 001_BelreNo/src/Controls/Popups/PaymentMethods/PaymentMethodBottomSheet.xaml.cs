@@ -3,10 +3,8 @@ using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.Helper;
 using BelreNo.Localization;
 using BelreNo.Models.Payment;
-using BelreNo.Service;
 using BelreNo.ViewModels;
 
 namespace BelreNo.Controls.Popups.PaymentMethods

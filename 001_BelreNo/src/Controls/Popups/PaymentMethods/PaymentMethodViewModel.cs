@@ -1,8 +1,6 @@
 using System.Windows.Input;
-using BelreNo.Helper;
 using BelreNo.Localization;
 using BelreNo.Models.Payment;
-using BelreNo.Service;
 using BelreNo.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

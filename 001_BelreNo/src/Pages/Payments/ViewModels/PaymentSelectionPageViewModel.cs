@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using BelreNo.Models;
 using BelreNo.Utils.Enums;
-using BelreNo.Utils.Extensions;
 using BelreNo.Utils.Helpers;
 using BelreNo.ViewModels;
 using Plugin.GoogleAnalytics;

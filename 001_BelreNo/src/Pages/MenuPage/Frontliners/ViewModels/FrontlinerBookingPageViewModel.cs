@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using BelreNo.Behavior;
 using System.Windows.Input;
 using BelreNo.Localization;
 using BelreNo.Services.API.Frontliner;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
-using BelreNo.Behavior;
 using BelreNo.Localization;
 using BelreNo.Pages.MenuPage.Frontliners.Models;
 using BelreNo.Services.API.Frontliner;

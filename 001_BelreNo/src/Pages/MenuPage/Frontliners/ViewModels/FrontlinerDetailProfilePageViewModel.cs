@@ -1,4 +1,3 @@
-using BelreNo.Behavior;
 using BelreNo.Localization;
 using System;
 using System.Collections.Generic;
