@@ -11,5 +11,6 @@ namespace BelreNo.Models.Product
         [JsonProperty("color")] public string Color { get; set; }
         [JsonProperty("url")] public string Url { get; set; }
         [JsonProperty("banners")] public List<ProductInfo> Banners { get; set; }
+        [JsonProperty("subcategories")] public List<Subcategory> Subcategories { get; set; }
     }
 }

@@ -1,10 +1,12 @@
 /*
  * The e-commerce links of a subscriber's summary; HomepageUrl opens the official store.
  */
+using Newtonsoft.Json;
+
 namespace BelreNo.Models.Product
 {
     public class EcommerceInfo
     {
-        public string HomepageUrl { get; set; }
+        [JsonProperty("ecommerceHomepageUrl")] public string HomepageUrl { get; set; }
     }
 }
