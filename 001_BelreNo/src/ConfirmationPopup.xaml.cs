@@ -110,6 +110,15 @@ namespace BelreNo
 				DebugHelper.WriteLine("ConfirmationPopup ConfirmationPopup() ===> " + ex.Message + "\n" + ex.StackTrace, true);
 			}
 		}
+
+		public ConfirmationPopup(string title, string messageDescription, string next, string cancel, Action okAction)
+			: this(messageDescription)
+		{
+			Confirmation = title;
+			Next = next;
+			Cancel = cancel;
+			OKAction = okAction;
+		}
 		#endregion
 
 		#region Functions

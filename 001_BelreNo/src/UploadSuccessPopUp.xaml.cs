@@ -9,7 +9,7 @@ using Xamarin.Forms.Xaml;
 namespace BelreNo
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class UploadSuccessPopUp
+    public partial class UploadSuccessPopUp : Rg.Plugins.Popup.Pages.PopupPage
     {
         public enum MessageType
         {

@@ -9,7 +9,7 @@ using Xamarin.Forms;
 
 namespace BelreNo.Pages
 {
-    public partial class WebMarketHomePage
+    public partial class WebMarketHomePage : BasePages.NewBasePage
     {
         string _baseUrl;
         private bool _onProgress;

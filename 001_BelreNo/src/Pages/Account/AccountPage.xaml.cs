@@ -11,7 +11,7 @@ using Xamarin.Forms.PancakeView;
 
 namespace BelreNo.Pages.Account
 {
-    public partial class AccountPage
+    public partial class AccountPage : Controls.Bases.BaseContentPage
     {
         AccountViewModel ViewModel => BindingContext as AccountViewModel;
 

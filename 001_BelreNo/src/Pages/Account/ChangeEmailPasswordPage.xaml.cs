@@ -15,7 +15,7 @@ using Xamarin.Forms.Xaml;
 namespace BelreNo.Pages.Account
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ChangeEmailPasswordPage
+    public partial class ChangeEmailPasswordPage : Controls.Bases.BaseContentPage
     {
         /// <summary>
         /// Null when BindingContext is not a ChangeEmailPasswordViewModel, because of the `as`

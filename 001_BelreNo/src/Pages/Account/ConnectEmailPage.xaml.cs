@@ -17,7 +17,7 @@ using Xamarin.Forms.Xaml;
 namespace BelreNo.Pages.Account
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class ConnectEmailPage
+    public partial class ConnectEmailPage : Controls.Bases.BaseContentPage
     {
         private ConnectEmailViewModel ViewModel => BindingContext as ConnectEmailViewModel;
 

@@ -100,7 +100,7 @@ namespace BelreNo.Pages.Account
                 VerticalOptions = LayoutOptions.StartAndExpand
             };
             contentItemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Value.Content"));
-            BindableLayout.SetItemTemplate(contentItemsLayout, new DataTemplate(CreateContentItemView));
+            BindableLayout.SetItemTemplate(contentItemsLayout, new DataTemplate(CreateActivePackageItem));
             contentLayout.Children.Add(contentItemsLayout);
 
             var activePackagesLabel = new BaseLabel
@@ -123,7 +123,7 @@ namespace BelreNo.Pages.Account
             packagesLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Value.Packages"));
             packagesLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value.Packages",
                 converter: (IValueConverter)GetStaticResource("ListIsNotNullOrEmptyConverter")));
-            BindableLayout.SetItemTemplate(packagesLayout, new DataTemplate(CreatePackageItemView));
+            BindableLayout.SetItemTemplate(packagesLayout, CreateActivePackageTemplate());
             contentLayout.Children.Add(packagesLayout);
 
             var bonusGrid = new Grid

@@ -27,6 +27,7 @@ namespace BelreNo.Pages.Account
         private void DoActionLoadComponent()
         {
             BindingContext = new DetailActivePackageViewModel();
+            BindableLayout.SetItemTemplate(layoutGroupPackage, new DataTemplate(CreatePackageGroupView));
         }
         #endregion
     }

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Account
 {
-    [XamlFilePath("Pages/Account/DetailActivePackagePage.xaml")]
     public partial class DetailActivePackagePage : BaseContentPage
     {
         private DetailActivePackageViewModel ViewModel => BindingContext as DetailActivePackageViewModel;

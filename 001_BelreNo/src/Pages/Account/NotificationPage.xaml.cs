@@ -14,7 +14,7 @@ using Xamarin.Forms.Xaml;
 namespace BelreNo.Pages.Account
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class NotificationPage
+    public partial class NotificationPage : Controls.Bases.BaseContentPage
     {
         private NotificationViewModel ViewModel => BindingContext as NotificationViewModel;
 

@@ -4,15 +4,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using BelreNo.Controls.Popups;
 using BelreNo.Controls.Popups.PaymentMethods;
-using BelreNo.Express;
 using BelreNo.Localization;
 using BelreNo.Payment;
 using BelreNo.Utils;
 using BelreNo.Utils.Enums;
 using BelreNo.Utils.Helpers;
 using BelreNo.Utils.Interfaces;
-using BelreNo.Utils.Models;
-using BelreNo.Utils.Models.Request;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -21,7 +18,7 @@ using Xamarin.Forms.Xaml;
 namespace BelreNo.Pages.Payments
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class PaymentConfirmationPopup
+    public partial class PaymentConfirmationPopup : Rg.Plugins.Popup.Pages.PopupPage
     {
         readonly IFacebookAnalytic facebookAnalytic;
         bool isCampaign = false;
@@ -87,7 +84,7 @@ namespace BelreNo.Pages.Payments
                     }
                     else if (selectedPayment.MethodCode == "20" || selectedPayment.MethodCode == "21" || selectedPayment.MethodCode == "22" || selectedPayment.MethodCode == "23")
                     {
-                        MandiriPaymentMethodDetail page = new MandiriPaymentMethodDetail();
+                        PaymentMethodBottomSheet page = new PaymentMethodBottomSheet(selectedPayment.MethodCode, product);
                         page.BindingContext = new PaymentMethodViewModel()
                         {
                             ProductDetail = product,
@@ -480,7 +477,7 @@ namespace BelreNo.Pages.Payments
                 }
                 else if (selectedPayment.MethodCode == "20" || selectedPayment.MethodCode == "21" || selectedPayment.MethodCode == "22" || selectedPayment.MethodCode == "23")
                 {
-                    MandiriPaymentMethodDetail page = new MandiriPaymentMethodDetail();
+                    PaymentMethodBottomSheet page = new PaymentMethodBottomSheet(selectedPayment.MethodCode, product);
                     page.BindingContext = new PaymentMethodViewModel()
                     {
                         ProductDetail = product,

@@ -13,7 +13,7 @@ using Xamarin.Forms.Xaml;
 namespace BelreNo.Pages.Product
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class VirtualAccountPaymentInfoPage
+    public partial class VirtualAccountPaymentInfoPage : Controls.Bases.BaseContentPage
     {
         private readonly VirtualAccountInfo data;
 

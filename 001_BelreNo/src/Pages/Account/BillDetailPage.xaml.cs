@@ -1,0 +1,16 @@
+using BelreNo.Controls.Bases;
+using BelreNo.Pages.Account.ViewModels;
+
+namespace BelreNo.Pages.Account
+{
+    public partial class BillDetailPage : BaseContentPage
+    {
+        public BillDetailPage(Models.Account.BillPayment.InvoiceSummary invoice, InvoiceSummaryViewModel invoiceViewModel)
+        {
+            InitializeComponent();
+            labelStatus.Text = invoiceViewModel.PaymentStatus;
+            labelStatus.TextColor = invoiceViewModel.ColorStatus;
+            BindingContext = invoice;
+        }
+    }
+}
