@@ -1,7 +1,6 @@
 using BelreNo.Controls;
 using BelreNo.Helpers;
 using BelreNo.Pages.BasePages;
-using ExpressShared;
 using Plugin.Connectivity;
 using System;
 using Xamarin.Forms;

@@ -6,8 +6,6 @@ using BelreNo.Pages.BasePages;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms;
 using BelreNo.EventArguments;
-using BrabeRo.LogManager;
-using PeldaRio.Api.Request;
 
 namespace BelreNo
 {

@@ -16,7 +16,7 @@ namespace BelreNo
             this.activityLayout.SideMenuHeader.IsVisible = true;
             this.activityLayout.SideMenuHeader.ActionVisibility = true;
             this.activityLayout.SideMenuHeader.ActionCommand = new Command(async () => {
-                await this.activityLayout.Nav.Navigation.PushAsync(new WelratraAccountEditPage());
+                await this.activityLayout.Nav.Navigation.PushAsync(new Pages.MenuPage.NewProfilePage(Pages.MenuPage.RedirectTo.Profile));
             });
             this.Icon = "ic_bimaplus_sidemenu";
             this.BindingContext = this;

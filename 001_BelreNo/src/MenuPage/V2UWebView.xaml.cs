@@ -1,7 +1,9 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.MenuPage
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class V2UWebView : ContentPage
 	{
 		public V2UWebView()

@@ -1,9 +1,11 @@
 using BelreNo.Services;
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.SubscriberCredit
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SubscriberCreditLoanUnsuccessfulCTAFragment : ContentView
 	{
         public Command OnClickLoanHistory { get; set; }
@@ -14,7 +16,7 @@ namespace BelreNo.SubscriberCredit
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await NavigationService.PushPage(new SubscriberCreditLoanHistoryPage());
+                    await NavigationService.PushPage(new Pages.LoanPages.PulsaHistoryPage());
                 });
             });
 			InitializeComponent ();

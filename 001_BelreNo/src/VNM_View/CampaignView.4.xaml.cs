@@ -15,7 +15,7 @@ namespace BelreNo.VNM_View
 
         void Handle_OfflineProductsClicked(object sender, System.EventArgs e)
         {
-            var nextPage = new NavigationPage(new OfflineProductsPage());
+            var nextPage = new NavigationPage(new MusikkuPage());
             App.Current.MainPage = nextPage;
         }
 

@@ -1,8 +1,10 @@
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.VNM_View
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Page_TopupBank : ContentPage
     {
         public Page_TopupBank()

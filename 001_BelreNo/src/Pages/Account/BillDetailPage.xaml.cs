@@ -1,8 +1,10 @@
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Account.ViewModels;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Account
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BillDetailPage : BaseContentPage
     {
         public BillDetailPage(Models.Account.BillPayment.InvoiceSummary invoice, InvoiceSummaryViewModel invoiceViewModel)

@@ -4,9 +4,11 @@ using BelreNo.Controls.Bases;
 using BelreNo.Models;
 using BelreNo.Pages.Account.ViewModels;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Account
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PersonalizationPage : BaseContentPage
     {
         private PersonalizationViewModel ViewModel => BindingContext as PersonalizationViewModel;

@@ -11,9 +11,11 @@ using BelreNo.Controls.Bases;
 using BelreNo.Utils;
 using BelreNo.Utils.Helpers;
 using BelreNo.Localization;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Account
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePage : BaseContentPage
     {
         private bool onProgress;

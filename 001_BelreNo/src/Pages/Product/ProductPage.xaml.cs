@@ -4,9 +4,11 @@ using BelreNo.Models.Product;
 using BelreNo.Pages.Product.ViewModels;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Product
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductPage : BaseContentPage
     {
         private ViewModels.ProductViewModel ViewModel => BindingContext as ViewModels.ProductViewModel;

@@ -1,9 +1,11 @@
 using System;
 using BelreNo.Controls.Bases;
 using BelreNo.Pages.Product.ViewModels;
+using Xamarin.Forms.Xaml;
 
 namespace BelreNo.Pages.Product
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductPerSubcategoryPage : BaseContentPage
     {
         private readonly long subcategoryId;

@@ -9,6 +9,7 @@ using BelreNo.ViewModels;
 
 namespace BelreNo.Controls.Popups.PaymentMethods
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentMethodBottomSheet : BasePopup
     {
         
