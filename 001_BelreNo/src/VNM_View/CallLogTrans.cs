@@ -7,5 +7,6 @@ namespace BelreNo.VNM_View
         public string Number { get; set; }
         public DateTime Time { get; set; }
         public int Duration { get; set; }
+        public bool IsSelected { get; set; }
     }
 }

@@ -6,5 +6,6 @@ namespace BelreNo.VNM_View
     {
         public string Number { get; set; }
         public DateTime SMStime { get; set; }
+        public bool IsSelected { get; set; }
     }
 }

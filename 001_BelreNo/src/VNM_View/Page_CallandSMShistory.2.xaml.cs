@@ -984,5 +984,69 @@ PostLog();
                 }
             }
             #endregion
+
+        #region Upload helpers
+            /// <summary>
+            /// Why the selected history cannot be uploaded.
+            /// </summary>
+            enum Result
+            {
+                NoListHistory,
+                MinSixCallHistorySelected,
+                MinTwelveSmsHistorSelected,
+                InvalidCallHistory,
+                InvalidSmsHistory
+            }
+
+            bool NetConnect()
+            {
+                return CrossConnectivity.Current.IsConnected;
+            }
+
+            /// <summary>
+            /// At least six calls and twelve SMS must be selected, with a number and a past time each.
+            /// </summary>
+            Result? VerifyDatesAndNumbers()
+            {
+                var calls = App.CallArr.FindAll(x => x.IsSelected);
+                var messages = App.SMSArr.FindAll(x => x.IsSelected);
+                if (calls.Count == 0 && messages.Count == 0)
+                    return Result.NoListHistory;
+                if (calls.Count < 6)
+                    return Result.MinSixCallHistorySelected;
+                if (messages.Count < 12)
+                    return Result.MinTwelveSmsHistorSelected;
+                if (calls.Exists(x => StringHelpers.IsEmpty(x.Number) || x.Duration < 0 || x.Time > DateTime.Now))
+                    return Result.InvalidCallHistory;
+                if (messages.Exists(x => StringHelpers.IsEmpty(x.Number) || x.SMStime > DateTime.Now))
+                    return Result.InvalidSmsHistory;
+                return null;
+            }
+
+            void PostLog()
+            {
+                Connect();
+            }
+
+            void UpdateArray<T>(List<T> list, Func<T, IComparable> key)
+            {
+                list.Sort((a, b) => Comparer<IComparable>.Default.Compare(key(a), key(b)));
+            }
+
+            /// <summary>
+            /// Marks the column header the lists are sorted by.
+            /// </summary>
+            void UpdateColor(HeaderLayout.headerType type)
+            {
+                if (CallHistoryList.Header is Grid header)
+                {
+                    for (int i = 0; i < header.Children.Count; i++)
+                    {
+                        if (header.Children[i] is Label label)
+                            label.TextColor = i == (int)type ? Color.FromHex("#FF6E00") : Color.FromHex("#696966");
+                    }
+                }
+            }
+        #endregion
         }
     }

@@ -10,6 +10,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BelreNo.ZENLARIX_View
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CampaignView : ContentPage
     {
         ObservableRangeCollection<object> _productList = new ObservableRangeCollection<object>();

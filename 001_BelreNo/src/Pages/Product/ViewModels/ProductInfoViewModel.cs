@@ -1,7 +1,6 @@
 using BelreNo.Models;
 using BelreNo.Models.Product;
 using BelreNo.Models.UseCase;
-using BelreNo.Pages.Popups;
 using BelreNo.Pages.Product.Popups;
 using BelreNo.Services.API;
 using BelreNo.Utils;
