@@ -4,6 +4,7 @@ using BelreNo.Pages.CashLoan.Controls;
 using BelreNo.Pages.CashLoan.Models;
 using BelreNo.Pages.CashLoan.Popups;
 using BelreNo.Pages.CashLoan.ViewModels;
+using BelreNo.Localization;
 using BelreNo.Utils.Helpers;
 using System;
 using System.Collections.Generic;
@@ -159,7 +160,7 @@ namespace BelreNo.Pages.CashLoan
 
         async void OnTextRadioItemTapped(object sender, EventArguments.RadioItemChangedEventArgs e)
         {
-            await NavigationService.PushPopup(new TermAndConditionPopup(viewModel.TocText));
+            await NavigationService.PushPopup(new TermAndConditionPopup(TextResources.TermsAndConditions, viewModel.TocText));
         }
 
         void TapGestureRecognizer_Tapped(object sender, EventArgs e)

@@ -271,7 +271,7 @@ namespace BelreNo.Pages.CashLoan
         {
             try
             {
-                await NavigationService.PushPopup(new TermAndConditionPopup(viewModel.DocumentInfoText));
+                await NavigationService.PushPopup(new TermAndConditionPopup(string.Empty, viewModel.DocumentInfoText));
             }
             catch (Exception ex)
             {

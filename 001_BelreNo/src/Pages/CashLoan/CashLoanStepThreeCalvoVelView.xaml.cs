@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace BelreNo.Pages.CashLoan
 {
-    [XamlFilePath("Pages/CashLoan/CashLoanStepThreeCalvoVelView.xaml")]
     public partial class CashLoanStepThreeCalvoVelView : BaseContentView
     {
         private CashLoanStepThreeCalvoVelViewModel viewModel => BindingContext as CashLoanStepThreeCalvoVelViewModel;

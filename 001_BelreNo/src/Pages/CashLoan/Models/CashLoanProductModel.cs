@@ -6,5 +6,8 @@ namespace BelreNo.Pages.CashLoan.Models
     {
         [JsonProperty("partnerId")]
         public long PartnerId { get; set; }
+
+        [JsonProperty("productId")]
+        public string ProductId { get; set; }
     }
 }

@@ -4,6 +4,8 @@
  * bound AdditionalCommand runs when invoked.
  */
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 
 using BelreNo.ViewModels;
@@ -74,6 +76,25 @@ namespace BelreNo.Pages.CashLoan.ViewModels
         void AdditionalAction(object obj) 
         {
             _additionalAction?.Invoke();
+        }
+
+        /// <summary>
+        /// The form of a step: each entry or picker that carries a lookup code in its ClassId, with its value.
+        /// </summary>
+        internal static Dictionary<string, string> FormValues(Element view)
+        {
+            var values = new Dictionary<string, string>();
+            foreach (var element in ((IElementController)view).LogicalChildren)
+            {
+                if (element is Entry entry && !string.IsNullOrEmpty(entry.ClassId))
+                    values[entry.ClassId] = entry.Text;
+                else if (element is Picker picker && !string.IsNullOrEmpty(picker.ClassId))
+                    values[picker.ClassId] = picker.SelectedItem?.ToString();
+                else
+                    foreach (var child in FormValues(element))
+                        values[child.Key] = child.Value;
+            }
+            return values;
         }
     }
 }
