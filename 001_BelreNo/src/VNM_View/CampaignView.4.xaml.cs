@@ -1,11 +1,8 @@
 using System;
 using Plugin.Share;
 using Plugin.Share.Abstractions;
-using BelreNo.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.ViewModels.VNM_View;
-using BelreNo.Models.VNM_View;
 using BelreNo.Models;
 using BelreNo;
 using FFImageLoading.Forms;
@@ -18,7 +15,7 @@ namespace BelreNo.VNM_View
 
         void Handle_OfflineProductsClicked(object sender, System.EventArgs e)
         {
-            var nextPage = new NavigationPage(new OfflineProductsPage());
+            var nextPage = new NavigationPage(new MusikkuPage());
             App.Current.MainPage = nextPage;
         }
 

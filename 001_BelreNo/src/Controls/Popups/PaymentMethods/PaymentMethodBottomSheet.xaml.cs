@@ -3,14 +3,13 @@ using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BelreNo.Helper;
 using BelreNo.Localization;
 using BelreNo.Models.Payment;
-using BelreNo.Service;
 using BelreNo.ViewModels;
 
 namespace BelreNo.Controls.Popups.PaymentMethods
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentMethodBottomSheet : BasePopup
     {
         
