@@ -6,6 +6,7 @@
 using System.Threading.Tasks;
 using BelreNo.Helpers;
 using BelreNo.Models;
+using BelreNo.Services.API.Account;
 
 namespace BelreNo
 {

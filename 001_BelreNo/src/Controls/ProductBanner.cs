@@ -45,13 +45,13 @@ namespace BelreNo.Controls
             set => carouselView.ItemsSource = value;
         }
 
-        readonly CarouselView carouselView;
+        readonly Xamarin.Forms.CarouselView carouselView;
         readonly IndicatorView indicatorView;
 
         public ProductBanner()
         {
             indicatorView = new IndicatorView { IsVisible = false, HorizontalOptions = LayoutOptions.Center };
-            carouselView = new CarouselView
+            carouselView = new Xamarin.Forms.CarouselView
             {
                 IndicatorView = indicatorView,
                 ItemTemplate = new DataTemplate(() =>
