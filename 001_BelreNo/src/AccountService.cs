@@ -660,7 +660,7 @@ namespace BelreNo
         public async static Task<SelvirioModel> GetSelvirioUrl()
         {
             Settings.APISecure = "1";
-            const string controller = Constant.BASE_API + "api/v1/selvirio/hax-url";
+            string controller = Constant.BASE_API + "api/v1/selvirio/hax-url";
 
             return await POST<SelvirioModel>(controller, new
             {
@@ -887,7 +887,7 @@ namespace BelreNo
         public async static Task<SelvirioModel> GetV2UUrl()
         {
             Settings.APISecure = "1";
-            const string controller = Constant.BASE_API + "api/v1/selvirio/V2U-url";
+            string controller = Constant.BASE_API + "api/v1/selvirio/V2U-url";
 
             return await POST<SelvirioModel>(controller, new
             {
@@ -938,7 +938,7 @@ namespace BelreNo
         public static Task<GetSelfPackageConfigResponse> GetSelfPackageConfig()
         {
             Settings.APISecure = "1";
-            const string controller = Constant.BASE_API + "api/v1/profile/configs";
+            string controller = Constant.BASE_API + "api/v1/profile/configs";
             return GET<GetSelfPackageConfigResponse>(controller, true);
         }
 

@@ -32,6 +32,34 @@ namespace BelreNo
 
 		public Action ErrorCallback { get; set; }
 
+		ActivityStates state;
+
+		/// <summary>
+		/// What the layout shows: Loading starts the loading overlay, Routine ends it, and
+		/// NoInternet shows the no-connection message, whose tap runs the retry action.
+		/// </summary>
+		public ActivityStates State
+		{
+			get { return state; }
+			set
+			{
+				state = value;
+				if (value == ActivityStates.Loading)
+					LoadingStart();
+				else if (value == ActivityStates.Routine)
+					LoadingFinish();
+				else
+					ShowError(Localization.TextResources.NoNetworkConnectionTryAgain);
+			}
+		}
+
+		public bool IsServiceSpecific { get; set; }
+
+		public void SetRetryEvent(Command retry)
+		{
+			ErrorCallback = () => retry?.Execute(null);
+		}
+
 		public ActivityLayout()
 		{
 			InitializeComponent();

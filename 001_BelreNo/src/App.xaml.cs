@@ -457,6 +457,28 @@ namespace BelreNo
 		public static string mobiledatatag { get; set; }
 		public static string NAPASDiscount { get; set; }
 		public static string StoreListUrl { get; set; }
+
+		// The call and SMS log upload of VNM_View.Page_CallandSMShistory: the logs listed for upload,
+		// the upload service's customer and key, whether the phone's log services are there, and the
+		// messages the page shows.
+		public static List<VNM_View.CallLogTrans> CallArr = new List<VNM_View.CallLogTrans>();
+		public static List<VNM_View.Message> SMSArr = new List<VNM_View.Message>();
+		public static int SETITCustomerId;
+		public static string ClientAuthenticationKey;
+		public static bool IS_NativeServices;
+		public static bool IsActivityRunning;
+		public static bool IsUploadFromSetting;
+		public static string SETIT_API_DOMAIN { get { return Constant.API_ENDPOINT + "setit"; } }
+		public static string SETIT_API_DOMAIN_CV2 { get { return Constant.API_ENDPOINT + "setit-cv2"; } }
+		public const string UploadMsg = "Your call and SMS history has been uploaded.";
+		public const string UploadMsgFailed = "Your call and SMS history could not be uploaded. Please try again.";
+		public const string INTERNET_UNAVAILABLE = "No internet connection.";
+		public const string MSG_ONLY_CLIENTS = "This service is for registered customers only.";
+		public const string INVALID_CALL_LOG = "There is no call or SMS history to upload.";
+		public const string INVALID_CALL_LOG_DATA = "Listed calls contains invalid entries. Please retry with valid dates and durations.";
+		public const string INVALID_SMS_LOG_DATA = "Listed SMS contains invalid entries. Please retry with valid dates.";
+		public const string SIX_CALL_HISTORY_NOT_SELECTED = "Please select at least six calls.";
+		public const string TWELVE_SMS_HISTORY_NOT_SELECTED = "Please select at least twelve SMS.";
 		public static IWidget Widget
 		{
 			get
@@ -1050,7 +1072,7 @@ namespace BelreNo
 		/// children. Game has no iOS branch, NCO is index 4 on Android but child 3 on iOS, and
 		/// categories without a case, such as SelviRio, leave the tab unchanged.
 		/// </summary>
-		static void ChangeCategoryPage(MainPage tabbedPage, ProductCategoryEnum category)
+		internal static void ChangeCategoryPage(MainPage tabbedPage, ProductCategoryEnum category)
 		{
 			switch (category)
 			{

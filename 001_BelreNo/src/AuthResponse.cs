@@ -9,6 +9,7 @@ namespace BelreNo
         public string SmsKeyword { set; get; }
         public string DownloadUrl { set; get; }
         public string UiType { set; get; }
+        public string statuscode { set; get; }
 
         public Models.User.UserAppMode AppMode {
             get

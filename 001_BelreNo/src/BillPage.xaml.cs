@@ -28,7 +28,7 @@ namespace BelreNo
 			try
 			{
 			
-				SetHasNavigationBar(this, false);
+				NavigationPage.SetHasNavigationBar(this, false);
 				Title = TextResources.RemainingCreditLimit;
 				Icon ="ic_profile_credit";
 				BindingContext = this;

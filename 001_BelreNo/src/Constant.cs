@@ -129,7 +129,27 @@ namespace BelreNo
         /// </summary>
         public static readonly Color DARK_LINE_COLOR = Color.FromHex("#727272");
         public static readonly Color DARK_PROFILE_LINE_COLOR = Color.FromHex("8c8c8c");
+        public static readonly Color DARK_PROFILE_COLOR = Color.FromHex("e0e0e0");
         public static readonly Color DARK_SUB_PROFILE_COLOR = Color.FromHex("eeeeee");
+
+        // The share-quota page: the number types a row's picker shows, the analytics category, the
+        // dialog buttons, the number types a picked contact carries, and the remove-quota address
+        // ({0} = the number) of each environment, all on the API endpoint.
+        public const string VILLAGE = "Village";
+        public const string ZENVEZA = "Zenveza";
+        public const string INDONESIAN = "Indonesian";
+        public const string CATEGORY_QUOTA = "Quota";
+        public const string OK = "OK";
+        public const string CANCEL = "Cancel";
+        public const string MOBILE = "mobile";
+        public const string PREFERRED = "preferred";
+        public const string MOBILE_CAPITALIZED = "Mobile";
+        public const string PREFERRED_CAPITALIZED = "Preferred";
+        public static readonly string APP_ENVIRONMENT = "live";
+        public static string SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA { get { return API_ENDPOINT + "share-quota/remove-child?msisdn={0}"; } }
+        public static string SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA_UAT { get { return SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA; } }
+        public static string SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA_STAGING { get { return SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA; } }
+        public static string SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA_LIVE2 { get { return SERVER_URL_REGISTRATION_POSTPAID_REMOVE_QUOTA; } }
 
         //movie and highlight theme; read on each access, like the getter properties above
         public static Color COLOR_ORANGE_THEME => Color.FromHex("f37521");

@@ -15,7 +15,7 @@ namespace BelreNo
             Debug.WriteLine((isError ? "[error] " : string.Empty) + message);
         }
 
-        public static void WriteLineError(Exception exception, bool showMessage = true)
+        public static void WriteLineError(this Exception exception, bool showMessage = true)
         {
             WriteLine($"{exception?.GetType().Name}: {exception?.Message}\n{exception?.StackTrace}", showMessage);
         }
@@ -30,7 +30,7 @@ namespace BelreNo
             WriteLine(message, isError);
         }
 
-        public static void ShowConsole(Exception exception, bool showMessage = true)
+        public static void ShowConsole(this Exception exception, bool showMessage = true)
         {
             WriteLineError(exception, showMessage);
         }

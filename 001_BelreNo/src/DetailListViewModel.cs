@@ -16,6 +16,7 @@ namespace BelreNo
         public bool UseTabel { get; set; }
         public bool UseBullets { get; set; }
         public List<ChildViewModel> ChildList{ get; set; }
+        public Color TextColor { get; set; }
 
         public DetailListViewModel(string key, string value, Dictionary<string, string> child,string productDetailsType, Color color)
         {
@@ -67,5 +68,6 @@ namespace BelreNo
     {
         public string ChildTitle { get; set; }
         public string ChildValue { get; set; }
+        public Color TextColor { get; set; }
     }
 }

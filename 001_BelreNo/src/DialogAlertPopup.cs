@@ -71,7 +71,7 @@ namespace BelreNo
             }
         }
 
-        public void Set(string message, Action onClose, bool isPermanent = false)
+        public void Set(string message, Action onClose = null, bool isPermanent = false)
         {
             try
             {

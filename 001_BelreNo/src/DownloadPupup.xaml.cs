@@ -300,7 +300,7 @@ namespace BelreNo
                                 var checkExist = await folder.CheckExistsAsync(newFileName + ".mp3");
                                 if (checkExist == ExistenceCheckResult.NotFound)
                                 {
-                                    Downloader.StartDownload(newFileName, FileExtension.MP3, DownloadUrl);
+                                    Downloader.StartDownload(newFileName, FileExtension.MP3, DownloadUrl, false);
                                     return;
                                 }
 

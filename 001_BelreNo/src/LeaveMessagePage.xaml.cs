@@ -121,7 +121,7 @@ namespace BelreNo
                 await this.LoadingStartAsync(TextResources.PleaseWait);
 
                 var connectResponse = await IPCCProvider.Connect(NameEntry.Text,ViaEntry.Text,ServiceTypePicker.SelectedIndex == 0 ? TextResources.Complaint:TextResources.Inquiry);
-                if(connectResponse != null && connectResponse.ResultCodeEnum == IPCCResponse.ResultCode.RESULT_OK) {
+                if(connectResponse != null && connectResponse.ResultCodeEnum == IPCCResultCode.Success) {
                     IPCCProvider.SESSION_ID = connectResponse.SessionId;   
                 }
 
@@ -138,7 +138,7 @@ namespace BelreNo
                 await this.LoadingFinishAsync();
 
                 if(result != null) {
-                    if (result.ResultCodeEnum == IPCCResponse.ResultCode.RESULT_OK)
+                    if (result.ResultCodeEnum == IPCCResultCode.Success)
 					{
 						await this.ShowDialog(TextResources.WeHaveReceiveYourMessage, async () =>
                        {

@@ -41,6 +41,21 @@ namespace BelreNo
             NavigationPage.SetHasNavigationBar(this, false);
         }
 
+        /// <summary>
+        /// Opens the cash-loan hub on top of the current tab (the /3loan deep links).
+        /// </summary>
+        public async void OpenLoanPage()
+        {
+            try
+            {
+                await CurrentPage.Navigation.PushAsync(new Pages.CashLoan.MainPage());
+            }
+            catch (Exception ex)
+            {
+                DebugHelper.WriteLine("MainPage OpenLoanPage() ===> " + ex.Message + "\n" + ex.StackTrace);
+            }
+        }
+
         protected override void OnPagesChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
             base.OnPagesChanged(e);

@@ -279,7 +279,7 @@ namespace BelreNo
                         // lands on top of it.
                         await PushPage(new ProductDetailPage(new
                                 ProductViewModel(productData.Product, ProductCategoryEnum.ZenvezaProduct),
-                            false, utmModel, tempShortUrl));
+                            false, utmModel.UtmSource, tempShortUrl));
                         // Parameter a picks a follow-up step; any other value, or none, leaves the
                         // user on the detail page.
                         switch (productType)
@@ -347,7 +347,7 @@ namespace BelreNo
                 {
                     if (!(CurrentPage is MainPage))
                     {
-                        MainMasterDetail.BackToMainPage(false, 6, null);
+                        MainMasterDetail.BackToMainPage(false);
                     }
                     else
                     {

@@ -6,6 +6,7 @@ using BelreNo.Helpers;
 using BelreNo.Models;
 using Newtonsoft.Json;
 using Xamarin.Forms;
+using APPModeEnum = BelreNo.Models.User.UserAppMode;
 
 namespace BelreNo
 {

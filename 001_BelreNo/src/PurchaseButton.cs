@@ -310,8 +310,8 @@ namespace BelreNo
 
                             // Tracked only after the link opened; a throw from the Uri constructor
                             // or navigation skips it.
-                            GoogleAnalyticService.TrackEvent(sender: this, category: AnalyticTag.URL.ToString(),
-                                description: "URL Clicked", productName: urlLink);
+                            GoogleAnalyticService.TrackEvent(this, category: AnalyticTag.URL.ToString(),
+                                action: "URL Clicked", label: urlLink);
                         }
                         catch (Exception ex)
                         {
@@ -361,7 +361,7 @@ namespace BelreNo
                                             return;
                                         }
 
-                                        await PaymentMatrixHelper.NavigateToStep(Product, step: 1);
+                                        await PaymentMatrixHelper.NavigateToStep(Product, paymentStep: 1);
                                     }
                                     catch (Exception ex)
                                     {
@@ -370,7 +370,7 @@ namespace BelreNo
                                 }
                                 else
                                 {
-                                    await PaymentMatrixHelper.NavigateToStep(Product, step: 1);
+                                    await PaymentMatrixHelper.NavigateToStep(Product, paymentStep: 1);
                                 }
                             }
                         }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using BelreNo.Localization;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Plugin.GoogleAnalytics;
 using System.Threading;

@@ -148,8 +148,8 @@ namespace BelreNo
 							HorizontalOptions = LayoutOptions.FillAndExpand,
 							Orientation = StackOrientation.Horizontal,
 							Children = {
-								ratingStar = new BaseViewModel  {  HeightRequest = 22, VerticalOptions = LayoutOptions.StartAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand},
-								okButton = new PurchaseButton() { Text = "OK", WidthRequest = 40}
+								(ratingStar = new BaseViewModel  {  HeightRequest = 22, VerticalOptions = LayoutOptions.StartAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand}),
+								(okButton = new PurchaseButton() { Text = "OK", WidthRequest = 40})
 							}
 						}
                     }

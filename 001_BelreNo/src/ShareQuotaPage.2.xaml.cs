@@ -210,6 +210,14 @@ namespace BelreNo
 			return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
 		}
 
+		// A number typed or picked in any of the row's types goes to the server in the international
+		// form without a plus (62...).
+		static string ConvertVillageToIndonesiaNumber(string number) => number.NormalizePhoneNumber();
+
+		static string ConvertZenvezaToIndonesiaNumber(string number) => number.NormalizePhoneNumber();
+
+		static string ConvertIndonesiaNumberToPlusMinus(string number) => number.NormalizePhoneNumber();
+
 		static Style GetResourceStyle(string key)
 		{
 			return (Style)Application.Current.Resources[key];

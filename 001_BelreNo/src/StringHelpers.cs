@@ -66,6 +66,14 @@ namespace BelreNo
         }
 
         /// <summary>
+        /// A typed number in the form the server takes, as NormalizePhoneNumber gives it.
+        /// </summary>
+        public static string ToPhoneNumberFormat(this string phoneNumber)
+        {
+            return NormalizePhoneNumber(phoneNumber);
+        }
+
+        /// <summary>
         /// A phone number as typed: ten to fourteen digits, with or without a leading plus.
         /// </summary>
         public static bool IsPhoneNumber(this string value)
@@ -106,6 +114,30 @@ namespace BelreNo
         {
             var digits = IsEmpty(value) ? string.Empty : Regex.Replace(value, "[^0-9]", string.Empty);
             return digits.Length == 0 ? 0 : long.Parse(digits, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// A price text as the number analytics takes: the same digits as ToAmount.
+        /// </summary>
+        public static long ForceToNumber(this string value)
+        {
+            return ToAmount(value);
+        }
+
+        /// <summary>
+        /// Each word with a capital first letter and the rest small: "ENGLISH" gives "English".
+        /// </summary>
+        public static string ToTitleCase(this string value)
+        {
+            return IsEmpty(value) ? value : CultureInfo.CurrentCulture.TextInfo.ToTitleCase(value.ToLower());
+        }
+
+        /// <summary>
+        /// A class name as an analytics screen name, its words apart: "HomePage" gives "Home Page".
+        /// </summary>
+        public static string ToGoogleAnalyticsFormat(this string value)
+        {
+            return IsEmpty(value) ? value : Regex.Replace(value, "(?<=[a-z0-9])(?=[A-Z])", " ");
         }
 
         /// <summary>

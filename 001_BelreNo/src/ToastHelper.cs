@@ -7,7 +7,7 @@ namespace BelreNo
 {
     public static class ToastHelper
     {
-        public static void SendToastError(Exception ex)
+        public static void SendToastError(this Exception ex)
         {
             Analytics.TrackEvent("Exception", new Dictionary<string, string> { { "Message", ex.Message } ,{ "StackTrace", ex.StackTrace } });
         }

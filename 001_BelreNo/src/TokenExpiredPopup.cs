@@ -81,7 +81,7 @@ namespace BelreNo
                         {
                             if (response.Status)
                             {
-                                App.Identity.Clear(preserveRememberMe: true);
+                                App.Identity.Clear(true);
                                 AppSettings.Clear();
                                 App.Identity.DeezerLogout();
                                 App.Notification.SetBadge(0);

@@ -390,6 +390,13 @@ namespace BelreNo
             }
         }
 
+        public void SetLowDevice(bool isLowDevice)
+        {
+            if (isLowDevice)
+                ChangeAppMode(UserAppMode.Light);
+            IsRamChecked = true;
+        }
+
         public void ChangeAppMode(UserAppMode appMode)
         {
             try

@@ -2,6 +2,7 @@
 // there (read at first use, written on each change), so they survive a restart. Plugin.Settings' stand-in keeps its values here.
 using System;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -95,5 +96,28 @@ namespace Xamarin.Essentials
         public static void Set(string key, long value) => Write(key, new JValue(value));
         public static void Set(string key, double value) => Write(key, new JValue(value));
         public static void Set(string key, DateTime value) => Write(key, new JValue(value.ToBinary()));
+
+        // A shared container keeps its keys in the same file, under "<sharedName>/".
+        static string Shared(string key, string sharedName) => sharedName + "/" + key;
+
+        public static void Remove(string key, string sharedName) => Remove(Shared(key, sharedName));
+
+        public static void Clear(string sharedName)
+        {
+            lock (gate)
+            {
+                foreach (var property in Values.Properties().Where(p => p.Name.StartsWith(sharedName + "/")).ToList())
+                    property.Remove();
+                File.WriteAllText(loadedFrom, values.ToString());
+            }
+        }
+
+        public static string Get(string key, string defaultValue, string sharedName) => Get(Shared(key, sharedName), defaultValue);
+        public static bool Get(string key, bool defaultValue, string sharedName) => Get(Shared(key, sharedName), defaultValue);
+        public static int Get(string key, int defaultValue, string sharedName) => Get(Shared(key, sharedName), defaultValue);
+
+        public static void Set(string key, string value, string sharedName) => Set(Shared(key, sharedName), value);
+        public static void Set(string key, bool value, string sharedName) => Set(Shared(key, sharedName), value);
+        public static void Set(string key, int value, string sharedName) => Set(Shared(key, sharedName), value);
     }
 }

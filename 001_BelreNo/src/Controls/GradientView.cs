@@ -14,6 +14,8 @@ namespace BelreNo.Controls
 {
     public partial class GradientView : SKCanvasView
     {
+        List<Xamarin.Forms.Color> colors;
+
         /// <summary>
         /// The caller's list becomes the colors store itself, so later Colors values are appended
         /// to that same list.

@@ -2,5 +2,6 @@ namespace BelreNo.Models.Product
 {
     public class DeeplinkInfo
     {
+        public string Url { get; set; }
     }
 }

@@ -52,7 +52,7 @@ namespace BelreNo.Utils.Helpers
             {
                 folder = await FileSystem.Current.GetFolderFromPathAsync(DependencyService.Get<IFileService>().GetCurrentPath(inApp));
                 //Just for android otherwise the default name would be "Download"
-                CrossDownloadManager.Current.PathNameForDownloadedFilee = folder.Path + "/" + name + extension;
+                CrossDownloadManager.Current.PathNameForDownloadedFile = file => folder.Path + "/" + name + extension;
             }
 
             CrossDownloadManager.Current.PathNameForDownloadedFile = (file) =>
