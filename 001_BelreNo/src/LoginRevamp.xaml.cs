@@ -200,7 +200,7 @@ namespace BelreNo
         }
 
        
-        void CloseIconTapped(object sender, TappedEventArgs e)
+        void CloseIconTapped(object sender, EventArgs e)
         {
             try
             {

@@ -21,17 +21,17 @@ namespace BelreNo
 		}
 
 
-        void EmailTapped(object sender, TappedEventArgs e)
+        void EmailTapped(object sender, EventArgs e)
         {
             helper.EmailClicked();
         }
 
-        void OtpLoginTapped(object sender, TappedEventArgs e)
+        void OtpLoginTapped(object sender, EventArgs e)
         {
             helper.OtpClicked(txtMsisdn.Text);
         }
 
-        void FacebookTapped(object sender, TappedEventArgs e)
+        void FacebookTapped(object sender, EventArgs e)
         {
 
             App.LoginWithFacebook.Login(OnLoginComplete);
@@ -44,7 +44,7 @@ namespace BelreNo
 
 
 
-        void GoogleTapped(object sender, TappedEventArgs e)
+        void GoogleTapped(object sender, EventArgs e)
         {
             DependencyService.Get<IGoogleSignin>().Login(OnLoginComplete);
         }

@@ -125,10 +125,10 @@ namespace BelreNo.Controls
             // named children it creates.
             InitializeComponent();
 
-            TouchEffect.SetCommand(this, new Command(ClickAction));
+            Xamarin.CommunityToolkit.Effects.TouchEffect.SetCommand(this, new Command(ClickAction));
             // Scales the tile to 120 percent while it is hovered.
-            TouchEffect.SetHoveredScale(this, 1.2);
-            TouchEffect.SetNativeAnimation(this, true);
+            Xamarin.CommunityToolkit.Effects.TouchEffect.SetHoveredScale(this, 1.2);
+            Xamarin.CommunityToolkit.Effects.TouchEffect.SetNativeAnimation(this, true);
 
         }
 

@@ -5,6 +5,7 @@ namespace BelreNo.Controls
 {
     public enum GradientOrientation
     {
-        Horizontal = 0
+        Horizontal = 0,
+        Vertical = 1
     }
 }

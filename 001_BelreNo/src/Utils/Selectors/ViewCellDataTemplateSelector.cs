@@ -1,4 +1,5 @@
 using BelreNo.Pages.Dashboard.ViewModels;
+using BelreNo.Enums;
 using BelreNo.Utils.Enums;
 using Xamarin.Forms;
 
