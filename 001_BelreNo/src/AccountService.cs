@@ -208,7 +208,7 @@ namespace BelreNo
         /// </summary>
         /// <returns>The reload.</returns>
         /// <param name="vouchercode">Vouchercode.</param>
-        public static Task<AuthResponse> Reload(string vouchercode)
+        public static Task<AuthResponse> Reload(string vouchercode, string serialnumber = null)
         {
             Settings.APISecure = "1";
 
@@ -222,7 +222,8 @@ namespace BelreNo
                 language = (int)App.Identity?.Language,
                 subscribertype = App.Identity?.SubscriberType,
                 callplan = APIService.CallPlan,
-                vouchercode
+                vouchercode,
+                serialnumber
             });
         }
 

@@ -42,13 +42,14 @@ namespace BelreNo
         }
 
         /// <summary>
-        /// Opens the cash-loan hub on top of the current tab (the /3loan deep links).
+        /// Opens the cash-loan hub on top of the current tab (the /3loan deep links); the page is
+        /// looked up by name, as the tabs are.
         /// </summary>
         public async void OpenLoanPage()
         {
             try
             {
-                await CurrentPage.Navigation.PushAsync(new Pages.CashLoan.MainPage());
+                await CurrentPage.Navigation.PushAsync(PageService.Get("Pages.CashLoan.MainPage"));
             }
             catch (Exception ex)
             {

@@ -89,7 +89,7 @@ namespace BelreNo
             });
         }
 
-        public static Task<NotificationResponse> Read(int id)
+        public static Task<NotificationResponse> Read(long id)
         {
             Helpers.Settings.APISecure = "1";
 

@@ -120,6 +120,8 @@ namespace BelreNo
         public string storeList { set; get; }
         public string profileName { set; get; }
         public PromotionBalance promotionBalance { set; get; }
+        [Newtonsoft.Json.JsonProperty("ecommerce")]
+        public Models.EcommerceUrlModel EcommerceUrls { set; get; }
 
     }
 

@@ -43,6 +43,18 @@ namespace BelreNo
 
         public RevampModel HomeProfile { get; set; }
 
+        // The newer pages' view of the subscriber: the profile name, the profile picture (the
+        // default picture's name when none is set), the segmentation title, and the home profile
+        // that UpdateHomeProfileInfo reads.
+        public string Name => Profile?.ProfileName;
+
+        public string ProfilePicture => StringHelpers.IsEmpty(Profile?.ProfilePicture) ? "ic_default_photo" : Profile.ProfilePicture;
+
+        public string CustomerSegmentationTitle => Profile?.Segmentation?.Title;
+
+        [Newtonsoft.Json.JsonIgnore]
+        public ViewModels.HomeProfileViewModel HomeData { get; set; }
+
         public string PhoneMsisdn { get { return App.DeviceIdentifier.GetMSISDN(); } }
 
         public string Msisdn { get; set; }
@@ -154,6 +166,47 @@ namespace BelreNo
             }
         }
 
+
+        /// <summary>
+        /// As Update(text, type); a new profile picture is also sent, as its base64 image (empty
+        /// when it was removed), to the views that show it.
+        /// </summary>
+        public void Update(string text, TypeUpdateString typeUpdateString, string base64Image)
+        {
+            Update(text, typeUpdateString);
+            if (typeUpdateString == TypeUpdateString.ProfilePicture)
+                MessagingCenter.Send(this, "UpdateProfilePicture", base64Image);
+        }
+
+        /// <summary>
+        /// Reads the home profile (homescreen/profile) into HomeData and sends it to the views that
+        /// show it.
+        /// </summary>
+        public async Task UpdateHomeProfileInfo()
+        {
+            try
+            {
+                Helpers.Settings.APISecure = "1";
+                var homeProfile = await APIService.POST<Models.HomeProfileModel>("homescreen/profile", new
+                {
+                    msisdn = Msisdn,
+                    secretKey = SecretKey,
+                    language = (int)Language,
+                    subscribertype = SubscriberType,
+                    callplan = APIService.CallPlan,
+                    deviceID = Imei
+                }, true);
+                if (homeProfile != null)
+                {
+                    HomeData = new ViewModels.HomeProfileViewModel(homeProfile);
+                    MessagingCenter.Send(HomeData, "UpdateHomeProfileInfo");
+                }
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User UpdateHomeProfileInfo () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
 
         public void Update(UserProfile profile, bool updateSidebar = true)
         {
@@ -278,6 +331,44 @@ namespace BelreNo
             catch (Exception exc)
             {
                 DebugHelper.WriteLine("User Update NotificationItem () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        public void Update(ViewModels.NotificationViewModel notification)
+        {
+            try
+            {
+                var OldNotificationItem = Notifications
+                    .FirstOrDefault(x => x.Id == notification.Id);
+
+                if (OldNotificationItem != null)
+                {
+                    OldNotificationItem.IsRead = 1;
+                }
+
+                SetNotificationBadge();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update NotificationViewModel () ===> " + exc.Message + "\n" + exc.StackTrace);
+            }
+        }
+
+        /// <summary>
+        /// Forgets the deleted notifications.
+        /// </summary>
+        public void Update(List<ViewModels.NotificationViewModel> deletedNotifications)
+        {
+            try
+            {
+                foreach (var notification in deletedNotifications)
+                    Notifications.Remove(Notifications.FirstOrDefault(x => x.Id == notification.Id));
+
+                SetNotificationBadge();
+            }
+            catch (Exception exc)
+            {
+                DebugHelper.WriteLine("User Update List<NotificationViewModel> () ===> " + exc.Message + "\n" + exc.StackTrace);
             }
         }
 

@@ -13,6 +13,8 @@ namespace BelreNo
         public string ProfileName { get; set; }
         public string ProfilePicture { get; set; }
         public string ProfileHobby { get; set; }
+        public string CashBack { get; set; }
+        public Dictionary<string, BalanceDetail> BalanceDetails { get; set; }
         public string Balance { get; set; }
         public string BalanceOnAndOffNet { get; set; }
         public string CreditLimit { get; set; }

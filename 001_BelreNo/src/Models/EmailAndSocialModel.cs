@@ -1,5 +1,5 @@
 /*
- * Groups Twitter, Facebook, Google and e-mail link details into one model that Newtonsoft.Json
+ * Groups Twitter, Facebook, Google, Apple and e-mail link details into one model that Newtonsoft.Json
  * fills from lower-case keys. Each entry starts as an empty EmailAndSocialDetailModel, so a key
  * missing from the JSON still leaves a non-null object to read.
  */
@@ -18,6 +18,8 @@ namespace BelreNo.Models
         public EmailAndSocialDetailModel Facebook { get; set; } = new EmailAndSocialDetailModel();
         [JsonProperty("google")]
         public EmailAndSocialDetailModel Google { get; set; } = new EmailAndSocialDetailModel();
+        [JsonProperty("apple")]
+        public EmailAndSocialDetailModel Apple { get; set; } = new EmailAndSocialDetailModel();
         [JsonProperty("email")]
         public EmailAndSocialDetailModel Email { get; set; } = new EmailAndSocialDetailModel();
     }

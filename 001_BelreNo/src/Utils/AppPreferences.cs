@@ -43,7 +43,7 @@ namespace BelreNo.Utils
         static bool Get(string key, bool defaultValue) => Preferences.Get(key, defaultValue, Container);
         static void Set(string key, bool value) => Preferences.Set(key, value, Container);
 
-        public static Task SaveUser(User user)
+        public static Task SaveUser(Models.Account.User user)
         {
             Set(SecretKey, user.SecretKey);
             Set(Msisdn, user.Msisdn);
