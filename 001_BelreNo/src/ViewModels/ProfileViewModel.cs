@@ -98,6 +98,8 @@ namespace BelreNo.ViewModels
 
         public ProfileView ProfileView { get; set; }
 
+        public ICommand ShowKeyboardHandlerCommand => new Command<Entry>(entry => entry.Focus());
+
         #endregion
 
         #region Constructor

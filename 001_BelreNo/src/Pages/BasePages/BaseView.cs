@@ -16,5 +16,8 @@ namespace BelreNo.Pages.BasePages
             get => (string)GetValue(TitleProperty);
             set => SetValue(TitleProperty, value);
         }
+
+        // The view's content as the views built in code set it.
+        public View ContentLayout { get => Content; set => Content = value; }
     }
 }

@@ -23,6 +23,11 @@ namespace BelreNo.Pages.Views
 		{
 			InitializeComponent ();
 		}
+
+		// The profile page's own tab: the view is the same whichever tab the page was opened on.
+		public ProfileView(Page currentPage, BelreNo.Pages.MenuPage.RedirectTo viewSelected) : this()
+		{
+		}
 		void Verify_Tapped (object sender, EventArgs args) {
 			passwordLayout.IsVisible = true;
 			verifyLabel.IsVisible = false;
