@@ -535,6 +535,7 @@ namespace BelreNo
 				return DependencyService.Get<INativeHelper>();
 			}
 		}
+		public static IImageResize ImageHelper => DependencyService.Get<IImageResize>();
         public static string token { get; set; }
 		/// <summary>
 		/// Routes a deep link to a page. The domain is matched in the order ENDPOINT, ENDPOINT3,

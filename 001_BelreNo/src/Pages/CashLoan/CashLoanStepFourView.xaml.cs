@@ -16,6 +16,11 @@ namespace BelreNo.Pages.CashLoan
             viewModel.OrderStatusCommand.Execute(null);
         }
 
+        public void ShowDataOrder()
+        {
+            viewModel.OrderStatusCommand.Execute(null);
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();

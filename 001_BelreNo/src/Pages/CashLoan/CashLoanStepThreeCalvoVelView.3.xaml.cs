@@ -41,6 +41,12 @@ namespace BelreNo.Pages.CashLoan
             );
         }
 
+        private void SetVisibleOption(View[] views, bool isVisible)
+        {
+            foreach (var view in views)
+                view.IsVisible = isVisible;
+        }
+
         private void SetAppendData(string[] items, Entry entry)
         {
             SetVisibleOption(new[] { labelCompanyProvince, labelCompanyDistrict, labelCompanyUrbanVillage, labelCompanySubdistrict }, true);

@@ -27,5 +27,17 @@ namespace BelreNo.Pages.CashLoan
             addDummyData();
 #endif
         }
+
+#if DEBUG
+        private void addDummyData()
+        {
+            entryEmail.Text = "dummy@mail.com";
+            entryMotherName.Text = "Dummy Mother";
+            entryFullNameEmergencyContact1.Text = "Dummy Contact";
+            entryPhoneNumberEmergencyContact1.Text = "081234567890";
+            entryCompanyName.Text = "Dummy Company";
+            entryIncomeInMonth.Text = "5000000";
+        }
+#endif
 	}
 }

@@ -135,7 +135,7 @@ namespace BelreNo.Services.API.CashLoan
             return APIService.GET<AreaResponse[]>($"cash-loan/area?pid={id}");
         }
 
-        public static Task<ParameterDataResponse[]> GetParameterData(string type, bool cachePriority = false)
+        public static Task<ParameterDataResponse[]> GetParameterData(string type, bool includeSelection = false)
         {
             return APIService.GET<ParameterDataResponse[]>($"cash-loan/parameter/1?type={type}&language={(int)App.Identity?.Language}");
         }
