@@ -8,6 +8,7 @@ using BelreNo.Utils.Interfaces;
 using Firebase.Analytics;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BelreNo.Droid.Services.Firebase.FirebaseAnalyticsService))]
 namespace BelreNo.Droid.Services.Firebase
 
 {

@@ -2,6 +2,7 @@ using System;
 using System.Timers;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Timer))]
 namespace BelreNo.Droid
 {
     public sealed class Timer : System.Timers.Timer, ITimer

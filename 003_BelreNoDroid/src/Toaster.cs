@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Activity = Android.App.Activity;
 using Application = Android.App.Application;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Toaster))]
 namespace BelreNo.Droid
 {
     public class Toaster : IToast

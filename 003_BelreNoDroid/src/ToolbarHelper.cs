@@ -16,6 +16,7 @@ using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using SearchView = Android.Support.V7.Widget.SearchView;
 
+[assembly: Dependency(typeof(BelreNo.Droid.ToolbarHelper))]
 namespace BelreNo.Droid
 {
     public class ToolbarHelper : IProductSearchHelper

@@ -4,6 +4,7 @@
  */
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(BelreNo.CurrentActivity))]
 namespace BelreNo
 {
     public class CurrentActivity : ICurrentActivity

@@ -7,6 +7,7 @@ using Android.Webkit;
 using BelreNo.Helpers;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BelreNo.Droid.Utils.ClearCookiesImplementation))]
 namespace BelreNo.Droid.Utils
 {
     public class ClearCookiesImplementation : IClearCookies

@@ -16,6 +16,7 @@ using Xamarin.Facebook.Login;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Utils.FacebookLoginService))]
 namespace BelreNo.Droid.Utils
 {
     public class FacebookLoginService : BelreNo.Socials.FacebookLoginService

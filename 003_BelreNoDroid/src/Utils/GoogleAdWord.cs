@@ -9,6 +9,7 @@ using System;
 using Interfaces;
 using Plugin.GoogleAnalytics;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BelreNo.Droid.Utils.GoogleAdWord))]
 namespace BelreNo.Droid.Utils
 {
     public class GoogleAdWord : IGoogleAdWord
