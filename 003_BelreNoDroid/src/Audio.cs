@@ -3,11 +3,11 @@ using Android.Content.Res;
 using Android.Media;
 using Android.Net.Rtp;
 using Java.IO;
-using BelreNo.Widgets;
 using Xamarin.Forms;
 using AudioManager = Android.Media.AudioManager;
 using Exception = System.Exception;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Audio))]
 namespace BelreNo.Droid
 {
     public class Audio : IAudio
@@ -61,7 +61,7 @@ namespace BelreNo.Droid
             finally
             {
                 mediaPlayer = null;
-                Widgets.GCHelper.Collect();
+                GCHelper.Collect();
             }
         }
 
@@ -198,7 +198,7 @@ namespace BelreNo.Droid
             DebugHelper.WriteLine("Finish play sound ", false);
             mediaPlayer.Release();
             mediaPlayer = null;
-            Widgets.GCHelper.Collect();
+            GCHelper.Collect();
         }
 
         #endregion

@@ -2,10 +2,10 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Linq;
-using BelreNo.Widgets;
 using Xamarin.Forms;
 using BelreNo.Utils.Helpers;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Cacher))]
 namespace BelreNo.Droid
 {
     /// <summary>

@@ -5,9 +5,7 @@ using Android.Webkit;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using BelreNo.Views;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 using R = BelreNo.Droid.Resource;
 using WebView = Xamarin.Forms.WebView;
 

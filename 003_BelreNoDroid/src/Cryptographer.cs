@@ -1,11 +1,11 @@
 using Android.Util;
-using BelreNo.Widgets;
 using Java.Security;
 using Xamarin.Forms;
 using Console = System.Console;
 using Encoding = System.Text.Encoding;
 using Exception = System.Exception;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Cryptographer))]
 namespace BelreNo.Droid
 {
     /// <summary>
@@ -31,7 +31,7 @@ namespace BelreNo.Droid
             }
             catch (Exception ex)
             {
-                Widgets.DebugHelper.WriteLineError(ex, false);
+                DebugHelper.WriteLineError(ex, false);
             }
 
             return text;
@@ -54,7 +54,7 @@ namespace BelreNo.Droid
             }
             catch (Exception ex)
             {
-                Widgets.DebugHelper.WriteLineError(ex, false);
+                DebugHelper.WriteLineError(ex, false);
             }
             return text;
         }

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Provider;
 using Android.Telephony;
 using Android.Widget;
-using BelreNo.Widgets;
 using System;
 using System.Linq;
 using System.Net;
@@ -13,8 +12,9 @@ using Xamarin.Forms;
 using Activity = Android.App.Activity;
 using Application = Android.App.Application;
 using Exception = System.Exception;
-using ICrypto = BelreNo.Widgets.ICryptography;
+using ICrypto = BelreNo.ICryptography;
 
+[assembly: Dependency(typeof(BelreNo.Droid.DeviceIdentifier))]
 namespace BelreNo.Droid
 {
     public class DeviceIdentifier : IDeviceIdentifier

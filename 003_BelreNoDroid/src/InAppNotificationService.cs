@@ -4,9 +4,7 @@ using Android.App;
 using Android.Content;
 using Rg.Plugins.Popup.Services;
 using BelreNo.Droid;
-using BelreNo.Views;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 
 namespace BelreNo.Droid
 {
@@ -21,7 +19,7 @@ namespace BelreNo.Droid
                 {
                     while (App.Identity.IsAuthenticated)
                     {
-                        var result = await Widgets.NotificationService.GetAll();
+                        var result = await BelreNo.NotificationService.GetAll();
                         if (result?.Notifications != null)
                         {
                             App.Identity.Update(result.Notifications);

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Threading;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BelreNo.Droid.Localizer))]
 namespace BelreNo.Droid
 {
     public class Localizer : ILocalize
@@ -14,8 +15,8 @@ namespace BelreNo.Droid
         {
             switch (languange)
             {
-                case UserLanguage.Indonesian:
-                    CurrentLanguange = "id";
+                case UserLanguage.Vietnamese:
+                    CurrentLanguange = Constant.CULTURE_INFO_VI;
                     break;
                 case UserLanguage.English:
                     CurrentLanguange = "en";

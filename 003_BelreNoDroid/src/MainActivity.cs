@@ -21,10 +21,8 @@ using BelreNo.ViewModels;
 using BelreNo.Utils.Helpers;
 using BelreNo.Pages;
 using BelreNo.Controls;
-using BelreNo.Pages.General;
 using Plugin.Permissions;
 using Syncfusion.SfPicker.XForms.Droid;
-using BelreNo.Renderer;
 using BelreNo.Droid.Utils;
 using Android.Gms.Auth.Api;
 using Android.Gms.Auth.Api.SignIn;
@@ -33,7 +31,6 @@ using Xamarin.Facebook.AppLinks;
 using Android.Support.V4.App;
 using Newtonsoft.Json;
 using BelreNo.Services;
-using BelreNo.Models.TablesContext;
 
 using System.IO;
 using Plugin.Permissions.Abstractions;
@@ -101,9 +98,10 @@ namespace BelreNo.Droid
                 FirebaseApp.InitializeApp(this);
                 CachedImageRenderer.Init(true);
                 CallbackManager = Xamarin.Facebook.CallbackManagerFactory.Create();
-                FacebookLoginService.Init(CallbackManager);
+                Utils.FacebookLoginService.Init(CallbackManager);
                 DependencyService.Register<IGoogleSignin, GoogleLoginService>();
-                Effects.Init();
+                XamEffects.Droid.Effects.Init();
+                App.ChangeIcon = () => (App.Root?.RootDetail.CurrentPage as MainPage)?.ChangeIcon(true);
 
                 MessagingCenter.Subscribe<FullScreenVideoPopup>(this, "LandScape", (sender) =>
                 {
@@ -133,6 +131,8 @@ namespace BelreNo.Droid
 
 
         private Action<int, Android.App.Result, Android.Content.Intent> _resultCallback;
+
+        public event Action<int, Android.App.Result, Android.Content.Intent> ActivityResult;
 
         public void StartActivity(Android.Content.Intent intent, int requestCode, Action<int, Android.App.Result, Android.Content.Intent> resultCallback)
         {
@@ -217,6 +217,7 @@ namespace BelreNo.Droid
             try
             {
                 base.OnActivityResult(requestCode, resultCode, data);
+                ActivityResult?.Invoke(requestCode, resultCode, data);
                 if (_resultCallback != null)
                 {
                     _resultCallback(requestCode, resultCode, data);
@@ -256,6 +257,7 @@ namespace BelreNo.Droid
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
+            Intent = intent;
             ProcessingIntentData();
         }
 
@@ -263,9 +265,9 @@ namespace BelreNo.Droid
         {
             try
             {
+                string targetUrl = string.Empty;
                 if (this.Intent.Extras != null)
                 {
-                    string targetUrl = string.Empty;
                     var data = this.Intent.Extras.GetBundle("Data"); // From webpush
                     if (data != null)
                         targetUrl = data.GetString("Link");
@@ -282,11 +284,15 @@ namespace BelreNo.Droid
                                 targetUrl = aldata.GetString("target_url");
                         }
                     }
+                }
 
-                    if (Constant.IsDeeplink(targetUrl))
-                    {
-                        App.ProceessDeeplink(targetUrl);
-                    }
+                if (Constant.IsDeeplink(targetUrl))
+                {
+                    App.ProceessDeeplink(targetUrl);
+                }
+                else if (targetUrl.IsEmpty() && this.Intent.Data != null) // From a link: the intent filter above admits the app's own
+                {
+                    App.ProceessDeeplink(this.Intent.Data.ToString());
                 }
             }
             catch (System.Exception ex)

@@ -9,6 +9,7 @@
  */
 using BottomNavigationBar;
 using BottomNavigationBar.Listeners;
+using BelreNo;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Content;

@@ -22,7 +22,7 @@ using BottomNavigationBar;
 using BottomNavigationBar.Listeners;
 using FormsAndroid = Xamarin.Forms.Platform.Android.Platform;
 
-
+[assembly: ExportRenderer(typeof(BelreNo.MainPage), typeof(BelreNo.Droid.MainPageRenderer))]
 namespace BelreNo.Droid
 {
 	/// <summary>

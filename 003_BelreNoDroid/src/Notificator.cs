@@ -7,11 +7,11 @@ using Android.Support.V4.Content;
 using Firebase.Iid;
 using BelreNo.Droid;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 
 
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Notificator))]
 namespace BelreNo.Droid
 {
     /// <summary>
@@ -34,7 +34,7 @@ namespace BelreNo.Droid
 
                         if (App.Identity.IsAuthenticated && !StringHelpers.IsEmpty(FirebaseInstanceId.Instance.Token))
                         {
-                            await Widgets.NotificationService.RegisterDevice();
+                            await NotificationService.RegisterDevice();
                         }
                     }
                 }

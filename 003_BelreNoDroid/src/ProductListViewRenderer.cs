@@ -1,13 +1,11 @@
 using System;
 using Android.Views;
 using Android.Widget;
-using BelreNo.Views.Product;
 using FFImageLoading;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using BelreNo.Droid;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 using ListView = Xamarin.Forms.ListView;
 
 namespace BelreNo.Droid

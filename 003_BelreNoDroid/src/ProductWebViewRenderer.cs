@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Webkit;
 using BelreNo.Droid;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using WebView = Xamarin.Forms.WebView;

@@ -1,9 +1,9 @@
 using Android.App;
 using Android.Content;
 using Android.Hardware;
-using BelreNo.Widgets;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Shaker))]
 namespace BelreNo.Droid
 {
     public class Shaker : IShake

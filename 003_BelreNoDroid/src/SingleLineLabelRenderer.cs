@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using BelreNo.Droid;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 
 namespace BelreNo.Droid
 {

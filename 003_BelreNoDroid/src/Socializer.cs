@@ -4,10 +4,10 @@ using Android.Net;
 using Xamarin.Facebook.Share.Model;
 using Xamarin.Facebook.Share.Widget;
 using BelreNo.Utils.Helpers;
-using BelreNo.Widgets;
 using Xamarin.Forms;
 using Exception = System.Exception;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Socializer))]
 namespace BelreNo.Droid
 {
     public class Socializer : ISocial

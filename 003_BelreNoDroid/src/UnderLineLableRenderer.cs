@@ -2,7 +2,6 @@ using System;
 using Android.Graphics;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using BelreNo.Widgets;
 using Label = Xamarin.Forms.Label;
 
 namespace BelreNo.Droid

@@ -1,9 +1,9 @@
 using Android.Content;
 using BelreNo.Droid;
-using BelreNo.Widgets;
 using Xamarin.Forms;
 using Activity = Android.App.Activity;
 
+[assembly: Dependency(typeof(BelreNo.Droid.Widgeter))]
 namespace BelreNo.Droid
 {
     public class Widgeter : IWidget

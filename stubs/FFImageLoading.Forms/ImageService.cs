@@ -1,5 +1,5 @@
 // Stands in for the core of FFImageLoading (namespaces FFImageLoading, .Config, .Helpers, .Cache, .Work):
-// the image service keeps the configuration the app gives it.
+// the image service keeps the configuration and the work state the app gives it.
 using System;
 using FFImageLoading.Config;
 using FFImageLoading.Helpers;
@@ -16,6 +16,18 @@ namespace FFImageLoading
         {
             Config = configuration;
         }
+
+        // No loading work is queued on the stand-in, so these only keep what the app asked for.
+        public bool ExitTasksEarly { get; private set; }
+        public bool PauseWork { get; private set; }
+
+        public void SetExitTasksEarly(bool exitTasksEarly) { ExitTasksEarly = exitTasksEarly; }
+        public void SetPauseWork(bool pauseWork) { PauseWork = pauseWork; }
+
+        // Nothing is kept in memory on the stand-in.
+        public void InvalidateMemoryCache() { }
+
+        public Work.TaskParameter LoadUrl(string url) { return new Work.TaskParameter(url); }
     }
 }
 
@@ -74,5 +86,12 @@ namespace FFImageLoading.Work
 
     public interface ITransformation
     {
+    }
+
+    public class TaskParameter
+    {
+        public TaskParameter(string path) { Path = path; }
+
+        public string Path { get; }
     }
 }

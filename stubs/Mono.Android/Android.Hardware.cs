@@ -56,6 +56,8 @@ namespace Android.Hardware
 
     public class SensorManager : Java.Lang.Object
     {
+        public const float GravityEarth = 9.80665f;
+
         internal static readonly SensorManager Instance = new SensorManager();
         static readonly Sensor accelerometer = new Sensor(SensorType.Accelerometer);
 

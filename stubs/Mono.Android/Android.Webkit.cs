@@ -1,5 +1,6 @@
 // Stands in for Mono.Android's Android.Webkit: the native WebView as a holder of its settings, clients and the last
-// page it was asked to load (pages are not rendered here), the chrome client's callbacks, cookies and web storage.
+// page it was asked to load (pages are not rendered here), the chrome client's callbacks, cookies and web storage; the
+// SSL error a client may proceed past (Android.Net.Http.SslError).
 using System;
 using Android.Content;
 using Android.Runtime;
@@ -112,6 +113,20 @@ namespace Android.Webkit
         {
             return false;
         }
+
+        // As on Android: a page with a certificate error is not loaded unless the client proceeds.
+        public virtual void OnReceivedSslError(WebView view, SslErrorHandler handler, Android.Net.Http.SslError error)
+        {
+            handler.Cancel();
+        }
+    }
+
+    public class SslErrorHandler : Java.Lang.Object
+    {
+        public bool? Proceeded { get; private set; }
+
+        public void Proceed() { Proceeded = true; }
+        public void Cancel() { Proceeded = false; }
     }
 
     public class WebStorage : Java.Lang.Object
@@ -141,4 +156,14 @@ namespace Android.Webkit
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class JavascriptInterfaceAttribute : Attribute { }
+}
+
+namespace Android.Net.Http
+{
+    public class SslError : Java.Lang.Object
+    {
+        public SslError(string url) { Url = url; }
+
+        public string Url { get; }
+    }
 }

@@ -1,6 +1,6 @@
 // Stands in for the Android halves of the plugins 003 names: Plugin.CurrentActivity (the current activity, as the
-// app sets it), Rg.Plugins.Popup's Popup.Init, FFImageLoading's CachedImageRenderer.Init and ImageViewAsync,
-// XamEffects.Droid's Effects.Init, and the namespace of Syncfusion's Android picker renderer.
+// app sets it), Rg.Plugins.Popup's Popup.Init, FFImageLoading's CachedImageRenderer.Init, ImageViewAsync and Into,
+// XamEffects.Droid's Effects.Init, and Syncfusion's Android picker and numeric up-down renderers.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -40,6 +40,15 @@ namespace FFImageLoading.Forms.Platform
     }
 }
 
+namespace FFImageLoading
+{
+    public static class TaskParameterPlatformExtensions
+    {
+        // Native image views are not drawn on the stand-in: the image is not fetched into one.
+        public static void Into(this Work.TaskParameter parameters, Views.ImageViewAsync imageView) { }
+    }
+}
+
 namespace FFImageLoading.Views
 {
     public class ImageViewAsync : Android.Widget.ImageView
@@ -62,5 +71,12 @@ namespace Syncfusion.SfPicker.XForms.Droid
     public class SfPickerRenderer : Xamarin.Forms.Platform.Android.ViewRenderer<Xamarin.Forms.View, Android.Views.View>
     {
         public SfPickerRenderer(Context context) : base(context) { }
+    }
+}
+
+namespace Syncfusion.SfNumericUpDown.XForms.Droid
+{
+    public class SfNumericUpDownRenderer : Xamarin.Forms.Platform.Android.ViewRenderer<Syncfusion.SfNumericUpDown.XForms.SfNumericUpDown, Android.Views.ViewGroup>
+    {
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the Syncfusion namespaces the app names: SfPicker, SfNumericUpDown's ValueEventArgs,
+// Stands in for the Syncfusion namespaces the app names: SfPicker, SfNumericUpDown (the control and its ValueEventArgs),
 // and Syncfusion.XForms.Buttons / Syncfusion.XForms.Picker, which are imported with nothing named from them.
 using System;
 using System.Collections;
@@ -18,6 +18,11 @@ namespace Syncfusion.SfPicker.XForms
 
 namespace Syncfusion.SfNumericUpDown.XForms
 {
+    // Named only by the Android project's renderer for it.
+    public class SfNumericUpDown : View
+    {
+    }
+
     public class ValueEventArgs : EventArgs
     {
         public object Value { get; set; }

@@ -48,12 +48,13 @@ namespace Android.Gms.Auth.Api.SignIn
 {
     public class GoogleSignInAccount : Java.Lang.Object
     {
-        public GoogleSignInAccount(string id, string email, string displayName, string idToken)
+        public GoogleSignInAccount(string id, string email, string displayName, string idToken, string familyName = null)
         {
             Id = id;
             Email = email;
             DisplayName = displayName;
             IdToken = idToken;
+            FamilyName = familyName;
         }
 
         // The Google account signed in on the device stand-in, or null: the user cancels.
@@ -63,6 +64,34 @@ namespace Android.Gms.Auth.Api.SignIn
         public string Email { get; }
         public string DisplayName { get; }
         public string IdToken { get; }
+        public string FamilyName { get; }
+    }
+
+    public class GoogleSignInOptions : Java.Lang.Object
+    {
+        public static GoogleSignInOptions DefaultSignIn { get; } = new GoogleSignInOptions();
+
+        public class Builder : Java.Lang.Object
+        {
+            public Builder(GoogleSignInOptions options) { }
+
+            public Builder RequestEmail() { return this; }
+            public GoogleSignInOptions Build() { return new GoogleSignInOptions(); }
+        }
+    }
+
+    // The intent that starts Google's sign-in activity; its answer is read with Auth.GoogleSignInApi.
+    public class GoogleSignInClient : Java.Lang.Object
+    {
+        public Intent SignInIntent => new Intent("com.google.android.gms.auth.GOOGLE_SIGN_IN");
+    }
+
+    public static class GoogleSignIn
+    {
+        public static GoogleSignInClient GetClient(Android.App.Activity activity, GoogleSignInOptions options)
+        {
+            return new GoogleSignInClient();
+        }
     }
 
     public class GoogleSignInResult : Java.Lang.Object

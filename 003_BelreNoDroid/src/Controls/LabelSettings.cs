@@ -30,7 +30,7 @@ namespace BelreNo.Droid.Controls
 				{
 					var lbl = this.Element as BaseLabel;
 
-					if (lbl.TextDecorations == TextDecorationsType.Underline)
+					if (lbl.TextDecorations == TextDecorations.Underline)
 					{
 						AppPaint paint = new AppPaint();
 						paint.Color = Constant.COLOR_ORANGE_THEME.ToAndroid();

@@ -3,6 +3,7 @@
  * with it the underline), sets the text size to 12 and centres the text.
  */
 using BelreNo.Controls;
+using BelreNo;
 using BelreNo.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -7,7 +7,7 @@ using BelreNo.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(ButtonRenderer), typeof(Android_ButtonRenderer))]
+[assembly: ExportRenderer(typeof(BelreNo.ButtonRender), typeof(Android_ButtonRenderer))]
 namespace BelreNo.Droid.Renderers
 {
     public class Android_ButtonRenderer : ButtonRenderer

@@ -10,12 +10,12 @@
 using System;
 using Android.Content;
 using Android.Webkit;
+using BelreNo;
 using BelreNo.Controls;
-using BelreNo.Controls.WebViews;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportRenderer(typeof(VideoWebView), typeof(Android_WebViewSettings))]
+[assembly: ExportRenderer(typeof(VideoWebView), typeof(BelreNo.Droid.Renderers.Android_WebViewSettings))]
 namespace BelreNo.Droid.Renderers
 {
     [System.Obsolete]

@@ -3,6 +3,7 @@
  * normal drawable from its IsMovie flag.
  */
 using BelreNo.Controls;
+using BelreNo;
 using BelreNo.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

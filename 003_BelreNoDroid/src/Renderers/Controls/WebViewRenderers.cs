@@ -7,6 +7,7 @@
  * view reports more than 70 percent progress.
  */
 using System;
+using BelreNo;
 using BelreNo.Controls;
 using BelreNo.Droid.Renderers.Controls;
 using BelreNo.Models;
@@ -21,7 +22,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
 [assembly: ExportRenderer(typeof(WebViewWelratraMarket), typeof(WebViewRenderers))]
-[assembly: ExportRenderer(typeof(DetailNewsWebView), typeof(WebViewRenderers))]
 namespace BelreNo.Droid.Renderers.Controls
 {
     public class WebViewRenderers : WebViewRenderer
