@@ -36,6 +36,16 @@ namespace Android.App
         }
     }
 
+    public class ActivityManager : Java.Lang.Object
+    {
+        internal static readonly ActivityManager Instance = new ActivityManager();
+
+        // Whether the device stand-in counts as a low-RAM device.
+        public static bool DeviceLowRam { get; set; }
+
+        public bool IsLowRamDevice => DeviceLowRam;
+    }
+
     public enum Result
     {
         Canceled = 0,

@@ -14,6 +14,7 @@ namespace Android.Content
 {
     public class Context : Java.Lang.Object
     {
+        public const string ActivityService = "activity";
         public const string AudioService = "audio";
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
@@ -41,6 +42,7 @@ namespace Android.Content
         {
             switch (name)
             {
+                case ActivityService: return ActivityManager.Instance;
                 case AudioService: return Media.AudioManager.Instance;
                 case LayoutInflaterService: return new Views.LayoutInflater(this);
                 case NotificationService: return NotificationManager.Instance;
@@ -82,6 +84,16 @@ namespace Android.Content
         public virtual void SendBroadcast(Intent intent)
         {
             DeviceOutput.Record(SentBroadcasts, intent, "broadcast", intent.ToString());
+        }
+
+        public virtual Java.IO.File FilesDir
+        {
+            get
+            {
+                var dir = System.IO.Path.Combine(Application.DataDirectory, "files");
+                System.IO.Directory.CreateDirectory(dir);
+                return new Java.IO.File(dir);
+            }
         }
 
         public virtual Java.IO.File GetExternalFilesDir(string type)

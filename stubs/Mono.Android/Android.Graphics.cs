@@ -1,5 +1,6 @@
 // Stands in for Mono.Android's Android.Graphics (+ .Drawables, .Drawables.Shapes, .Pdf): colours are real ARGB values;
-// bitmaps, paints, canvases, drawables and PDF pages are plain holders, since drawing is the phone's.
+// paints, canvases, drawables and PDF pages are plain holders, since drawing is the phone's. A bitmap made from bytes
+// keeps them, and is decoded (SkiaSharp) only when it is measured, scaled or compressed.
 using System;
 using System.Globalization;
 
@@ -99,20 +100,51 @@ namespace Android.Graphics
 
     public class Bitmap : Java.Lang.Object
     {
+        byte[] encoded;
+        SkiaSharp.SKBitmap pixels;
+
         internal Bitmap(string source) { Source = source; }
 
         internal string Source { get; }
+
+        SkiaSharp.SKBitmap Pixels => pixels ?? (pixels = encoded == null ? null : SkiaSharp.SKBitmap.Decode(encoded));
+
+        public int Width => Pixels?.Width ?? 0;
+        public int Height => Pixels?.Height ?? 0;
 
         public static Bitmap CreateBitmap(int width, int height, Config config) { return new Bitmap("blank"); }
 
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
         {
-            return new Bitmap(src.Source);
+            return new Bitmap(src.Source) { pixels = src.Pixels?.Resize(new SkiaSharp.SKImageInfo(dstWidth, dstHeight), filter ? SkiaSharp.SKFilterQuality.Medium : SkiaSharp.SKFilterQuality.None) };
+        }
+
+        internal static Bitmap FromBytes(byte[] data, int offset, int length)
+        {
+            var bytes = new byte[length];
+            Array.Copy(data, offset, bytes, 0, length);
+            return new Bitmap(length + " bytes") { encoded = bytes };
+        }
+
+        public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
+        {
+            if (Pixels == null)
+                return false;
+            using (var image = SkiaSharp.SKImage.FromBitmap(Pixels))
+            using (var data = image.Encode(format == CompressFormat.Png ? SkiaSharp.SKEncodedImageFormat.Png : SkiaSharp.SKEncodedImageFormat.Jpeg, quality))
+                data.SaveTo(stream);
+            return true;
         }
 
         public sealed class Config : Java.Lang.Object
         {
             public static readonly Config Argb8888 = new Config();
+        }
+
+        public sealed class CompressFormat : Java.Lang.Object
+        {
+            public static readonly CompressFormat Jpeg = new CompressFormat();
+            public static readonly CompressFormat Png = new CompressFormat();
         }
 
         public override string ToString()
@@ -121,7 +153,7 @@ namespace Android.Graphics
         }
     }
 
-    // Pixels are not decoded: a bitmap stands for the resource or the bytes it came from.
+    // A bitmap stands for the resource or the bytes it came from.
     public static class BitmapFactory
     {
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id)
@@ -131,7 +163,7 @@ namespace Android.Graphics
 
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
         {
-            return length > 0 ? new Bitmap(length + " bytes") : null;
+            return length > 0 ? Bitmap.FromBytes(data, offset, length) : null;
         }
     }
 

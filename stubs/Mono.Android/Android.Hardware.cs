@@ -1,5 +1,6 @@
 // Stands in for Mono.Android's Android.Hardware (the sensor service with its registered listeners; the host feeds
-// readings with SensorManager.Inject) and Android.Media (audio mode, a media player playing from the assets, ringtones).
+// readings with SensorManager.Inject) and Android.Media (audio mode, a media player playing from the assets, ringtones,
+// the metadata an MP3's ID3v1 tag gives).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -111,6 +112,46 @@ namespace Android.Media
         public Mode Mode { get; set; }
         public bool SpeakerphoneOn { get; set; }
         public bool MicrophoneMute { get; set; }
+    }
+
+    public enum MetadataKey
+    {
+        Artist = 2,
+        Duration = 9,
+    }
+
+    // Audio is not decoded on the stand-in: the ID3v1 tag at the end of an MP3 gives the artist; the duration is unknown.
+    public class MediaMetadataRetriever : Java.Lang.Object
+    {
+        byte[] tag;
+
+        public void SetDataSource(string path)
+        {
+            using (var file = System.IO.File.OpenRead(path))
+            {
+                tag = null;
+                if (file.Length < 128)
+                    return;
+                var last = new byte[128];
+                file.Seek(-128, System.IO.SeekOrigin.End);
+                file.Read(last, 0, 128);
+                if (last[0] == 'T' && last[1] == 'A' && last[2] == 'G')
+                    tag = last;
+            }
+        }
+
+        public string ExtractMetadata(MetadataKey keyCode)
+        {
+            if (keyCode != MetadataKey.Artist || tag == null)
+                return null;
+            var artist = System.Text.Encoding.GetEncoding(28591).GetString(tag, 33, 30).TrimEnd('\0', ' ');
+            return artist.Length == 0 ? null : artist;
+        }
+
+        public void Release()
+        {
+            tag = null;
+        }
     }
 
     public enum RingtoneType

@@ -1,7 +1,7 @@
 // Stands in for Mono.Android's small namespaces: Android.OS (Bundle, Build), Android.Net.Uri, Android.Util (Base64 as
 // Android writes it, TypedValue), Android.Provider.Settings, Android.Telephony, Android.Text, Android.Manifest, and the
 // namespaces that 003 only names in a using (Android.Database, Android.Net.Rtp, Android.Views.InputMethods).
-// Device values (API level, operator, phone number, Android id) are settable statics.
+// Device values (API level, maker, screen, operator, phone number, Android id) are settable statics.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +40,8 @@ namespace Android.OS
 
     public static class Build
     {
+        public static string Manufacturer { get; set; } = "Generic";
+
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt { get; set; } = BuildVersionCodes.Q;
@@ -52,6 +54,15 @@ namespace Android.OS
     public static class Environment
     {
         public static string DirectoryDocuments => "Documents";
+        public static string DirectoryDownloads => "Download";
+
+        // The shared storage of the device stand-in lies below the app's data folder.
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type)
+        {
+            var dir = System.IO.Path.Combine(Android.App.Application.DataDirectory, "storage", type);
+            System.IO.Directory.CreateDirectory(dir);
+            return new Java.IO.File(dir);
+        }
     }
 }
 
@@ -138,9 +149,12 @@ namespace Android.Util
         }
     }
 
+    // The screen of the device stand-in: 1080 x 1920 pixels at density 3, as Xamarin.Essentials reports it.
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Density = 2f;
+        public float Density = 3f;
+        public int WidthPixels = 1080;
+        public int HeightPixels = 1920;
     }
 
     public enum ComplexUnitType
