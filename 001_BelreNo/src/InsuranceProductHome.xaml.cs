@@ -6,7 +6,7 @@ namespace BelreNo
     public class InsuranceProductHome : ProductContentPage
     {
         #region constructors
-        public InsuranceProductHome() : base(ProductCategoryEnum.Insurance, null)
+        public InsuranceProductHome() : base(ProductCategoryEnum.Insurance)
         {
             Icon = "ic_menu_market.png";
             Title = "Insurance Test";

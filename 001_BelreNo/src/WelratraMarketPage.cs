@@ -5,7 +5,7 @@ namespace BelreNo {
     /// Page for the WelratraMarket product type.
     /// </summary>
     public class WelratraMarketPage : ProductContentPage {
-        public WelratraMarketPage() : base (ProductCategoryEnum.WelratraMarket, default(int?)) {
+        public WelratraMarketPage() : base (ProductCategoryEnum.WelratraMarket) {
             Icon = "ic_menu_market.png"; Title = "Welratra Market";
         }
         protected override async void OnAppearing() {

@@ -273,7 +273,7 @@ namespace BelreNo.Controls
                     || StringHelpers.CheckNullOrNot(App.Identity.HomeData.SubscriberName).ToLower().Contains("!nama"))
                     && string.IsNullOrEmpty(App.Identity.HomeData.Url) == false)
                 {
-                    App.Root.Detail.Navigation.PushAsync(new WebViewPage(App.Identity.HomeData.Url, false, "", null));
+                    App.Root.Detail.Navigation.PushAsync(new WebViewPage(App.Identity.HomeData.Url, false));
                 }
                 else
                 {
@@ -327,7 +327,7 @@ namespace BelreNo.Controls
                 {
                     if (StringHelpers.IsEmpty(loginRespond?.Endpoint) == false)
                     {
-                        await (((Application.Current.MainPage as RootPage).Detail as BaseNavigationPage).CurrentPage as MainPage).Children[0].Navigation.PushAsync(new WebViewPage(loginRespond.Endpoint, true, "", null));
+                        await (((Application.Current.MainPage as RootPage).Detail as BaseNavigationPage).CurrentPage as MainPage).Children[0].Navigation.PushAsync(new WebViewPage(loginRespond.Endpoint, true));
                     }
                     else
                     {

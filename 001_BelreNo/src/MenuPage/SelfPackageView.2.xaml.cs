@@ -8,6 +8,18 @@ namespace BelreNo.MenuPage
         static readonly Color PanelColor = Color.FromHex("#EBEBEB");
         static readonly Color CaptionColor = Color.FromHex("#424242");
 
+        Label DailyButtonLabel, WeeklyButtonLabel, MonthlyButtonLabel;
+        Frame DailyButton, WeeklyButton, MonthlyButton;
+        Label VoiceOnNetLabel, VoiceOnNetTotalValue, VoiceOnNetTotalPrice, VoiceOffNetLabel, VoiceOffNetTotalValue, VoiceOffNetTotalPrice;
+        Label SMSOnNetLabel, SMSOnNetTotalValue, SMSOnNetTotalPrice, SMSOffNetLabel, SMSOffNetTotalValue, SMSOffNetTotalPrice;
+        Label DataLabel, DataTotalValue, DataTotalPrice;
+        Slider VoiceOnNetSlider, VoiceOffNetSlider, SMSOnNetSlider, SMSOffNetSlider, DataSlider;
+        Image VoiceOnNetMinusButton, VoiceOnNetPlusButton, VoiceOffNetMinusButton, VoiceOffNetPlusButton;
+        Image SMSOnNetMinusButton, SMSOnNetPlusButton, SMSOffNetMinusButton, SMSOffNetPlusButton, DataMinusButton, DataPlusButton;
+        Label TotalPriceLabel, TotalPriceValue, TotalPriceNoPackageLabel, TotalPriceNoPackageValue, ActionButtonLabel;
+        StackLayout TotalPriceNoPackageLayout, ActionButton;
+        NavigationRenderer nav;
+
         #region INIT
         public SelfPackageView()
         {

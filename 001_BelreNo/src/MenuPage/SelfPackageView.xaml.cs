@@ -14,6 +14,27 @@ namespace BelreNo.MenuPage
 {
     public partial class SelfPackageView : ContentPage
     {
+        const string VOICE = "VOICE", SMS = "SMS", DATA = "DATA", ON = "ON", OFF = "OFF", MAX = "MAX", INCR = "INCR";
+
+        enum RenewalType { Daily = 1, Weekly, Monthly }
+
+        RenewalType CurrentRenewalType = RenewalType.Daily;
+        /// <summary>
+        /// The limits of the self-package configuration (GetSelfPackageConfig), keyed TYPE_PERIOD_KIND.
+        /// </summary>
+        List<KeyValuePair<string, double>> Configs = new List<KeyValuePair<string, double>>();
+        List<KeyValuePair<string, SelfPackagePriceMap>> PriceMapping = new List<KeyValuePair<string, SelfPackagePriceMap>>();
+        /// <summary>
+        /// Price per part: 0 data, 1 SMS on-net, 2 SMS off-net, 3 voice on-net, 4 voice off-net.
+        /// </summary>
+        double[] ProductTotalPriceMapping = new double[5], ProductTotalNormalPriceMapping = new double[5];
+        double TotalPrice;
+
+        KeyValuePair<string, double> GetMappingByFormat(string type, string renewalType, string kind)
+        {
+            return Configs.FirstOrDefault(c => c.Key == string.Format("{0}_{1}_{2}", type, renewalType, kind));
+        }
+
         async Task UpdateUI()
         {
             var Type = CurrentRenewalType.ToString().ToUpper();

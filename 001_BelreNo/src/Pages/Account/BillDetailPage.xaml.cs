@@ -7,7 +7,7 @@ namespace BelreNo.Pages.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BillDetailPage : BaseContentPage
     {
-        public BillDetailPage(Models.Account.BillPayment.InvoiceSummary invoice, InvoiceSummaryViewModel invoiceViewModel)
+        public BillDetailPage(InvoiceSummary invoice, InvoiceSummaryViewModel invoiceViewModel)
         {
             InitializeComponent();
             labelStatus.Text = invoiceViewModel.PaymentStatus;

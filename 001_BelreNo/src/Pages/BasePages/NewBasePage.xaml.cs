@@ -205,7 +205,7 @@ namespace BelreNo.Pages.BasePages
                 SearchLayout.IsVisible = false;
                 SearchEntry.Text = "";
                 SearchEntry.Unfocus();
-                NavigationView.SetVisibilitySearch(true);
+                NavigationView.SetVisibilitySearch(true, this);
 
             }
             catch (Exception ex)

@@ -53,7 +53,7 @@ namespace BelreNo.Pages.BasePages
             {
                 // A failure here is only logged, so the page still appears with its previous
                 // badge.
-                MessageHelper.Console(ex, IsDetail: false);
+                MessageHelper.Console(ex, false);
             }
         }
 

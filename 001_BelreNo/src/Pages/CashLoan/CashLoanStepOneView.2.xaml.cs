@@ -15,7 +15,7 @@ namespace BelreNo.Pages.CashLoan
             var entry = new Entry { WidthRequest = 5, IsVisible = false };
             var stack = new StackLayout();
             stack.Children.Add(entry);
-            relativeLayout.Children.Add(stack);
+            relativeLayout.Children.Add(stack, (Constraint)null);
 
             var table = new ListView { WidthRequest = e is IEnumerable<KeyValue> ? 2.15 * view.Width : (double)view.Width, BackgroundColor = Colors.MidAqua, RowHeight = 60 };
             table.ItemTemplate = new DataTemplate(() =>

@@ -27,5 +27,19 @@ namespace BelreNo.Pages.CashLoan
             addDummyData();
 #endif
         }
+
+        /// <summary>
+        /// Debug builds start with the text fields filled in, so a tester can go through the form.
+        /// </summary>
+        void addDummyData()
+        {
+            entryEmail.Text = "tester@example.com";
+            entryMotherName.Text = entryBankOwnerName.Text = entryCompanyName.Text = "Tester";
+            entryFullNameEmergencyContact1.Text = entryFullNameEmergencyContact2.Text = "Tester";
+            entryHomeTelephone.Text = entryCompanyPhoneNumber.Text = "0211234567";
+            entryPhoneNumberEmergencyContact1.Text = entryPhoneNumberEmergencyContact2.Text = "081234567890";
+            entryIncomeInMonth.Text = "5000000";
+            entryBankAccountNumber.Text = "1234567890";
+        }
 	}
 }

@@ -148,7 +148,7 @@ namespace BelreNo.Pages.LoanPages
             {
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
                     homeData.HomeData.BasicFormData[basicFormType].LookupCode ?? ""
-                    , includeSelection: false);
+                    );
                 if (cashLoanParameterResponseArray.Length > 0)
                 {
                     var cashLoanParameterResponseList =
@@ -196,7 +196,7 @@ namespace BelreNo.Pages.LoanPages
             try
             {
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
-                    homeData.HomeData.BasicFormData[basicFormType].LookupCode ?? "", includeSelection: false);
+                    homeData.HomeData.BasicFormData[basicFormType].LookupCode ?? "");
                 if (cashLoanParameterResponseArray.Length > 0)
                 {
                     var cashLoanParameterResponseList =
@@ -248,7 +248,7 @@ namespace BelreNo.Pages.LoanPages
             {
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
                     homeData.HomeData.BasicFormData["HOME_BASIC_INFO_GENDER"].LookupCode ?? ""
-                    , includeSelection: false);
+                    );
                 if (cashLoanParameterResponseArray.Length > 0)
                 {
                     PickerJenisKelaminBind = new List<ParameterDataResponse>(cashLoanParameterResponseArray);
@@ -295,7 +295,7 @@ namespace BelreNo.Pages.LoanPages
                 
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
                     homeData.HomeData.BasicFormData["HOME_BASIC_INFO_MARITAL_STATUS"].LookupCode ?? ""
-                    , includeSelection: false);
+                    );
                 
                 if (cashLoanParameterResponseArray.Length > 0)
                 {
@@ -343,7 +343,7 @@ namespace BelreNo.Pages.LoanPages
                 
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
                     homeData.HomeData.BasicFormData["HOME_BASIC_INFO_EDUCATION"].LookupCode ?? ""
-                    , includeSelection: false);
+                    );
                 
                 if (cashLoanParameterResponseArray.Length > 0)
                 {
@@ -441,7 +441,7 @@ namespace BelreNo.Pages.LoanPages
                 
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
                     homeData.HomeData.BasicFormData["HOME_BASIC_INFO_INCOME"].LookupCode ?? ""
-                    , includeSelection: false);
+                    );
                 
                 if (cashLoanParameterResponseArray.Length > 0)
                 {
@@ -489,7 +489,7 @@ namespace BelreNo.Pages.LoanPages
                 
                 var cashLoanParameterResponseArray = await CashLoanService.GetParameterData(
                     homeData.HomeData.BasicFormData["HOME_BASIC_INFO_OCCUPATION"].LookupCode ?? ""
-                    , includeSelection: false);
+                    );
                 
                 if (cashLoanParameterResponseArray.Length > 0)
                 {

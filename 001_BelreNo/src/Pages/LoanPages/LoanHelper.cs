@@ -4,6 +4,7 @@
  * text ("" when empty). IsValidDate tells whether the day exists in that month and year.
  */
 using System;
+using BelreNo.Services.API.CashLoan;
 using Xamarin.Forms;
 
 namespace BelreNo.Pages.LoanPages

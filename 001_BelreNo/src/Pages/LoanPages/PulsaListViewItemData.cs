@@ -48,6 +48,7 @@ namespace BelreNo.Pages.LoanPages
         public bool IsLockForButton { get; }
         public bool IsLock { get; }
         public string LabelPrice { get; }
+        public Xamarin.Forms.Color LabelPriceColor { get; }
         public string LabelDescription { get; }
         public string Id { get; }
         public string OfferType { get; }

@@ -41,7 +41,7 @@ namespace BelreNo.Pages.Payments
             this.selectedPayment = selectedPayment;
             this.isInsurance = isInsurance;
             this.insuranceCreateRequest = insuranceCreateRequest;
-            labelProductName.Text = product.Name;
+            labelProductName.Text = product.ProductName;
             labelProductPrice.Text = selectedVendorPrice.Price;
             labelPaymentSelected.Text = selectedPayment.MethodName;
         }
@@ -377,7 +377,7 @@ namespace BelreNo.Pages.Payments
                             await App.Root?.Detail?.Navigation?.PushPopupAsync(new PaymentSuccessPopup(selectedVendorPrice));
 
                             if (!product.IsPullNotifProduct)
-                                App.Root?.homePage?.ProductListView_Refreshing();
+                                App.Root?.homePage?.ProductListView_Refreshing(null, null);
                         }
                         catch (Exception ex)
                         {

@@ -22,8 +22,8 @@ namespace BelreNo.Pages.Product
                     Spacing = 20,
                     Padding = new Thickness(25, 15)
                 };
-                suggestionItemLayout.SetValue(TouchEffect.HoveredScaleProperty, 1.2);
-                suggestionItemLayout.SetValue(TouchEffect.NativeAnimationProperty, true);
+                suggestionItemLayout.SetValue(Xamarin.CommunityToolkit.Effects.TouchEffect.HoveredScaleProperty, 1.2);
+                suggestionItemLayout.SetValue(Xamarin.CommunityToolkit.Effects.TouchEffect.NativeAnimationProperty, true);
                 var itemTapped = new TapGestureRecognizer();
                 itemTapped.Tapped += OnItemSuggestionTapped;
                 itemTapped.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");

@@ -245,7 +245,7 @@ namespace BelreNo.Pages.Views
 			mainLayout.Children.Add (socialMediaLayout);
 
 			var scrollView = new ScrollView { Content = mainLayout };
-			ContentLayout = scrollView;
+			Content = scrollView;
 		}
 
 		static Grid CreateSocialRow (string title, string bindingPath, string commandParameter, Style labelEntryStyle, IValueConverter textSocialConvert, IValueConverter booleanSocialConvert)

@@ -185,7 +185,7 @@ namespace BelreNo.ViewModels.Pages
                 else
                 {
                     Console.WriteLine(App.KMS3CareUrl);
-                    NavigationService.PushPage(new WebViewPage(App.KMS3CareUrl, true, "3Chat Care"));
+                    NavigationService.PushPage(new WebViewPage(App.KMS3CareUrl, true));
 
                 }
                 App.Root.IsPresented = false;
@@ -392,7 +392,7 @@ namespace BelreNo.ViewModels.Pages
                 url = url.Replace("{channel}", channel);
 
                 GoogleAnalyticService.TrackEvent(this, Constant.GA_CATEGORY, Constant.GA_SIDE_MENU, title);
-                await NavigationService.PushPage(new WebViewPage(url, true, title));
+                await NavigationService.PushPage(new WebViewPage(url, true));
                 App.Root.IsPresented = false;
             }
             catch (Exception ex)
@@ -450,7 +450,7 @@ namespace BelreNo.ViewModels.Pages
                     }
                     string uri = temp_url + msisdn;
                     int lang = (int)App.Identity.Language;
-                    NavigationService.PushPage(new WebViewPage(uri + "&lang=" + (lang == 0 ? "id" : "en"), true, TextResources.ContactZenveza));
+                    NavigationService.PushPage(new WebViewPage(uri + "&lang=" + (lang == 0 ? "id" : "en"), true));
                 }
                 App.Root.IsPresented = false;
             }
@@ -477,7 +477,7 @@ namespace BelreNo.ViewModels.Pages
                     {
                         msisdn = "&msisdn=" + App.Identity.Msisdn;
                     }
-                    NavigationService.PushPage(new WebViewPage(temp_url + msisdn, true, "3Chat Care"));
+                    NavigationService.PushPage(new WebViewPage(temp_url + msisdn, true));
 
                 }
                 App.Root.IsPresented = false;

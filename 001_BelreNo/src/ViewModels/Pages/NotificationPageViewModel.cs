@@ -63,7 +63,7 @@ namespace BelreNo.ViewModels.Pages
             if (item.IsRead)
             {
                 item.UpdateRead();
-                NotificationService.Read(item.Id);
+                NotificationService.Read((int)item.Id);
                 App.Identity?.Update(item);
             }
             int index = ListNotification.IndexOf(item);

@@ -128,7 +128,7 @@ namespace BelreNo.ViewModels.Pages
         {
             try
             {
-                NavigationService.PushPage(new WebViewPage(App.NativeHelper.PrivacyUrl, false, ""));
+                NavigationService.PushPage(new WebViewPage(App.NativeHelper.PrivacyUrl, false));
             }
             catch (Exception ex)
             {

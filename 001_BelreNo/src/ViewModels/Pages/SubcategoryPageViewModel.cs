@@ -252,7 +252,7 @@ namespace BelreNo.ViewModels.Pages
             {
                 IsLoading = false;
                 if (_page == 1)
-                    _layout?.ShowError(TextResources.MessageServiceProblemTryAgain, action: () =>
+                    _layout?.ShowError(TextResources.MessageServiceProblemTryAgain, callback: () =>
                     {
                         _layout.LoadingStart();
                         LoadData();

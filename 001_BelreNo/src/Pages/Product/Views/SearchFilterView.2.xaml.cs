@@ -5,6 +5,7 @@ using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
+using Xamarin.Forms.Xaml;
 using BaseButton = BelreNo.Controls.Bases.BaseButton;
 using RadioButtonGroup = Xamarin.Forms.RadioButtonGroup;
 
@@ -65,8 +66,8 @@ namespace BelreNo.Pages.Product.Views
                 Padding = new Thickness(10, 15),
                 BackgroundColor = Color.White
             };
-            layoutHeaderTitle.SetValue(TouchEffect.HoveredScaleProperty, 1.2);
-            layoutHeaderTitle.SetValue(TouchEffect.NativeAnimationProperty, true);
+            layoutHeaderTitle.SetValue(Xamarin.CommunityToolkit.Effects.TouchEffect.HoveredScaleProperty, 1.2);
+            layoutHeaderTitle.SetValue(Xamarin.CommunityToolkit.Effects.TouchEffect.NativeAnimationProperty, true);
             var filterTap = new TapGestureRecognizer();
             filterTap.Tapped += OnFilterTapped;
             layoutHeaderTitle.GestureRecognizers.Add(filterTap);
@@ -122,12 +123,7 @@ namespace BelreNo.Pages.Product.Views
             offerLayout.Children.Add(CreateSectionLabel("Offer"));
             var chipsLayout = new FlexLayout { Wrap = FlexWrap.Wrap };
             chipsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Chips", source: this));
-            var chipTemplateLoader = new ChipTemplate { root = this };
-            var chipTemplate = new DataTemplate(chipTemplateLoader.LoadDataTemplate);
-            chipTemplateLoader.parentValues = new object[]
-            {
-                chipTemplate, chipsLayout, offerLayout, contentLayout, scrollView, bodyGrid, rootLayout, this
-            };
+            var chipTemplate = CreateChipTemplate();
             BindableLayout.SetItemTemplate(chipsLayout, chipTemplate);
             offerLayout.Children.Add(chipsLayout);
             contentLayout.Children.Add(offerLayout);

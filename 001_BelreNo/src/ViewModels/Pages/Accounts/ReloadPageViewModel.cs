@@ -138,7 +138,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                 await PopupNavigation.Instance.PushAsync(loadingPopup);
 
                 //Execute Reload
-                var resultReload = await AccountService.Reload(VoucherCode, SerialNumber);
+                var resultReload = await AccountService.Reload(VoucherCode);
                 if (resultReload == null)
                 {
                     await PopupNavigation.Instance.PushAsync(new MessagePopup(TextResources.MessageServiceProblemTryAgain));

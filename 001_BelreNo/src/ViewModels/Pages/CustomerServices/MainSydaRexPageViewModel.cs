@@ -23,7 +23,7 @@ namespace BelreNo.ViewModels.Pages.CustomerServices
                     string url = App.ChatbotUrl + "?service=welratra";
                     string msisdn = "";
                     if (App.Identity.IsAuthenticated) msisdn = "&msisdn=" + App.Identity.Msisdn;
-                    NavigationService.PushPage(new WebViewPage(url + msisdn, true, "3Chat Care"));
+                    NavigationService.PushPage(new WebViewPage(url + msisdn, true));
                 }
                 else NavigationService.PushPage(new SydaRexPage());
             }
@@ -45,7 +45,7 @@ namespace BelreNo.ViewModels.Pages.CustomerServices
                     if (App.Identity.IsAuthenticated) msisdn = "&msisdn=" + App.Identity.Msisdn;
                     url = url + msisdn;
                     var lang = (int)App.Identity.Language;
-                    NavigationService.PushPage(new WebViewPage(url + "&lang=" + (lang == 0 ? "id" : "en"), true, Localization.TextResources.ContactZenveza));
+                    NavigationService.PushPage(new WebViewPage(url + "&lang=" + (lang == 0 ? "id" : "en"), true));
                 }
                 else NavigationService.PushPage(new SydaRexLeaveMessagePage());
             }

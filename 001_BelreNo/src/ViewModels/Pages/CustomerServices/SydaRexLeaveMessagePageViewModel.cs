@@ -109,7 +109,7 @@ namespace BelreNo.ViewModels.Pages.CustomerServices
                 if (responseConnect != null && responseConnect.ResultCodeEnum == IPCCResultCode.Success) IPCCProvider.SESSION_ID = responseConnect.SessionId;
                 var result = await IPCCProvider.LeaveMessage(MessageTitleText, MessageBodyText, NameText,
                     SelectedIndexReply == 0 ? PhoneNumberText : EmailText, SelectedIndexServices + 1, SelectedIndexReply + 1);
-                await IPCCProvider.Disconnect(NameText);
+                await IPCCProvider.Disconnect(NameText, "");
                 await NavigationService.RemovePopupPage(loadingPopup);
                 if (result?.ResultCodeEnum == IPCCResultCode.Success)
                 {

@@ -1,0 +1,51 @@
+/*
+ * An entry with a line of information under it (TextInfo), used for the number field of the
+ * balance transfer page; TextChanged is the entry's own event.
+ */
+using System;
+using BelreNo.Controls.Bases;
+using Xamarin.Forms;
+
+namespace BelreNo.Pages.Product.Views
+{
+    public class InfoEntryView : StackLayout
+    {
+        readonly TransparentEntry entry = new TransparentEntry();
+        readonly BaseLabel labelInfo = new BaseLabel { FontSize = 12 };
+
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(InfoEntryView), null, BindingMode.TwoWay,
+            propertyChanged: (bindable, oldValue, newValue) => ((InfoEntryView)bindable).entry.Text = (string)newValue);
+
+        public string Text
+        {
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
+        }
+
+        public string TextInfo
+        {
+            get => labelInfo.Text;
+            set => labelInfo.Text = value;
+        }
+
+        public string Placeholder
+        {
+            get => entry.Placeholder;
+            set => entry.Placeholder = value;
+        }
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+
+        public InfoEntryView()
+        {
+            entry.Keyboard = Keyboard.Telephone;
+            entry.TextChanged += (sender, e) =>
+            {
+                Text = e.NewTextValue;
+                TextChanged?.Invoke(this, e);
+            };
+            Children.Add(entry);
+            Children.Add(labelInfo);
+        }
+    }
+}
