@@ -28,16 +28,18 @@ namespace BelreNo.Pages.CashLoan
 #endif
         }
 
-#if DEBUG
-        private void addDummyData()
+        /// <summary>
+        /// Debug builds start with the text fields filled in, so a tester can go through the form.
+        /// </summary>
+        void addDummyData()
         {
-            entryEmail.Text = "dummy@mail.com";
-            entryMotherName.Text = "Dummy Mother";
-            entryFullNameEmergencyContact1.Text = "Dummy Contact";
-            entryPhoneNumberEmergencyContact1.Text = "081234567890";
-            entryCompanyName.Text = "Dummy Company";
+            entryEmail.Text = "tester@example.com";
+            entryMotherName.Text = entryBankOwnerName.Text = entryCompanyName.Text = "Tester";
+            entryFullNameEmergencyContact1.Text = entryFullNameEmergencyContact2.Text = "Tester";
+            entryHomeTelephone.Text = entryCompanyPhoneNumber.Text = "0211234567";
+            entryPhoneNumberEmergencyContact1.Text = entryPhoneNumberEmergencyContact2.Text = "081234567890";
             entryIncomeInMonth.Text = "5000000";
+            entryBankAccountNumber.Text = "1234567890";
         }
-#endif
 	}
 }
