@@ -1,6 +1,7 @@
 /*
  * Scales a photo for upload: decoded, scaled to the size asked (within it, keeping the proportions,
  * when keepRatio is true) and encoded again as JPEG. Null when the bytes are no picture.
+ * GetImageSize gives a photo file's size in pixels.
  */
 using System;
 using System.IO;
@@ -35,6 +36,13 @@ namespace BelreNo.Droid
                 DebugHelper.WriteLineError(ex, false);
                 return null;
             }
+        }
+
+        public Size GetImageSize(string path)
+        {
+            var bytes = File.ReadAllBytes(path);
+            var image = BitmapFactory.DecodeByteArray(bytes, 0, bytes.Length);
+            return new Size(image.Width, image.Height);
         }
     }
 }
