@@ -301,7 +301,7 @@ namespace BelreNo.Pages.Dashboard
                     layoutMode.Children.Add(layoutRadio);
                     // The horizontal values come from the page width: for a page 400 wide they are
                     // 100 and 300.
-                    stepPopup.ShowStep(58, Width / 4, Width - (Width / 4), Height, TextResources.StepAfterLogin1, layoutMode, isLastStep: true, cornerRadius: 15);
+                    stepPopup.ShowStep(58, Width / 4, Width - (Width / 4), Height, TextResources.StepAfterLogin1, layoutMode, cornerRadius: 15);
                     break;
             }
             if ((int) await stepPopup.Result == 0)
