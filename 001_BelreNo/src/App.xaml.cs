@@ -1322,6 +1322,8 @@ namespace BelreNo
 				LeaveMessageUrl = config.LeaveMessageUrl;
 				KMS3CareUrl = config.KMS3CareUrl;
 				HomeMarketUrl = config.EcommerceUrl;
+				if (Identity != null)
+					Identity.SideMenus = config.SideMenu;
 			}
 			catch (Exception ex)
 			{

@@ -33,7 +33,7 @@ namespace BelreNo
                 {
                     if (StringHelpers.IsEmpty(item.FeaturePage))
                     {
-                        await App.Root.Detail.Navigation.PushAsync(new ProductContentPage((ProductCategoryEnum)item.MenuCategoryId, item.MainCategoryId));
+                        await App.Root.Detail.Navigation.PushAsync(new ProductContentPage((ProductCategoryEnum)item.MenuCategoryId));
                     }
                     else
                     {

@@ -10,6 +10,7 @@ namespace BelreNo
 		public string ProductId { get; set; }
 		public string Name { get; set; }
 		public bool IsStoppable { get; set; }
+		public string GroupIds { get; set; }
 		public System.Collections.Generic.List<DetailPackageInfo> Content { get; set; }
 	}
 }

@@ -83,6 +83,23 @@ namespace BelreNo
 
         public ObservableRangeCollection<NotificationItem> Notifications { get; set; }
 
+        // The promo pull-notification settings the settings page shows and saves, and the side menu's links.
+        public bool PullNotificationEnable { get; set; }
+        public int PromoThreshold { get; set; }
+        public int PromoThresholdLeft { get; set; }
+        public int MinThreshold { get; set; }
+        public int MaxThreshold { get; set; }
+        public List<Models.SideMenuModel> SideMenus { get; set; }
+
+        public void UpdateSettings(ViewModels.Pages.SettingPageViewModel settings)
+        {
+            PullNotificationEnable = settings.IsNotificationTurnOn;
+            PromoThreshold = int.TryParse(settings.NumberRequestPromo, out var threshold) ? threshold : MinThreshold;
+            if (Language != settings.SelectedLanguage)
+                ChangeLanguage(settings.SelectedLanguage, false);
+            ChangeAppMode(settings.SelectedAppMode);
+        }
+
         public void Save()
         {
             try

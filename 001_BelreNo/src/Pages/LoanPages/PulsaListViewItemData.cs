@@ -43,7 +43,6 @@ namespace BelreNo.Pages.LoanPages
         }
 
         public string TotalAmount { get; }
-        public Xamarin.Forms.Color LabelPriceColor { get; }
         public int Price { get; }
         public int Fee { get; }
         public bool IsLockForButton { get; }

@@ -28,6 +28,12 @@ namespace BelreNo.Pages.Views
 		public ProfileView(Page currentPage, BelreNo.Pages.MenuPage.RedirectTo viewSelected) : this()
 		{
 		}
+
+		// The profile popups call these once they have saved: the view waits while the page's view-model reads the
+		// profile again and builds its tabs anew.
+		internal void StartLoading(string message) => IsEnabled = false;
+
+		internal Action ReloadAction => () => (BindingContext as ProfileViewModel)?.InitProfile();
 		void Verify_Tapped (object sender, EventArgs args) {
 			passwordLayout.IsVisible = true;
 			verifyLabel.IsVisible = false;

@@ -88,6 +88,8 @@ namespace BelreNo.Pages.Account.ViewModels
         public List<NotificationCategory> Categories { get => categories; set => SetProperty(ref categories, value); }
         public List<NotificationType> Types { get => types; set => SetProperty(ref types, value); }
         public ObservableCollection<NotificationItemViewModel> Notifications { get => notifications; set => SetProperty(ref notifications, value); }
+        // What the inbox list shows while it holds no notification.
+        public static string EmptyView => TextResources.NoNotification;
         public double BannerHeight => ((DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density) - 40) * 0.3293;
 
         public NotificationViewModel()

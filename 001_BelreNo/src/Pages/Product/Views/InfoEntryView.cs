@@ -28,10 +28,14 @@ namespace BelreNo.Pages.Product.Views
             set => labelInfo.Text = value;
         }
 
+        // Bindable, as the translated text the page sets is a binding.
+        public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create(nameof(Placeholder), typeof(string), typeof(InfoEntryView), null,
+            propertyChanged: (bindable, oldValue, newValue) => ((InfoEntryView)bindable).entry.Placeholder = (string)newValue);
+
         public string Placeholder
         {
-            get => entry.Placeholder;
-            set => entry.Placeholder = value;
+            get => (string)GetValue(PlaceholderProperty);
+            set => SetValue(PlaceholderProperty, value);
         }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
