@@ -1,5 +1,5 @@
 // Stands in for Mono.Android's Android.Hardware (the sensor service with its registered listeners; the host feeds
-// readings with SensorManager.Inject) and Android.Media (audio mode, a media player playing from the assets, ringtones,
+// readings with SensorManager.Inject) and Android.Media (audio mode, a media player playing from the assets, files or URLs, ringtones,
 // the metadata an MP3's ID3v1 tag gives).
 using System;
 using System.Collections.Generic;
@@ -180,10 +180,30 @@ namespace Android.Media
         public event EventHandler Completion;
 
         public bool IsPlaying { get; private set; }
+        public bool Looping { get; set; }
+
+        // Unknown, as for a stream: the stand-in decodes nothing.
+        public int Duration => -1;
+
+        // Milliseconds played: where it was paused or sought, plus the time since it started again.
+        public int CurrentPosition => position + (IsPlaying ? (int)(DateTime.UtcNow - started).TotalMilliseconds : 0);
+
+        int position;
+        DateTime started;
 
         public void SetDataSource(Java.IO.FileDescriptor fd, long offset, long length)
         {
             source = fd.Path;
+        }
+
+        // A file path (or file:// URI) must name an existing file; other URLs are taken as streams.
+        public void SetDataSource(string path)
+        {
+            if (path.StartsWith("file://"))
+                path = new System.Uri(path).LocalPath;
+            if (!path.Contains("://") && !System.IO.File.Exists(path))
+                throw new System.IO.FileNotFoundException("setDataSource failed", path);
+            source = path;
         }
 
         public void SetVolume(float leftVolume, float rightVolume) { }
@@ -202,8 +222,23 @@ namespace Android.Media
 
         public void Start()
         {
+            if (source == null)
+                throw new InvalidOperationException("not prepared");
+            started = DateTime.UtcNow;
             IsPlaying = true;
-            DeviceOutput.Record(Played, source, "play-audio", source);
+            DeviceOutput.Record(Played, source, "play-audio", source + (position > 0 ? " from " + position + " ms" : ""));
+        }
+
+        public void Pause()
+        {
+            position = CurrentPosition;
+            IsPlaying = false;
+        }
+
+        public void SeekTo(int msec)
+        {
+            position = msec;
+            started = DateTime.UtcNow;
         }
 
         public void Stop()
@@ -215,6 +250,7 @@ namespace Android.Media
         {
             IsPlaying = false;
             source = null;
+            position = 0;
         }
 
         public void Release()
