@@ -71,7 +71,8 @@ namespace Xamarin.Forms.Platform.Android
             return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync() : null;
         }
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on the device stand-in");
+        // The app's own store (Forms keeps its image cache there) is a folder below the app's files.
+        public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorage(Path.Combine(Forms.Context.FilesDir.Path, ".config", ".isolated-storage"));
 
         // As on the phone: a VIEW intent for the address (the device stand-in prints it).
         public void OpenUriAction(Uri uri)
@@ -145,5 +146,24 @@ namespace Xamarin.Forms.Platform.Android
             style.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = Device.GetNamedSize(size, typeof(Label)) });
             return style;
         }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+    class IsolatedStorage : IIsolatedStorageFile
+    {
+        readonly string root;
+
+        public IsolatedStorage(string root) => this.root = root;
+
+        string Full(string path) => Path.Combine(root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Full(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 }
