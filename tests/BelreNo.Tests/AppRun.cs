@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace BelreNo.Tests
+{
+    // Runs the program as a person does (README, "Run"): the server stand-in and the launcher, each its own process,
+    // the launcher with a fresh app data folder and --api pointed at the server. Lines go in on the launcher's stdin
+    // (tap N | tap TEXT | type N TEXT | back | open URL | push JSON | widget | shake | network on|off); the screen and
+    // the phone's [device] lines come back on its stdout, the server's [sms]/[mail] lines on the server's.
+    public sealed class AppRun : IDisposable
+    {
+        static readonly string Root = FindRoot();
+        static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
+
+        readonly Process server, app;
+        readonly List<string> serverLines = new List<string>(), appLines = new List<string>();
+        readonly string appData = Path.Combine(Path.GetTempPath(), "belreno-test-" + Guid.NewGuid().ToString("N"));
+        int mark;
+
+        public AppRun()
+        {
+            var port = FreePort();
+            server = Start(Bin("Server"), "--urls http://127.0.0.1:" + port, serverLines, null);
+            Until(() => Has(serverLines, 0, "[server] listening"), 30, "the server did not start");
+            Directory.CreateDirectory(appData);
+            app = Start(Bin("Launcher"), "--api http://127.0.0.1:" + port + "/", appLines, appData);
+        }
+
+        public string Api => serverLines.Count > 0 ? Regex.Match(serverLines[0], @"http://\S+").Value : null;
+
+        // What the app has printed since the last command (the screens it showed and its [device] lines).
+        public string Output
+        {
+            get { lock (appLines) return string.Join("\n", appLines.Skip(mark)); }
+        }
+
+        // Sends one command line to the launcher; what it prints from then on is the Output.
+        public AppRun Send(string line)
+        {
+            lock (appLines) mark = appLines.Count;
+            app.StandardInput.WriteLine(line);
+            app.StandardInput.Flush();
+            return this;
+        }
+
+        public AppRun Tap(string textOrNumber) => Send("tap " + textOrNumber);
+
+        // Types into the numbered field of the screen that shows the given label text.
+        public AppRun Type(int number, string text) => Send("type " + number + " " + text);
+
+        // Asks for the screen until a line holding the text appears; returns that screen.
+        public string WaitFor(string text, int seconds = 30)
+        {
+            string screen = null;
+            Until(() =>
+            {
+                Send("show");
+                Thread.Sleep(200);
+                screen = LastScreen();
+                return screen != null && screen.Contains(text);
+            }, seconds, "\"" + text + "\" did not appear; the screen shows:\n" + LastScreen());
+            return screen;
+        }
+
+        // The number that the screen shows before the given text ("3. [entry] Phone number" -> 3).
+        public int NumberOf(string text)
+        {
+            var line = LastScreen().Split('\n').FirstOrDefault(l => l.Contains(text))
+                ?? throw new Exception("\"" + text + "\" is not on the screen:\n" + LastScreen());
+            return int.Parse(Regex.Match(line, @"^\s*(\d+)\.").Groups[1].Value);
+        }
+
+        // Waits for a line that the app printed since the last command (e.g. "[device] open").
+        public string WaitForOutput(string text, int seconds = 30)
+        {
+            Until(() => Output.Contains(text), seconds, "\"" + text + "\" was not printed; the app printed:\n" + Output);
+            return Output.Split('\n').Last(l => l.Contains(text));
+        }
+
+        // The last one-time password that the server sent to the number.
+        public string Otp(string msisdn)
+        {
+            string otp = null;
+            Until(() =>
+            {
+                lock (serverLines)
+                    otp = serverLines.Where(l => l.StartsWith("[sms] to " + msisdn + ":"))
+                        .Select(l => Regex.Match(l, @": (\d{4,8}) ").Groups[1].Value).LastOrDefault();
+                return !string.IsNullOrEmpty(otp);
+            }, 30, "no OTP was sent to " + msisdn);
+            return otp;
+        }
+
+        // Asks for an OTP from the login page for the number (the app's language is Vietnamese at first); returns the
+        // screen that answers.
+        public string RequestOtp(string msisdn)
+        {
+            WaitFor("[entry]", 60);
+            Type(NumberOf("[entry]"), msisdn);
+            Tap("ic_arrow_right_rounded");
+            return WaitFor("[button]");
+        }
+
+        // Logs the subscriber in by OTP as a person does and returns the home page.
+        public string Login(string msisdn)
+        {
+            RequestOtp(msisdn);
+            Tap("Đồng ý");
+            WaitFor("Đăng nhập");
+            Type(NumberOf("[entry] Nhập mã xác thực"), Otp(msisdn));
+            Tap("Đăng nhập");
+            return WaitFor("ic_menu_navigation", 60);
+        }
+
+        string LastScreen()
+        {
+            lock (appLines)
+            {
+                var start = appLines.FindLastIndex(l => l.StartsWith("== "));
+                return start < 0 ? null : string.Join("\n", appLines.Skip(start).TakeWhile((l, i) => i == 0 || !l.StartsWith("== ")));
+            }
+        }
+
+        static bool Has(List<string> lines, int from, string text)
+        {
+            lock (lines) return lines.Skip(from).Any(l => l.Contains(text));
+        }
+
+        static void Until(Func<bool> done, int seconds, string failure)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.UtcNow > until)
+                    throw new TimeoutException(failure);
+                Thread.Sleep(100);
+            }
+        }
+
+        static Process Start(string dll, string arguments, List<string> lines, string appData)
+        {
+            var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" " + arguments)
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+                WorkingDirectory = Path.GetDirectoryName(dll),
+            };
+            if (appData != null)
+                info.Environment["BELRENO_APPDATA"] = appData;
+            var process = new Process { StartInfo = info };
+            DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+            process.OutputDataReceived += add;
+            process.ErrorDataReceived += add;
+            process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
+        }
+
+        static string Bin(string project) => Path.Combine(Root, "stubs", project, "bin", Configuration, "net10.0", project + ".dll");
+
+        static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "BelreNo.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public void Dispose()
+        {
+            foreach (var process in new[] { app, server })
+            {
+                try { if (!process.HasExited) process.Kill(true); } catch (InvalidOperationException) { }
+                process.Dispose();
+            }
+            try { Directory.Delete(appData, true); } catch (IOException) { }
+        }
+    }
+}
