@@ -12,7 +12,7 @@ static class Program
     static void Main(string[] args)
     {
         // The app's debug log (DebugHelper) goes to stderr.
-        System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Error) { TraceOutputOptions = 0 });
+        System.Diagnostics.Trace.Listeners.Add(new System.Diagnostics.TextWriterTraceListener(Console.Error));
         System.Diagnostics.Trace.AutoFlush = true;
         var api = Array.IndexOf(args, "--api");
         if (api >= 0 && api + 1 < args.Length)

@@ -36,8 +36,6 @@ namespace BelreNo.Tests
             app = Start(Bin("Launcher"), "--api http://127.0.0.1:" + port + "/", appLines, appData);
         }
 
-        public string Api => serverLines.Count > 0 ? Regex.Match(serverLines[0], @"http://\S+").Value : null;
-
         // What the app has printed since the last command (the screens it showed and its [device] lines).
         public string Output
         {
@@ -55,7 +53,7 @@ namespace BelreNo.Tests
 
         public AppRun Tap(string textOrNumber) => Send("tap " + textOrNumber);
 
-        // Types into the numbered field of the screen that shows the given label text.
+        // Types into the entry with that number on the screen.
         public AppRun Type(int number, string text) => Send("type " + number + " " + text);
 
         // Asks for the screen until a line holding the text appears; returns that screen.
@@ -116,8 +114,10 @@ namespace BelreNo.Tests
         {
             RequestOtp(msisdn);
             Tap("Đồng ý");
-            WaitFor("Đăng nhập");
-            Type(NumberOf("[entry] Nhập mã xác thực"), Otp(msisdn));
+            WaitFor("[entry] Nhập mã xác thực");
+            var otp = Otp(msisdn);
+            Type(NumberOf("[entry] Nhập mã xác thực"), otp);
+            WaitFor(otp);
             Tap("Đăng nhập");
             return WaitFor("ic_menu_navigation", 60);
         }
