@@ -162,9 +162,9 @@ namespace BelreNo
 
         /// <summary>
         /// Sends the answer together with the survey's SubMenuCategoryId, SurveyType and SurveyId.
-        /// No waiting indicator and no built-in error message are shown. A non-null result fades
-        /// out the first MainLayout child over 500 ms and then removes it on the main thread. A
-        /// null result shows a retry toast, and failures are only logged.
+        /// No waiting indicator is shown. An accepted answer fades out the first MainLayout child
+        /// over 500 ms and then removes it on the main thread. A refused one shows the server's
+        /// message (TaskHelper.OnSuccess), and failures are only logged.
         /// </summary>
         private void UpdateSurvey(string value) {
             var survey = _subcategoryData?.Survey;
@@ -189,7 +189,7 @@ namespace BelreNo
                         } catch (Exception e) {
                             MessageHelper.ShowConsole(e);
                         }
-                }, showWaitingResponse: false, showErrorMessage: false), (e) => {
+                }), (e) => {
                     MessageHelper.Console(e);
                 });
         }

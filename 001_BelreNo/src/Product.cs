@@ -193,6 +193,16 @@ namespace BelreNo
         public bool IsArticle { get; set; }
         public UtmModel Utm { get; set; }
 
+        // ARTICLE: a product shown as an article page with its own banner and subcategories
+        public string ArticleTitle { get; set; }
+        public string ArticleBody { get; set; }
+        public double ProductRatingTotalUser { get; set; }
+        public int? SubMenuCategoryId { get; set; }
+        public int LayoutSubcategoryArticle { get; set; }
+        public bool IsSquarebanner { get; set; }
+        public int? FlagType { get; set; }
+        public string FlagUrl { get; set; }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using BelreNo.Models;
 
 namespace BelreNo
 {
@@ -17,6 +18,17 @@ namespace BelreNo
             }
         }
         public List<Product> ProductList { get; set; }
+        public int LayoutId { get; set; }
+        public bool IsExpand { get; set; }
+        public bool IsAutoRotate { get; set; }
+        public SurveyModel Survey { get; set; }
+        public TagDetailModel Tag { get; set; }
+        public List<CategoryModel> MenuCategory { get; set; }
+        public ProductMeta Metadata { get; set; }
+        public int? MoreId { get; set; }
+        public int? FlagType { get; set; }
+        public string FlagUrl { get; set; }
+        public List<ProductCategory> SubCategoryList { get; set; }
 
         public ProductCategory()
         {

@@ -72,6 +72,42 @@ namespace BelreNo
 
         public bool IsFlashHome { get; set; }
 		public bool IsFromHome { get; set; }
+        public bool IsRfu { get; set; }
+        /// <summary>
+        /// True when the products are shown as banners (a section of the subcategory page).
+        /// </summary>
+        public bool IsBanner { get; set; }
+
+        // How the section is laid out and what it carries besides its products, as the server sends them with the category.
+        public int LayoutId => _category?.LayoutId ?? 0;
+        public bool IsExpand => _category?.IsExpand ?? false;
+        public bool IsAutoRotate => _category?.IsAutoRotate ?? false;
+        public SurveyModel Survey => _category?.Survey;
+        public TagDetailModel Tag => _category?.Tag;
+        public List<Models.CategoryModel> MenuCategory => _category?.MenuCategory;
+        public string BannerMetadata => _category?.Metadata?.TOP_BANNER;
+        public string BannerImage => BannerMetadata;
+
+        /// <summary>
+        /// A section of the subcategory page: the products in the given layout, without a category.
+        /// </summary>
+        public ProductContentPageViewModel(List<ProductViewModel> productList, bool isBanner, Utils.Enums.SubcategoryPageLayout layout)
+        {
+            ProductList = productList;
+            IsBanner = isBanner;
+            SubcategoryPageLayout = layout;
+        }
+
+        /// <summary>
+        /// As the two-argument form; a non-empty categoryName replaces the category name given to the products.
+        /// </summary>
+        public ProductContentPageViewModel(ProductCategory category, ProductCategoryEnum categoryEnum, string categoryName, bool isRfu) : this(category, categoryEnum)
+        {
+            IsRfu = isRfu;
+            if (!string.IsNullOrEmpty(categoryName))
+                foreach (var p in _category.ProductList)
+                    p.CategoryName = categoryName;
+        }
 
 		public ProductContentPageViewModel(ProductCategory category, ProductCategoryEnum categoryEnum)
         {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace BelreNo
 {
     public class ProductMeta
@@ -13,6 +15,8 @@ namespace BelreNo
         public string Rfu12 { get; set; }
         public string Potrait12 { get; set; }
         public string Breaker12 { get; set; }
+        public string TOP_BANNER { get; set; }
+        public List<MetadataMoreModel> More { get; set; }
 
 
         public bool IsAllEmpty

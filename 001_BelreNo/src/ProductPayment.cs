@@ -6,6 +6,7 @@ namespace BelreNo
     {
         public string MethodCode { get; set; }
         public string MethodName { get; set; }
+        public bool Rest { get; set; }
 
         public bool IsSelected
         {

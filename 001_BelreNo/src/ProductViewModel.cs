@@ -83,6 +83,12 @@ namespace BelreNo
         public string VideoBanner => Product?.Metadata?.VID_BANNER;
         public string DefaultBannerImage => Constant.ImageBackgroundHorizontalBanner;
 
+        // Article pages: the banner opens FlagUrl as FlagTypeBanner says; their subcategories take LayoutSubcategoryArticle.
+        public int? FlagTypeBanner => Product?.FlagType;
+        public string FlagUrl => Product?.FlagUrl;
+        public bool IsSquarebanner => Product?.IsSquarebanner ?? false;
+        public int LayoutSubcategoryArticle => Product?.LayoutSubcategoryArticle ?? 0;
+
         /// <summary>
         /// Square when the product has a square image, else portrait.
         /// </summary>

@@ -55,7 +55,7 @@ namespace BelreNo
                             foreach (var productData in productSubcategoryData.ProductList)
                             {
                                 productSubcategoryView.Children.Add(
-                                    new ProductCardSquare(productData, 3), val, 0);
+                                    new ProductCardSquare(productData, 3, true), val, 0);
                                 val++;
                             }
                     }
