@@ -1,5 +1,5 @@
 // Stands in for Microsoft.AppCenter, Microsoft.AppCenter.Analytics and Microsoft.AppCenter.Crashes: nothing is sent;
-// the started services, events and errors are kept here.
+// the started services, events and errors are kept here, and each event or error is printed as a `[device]` line.
 using System;
 using System.Collections.Generic;
 
@@ -30,6 +30,7 @@ namespace Microsoft.AppCenter.Analytics
         {
             lock (Events)
                 Events.Add((name, properties));
+            Console.WriteLine($"[device] appcenter event {name} {string.Join(", ", properties ?? new Dictionary<string, string>())}");
         }
     }
 }
@@ -44,6 +45,7 @@ namespace Microsoft.AppCenter.Crashes
         {
             lock (Errors)
                 Errors.Add((exception, properties));
+            Console.WriteLine($"[device] crash report {exception.GetType().Name}: {exception.Message}");
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stands in for Plugin.GoogleAnalytics: the tracker keeps its hits in GoogleAnalytics.Current.Hits instead of sending them,
+// Stands in for Plugin.GoogleAnalytics: the tracker keeps its hits in GoogleAnalytics.Current.Hits and prints each as
+// `[device] analytics <tracking id> <hit>` instead of sending them,
 // GAServiceManager reads Xamarin.Essentials' network state, and Timer is a real timer over System.Threading.Timer.
 using System;
 using System.Collections.Generic;
@@ -105,6 +106,7 @@ namespace Plugin.GoogleAnalytics
             {
                 lock (analytics.Hits)
                     analytics.Hits.Add($"{trackingId} {hit}");
+                Console.WriteLine($"[device] analytics {trackingId} {hit}");
             }
 
             public void SendView(string screenName) => Hit($"view {screenName}");

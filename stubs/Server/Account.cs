@@ -280,10 +280,11 @@ static class Account
             return new { Status = true, Message = $"You shared {mb}MB with {child.Msisdn}.", Childs = s.ShareMembers.Select(m => m.Msisdn).ToList() };
         });
 
+        // A friend can be invited when the number is a phone number that is not a subscriber yet.
         Api.Post("friend/validatenumbers", r => new
         {
             Status = true, successful = true, code = "0", message = "",
-            ValidationResults = r.List("numbers").Select(n => new { Msisdn = n, Valid = Find(n) != null ? 1 : 0 }).ToList()
+            ValidationResults = r.List("numbers").Select(n => new { Msisdn = n, Valid = Find(n) == null && n.Length >= 9 && n.All(char.IsDigit) ? 1 : 0 }).ToList()
         });
         Api.Post("friend/invite", r =>
         {

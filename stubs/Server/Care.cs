@@ -101,7 +101,8 @@ static class Care
             chat.ToUser.Enqueue($"Hello {name}, this is agent {chat.Agent}. How can I help you with your {chat.Service}?");
             return Answer("0", "Connected.", chat);
         }
-        var session = Chats.GetValueOrDefault(r.S("uuisk") ?? "");
+        // The survey comes after the chat page has dropped its session id: then it is for the number's last chat.
+        var session = Chats.GetValueOrDefault(r.S("uuisk") ?? "") ?? (called == "5" ? Chats.Values.LastOrDefault(c => c.Number == r.S("cpn")) : null);
         if (session == null) return Answer("1", "This chat session does not exist.");
         if (called == "5")
         {

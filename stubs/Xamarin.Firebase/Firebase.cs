@@ -1,5 +1,5 @@
 // Stands in for the Xamarin Firebase bindings (Firebase.Common, .Analytics, .Iid, .Messaging). Analytics calls are kept
-// in FirebaseAnalytics.Logged; the device's push token is settable; FirebaseMessagingService.Deliver hands a data
+// in FirebaseAnalytics.Logged and printed as `[device] firebase` lines; the device's push token is settable; FirebaseMessagingService.Deliver hands a data
 // message to the app's messaging service the way the phone does (a MESSAGING_EVENT start of that service).
 using System;
 using System.Collections.Generic;
@@ -44,6 +44,7 @@ namespace Firebase.Analytics
         {
             lock (Logged)
                 Logged.Add(call);
+            System.Console.WriteLine("[device] firebase " + call);
         }
     }
 }
