@@ -1,6 +1,7 @@
 // Part of the device stand-in: reading a page as a person sees it, one numbered line per visible thing ("[label] text",
 // "[button] text", "[entry] placeholder: text", "[image] source", "[item] …" for a list item, "[tap] …" for a tappable
-// view), each with what a tap on it does. Inside an item or a tappable view only what takes its own touch gets a line.
+// view, "[tab] title" for a tab of the tabbed page around it), each with what a tap on it does. Inside an item or a
+// tappable view only what takes its own touch gets a line.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,7 +34,23 @@ namespace Phone
             Visit(top, items, false);
             if (top is PopupPage popup)
                 items.Add(new Item { Text = "[background]", Element = popup, Tap = popup.SendBackgroundClick });
+            var tabs = top.Parent as TabbedPage ?? top.Parent?.Parent as TabbedPage;
+            if (tabs != null)
+                foreach (var tab in tabs.Children.ToList())
+                    items.Add(new Item { Text = "[tab] " + (string.IsNullOrEmpty(tab.Title) ? SourceName(tab.IconImageSource) : tab.Title), Element = tab, Tap = () => ShowTab(tabs, tab) });
             return items;
+        }
+
+        // The tab bar that the platform draws under a tabbed page: a tap shows that tab's page, which disappears the
+        // page shown before and appears the new one.
+        static void ShowTab(TabbedPage tabs, Page tab)
+        {
+            var shown = tabs.CurrentPage;
+            if (shown == tab)
+                return;
+            tabs.CurrentPage = tab;
+            shown?.SendDisappearing();
+            tab.SendAppearing();
         }
 
         static void Visit(Element element, List<Item> items, bool inGroup)

@@ -2,11 +2,11 @@ using Xunit;
 
 namespace BelreNo.Tests
 {
-    // Job 16: browse the catalogue by subcategory; "MORE" on a home section opens its page with the section's products.
+    // Job 16: browse the catalogue by category tab and subcategory; "MORE" on a section opens its products.
     public class CategoryTests
     {
         [Fact]
-        public void MoreOnAHomeSectionListsItsProducts()
+        public void CategoryTabAndSubcategoryListTheirProducts()
         {
             using (var app = new AppRun())
             {
@@ -15,12 +15,16 @@ namespace BelreNo.Tests
                 app.Tap("Cancel");
                 app.WaitFor("ic_close_popup", 90);
                 app.Tap("ic_close_popup");
-                app.WaitFor("[tap] MORE");
-                app.Tap(app.NumberOf("[tap] MORE").ToString());
-                var page = app.WaitFor("Combo 2GB + 50 minutes");
+                app.WaitFor("[tab] Music");
+                app.Tap("Music");
+                var tab = app.WaitFor("Ringback tones");
+                Assert.Contains("== MusicPage", tab);
+                Assert.DoesNotContain("Best sellers", tab);
+                app.Tap("MORE");
+                app.WaitFor("== ProductCategoryPage");
+                var page = app.WaitFor("Music streaming 7 days");
                 Assert.Contains("== ProductCategoryPage", page);
-                Assert.Contains("Call 100 minutes", page);
-                Assert.DoesNotContain("Movie pass", page);
+                Assert.DoesNotContain("Ringback tone", page);
             }
         }
     }
