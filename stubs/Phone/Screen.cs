@@ -177,6 +177,9 @@ namespace Phone
                     // Firebase hands the message to the app's messaging service on a worker thread.
                     Task.Run(() => Firebase.Messaging.FirebaseMessagingService.Deliver(data)).GetAwaiter().GetResult();
                     break;
+                case "notification":
+                    OpenNotification();
+                    break;
                 case "widget":
                     return Widget();
                 case "shake":
@@ -186,7 +189,7 @@ namespace Phone
                     Run(() => Xamarin.Essentials.Connectivity.SetNetworkAccess(rest == "on"));
                     break;
                 default:
-                    throw new ArgumentException("unknown command: " + line + " (tap N, type N TEXT, back, show, open URL, push JSON, widget, shake, network on|off, quit)");
+                    throw new ArgumentException("unknown command: " + line + " (tap N, type N TEXT, back, show, open URL, push JSON, notification, widget, shake, network on|off, quit)");
             }
             return new string[0];
         }
@@ -282,6 +285,25 @@ namespace Phone
         {
             var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
             intent.AddCategory(Intent.CategoryBrowsable);
+            Deliver(intent);
+        }
+
+        // The user taps the newest notification in the shade: the phone starts the intent it holds (the running
+        // SingleTask activity gets it) and, where it auto-cancels, removes it.
+        void OpenNotification()
+        {
+            Notification notification;
+            lock (NotificationManager.Posted)
+            {
+                notification = NotificationManager.Posted.LastOrDefault().Value ?? throw new InvalidOperationException("no notification is shown");
+                if (notification.AutoCancel)
+                    NotificationManager.Posted.RemoveAll(n => n.Value == notification);
+            }
+            Deliver(notification.ContentIntent.Intent);
+        }
+
+        void Deliver(Intent intent)
+        {
             Run(() =>
             {
                 instrumentation.CallActivityOnPause(Activity);

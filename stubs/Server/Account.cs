@@ -311,7 +311,11 @@ static class Account
     {
         var s = r.Need();
         var token = r.S("firebaseToken", "fb_token");
-        if (token != null && !s.DeviceTokens.Contains(token)) s.DeviceTokens.Add(token);
+        if (token != null && !s.DeviceTokens.Contains(token))
+        {
+            s.DeviceTokens.Add(token);
+            Console.WriteLine($"[push] device {token} of {s.Msisdn} registered");
+        }
         return new { Status = true, Message = "Device registered." };
     }
 

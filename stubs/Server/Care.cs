@@ -15,6 +15,17 @@ static class Care
     public static void Map()
     {
         Api.Post("notification/get", r => Inbox(r.Need()));
+        Api.Post("notification/homepage", r =>
+        {
+            var s = r.Need();
+            var notification = s.Notifications.OrderByDescending(n => n.Date).Select(n => new
+            {
+                id = n.Id, title = n.Title, message = n.Message, link = n.Link, category = "INFO", type = "INFO",
+                isRead = n.Read ? "1" : "0", notificationAt = new DateTimeOffset(n.Date).ToUnixTimeMilliseconds()
+            }).ToList();
+            var types = new[] { new { id = "INFO", title = "Info" } };
+            return new { status = true, message = "", data = new { notification, categories = new[] { new { id = "INFO", title = "Notifications", types } } } };
+        });
         Api.Post("notification/read-update", r =>
         {
             var s = r.Need();
