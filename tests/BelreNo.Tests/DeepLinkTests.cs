@@ -1,0 +1,65 @@
+using Xunit;
+
+namespace BelreNo.Tests
+{
+    // Job 42: a link opened on the phone (`open URL`) goes through App.ExecuteDeepLink to the page of its route key;
+    // a key the app does not know is a short link that the server resolves.
+    public class DeepLinkTests
+    {
+        const string Link = "https://service.example:8443/";
+
+        // Logs in and closes what home opens over itself: the welcome gift and the shake picture.
+        static void Home(AppRun app)
+        {
+            app.Login("628120000001");
+            app.WaitFor("Cancel", 60);
+            app.Tap("Cancel");
+            app.WaitFor("ic_close_popup", 60);
+            app.Tap("ic_close_popup");
+            app.WaitFor("ic_menu_navigation");
+        }
+
+        [Fact]
+        public void EachRouteKeyOpensItsPage()
+        {
+            using (var app = new AppRun())
+            {
+                Home(app);
+                foreach (var route in new[]
+                {
+                    "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage", "3carechat|== SydaRexPage",
+                    "leave-message|== LeaveMessagePage", "sub_category?id=103&name=Saving|SMS 100",
+                    "profile|== NewProfilePage", "notification|== NotificationPage", "category?id=0|ic_menu_navigation",
+                })
+                {
+                    var parts = route.Split('|');
+                    app.Send("open " + Link + parts[0]);
+                    app.WaitFor(parts[1]);
+                }
+            }
+        }
+
+        [Fact]
+        public void ProductLinkOpensTheProductOfTheServer()
+        {
+            using (var app = new AppRun())
+            {
+                Home(app);
+                app.Send("open " + Link + "product?id=D3");
+                Assert.Contains("Data 10GB - 30 days", app.WaitFor("== ProductDetailPage"));
+            }
+        }
+
+        [Fact]
+        public void ShortLinkIsResolvedByTheServer()
+        {
+            using (var app = new AppRun())
+            {
+                Home(app);
+                app.Send("open " + Link + "data3gb");
+                app.WaitFor("== ProductDetailPage");
+                Assert.Contains("Data 3GB - 30 days", app.WaitFor("Data 3GB - 30 days"));
+            }
+        }
+    }
+}
