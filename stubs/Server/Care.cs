@@ -40,6 +40,17 @@ static class Care
             if (s.Notifications.RemoveAll(n => ids.Contains(n.Id.ToString())) == 0) throw new Fail("This notification was not found.");
             return new { Status = true, Message = "Notification deleted." };
         });
+        // The inbox menu: every notification of a category (all of them are "INFO") marked read or deleted.
+        Api.Post("notification/read/all", r =>
+        {
+            foreach (var n in r.Need().Notifications.Where(n => r.S("category") == "INFO")) n.Read = true;
+            return new { Status = true, Message = "All notifications were marked read." };
+        });
+        Api.Post("notification/remove/all", r =>
+        {
+            r.Need().Notifications.RemoveAll(n => r.S("category") == "INFO");
+            return new { Status = true, Message = "All notifications were deleted." };
+        });
         Api.Get("customercare/storeList/STORE_LIST", r => Contact(r));
         Api.Get("customercare/contactus", r => Contact(r));
         Api.Get("sysconfig/contactus", r => Contact(r));
