@@ -15,6 +15,17 @@ static class Care
     public static void Map()
     {
         Api.Post("notification/get", r => Inbox(r.Need()));
+        Api.Post("notification/homepage", r =>
+        {
+            var s = r.Need();
+            var notification = s.Notifications.OrderByDescending(n => n.Date).Select(n => new
+            {
+                id = n.Id, title = n.Title, message = n.Message, link = n.Link, category = "INFO", type = "INFO",
+                isRead = n.Read ? "1" : "0", notificationAt = new DateTimeOffset(n.Date).ToUnixTimeMilliseconds()
+            }).ToList();
+            var types = new[] { new { id = "INFO", title = "Info" } };
+            return new { status = true, message = "", data = new { notification, categories = new[] { new { id = "INFO", title = "Notifications", types } } } };
+        });
         Api.Post("notification/read-update", r =>
         {
             var s = r.Need();
@@ -28,6 +39,17 @@ static class Care
             var ids = r.List("ids").Append(r.S("id")).Where(x => x != null).ToList();
             if (s.Notifications.RemoveAll(n => ids.Contains(n.Id.ToString())) == 0) throw new Fail("This notification was not found.");
             return new { Status = true, Message = "Notification deleted." };
+        });
+        // The inbox menu: every notification of a category (all of them are "INFO") marked read or deleted.
+        Api.Post("notification/read/all", r =>
+        {
+            foreach (var n in r.Need().Notifications.Where(n => r.S("category") == "INFO")) n.Read = true;
+            return new { Status = true, Message = "All notifications were marked read." };
+        });
+        Api.Post("notification/remove/all", r =>
+        {
+            r.Need().Notifications.RemoveAll(n => r.S("category") == "INFO");
+            return new { Status = true, Message = "All notifications were deleted." };
         });
         Api.Get("customercare/storeList/STORE_LIST", r => Contact(r));
         Api.Get("customercare/contactus", r => Contact(r));
