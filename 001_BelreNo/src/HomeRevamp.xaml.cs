@@ -756,6 +756,7 @@ namespace BelreNo
                 }
                 if (data.promotionBalance.totalValue > 0)
                 {
+                  App.BalanceList = data.promotionBalance.balanceList;
                   await App.Root.Detail.Navigation.PushAsync(new ZENLARIX_View.DetailPromotionView(ProductCategoryEnum.Home, -99, true, "Just For You", false));
 
                 } 

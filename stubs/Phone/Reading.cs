@@ -220,6 +220,9 @@ namespace Phone
                     return () => controller.SetValueFromRenderer(CheckBox.IsCheckedProperty, !check.IsChecked);
                 case RadioButton radio:
                     return () => controller.SetValueFromRenderer(RadioButton.IsCheckedProperty, true);
+                case SearchBar search:
+                    // A tap on a search field that holds text is the keyboard's search key.
+                    return () => { if (string.IsNullOrEmpty(search.Text)) controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); else ((ISearchBarController)search).OnSearchButtonPressed(); };
                 case InputView input:
                     return () => controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
                 default:

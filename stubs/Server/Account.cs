@@ -234,11 +234,11 @@ static class Account
             var s = Tokens.GetValueOrDefault(decoded) ?? throw new Fail("Your session has expired. Please log in again.", 401);
             var calls = s.Calls.OrderByDescending(u => u.Date).Select(u => new
             {
-                dateTime = Stamp(u.Date), number = u.Number, duration = $"{u.Minutes}:00", charge = Money(u.Charge), serialText = 0
+                startTimeAsString = Stamp(u.Date), calledNumber = u.Number, duration = $"{u.Minutes}:00", charge = Money(u.Charge), serialText = 0
             }).ToList();
             var sms = s.Sms.OrderByDescending(u => u.Date).Select(u => new
             {
-                dateTime = Stamp(u.Date), number = u.Number, charge = Money(u.Charge), smsSerialText = 0
+                timeStampAsString = Stamp(u.Date), destinationNumber = u.Number, charge = Money(u.Charge), smsSerialText = 0
             }).ToList();
             return new object[]
             {
