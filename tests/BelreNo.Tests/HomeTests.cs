@@ -93,7 +93,10 @@ namespace BelreNo.Tests
                     app.Tap("Cancel");
                 else if (screen.Contains(tap))
                     app.Tap(tap);
-                Thread.Sleep(1500);
+                // Waits (a while) for the screen to change, so a slow page is not tapped twice.
+                var changed = DateTime.UtcNow.AddSeconds(10);
+                while (app.WaitFor("") == screen && DateTime.UtcNow < changed)
+                    Thread.Sleep(300);
             }
         }
     }
