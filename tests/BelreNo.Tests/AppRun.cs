@@ -22,7 +22,9 @@ namespace BelreNo.Tests
         static readonly string Root = FindRoot();
         static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
 
-        readonly Process server, app;
+        readonly Process server;
+        readonly string api;
+        Process app;
         readonly List<string> serverLines = new List<string>(), appLines = new List<string>();
         readonly string appData = Path.Combine(Path.GetTempPath(), "belreno-test-" + Guid.NewGuid().ToString("N"));
         int mark;
@@ -33,7 +35,8 @@ namespace BelreNo.Tests
             server = Start(Bin("Server"), "--urls http://127.0.0.1:" + port, serverLines, null);
             Until(() => Has(serverLines, 0, "[server] listening"), 30, "the server did not start");
             Directory.CreateDirectory(appData);
-            app = Start(Bin("Launcher"), "--api http://127.0.0.1:" + port + "/", appLines, appData);
+            api = "--api http://127.0.0.1:" + port + "/";
+            app = Start(Bin("Launcher"), api, appLines, appData);
         }
 
         // What the app has printed since the last command (the screens it showed and its [device] lines).
@@ -120,6 +123,23 @@ namespace BelreNo.Tests
             WaitFor(otp);
             Tap("Đăng nhập");
             return WaitFor("ic_menu_navigation", 60);
+        }
+
+        // Closes the app and starts the launcher again on the same app data folder and server.
+        public AppRun Restart()
+        {
+            Send("quit");
+            if (!app.WaitForExit(30000))
+                app.Kill(true);
+            app.WaitForExit();
+            app.Dispose();
+            lock (appLines)
+            {
+                appLines.Clear();
+                mark = 0;
+            }
+            app = Start(Bin("Launcher"), api, appLines, appData);
+            return this;
         }
 
         string LastScreen()

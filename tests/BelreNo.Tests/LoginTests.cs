@@ -2,7 +2,8 @@ using Xunit;
 
 namespace BelreNo.Tests
 {
-    // Job 1: log in by OTP from the start; the home page then shows the subscriber's balance and quotas.
+    // Job 4: log in by OTP from the start; the home page then shows the subscriber's balance and quotas. A number of
+    // another network and a wrong code are refused.
     public class LoginTests
     {
         [Fact]
@@ -22,6 +23,30 @@ namespace BelreNo.Tests
             {
                 var answer = app.RequestOtp("628129999999");
                 Assert.Contains("is not a subscriber of our network", answer);
+            }
+        }
+
+        [Fact]
+        public void WrongOtpIsRefusedAndTheSentOneStillWorks()
+        {
+            using (var app = new AppRun())
+            {
+                app.RequestOtp("628120000001");
+                app.Tap("Đồng ý");
+                app.WaitFor("[entry] Nhập mã xác thực");
+                var entry = app.NumberOf("[entry] Nhập mã xác thực");
+                var otp = app.Otp("628120000001");
+                var wrong = otp == "111111" ? "222222" : "111111";
+                app.Type(entry, wrong);
+                app.WaitFor(wrong);
+                app.Tap("Đăng nhập");
+                Assert.Contains("The OTP code is wrong or has expired.", app.WaitFor("Sai mã xác thực"));
+                app.Tap("Đồng ý");
+                app.WaitFor("[entry] Nhập mã xác thực");
+                app.Type(entry, otp);
+                app.WaitFor(otp);
+                app.Tap("Đăng nhập");
+                app.WaitFor("ic_menu_navigation", 60);
             }
         }
     }

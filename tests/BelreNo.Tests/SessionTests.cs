@@ -1,0 +1,97 @@
+using Xunit;
+
+namespace BelreNo.Tests
+{
+    // Jobs 1, 2, 3, 7 with 45, and 8: the start, the version check and permission round, a network change, the
+    // welcome gift after the first login, and the logout from the side menu.
+    public class SessionTests
+    {
+        [Fact]
+        public void LaunchLandsOnLoginAndAfterARestartOnHome()
+        {
+            using (var app = new AppRun())
+            {
+                app.WaitForOutput("== SplashAnimationScreen ==");
+                Assert.Contains("== LoginRevamp", app.WaitFor("[entry] Nhập số Zenveza", 60));
+                app.Login("628120000001");
+                app.WaitFor("Welcome to Welratra!");
+                app.Tap("Cancel");
+                app.WaitFor("== ShakeImagePopUp");
+                var home = app.Restart().WaitFor("150,000 VND", 60);
+                Assert.Contains("628120000001", home);
+                Assert.DoesNotContain("LoginRevamp", app.Output);
+            }
+        }
+
+        [Fact]
+        public void UpToDateVersionAndGrantedPermissionsStartTheShakeDetector()
+        {
+            using (var app = new AppRun())
+            {
+                app.Login("628120000001");
+                app.WaitFor("Welcome to Welratra!");
+                app.Tap("Cancel");
+                app.WaitFor("== ShakeImagePopUp");
+                app.Tap("ic_close_popup");
+                app.WaitFor("ic_menu_navigation");
+                app.Send("shake");
+                app.WaitForOutput("[device] vibrate");
+                Assert.Contains("== WelcomeRewardPage", app.WaitFor("== WelcomeRewardPage"));
+            }
+        }
+
+        [Fact]
+        public void NetworkChangeKeepsTheLoginByCode()
+        {
+            using (var app = new AppRun())
+            {
+                app.Login("628120000001");
+                app.WaitFor("Welcome to Welratra!");
+                app.Tap("Cancel");
+                app.WaitFor("== ShakeImagePopUp");
+                app.Tap("ic_close_popup");
+                app.WaitFor("ic_menu_navigation");
+                foreach (var state in new[] { "off", "on", "off", "on" })
+                    app.Send("network " + state);
+                var home = app.WaitFor("150,000 VND");
+                Assert.Contains("628120000001", home);
+                Assert.DoesNotContain("LoginRevamp", app.Output);
+            }
+        }
+
+        [Fact]
+        public void WelcomeGiftBoughtAfterTheFirstLoginAddsItsData()
+        {
+            using (var app = new AppRun())
+            {
+                app.Login("628120000001");
+                app.WaitFor("Welcome to Welratra! Claim your welcome gift: Data 1GB - 7 days?");
+                app.Tap("Buy");
+                app.WaitFor("Thank you for buying Data 1GB - 7 days.");
+                app.Tap("ic_exit");
+                app.WaitFor("== ShakeImagePopUp");
+                app.Tap("ic_close_popup");
+                Assert.Contains("[label] 2.2\n", app.WaitFor("[label] 2.2"));
+            }
+        }
+
+        [Fact]
+        public void LogoutFromTheSideMenuOpensLoginAlsoAfterARestart()
+        {
+            using (var app = new AppRun())
+            {
+                app.Login("628120000001");
+                app.WaitFor("Welcome to Welratra!");
+                app.Tap("Cancel");
+                app.WaitFor("== ShakeImagePopUp");
+                app.Tap("ic_close_popup");
+                app.WaitFor("ic_menu_navigation");
+                app.Tap("ic_menu_navigation");
+                app.WaitFor("Logout");
+                app.Tap("Logout");
+                app.WaitFor("[entry] Nhập số Zenveza", 60);
+                Assert.Contains("== LoginRevamp", app.Restart().WaitFor("[entry] Nhập số Zenveza", 60));
+            }
+        }
+    }
+}
