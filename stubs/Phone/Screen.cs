@@ -28,6 +28,7 @@ namespace Phone
         readonly Instrumentation instrumentation = new Instrumentation();
         readonly CancellationTokenSource off = new CancellationTokenSource();
         List<Item> shown = new List<Item>();
+        Func<Activity> createActivity;
         bool destroyed;
 
         Screen() { }
@@ -44,18 +45,11 @@ namespace Phone
         // OnPostCreate and OnResume. An activity it starts for a result comes back at once with Result.Ok.
         public static Screen Start(Func<Activity> createActivity)
         {
-            var screen = new Screen();
+            var screen = new Screen { createActivity = createActivity };
             int answered;
             lock (Activity.StartedForResult)
                 answered = Activity.StartedForResult.Count;
-            screen.Run(() =>
-            {
-                screen.Activity = createActivity();
-                screen.instrumentation.CallActivityOnCreate(screen.Activity, null);
-                screen.instrumentation.CallActivityOnStart(screen.Activity);
-                screen.instrumentation.CallActivityOnPostCreate(screen.Activity, null);
-                screen.instrumentation.CallActivityOnResume(screen.Activity);
-            });
+            screen.Run(screen.Create);
             Task.Run(async () =>
             {
                 while (!screen.off.IsCancellationRequested)
@@ -68,6 +62,28 @@ namespace Phone
         }
 
         public void Run(Action action) => loop.Send(_ => action(), null);
+
+        void Create()
+        {
+            Activity = createActivity();
+            instrumentation.CallActivityOnCreate(Activity, null);
+            instrumentation.CallActivityOnStart(Activity);
+            instrumentation.CallActivityOnPostCreate(Activity, null);
+            instrumentation.CallActivityOnResume(Activity);
+        }
+
+        // The app's icon tapped after its activity finished: the process lives on, and with it the app's static state;
+        // the finished activity is stopped and destroyed and a new one starts as at the start.
+        public void Launch()
+        {
+            Run(() =>
+            {
+                instrumentation.CallActivityOnPause(Activity);
+                instrumentation.CallActivityOnStop(Activity);
+                instrumentation.CallActivityOnDestroy(Activity);
+                Create();
+            });
+        }
 
         public T Run<T>(Func<T> func)
         {
@@ -182,17 +198,20 @@ namespace Phone
                 case "shake":
                     Shake();
                     break;
+                case "launch":
+                    Launch();
+                    break;
                 case "network":
                     Run(() => Xamarin.Essentials.Connectivity.SetNetworkAccess(rest == "on"));
                     break;
                 default:
-                    throw new ArgumentException("unknown command: " + line + " (tap N, type N TEXT, back, show, open URL, push JSON, widget, shake, network on|off, quit)");
+                    throw new ArgumentException("unknown command: " + line + " (tap N, type N TEXT, back, show, open URL, push JSON, widget, shake, network on|off, launch, quit)");
             }
             return new string[0];
         }
 
-        // The launcher's loop: reads commands until "quit" or the end of input, or until the app finishes; prints the
-        // screen whenever another page comes on top.
+        // The launcher's loop: reads commands until "quit" or the end of input, or until a command other than "launch"
+        // comes after the app finished; prints the screen whenever another page comes on top.
         public void Run(TextReader input, TextWriter output)
         {
             object lastTop = null;
@@ -218,10 +237,12 @@ namespace Phone
                 }
             });
             string line;
-            while (!Run(() => Activity.IsFinishing) && (line = input.ReadLine()) != null && line.Trim() != "quit")
+            while ((line = input.ReadLine()) != null && line.Trim() != "quit")
             {
                 if (line.Trim().Length == 0)
                     continue;
+                if (Run(() => Activity.IsFinishing) && line.Trim() != "launch")
+                    break;
                 try
                 {
                     write(Command(line));

@@ -60,6 +60,25 @@ namespace BelreNo.Tests
         }
 
         [Fact]
+        public void WelcomeScreenFollowsTheLoginOnTheCodePageOfARelaunchedApp()
+        {
+            using (var app = new AppRun())
+            {
+                app.RequestOtp("628120000001");
+                app.Tap("Đồng ý");
+                app.WaitFor("[entry] Nhập mã xác thực");
+                app.Send("back").WaitForOutput("[device] finish MainActivity");
+                app.Send("launch").WaitFor("== OTPLoginPage", 60);
+                var otp = app.Otp("628120000001");
+                app.Type(app.NumberOf("[label] Mã xác thực") + 1, otp);
+                app.WaitFor(otp);
+                app.Tap("TIẾP THEO");
+                app.WaitFor("== AfterLoginPage");
+                app.WaitFor("Welcome to Welratra! Claim your welcome gift", 60);
+            }
+        }
+
+        [Fact]
         public void WelcomeGiftBoughtAfterTheFirstLoginAddsItsData()
         {
             using (var app = new AppRun())
