@@ -72,12 +72,14 @@ namespace Phone
             instrumentation.CallActivityOnResume(Activity);
         }
 
-        // The app's icon tapped after its activity finished: the process lives on, and with it the app's static state;
-        // the finished activity is stopped and destroyed and a new one starts as at the start.
+        // The app's icon tapped: a running activity stays as it is; after it finished, the process lives on, and with it
+        // the app's static state; the finished activity is stopped and destroyed and a new one starts as at the start.
         public void Launch()
         {
             Run(() =>
             {
+                if (!Activity.IsFinishing)
+                    return;
                 instrumentation.CallActivityOnPause(Activity);
                 instrumentation.CallActivityOnStop(Activity);
                 instrumentation.CallActivityOnDestroy(Activity);
