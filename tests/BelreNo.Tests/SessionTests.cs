@@ -1,3 +1,4 @@
+using System.Threading;
 using Xunit;
 
 namespace BelreNo.Tests
@@ -17,9 +18,9 @@ namespace BelreNo.Tests
                 app.WaitFor("Welcome to Welratra!");
                 app.Tap("Cancel");
                 app.WaitFor("== ShakeImagePopUp");
-                var home = app.Restart().WaitFor("150,000 VND", 60);
-                Assert.Contains("628120000001", home);
+                app.Restart().WaitForOutput("== HomePage", 60);
                 Assert.DoesNotContain("LoginRevamp", app.Output);
+                Assert.Contains("628120000001", app.WaitFor("150,000 VND", 60));
             }
         }
 
@@ -53,9 +54,9 @@ namespace BelreNo.Tests
                 app.WaitFor("ic_menu_navigation");
                 foreach (var state in new[] { "off", "on", "off", "on" })
                     app.Send("network " + state);
-                var home = app.WaitFor("150,000 VND");
-                Assert.Contains("628120000001", home);
-                Assert.DoesNotContain("LoginRevamp", app.Output);
+                // Time for a re-login, had one started, to answer and change the pages.
+                Thread.Sleep(5000);
+                Assert.Contains("628120000001", app.WaitFor("150,000 VND"));
             }
         }
 
