@@ -106,12 +106,12 @@ static class Billing
         Api.Get("napas/trx/initpayment", r =>
         {
             var s = Find(r.S("MSISDN"));
-            if (s == null) return new { statusCode = 420, message = "The number is not valid.", status = "FAIL" };
+            if (s == null) return new { statusCode = 420, message = "The number is not valid." };
             var amount = r.N("AMOUNT");
-            if (amount <= 0) return new { statusCode = 405, message = "Please enter an amount.", status = "FAIL" };
+            if (amount <= 0) return new { statusCode = 405, message = "Please enter an amount." };
             var id = "NP" + NextId++;
             Orders[id] = new Order { Id = id, Msisdn = s.Msisdn, Kind = r.S("trxType"), Amount = amount };
-            return new { statusCode = 200, message = "", status = Orders[id].Status, orderId = id, transecId = id };
+            return new { statusCode = 200, message = "", orderId = id, transecId = id };
         });
         Api.Get("napas/pg/executepayment", r =>
         {
