@@ -2,6 +2,7 @@
 // an image view with its source, placeholders and loading settings.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using FFImageLoading.Cache;
 using FFImageLoading.Work;
 using Xamarin.Forms;
@@ -34,7 +35,8 @@ namespace FFImageLoading.Forms
 
     public class CachedImage : View
     {
-        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(CachedImage));
+        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(CachedImage),
+            propertyChanged: (bindable, old, source) => Load(source as StreamImageSource));
         public static readonly BindableProperty LoadingPlaceholderProperty = BindableProperty.Create(nameof(LoadingPlaceholder), typeof(ImageSource), typeof(CachedImage));
         public static readonly BindableProperty ErrorPlaceholderProperty = BindableProperty.Create(nameof(ErrorPlaceholder), typeof(ImageSource), typeof(CachedImage));
         public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(CachedImage), Aspect.AspectFit);
@@ -70,5 +72,20 @@ namespace FFImageLoading.Forms
         public bool? TransparencyEnabled { get => (bool?)GetValue(TransparencyEnabledProperty); set => SetValue(TransparencyEnabledProperty, value); }
         public ICacheKeyFactory CacheKeyFactory { get => (ICacheKeyFactory)GetValue(CacheKeyFactoryProperty); set => SetValue(CacheKeyFactoryProperty, value); }
         public List<ITransformation> Transformations { get => (List<ITransformation>)GetValue(TransformationsProperty); set => SetValue(TransformationsProperty, value); }
+
+        // The view draws a source from a stream as soon as it is set, so it reads the stream then; a stream that fails
+        // leaves the error placeholder, as the real view does.
+        static async void Load(StreamImageSource source)
+        {
+            if (source?.Stream == null)
+                return;
+            try
+            {
+                using (await source.Stream(CancellationToken.None)) { }
+            }
+            catch (Exception)
+            {
+            }
+        }
     }
 }

@@ -116,7 +116,7 @@ namespace BelreNo.Pages.Views
 
 			var nameEntry = new BaseEntry ();
 			Grid.SetColumn (nameEntry, 0);
-			nameEntry.SetBinding (Entry.TextProperty, new Binding ("ProfileName"));
+			nameEntry.SetBinding (Entry.TextProperty, new Binding ("Name"));
 			nameEntry.IsEnabled = false;
 			nameEntry.Placeholder = Translate ("PleaseInputYourName");
 			nameEntry.ShowBorder = false;
