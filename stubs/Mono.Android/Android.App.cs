@@ -40,8 +40,8 @@ namespace Android.App
     {
         internal static readonly ActivityManager Instance = new ActivityManager();
 
-        // Whether the device stand-in counts as a low-RAM device.
-        public static bool DeviceLowRam { get; set; }
+        // Whether the device stand-in counts as a low-RAM device: set BELRENO_LOW_RAM=1 to start it as one.
+        public static bool DeviceLowRam { get; set; } = System.Environment.GetEnvironmentVariable("BELRENO_LOW_RAM") == "1";
 
         public bool IsLowRamDevice => DeviceLowRam;
     }
