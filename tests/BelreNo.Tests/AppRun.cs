@@ -109,7 +109,9 @@ namespace BelreNo.Tests
             return WaitFor("[button]");
         }
 
-        // Logs the subscriber in by OTP as a person does and returns the home page.
+        // Logs the subscriber in by OTP as a person does and returns the home page once it shows the subscriber's
+        // number (with the balance). The welcome gift's dialog covers home a fraction of a second later, so the screen
+        // is asked for often and every screen printed since the tap counts, not only the last one.
         public string Login(string msisdn)
         {
             RequestOtp(msisdn);
@@ -118,8 +120,18 @@ namespace BelreNo.Tests
             var otp = Otp(msisdn);
             Type(NumberOf("[entry] Nhập mã xác thực"), otp);
             WaitFor(otp);
+            int tapped;
+            lock (appLines) tapped = appLines.Count;
             Tap("Đăng nhập");
-            return WaitFor("ic_menu_navigation", 60);
+            string home = null;
+            Until(() =>
+            {
+                Send("show");
+                Thread.Sleep(50);
+                home = ScreensSince(tapped).LastOrDefault(s => s.Contains("ic_menu_navigation") && Regex.IsMatch(s, @"^\d+\. \[.*" + msisdn, RegexOptions.Multiline));
+                return home != null;
+            }, 60, "the home page did not show " + msisdn);
+            return home;
         }
 
         // Waits for a line that the server printed (e.g. "[care] ticket", "[sms] to <number>") and returns it.
@@ -136,6 +148,18 @@ namespace BelreNo.Tests
                 var start = appLines.FindLastIndex(l => l.StartsWith("== "));
                 return start < 0 ? null : string.Join("\n", appLines.Skip(start).TakeWhile((l, i) => i == 0 || !l.StartsWith("== ")));
             }
+        }
+
+        List<string> ScreensSince(int from)
+        {
+            var screens = new List<string>();
+            lock (appLines)
+                foreach (var line in appLines.Skip(from))
+                    if (line.StartsWith("== "))
+                        screens.Add(line);
+                    else if (screens.Count > 0)
+                        screens[screens.Count - 1] += "\n" + line;
+            return screens;
         }
 
         static bool Has(List<string> lines, int from, string text)
