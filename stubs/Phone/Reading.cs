@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Rg.Plugins.Popup.Pages;
@@ -17,6 +18,10 @@ namespace Phone
     {
         // The views made for the items of a CollectionView or CarouselView, by item, as their renderer keeps them.
         static readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+
+        // The page each WebView has loaded: its URL and its text (or why it did not load).
+        static readonly ConditionalWeakTable<WebView, string[]> webPages = new ConditionalWeakTable<WebView, string[]>();
+        static readonly HttpClient browser = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
         class Item
         {
@@ -38,6 +43,8 @@ namespace Phone
 
         static void Visit(Element element, List<Item> items, bool inGroup)
         {
+            if (element is WebView webView)
+                Load(webView);
             if (element == null || element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
                 return;
             if (element is View view && !(element is Button) && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
@@ -103,6 +110,33 @@ namespace Phone
             }
         }
 
+        // A WebView loads its URL as a phone's does, once per URL, and tells the app that it is navigating and has navigated.
+        static void Load(WebView view)
+        {
+            if (!(view.Source is UrlWebViewSource source) || webPages.TryGetValue(view, out var seen) && seen[0] == source.Url)
+                return;
+            webPages.Remove(view);
+            webPages.Add(view, new[] { source.Url, "" });
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, source.Url);
+            ((IWebViewController)view).SendNavigating(navigating);
+            if (navigating.Cancel)
+                return;
+            var result = WebNavigationResult.Success;
+            string text;
+            try
+            {
+                text = StripTags(browser.GetStringAsync(source.Url).Result);
+            }
+            catch (Exception e)
+            {
+                text = "(not loaded: " + e.GetBaseException().Message + ")";
+                result = WebNavigationResult.Failure;
+            }
+            webPages.Remove(view);
+            webPages.Add(view, new[] { source.Url, text });
+            ((IWebViewController)view).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, source.Url, result));
+        }
+
         static View ItemView(ItemsView itemsView, object item)
         {
             var views = itemViews.GetOrCreateValue(itemsView);
@@ -161,7 +195,7 @@ namespace Phone
                 case ActivityIndicator busy:
                     return busy.IsRunning ? "[busy]" : null;
                 case WebView web:
-                    return "[web] " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? StripTags(html.Html) : "");
+                    return "[web] " + (web.Source is UrlWebViewSource url ? url.Url + " | " + webPages.GetOrCreateValue(web).LastOrDefault() : web.Source is HtmlWebViewSource html ? StripTags(html.Html) : "");
                 default:
                     // Images, including the image views of the stand-ins: a view with an ImageSource "Source".
                     var source = element.GetType().GetProperties().FirstOrDefault(p => p.Name == "Source" && typeof(ImageSource).IsAssignableFrom(p.PropertyType))?.GetValue(element) as ImageSource;
@@ -188,7 +222,7 @@ namespace Phone
 
         static string StripTags(string html)
         {
-            var text = Regex.Replace(html ?? "", @"<br\s*/?>|</p>|</div>|</li>", "\n", RegexOptions.IgnoreCase);
+            var text = Regex.Replace(html ?? "", @"<br\s*/?>|</p>|</div>|</li>|</h\d>|</title>", "\n", RegexOptions.IgnoreCase);
             text = WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", ""));
             return string.Join(" ", text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0));
         }
