@@ -149,7 +149,7 @@ namespace BelreNo
 			labelTransferPackage.SetBinding(VisualElement.IsVisibleProperty, "IsTransferable");
 			var transferTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
 			transferTap.Tapped += (sender, e) => TransferPackageClicked(sender, (TappedEventArgs)e);
-			transferTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Product", source: PRODUCT_PURCHASE_BUTTON));
+			transferTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "Product");
 			labelTransferPackage.GestureRecognizers.Add(transferTap);
 			contentLayout.Children.Add(labelTransferPackage);
 
