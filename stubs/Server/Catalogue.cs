@@ -45,6 +45,13 @@ static class Catalogue
             return (section?.Products ?? new List<string>()).Where(id => id != r.S("productId") && !owned.Contains(id))
                 .Take(3).Select(id => Json(Product(id), r.Who)).ToList();
         });
+        // "You may also like" on a product's page: the other products of its section.
+        Api.Post("product-upsell", r =>
+        {
+            var item = Product(r.S("productId")) ?? throw new Fail("Product not found.");
+            var section = D.Categories.Where(c => c.Id != 0).SelectMany(c => c.Subcategories).FirstOrDefault(x => x.Products.Contains(item.Id));
+            return (section?.Products ?? new List<string>()).Where(id => id != item.Id).Take(3).Select(id => Json(Product(id), r.Who)).ToList();
+        });
         Api.Post("product/get-deeplink", r =>
         {
             var key = (r.S("deeplink_url") ?? "").Split('?')[0].Trim('/').Split('/').Last();

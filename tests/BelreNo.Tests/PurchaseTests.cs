@@ -129,6 +129,7 @@ namespace BelreNo.Tests
                 app.Tap(Data1GB);
                 app.WaitFor("== ProductDetailPage");
                 app.Tap("Buy this package for another");
+                app.WaitFor("[entry]");
                 app.Type(app.NumberOf("[entry]"), "628900000005");
                 app.WaitFor("628900000005");
                 app.Tap("OK");
