@@ -97,9 +97,10 @@ namespace BelreNo
         /// Get points.
         /// </summary>
         /// <returns>The points.</returns>
-        public static Task<SelvirioResponse> GetPoin()
+        public static async Task<SelvirioResponse> GetPoin()
         {
-            return null;
+            var poin = await Services.API.SelvirioService.GetSelvirioPoin();
+            return poin == null ? null : new SelvirioResponse { Status = true, StotalPoin = poin.TotalPoin };
         }
     
         /// <summary>
@@ -306,7 +307,7 @@ namespace BelreNo
 
         public static Task<SelvirioSeemlesLoginResponse> GetURLSelvirio()
         {
-            return null;
+            return Services.API.SelvirioService.GetSelvirioUrl();
         }
         public static Task<List<TransactionModel>> GetTodayTransaction()
         {

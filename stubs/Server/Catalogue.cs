@@ -167,6 +167,8 @@ static class Catalogue
             return Redeemed(item);
         });
         Api.Post("selvirio/hax-url", r => new { endpoint = $"{r.Base}web/loyalty?msisdn={r.Need().Msisdn}" });
+        Api.Post("selvirio/get-url", r => new { Status = true, Message = "", Endpoint = $"{r.Base}web/loyalty?msisdn={r.Need().Msisdn}" });
+        Api.Post("selvirio/getpoin", r => new { totalPoin = r.Need().Points.ToString("N0", System.Globalization.CultureInfo.InvariantCulture) });
         Api.Post("selvirio/V2U-url", r => new { endpoint = $"{r.Base}web/v2u?msisdn={r.Need().Msisdn}" });
     }
 
