@@ -41,10 +41,8 @@ namespace BelreNo
             }
         }
 
-        public ShareQuotaPage()
+        public ShareQuotaPage() : this(null)
         {
-            InitializeComponent();
-            BindingContext = this;
         }
 
         void LoadStaticData()
