@@ -161,13 +161,6 @@ namespace BelreNo.Tests
             return this;
         }
 
-        // Waits for a line that the server printed (e.g. "[care] ticket", "[sms] to <number>") and returns it.
-        public string WaitForServer(string text, int seconds = 30)
-        {
-            Until(() => Has(serverLines, 0, text), seconds, "\"" + text + "\" was not printed by the server");
-            lock (serverLines) return serverLines.Last(l => l.Contains(text));
-        }
-
         string LastScreen()
         {
             lock (appLines)
