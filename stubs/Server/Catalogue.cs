@@ -247,14 +247,14 @@ static class Catalogue
         DetailList = sections.Select(x => new
         {
             Id = x.Id.ToString(), Id2 = D.Categories.First(c => c.Subcategories.Contains(x)).Id.ToString(), x.Name, x.IsCard,
-            ProductList = x.Products.Take(PageSize).Select(id => Json(Product(id), s)).ToList()
+            ProductList = Products(x, s).Take(PageSize).Select(id => Json(Product(id), s)).ToList()
         }).ToList()
     };
 
     static object BySection(Req r)
     {
         var section = D.Categories.SelectMany(c => c.Subcategories).FirstOrDefault(x => x.Id == r.N("subCategoryId"));
-        return (section?.Products ?? new List<string>()).Skip((int)(Math.Max(1, r.N("page")) - 1) * PageSize).Take(PageSize)
+        return (section == null ? new List<string>() : Products(section, r.Who)).Skip((int)(Math.Max(1, r.N("page")) - 1) * PageSize).Take(PageSize)
             .Select(id => Json(Product(id), r.Who)).ToList();
     }
 
@@ -268,11 +268,19 @@ static class Catalogue
     /// <summary>Recommendations the number doesn't have yet (`RecommendedForYouResponse`); page 0 = all.</summary>
     static object Recommended(Req r, int page)
     {
-        var owned = r.Who == null ? new List<string>() : Account.Active(r.Who).Select(p => p.ProductId).ToList();
-        var list = D.Recommended.Where(id => !owned.Contains(id));
+        var list = Recommendations(r.Who);
         if (page > 0) list = list.Skip((page - 1) * PageSize).Take(PageSize);
         return new { Status = true, Message = "", Products = list.Select(id => Json(Product(id), r.Who)).ToList() };
     }
+
+    static IEnumerable<string> Recommendations(Subscriber s)
+    {
+        var owned = s == null ? new List<string>() : Account.Active(s).Select(p => p.ProductId).ToList();
+        return D.Recommended.Where(id => !owned.Contains(id));
+    }
+
+    /// <summary>A section's products; section -99 ("recommended for you") holds the number's recommendations.</summary>
+    static List<string> Products(Section x, Subscriber s) => x.Id == -99 ? Recommendations(s).ToList() : x.Products;
 
     static List<Plan> Plans(Item item) => item.Plans?.Count > 0 ? item.Plans : new List<Plan> { new() { Name = "Standard", Price = item.Price } };
 
