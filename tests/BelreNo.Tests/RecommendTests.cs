@@ -47,5 +47,22 @@ namespace BelreNo.Tests
                 Assert.Contains("Recommended for you | MORE | Game pass 30 days", home);
             }
         }
+
+        // Home shows the shake coach mark 8 s after the welcome-gift question is answered (not while it is open).
+        [Fact]
+        public void ShakeCoachMarkFollowsTheWelcomeGiftAndCloses()
+        {
+            using (var app = new AppRun())
+            {
+                app.Login("628120000001");
+                app.WaitFor("== DialogPage");
+                Thread.Sleep(10000);
+                Assert.StartsWith("== DialogPage", app.WaitFor("=="));
+                app.Tap("Cancel");
+                Assert.Contains("shake_vn", app.WaitFor("== ShakeImagePopUp"));
+                app.Tap("ic_close_popup");
+                app.WaitFor("== HomePage");
+            }
+        }
     }
 }
