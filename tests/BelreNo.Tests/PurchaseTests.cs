@@ -65,8 +65,8 @@ namespace BelreNo.Tests
                 app.Tap("ic_exit");
                 app.WaitFor("Choose a payment method");
                 app.Tap("ic_home_navigation");
-                var home = app.WaitFor("140,000 VND");
-                Assert.Contains("[label] 2.2", home);
+                app.WaitFor("140,000 VND");
+                app.WaitFor("[label] 2.2");
             }
         }
 
