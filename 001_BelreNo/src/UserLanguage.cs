@@ -1,6 +1,7 @@
 /*
- * The language of the app. English is 0 and the local language is 1, the values the settings
- * (Constant.EnglishVal / IndoVal) and AccountService.ChangeLanguage carry. This build's local
+ * The language of the app. The local language is 0 and English is 1, the values that
+ * AccountService.ChangeLanguage carries and the settings page's picker index (SettingPage,
+ * NavigationRenderer, ShakeImagePopUp and InsuranceService read them so). This build's local
  * language is Vietnamese; Indonesia, Indonesian and Vi name that same value, Inggris names
  * English. The first name of each value is the one ToString gives.
  */
@@ -8,8 +9,8 @@ namespace BelreNo
 {
     public enum UserLanguage
     {
-        English = 0,
-        Vietnamese = 1,
+        Vietnamese = 0,
+        English = 1,
         Vi = Vietnamese,
         Indonesia = Vietnamese,
         Indonesian = Vietnamese,

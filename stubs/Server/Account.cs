@@ -124,7 +124,7 @@ static class Account
         {
             var s = r.Need();
             s.Language = (int)r.N("language");
-            return new { Status = true, Message = s.Language == 0 ? "Language changed to English." : "Đã đổi ngôn ngữ sang tiếng Việt." };
+            return new { Status = true, Message = s.Language == 1 ? "Language changed to English." : "Đã đổi ngôn ngữ sang tiếng Việt." };
         });
         Api.Post("email/change", r =>
         {

@@ -22,7 +22,7 @@ static class Billing
             return new
             {
                 Status = true, Message = "", responseStatus = "1", RptInvoiceSummarys = list,
-                responseMessage = list.Count == 0 ? (s.Language == 0 ? "No payment information found" : "Không tìm thấy thông tin thanh toán") : null
+                responseMessage = list.Count == 0 ? (s.Language == 1 ? "No payment information found" : "Không tìm thấy thông tin thanh toán") : null
             };
         });
         Api.Post("postpaid/billhistory", r =>

@@ -27,14 +27,19 @@ namespace BelreNo.Tests
         Process app;
         readonly List<string> serverLines = new List<string>(), appLines = new List<string>();
         readonly string appData = Path.Combine(Path.GetTempPath(), "belreno-test-" + Guid.NewGuid().ToString("N"));
+        readonly bool english;
         int mark;
 
-        public AppRun()
+        // The app starts as for a person who picked the language earlier: the settings file holds Constant.LanguageLocalKey
+        // with the language's value (Constant.EnglishVal "0", Constant.IndoVal "1" for Vietnamese).
+        public AppRun(string language = "English")
         {
+            english = language == "English";
             var port = FreePort();
             server = Start(Bin("Server"), "--urls http://127.0.0.1:" + port, serverLines, null);
             Until(() => Has(serverLines, 0, "[server] listening"), 30, "the server did not start");
             Directory.CreateDirectory(appData);
+            File.WriteAllText(Path.Combine(appData, "settings.json"), "{ \"LanguageLocalKey\": \"" + (english ? "0" : "1") + "\" }");
             api = "--api http://127.0.0.1:" + port + "/";
             app = Start(Bin("Launcher"), api, appLines, appData);
         }
@@ -102,8 +107,7 @@ namespace BelreNo.Tests
             return otp;
         }
 
-        // Asks for an OTP from the login page for the number (the app's language is Vietnamese at first); returns the
-        // screen that answers.
+        // Asks for an OTP from the login page for the number; returns the screen that answers.
         public string RequestOtp(string msisdn)
         {
             WaitFor("[entry]", 60);
@@ -116,12 +120,13 @@ namespace BelreNo.Tests
         public string Login(string msisdn)
         {
             RequestOtp(msisdn);
-            Tap("Đồng ý");
-            WaitFor("[entry] Nhập mã xác thực");
+            var code = english ? "[entry] Enter the authentication code" : "[entry] Nhập mã xác thực";
+            Tap(english ? "OK" : "Đồng ý");
+            WaitFor(code);
             var otp = Otp(msisdn);
-            Type(NumberOf("[entry] Nhập mã xác thực"), otp);
+            Type(NumberOf(code), otp);
             WaitFor(otp);
-            Tap("Đăng nhập");
+            Tap(english ? "Login" : "Đăng nhập");
             return WaitFor("ic_menu_navigation", 60);
         }
 

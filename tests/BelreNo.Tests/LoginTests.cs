@@ -32,20 +32,20 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.RequestOtp("628120000001");
-                app.Tap("Đồng ý");
-                app.WaitFor("[entry] Nhập mã xác thực");
-                var entry = app.NumberOf("[entry] Nhập mã xác thực");
+                app.Tap("OK");
+                app.WaitFor("[entry] Enter the authentication code");
+                var entry = app.NumberOf("[entry] Enter the authentication code");
                 var otp = app.Otp("628120000001");
                 var wrong = otp == "111111" ? "222222" : "111111";
                 app.Type(entry, wrong);
                 app.WaitFor(wrong);
-                app.Tap("Đăng nhập");
-                Assert.Contains("The OTP code is wrong or has expired.", app.WaitFor("Sai mã xác thực"));
-                app.Tap("Đồng ý");
-                app.WaitFor("[entry] Nhập mã xác thực");
+                app.Tap("Login");
+                Assert.Contains("The OTP code is wrong or has expired.", app.WaitFor("Wrong code"));
+                app.Tap("OK");
+                app.WaitFor("[entry] Enter the authentication code");
                 app.Type(entry, otp);
                 app.WaitFor(otp);
-                app.Tap("Đăng nhập");
+                app.Tap("Login");
                 app.WaitFor("ic_menu_navigation", 60);
             }
         }

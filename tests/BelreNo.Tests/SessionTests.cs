@@ -13,7 +13,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.WaitForOutput("== SplashAnimationScreen ==");
-                Assert.Contains("== LoginRevamp", app.WaitFor("[entry] Nhập số Zenveza", 60));
+                Assert.Contains("== LoginRevamp", app.WaitFor("[entry] Enter your Zenveza number", 60));
                 app.Login("628120000001");
                 app.WaitFor("Welcome to Welratra!");
                 app.Tap("Cancel");
@@ -66,14 +66,14 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.RequestOtp("628120000001");
-                app.Tap("Đồng ý");
-                app.WaitFor("[entry] Nhập mã xác thực");
+                app.Tap("OK");
+                app.WaitFor("[entry] Enter the authentication code");
                 app.Send("back").WaitForOutput("[device] finish MainActivity");
                 app.Send("launch").WaitFor("== OTPLoginPage", 60);
                 var otp = app.Otp("628120000001");
-                app.Type(app.NumberOf("[label] Mã xác thực") + 1, otp);
+                app.Type(app.NumberOf("[label] Authentication code") + 1, otp);
                 app.WaitFor(otp);
-                app.Tap("TIẾP THEO");
+                app.Tap("NEXT");
                 app.WaitFor("== AfterLoginPage");
                 app.WaitFor("Welcome to Welratra! Claim your welcome gift", 60);
             }
@@ -109,8 +109,8 @@ namespace BelreNo.Tests
                 app.Tap("ic_menu_navigation");
                 app.WaitFor("Logout");
                 app.Tap("Logout");
-                app.WaitFor("[entry] Nhập số Zenveza", 60);
-                Assert.Contains("== LoginRevamp", app.Restart().WaitFor("[entry] Nhập số Zenveza", 60));
+                app.WaitFor("[entry] Enter your Zenveza number", 60);
+                Assert.Contains("== LoginRevamp", app.Restart().WaitFor("[entry] Enter your Zenveza number", 60));
             }
         }
     }

@@ -1,10 +1,10 @@
 /*
- * Language valued as UserLanguage: VI (Vietnamese) is 1.
+ * Language valued as UserLanguage: VI (Vietnamese) is 0.
  */
 namespace BelreNo.MenuPage
 {
     public enum EnumLanguage
     {
-        VI = 1
+        VI = 0
     }
 }
