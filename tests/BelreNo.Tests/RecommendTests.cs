@@ -59,7 +59,7 @@ namespace BelreNo.Tests
                 Thread.Sleep(10000);
                 Assert.StartsWith("== DialogPage", app.WaitFor("=="));
                 app.Tap("Cancel");
-                Assert.Contains("shake_vn", app.WaitFor("== ShakeImagePopUp"));
+                Assert.Contains("shake_en", app.WaitFor("== ShakeImagePopUp"));
                 app.Tap("ic_close_popup");
                 app.WaitFor("== HomePage");
             }
