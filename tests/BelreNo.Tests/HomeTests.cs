@@ -17,8 +17,8 @@ namespace BelreNo.Tests
                 Assert.Contains("Hi, | 628120000001 | (Nguyen Van An)", home);
                 Assert.Contains("150,000 VND", home);
                 Assert.Contains("1,200", home);
-                var packages = Open(app, "ic_globe_yellow", "Quota details");
-                Assert.Contains("Data 3GB - 30 days | 1.2GB", packages);
+                Open(app, "ic_globe_yellow", "Quota details");
+                app.WaitFor("Data 3GB - 30 days | 1.2GB");
             }
         }
 
