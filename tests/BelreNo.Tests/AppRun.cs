@@ -142,6 +142,17 @@ namespace BelreNo.Tests
             return home;
         }
 
+        // Logs in and closes what home opens over itself after the first login: the welcome gift and the shake picture.
+        public void Home(string msisdn)
+        {
+            Login(msisdn);
+            WaitFor("Cancel", 60);
+            Tap("Cancel");
+            WaitFor("ic_close_popup", 60);
+            Tap("ic_close_popup");
+            WaitFor("ic_menu_navigation");
+        }
+
         // Waits for a line that the server printed (e.g. "[care] ticket", "[sms] to <number>") and returns it.
         public string WaitForServer(string text, int seconds = 30)
         {

@@ -8,23 +8,12 @@ namespace BelreNo.Tests
     {
         const string Link = "https://service.example:8443/";
 
-        // Logs in and closes what home opens over itself: the welcome gift and the shake picture.
-        static void Home(AppRun app)
-        {
-            app.Login("628120000001");
-            app.WaitFor("Cancel", 60);
-            app.Tap("Cancel");
-            app.WaitFor("ic_close_popup", 60);
-            app.Tap("ic_close_popup");
-            app.WaitFor("ic_menu_navigation");
-        }
-
         [Fact]
         public void EachRouteKeyOpensItsPage()
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 foreach (var route in new[]
                 {
                     "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage", "3carechat|== SydaRexPage",
@@ -44,7 +33,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 app.Send("open " + Link + "product?id=D3");
                 Assert.Contains("Data 10GB - 30 days", app.WaitFor("== ProductDetailPage"));
             }
@@ -55,7 +44,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 app.Send("open " + Link + "data3gb");
                 app.WaitFor("== ProductDetailPage");
                 Assert.Contains("Data 3GB - 30 days", app.WaitFor("Data 3GB - 30 days"));

@@ -11,12 +11,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                app.Login("628120000001");
-                app.WaitFor("Cancel", 60);
-                app.Tap("Cancel");
-                app.WaitFor("ic_close_popup", 60);
-                app.Tap("ic_close_popup");
-                app.WaitFor("ic_menu_navigation");
+                app.Home("628120000001");
                 app.Tap("ic_menu_navigation");
                 app.WaitFor("Settings");
                 app.Tap("Settings");

@@ -6,23 +6,12 @@ namespace BelreNo.Tests
     // opens its link in the app) and 41 (the notification inbox from the side menu: list, mark read, open a link).
     public class NotificationTests
     {
-        // Logs in and closes what home opens over itself: the welcome gift and the shake picture.
-        static void Home(AppRun app)
-        {
-            app.Login("628120000001");
-            app.WaitFor("Cancel", 60);
-            app.Tap("Cancel");
-            app.WaitFor("ic_close_popup", 60);
-            app.Tap("ic_close_popup");
-            app.WaitFor("ic_menu_navigation");
-        }
-
         [Fact]
         public void LoginRegistersTheDeviceAndShowsTheUnreadCount()
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 Assert.Contains("of 628120000001 registered", app.WaitForServer("[push] device fcm-"));
                 app.Tap("ic_menu_navigation");
                 app.WaitFor("Notifications | 1");
@@ -34,7 +23,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 app.Send("push {\"title\":\"Data sale\",\"body\":\"10GB for less today\",\"link\":\"http://portal.example/product?id=D3\"}");
                 app.WaitForOutput("[device] notification #0 Data sale: 10GB for less today");
                 app.Send("notification");
@@ -47,7 +36,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 app.Tap("ic_menu_navigation");
                 app.WaitFor("Notifications");
                 app.Tap("Notifications");
