@@ -46,16 +46,21 @@ namespace Phone
             return items;
         }
 
-        // The tab bar that the platform draws under a tabbed page: a tap shows that tab's page, which disappears the
-        // page shown before and appears the new one.
+        // The tab bar under a tabbed page: a tap shows that tab's page, which disappears the page shown before and
+        // appears the new one. Where the app's renderer drew its own bar, the tap goes to that bar.
         static void ShowTab(TabbedPage tabs, Page tab)
         {
             var shown = tabs.CurrentPage;
-            if (shown == tab)
+            var renderer = Xamarin.Forms.Platform.Android.Platform.GetRenderer(tabs)?.ViewGroup;
+            var bar = Enumerable.Range(0, renderer?.ChildCount ?? 0).Select(i => renderer.GetChildAt(i)).OfType<BottomNavigationBar.BottomBar>().FirstOrDefault();
+            if (bar != null)
+                bar.SelectTabAtPosition(tabs.Children.IndexOf(tab), true);
+            else
+                tabs.CurrentPage = tab;
+            if (tabs.CurrentPage == shown)
                 return;
-            tabs.CurrentPage = tab;
             shown?.SendDisappearing();
-            tab.SendAppearing();
+            tabs.CurrentPage.SendAppearing();
         }
 
         static void Visit(Element element, List<Item> items, bool inGroup)

@@ -1,5 +1,5 @@
 // Stands in for the BottomNavigationBar Android library that 003's tab renderers build on: a bar holding one tab view
-// per item, the tab listener and the library's resource ids. The renderers are not run here (drawing is the phone's).
+// per item, the tab listener and the library's resource ids. The device stand-in's tab taps select the bar's tabs.
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;

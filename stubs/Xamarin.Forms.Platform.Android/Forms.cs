@@ -44,7 +44,15 @@ namespace Xamarin.Forms
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public sealed class ExportRendererAttribute : HandlerAttribute
     {
-        public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
+        // As in Forms, the first type is the element's, the second its renderer's.
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
+        {
+            Element = handler;
+            Renderer = target;
+        }
+
+        public Type Element { get; }
+        public Type Renderer { get; }
     }
 }
 
@@ -172,7 +180,10 @@ namespace Xamarin.Forms.Platform.Android
             shownPages = now;
             foreach (var shown in now)
             {
-                // A page on the screen has its renderer: what it held back for one (an alert) goes on now.
+                // A page on the screen has its renderer: what it held back for one (an alert) goes on now. A renderer
+                // that the app exports for the page's type is made for it, as the phone does.
+                if (Platform.GetRenderer(shown) == null && Platform.Exported(shown.GetType()) != null)
+                    Platform.SetRenderer(shown, Platform.CreateRenderer(shown));
                 shown.IsPlatformEnabled = true;
                 shown.SendAppearing();
             }

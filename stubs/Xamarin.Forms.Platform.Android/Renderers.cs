@@ -1,8 +1,10 @@
 // Stands in for the renderer side of Xamarin.Forms' Android platform assembly: the renderer base classes 003 derives
-// from, the renderer attached to each element, and the colour/view/resource helpers. The renderers are not run here
-// (drawing is the phone's): the bases hold the element and the native control and call the virtuals in their order.
+// from, the renderer attached to each element, and the colour/view/resource helpers. Drawing is the phone's: the bases
+// hold the element and the native control and call the virtuals in their order. A renderer that the app exports for a
+// page is made when the page comes on the screen (FormsAppCompatActivity); other elements get none.
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
@@ -201,12 +203,31 @@ namespace Xamarin.Forms.Platform.Android
             bindable.SetValue(RendererProperty, value);
         }
 
-        // The renderer registered for the element's type (ExportRenderer), given the element.
+        // The renderer that the app exports for the element's type or the nearest base type (ExportRenderer); a page
+        // without one gets the platform's plain page renderer. It is given the element.
         public static IVisualElementRenderer CreateRenderer(VisualElement element)
         {
-            var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, Forms.Context);
+            var handler = Exported(element.GetType());
+            var renderer = handler != null
+                ? (IVisualElementRenderer)(handler.GetConstructor(new[] { typeof(Context) }) != null ? Activator.CreateInstance(handler, Forms.Context) : Activator.CreateInstance(handler))
+                : element is Page ? new PageRenderer(Forms.Context) : null;
             renderer?.SetElement(element);
             return renderer;
+        }
+
+        static System.Collections.Generic.List<ExportRendererAttribute> exports;
+
+        internal static Type Exported(Type type)
+        {
+            exports = exports ?? Device.GetAssemblies().SelectMany(a => a.GetCustomAttributes(typeof(ExportRendererAttribute), false))
+                .Cast<ExportRendererAttribute>().ToList();
+            for (; type != null; type = type.BaseType)
+            {
+                var export = exports.FirstOrDefault(e => e.Element == type);
+                if (export != null)
+                    return export.Renderer;
+            }
+            return null;
         }
     }
 

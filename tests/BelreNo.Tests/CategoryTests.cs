@@ -2,7 +2,8 @@ using Xunit;
 
 namespace BelreNo.Tests
 {
-    // Job 16: browse the catalogue by category tab and subcategory; "MORE" on a section opens its products.
+    // Job 16: browse the catalogue by category tab and subcategory; "MORE" on a section opens its products, and the
+    // home button goes back to the home tab.
     public class CategoryTests
     {
         [Fact]
@@ -25,6 +26,8 @@ namespace BelreNo.Tests
                 var page = app.WaitFor("Music streaming 7 days");
                 Assert.Contains("== ProductCategoryPage", page);
                 Assert.DoesNotContain("Ringback tone", page);
+                app.Tap("ic_home_navigation");
+                app.WaitFor("== HomePage");
             }
         }
     }

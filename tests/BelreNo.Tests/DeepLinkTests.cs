@@ -16,9 +16,10 @@ namespace BelreNo.Tests
                 app.Home("628120000001");
                 foreach (var route in new[]
                 {
-                    "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage", "3carechat|== SydaRexPage",
+                    "category?id=1|== MoviePage", "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage",
+                    "3carechat|== SydaRexPage",
                     "leave-message|== LeaveMessagePage", "sub_category?id=103&name=Saving|SMS 100",
-                    "profile|== NewProfilePage", "notification|== NotificationPage", "category?id=0|ic_menu_navigation",
+                    "profile|== NewProfilePage", "notification|== NotificationPage",
                 })
                 {
                     var parts = route.Split('|');
