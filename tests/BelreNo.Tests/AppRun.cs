@@ -128,9 +128,12 @@ namespace BelreNo.Tests
             var otp = Otp(msisdn);
             Type(NumberOf(code), otp);
             WaitFor(otp);
+            // The button is disabled ("Login (disabled)") until the code request has finished.
+            var login = english ? "Login" : "Đăng nhập";
+            WaitFor("[button] " + login + "\n");
             int tapped;
             lock (appLines) tapped = appLines.Count;
-            Tap(english ? "Login" : "Đăng nhập");
+            Tap(login);
             string home = null;
             Until(() =>
             {

@@ -45,6 +45,7 @@ namespace BelreNo.Tests
                 app.WaitFor("[entry] Enter the authentication code");
                 app.Type(entry, otp);
                 app.WaitFor(otp);
+                app.WaitFor("[button] Login\n");
                 app.Tap("Login");
                 app.WaitFor("ic_menu_navigation", 60);
             }
