@@ -7,20 +7,9 @@ namespace BelreNo.Tests
     // 37 (terms and conditions), 38 (light app mode on a low device), 46 (the subscriber-information prompt).
     public class AccountTests
     {
-        // Logs in and closes what home opens over itself: the welcome gift and the shake picture.
-        static void Home(AppRun app, string msisdn = "628120000001")
-        {
-            app.Login(msisdn);
-            app.WaitFor("Cancel", 60);
-            app.Tap("Cancel");
-            app.WaitFor("ic_close_popup", 60);
-            app.Tap("ic_close_popup");
-            app.WaitFor("ic_menu_navigation");
-        }
-
         static string Account(AppRun app)
         {
-            Home(app);
+            app.Home("628120000001");
             app.Tap("ic_menu_navigation");
             app.WaitFor("Welratra account");
             app.Tap("Welratra account");
@@ -76,7 +65,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home("628120000001");
                 app.Tap("ic_menu_navigation");
                 app.WaitFor("Terms & Conditions");
                 app.Tap("Terms & Conditions");
@@ -92,7 +81,7 @@ namespace BelreNo.Tests
             {
                 using (var app = new AppRun())
                 {
-                    Home(app);
+                    app.Home("628120000001");
                     app.Send("open https://bimaplus.example/sub_category?id=1&name=Movies");
                     Assert.Contains("Movies", app.WaitFor("== ProductCategoryLightPage", 60));
                 }

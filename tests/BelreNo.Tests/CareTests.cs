@@ -8,17 +8,6 @@ namespace BelreNo.Tests
     {
         const string Msisdn = "628120000001";
 
-        // Logs in and closes what home opens over itself: the welcome gift and the shake picture.
-        static void Home(AppRun app)
-        {
-            app.Login(Msisdn);
-            app.WaitFor("Cancel", 60);
-            app.Tap("Cancel");
-            app.WaitFor("ic_close_popup", 60);
-            app.Tap("ic_close_popup");
-            app.WaitFor("ic_menu_navigation");
-        }
-
         static void Menu(AppRun app, string item)
         {
             app.Tap("ic_menu_navigation");
@@ -31,7 +20,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 app.Send("shake");
                 app.WaitForOutput("[device] vibrate");
                 app.WaitFor("== WelcomeRewardPage");
@@ -45,7 +34,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 app.Send("open https://service.example:8443/3carechat");
                 app.WaitFor("[picker]");
                 app.Type(app.NumberOf("[picker]") - 1, "An");
@@ -70,7 +59,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 app.Send("open https://service.example:8443/leave-message");
                 app.WaitFor("[picker] Complaint");
                 app.Type(app.NumberOf("[picker] Complaint") - 1, "An");
@@ -87,7 +76,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 Menu(app, "Contact DalriZo");
                 app.WaitFor("Call us");
                 app.Tap("Call us");
@@ -101,7 +90,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 Menu(app, "Invite friends");
                 app.WaitFor("[entry]");
                 app.Type(app.NumberOf("[entry]"), "628129990001");
@@ -116,7 +105,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 Menu(app, "V2U");
                 Assert.Contains("/web/v2u?msisdn=628120000001", app.WaitFor("== V2UWebView"));
             }
@@ -127,7 +116,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                Home(app);
+                app.Home(Msisdn);
                 Menu(app, "Settings");
                 app.WaitForOutput("[device] analytics UA-STAGING-TRACKING-ID event User/Side Menu/Settings");
                 app.WaitForOutput("[device] analytics UA-STAGING-TRACKING-ID view Setting");

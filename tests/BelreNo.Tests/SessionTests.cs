@@ -29,12 +29,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                app.Login("628120000001");
-                app.WaitFor("Welcome to Welratra!");
-                app.Tap("Cancel");
-                app.WaitFor("== ShakeImagePopUp");
-                app.Tap("ic_close_popup");
-                app.WaitFor("ic_menu_navigation");
+                app.Home("628120000001");
                 app.Send("shake");
                 app.WaitForOutput("[device] vibrate");
                 Assert.Contains("== WelcomeRewardPage", app.WaitFor("== WelcomeRewardPage"));
@@ -46,12 +41,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                app.Login("628120000001");
-                app.WaitFor("Welcome to Welratra!");
-                app.Tap("Cancel");
-                app.WaitFor("== ShakeImagePopUp");
-                app.Tap("ic_close_popup");
-                app.WaitFor("ic_menu_navigation");
+                app.Home("628120000001");
                 foreach (var state in new[] { "off", "on", "off", "on" })
                     app.Send("network " + state);
                 // Time for a re-login, had one started, to answer and change the pages.
@@ -100,12 +90,7 @@ namespace BelreNo.Tests
         {
             using (var app = new AppRun())
             {
-                app.Login("628120000001");
-                app.WaitFor("Welcome to Welratra!");
-                app.Tap("Cancel");
-                app.WaitFor("== ShakeImagePopUp");
-                app.Tap("ic_close_popup");
-                app.WaitFor("ic_menu_navigation");
+                app.Home("628120000001");
                 app.Tap("ic_menu_navigation");
                 app.WaitFor("Logout");
                 app.Tap("Logout");
