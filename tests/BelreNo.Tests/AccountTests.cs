@@ -10,9 +10,7 @@ namespace BelreNo.Tests
         static string Account(AppRun app)
         {
             app.Home("628120000001");
-            app.Tap("ic_menu_navigation");
-            app.WaitFor("Welratra account");
-            app.Tap("Welratra account");
+            app.Menu("Welratra account");
             return app.WaitFor("Smart Prepaid", 60);
         }
 
@@ -66,9 +64,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home("628120000001");
-                app.Tap("ic_menu_navigation");
-                app.WaitFor("Terms & Conditions");
-                app.Tap("Terms & Conditions");
+                app.Menu("Terms & Conditions");
                 Assert.Contains("[web] Terms and conditions", app.WaitFor("== WebViewPage"));
             }
         }

@@ -156,6 +156,14 @@ namespace BelreNo.Tests
             WaitFor("ic_menu_navigation");
         }
 
+        // Opens the side menu and taps its item.
+        public void Menu(string item)
+        {
+            Tap("ic_menu_navigation");
+            WaitFor(item);
+            Tap(item);
+        }
+
         // Waits for a line that the server printed (e.g. "[care] ticket", "[sms] to <number>") and returns it.
         public string WaitForServer(string text, int seconds = 30)
         {

@@ -8,13 +8,6 @@ namespace BelreNo.Tests
     {
         const string Msisdn = "628120000001";
 
-        static void Menu(AppRun app, string item)
-        {
-            app.Tap("ic_menu_navigation");
-            app.WaitFor(item);
-            app.Tap(item);
-        }
-
         [Fact]
         public void ShakeOffersPromoAndRedeemsIt()
         {
@@ -77,7 +70,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home(Msisdn);
-                Menu(app, "Contact DalriZo");
+                app.Menu("Contact DalriZo");
                 app.WaitFor("Call us");
                 app.Tap("Call us");
                 app.WaitFor("[web] http://127.0.0.1:");
@@ -91,7 +84,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home(Msisdn);
-                Menu(app, "Invite friends");
+                app.Menu("Invite friends");
                 app.WaitFor("[entry]");
                 app.Type(app.NumberOf("[entry]"), "628129990001");
                 app.Tap("Send");
@@ -106,7 +99,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home(Msisdn);
-                Menu(app, "V2U");
+                app.Menu("V2U");
                 Assert.Contains("/web/v2u?msisdn=628120000001", app.WaitFor("== V2UWebView"));
             }
         }
@@ -117,7 +110,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home(Msisdn);
-                Menu(app, "Settings");
+                app.Menu("Settings");
                 app.WaitForOutput("[device] analytics UA-STAGING-TRACKING-ID event User/Side Menu/Settings");
                 app.WaitForOutput("[device] analytics UA-STAGING-TRACKING-ID view Setting");
             }

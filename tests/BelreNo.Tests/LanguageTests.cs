@@ -12,9 +12,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home("628120000001");
-                app.Tap("ic_menu_navigation");
-                app.WaitFor("Settings");
-                app.Tap("Settings");
+                app.Menu("Settings");
                 var settings = app.WaitFor("[picker] English");
                 Assert.Contains("Privacy Policy", settings);
                 app.Type(app.NumberOf("[picker]"), "Vietnamese");

@@ -37,9 +37,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home("628120000001");
-                app.Tap("ic_menu_navigation");
-                app.WaitFor("Notifications");
-                app.Tap("Notifications");
+                app.Menu("Notifications");
                 var inbox = app.WaitFor("[tap] Data running low");
                 Assert.Contains("Welcome to the self-care app.", inbox);
                 app.Tap(app.NumberOf("[tap] Data running low").ToString());

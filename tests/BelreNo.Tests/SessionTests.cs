@@ -91,9 +91,7 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 app.Home("628120000001");
-                app.Tap("ic_menu_navigation");
-                app.WaitFor("Logout");
-                app.Tap("Logout");
+                app.Menu("Logout");
                 app.WaitFor("[entry] Enter your Zenveza number", 60);
                 Assert.Contains("== LoginRevamp", app.Restart().WaitFor("[entry] Enter your Zenveza number", 60));
             }
