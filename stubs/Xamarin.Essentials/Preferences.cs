@@ -73,15 +73,6 @@ namespace Xamarin.Essentials
 
         public static void Remove(string key) => Write(key, null);
 
-        public static void Clear()
-        {
-            lock (gate)
-            {
-                Values.RemoveAll();
-                File.WriteAllText(loadedFrom, values.ToString());
-            }
-        }
-
         public static string Get(string key, string defaultValue) => Read(key, defaultValue);
         public static bool Get(string key, bool defaultValue) => Read(key, defaultValue);
         public static int Get(string key, int defaultValue) => Read(key, defaultValue);

@@ -31,7 +31,7 @@ namespace BelreNo.Tests
         int mark;
 
         // The app starts as for a person who picked the language earlier: the settings file holds Constant.LanguageLocalKey
-        // with the language's value (Constant.EnglishVal "0", Constant.IndoVal "1" for Vietnamese).
+        // in Plugin.Settings' container with the language's value (Constant.EnglishVal "0", Constant.IndoVal "1" for Vietnamese).
         public AppRun(string language = "English")
         {
             english = language == "English";
@@ -39,7 +39,7 @@ namespace BelreNo.Tests
             server = Start(Bin("Server"), "--urls http://127.0.0.1:" + port, serverLines, null);
             Until(() => Has(serverLines, 0, "[server] listening"), 30, "the server did not start");
             Directory.CreateDirectory(appData);
-            File.WriteAllText(Path.Combine(appData, "settings.json"), "{ \"LanguageLocalKey\": \"" + (english ? "0" : "1") + "\" }");
+            File.WriteAllText(Path.Combine(appData, "settings.json"), "{ \"Plugin.Settings/LanguageLocalKey\": \"" + (english ? "0" : "1") + "\" }");
             api = "--api http://127.0.0.1:" + port + "/";
             app = Start(Bin("Launcher"), api, appLines, appData);
         }

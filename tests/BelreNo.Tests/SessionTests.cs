@@ -92,6 +92,11 @@ namespace BelreNo.Tests
             {
                 app.Home("628120000001");
                 app.Menu("Logout");
+                // The logout keeps the API endpoint setting: the next login, without a restart, reaches the server.
+                app.Login("628120000001");
+                app.WaitFor("ic_close_popup", 60);
+                app.Tap("ic_close_popup");
+                app.Menu("Logout");
                 app.WaitFor("[entry] Enter your Zenveza number", 60);
                 Assert.Contains("== LoginRevamp", app.Restart().WaitFor("[entry] Enter your Zenveza number", 60));
             }
