@@ -64,6 +64,7 @@ namespace BelreNo
         public bool HasProductPrice => !string.IsNullOrWhiteSpace(Price);
         public bool HasVideo => Product?.HasVideo ?? false;
         public bool IsLightVersion => Product?.isLightVersion ?? true;
+        public bool IsTransferable => Product?.isTransferable == 1;
 
         /// <summary>
         /// The button text: the server's button label, else the price.

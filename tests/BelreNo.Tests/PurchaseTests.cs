@@ -126,6 +126,10 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 Home(app, "628120000001");
+                app.Tap("Combo 2GB + 50 minutes | Buy | 2GB of internet and 50 minutes of calls.");
+                Assert.DoesNotContain("Buy this package for another", app.WaitFor("You may also like"));
+                app.Send("back");
+                app.WaitFor("Recommended");
                 app.Tap(Data1GB);
                 app.WaitFor("== ProductDetailPage");
                 app.Tap("Buy this package for another");
