@@ -109,7 +109,7 @@ static class Catalogue
             if (Product(packages[0].ProductId)?.Stoppable != true) throw new Fail("This package cannot be stopped.");
             packages.ForEach(p => p.Stopped = true);
             Notify(s, "Package stopped", $"{packages[0].Name} will not renew after {Day(packages[0].Expiry)}.");
-            return new { Status = true, Message = $"{packages[0].Name} will not renew after {Day(packages[0].Expiry)}." };
+            return new { Status = true, statuscode = "00000", Message = $"{packages[0].Name} will not renew after {Day(packages[0].Expiry)}." };
         });
         Api.Post("product/transfer-package", r =>
         {

@@ -153,12 +153,19 @@ namespace BelreNo.Tests
             using (var app = new AppRun())
             {
                 Home(app, "628120000001");
-                app.Tap("ic_globe_yellow");
-                app.WaitFor("Active packages");
+                HomeTests.Open(app, "628120000001", "Last transactions");
+                HomeTests.Open(app, "Last transactions", "Transaction history >");
+                HomeTests.Open(app, "Transaction history >", "Data 3GB - 30 days | Unsubscribe");
+                app.Tap("Unsubscribe");
+                app.WaitFor("Do you want to unsubscribe from this package?");
+                app.Tap("Yes");
+                app.WaitFor("The package has been unsubscribed successfully.");
+                app.Tap("OK");
+                HomeTests.Open(app, "ic_globe_yellow", "Active packages");
                 app.Tap(app.NumberOf("[button] Stop").ToString());
                 app.WaitFor("Do you want to unsubscribe from this package?");
                 app.Tap("Yes");
-                app.WaitFor("Data 3GB - 30 days will not renew after");
+                app.WaitFor("Call 100 minutes will not renew after");
             }
         }
     }
