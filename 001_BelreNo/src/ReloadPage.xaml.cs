@@ -269,7 +269,7 @@ namespace BelreNo
                                     {
                                         if (responseHTML != null)
                                         {
-                                            await Navigation.PushAsync(new BelreNo.NapasWebView.Page_NapasWebView(8000, PhoneNumberEntry.Text, "E_TOPUP"));
+                                            await Navigation.PushAsync(new BelreNo.NapasWebView.Page_NapasWebView(((ProductViewModel)obj).Price.ToAmount(), PhoneNumberEntry.Text, "E_TOPUP"));
                                         }
                                     }
                                     catch (Exception)

@@ -61,6 +61,11 @@ namespace BelreNo.Tests
                 Assert.Contains("top-up of 50,000 VND for 628120000001", app.WaitFor("the order stays unpaid"));
                 app.WaitForServer("GET napas/trx/paymentstatus/NP", 40);
                 Assert.Contains("== Page_NapasWebView", app.WaitFor("[web]"));
+                // A top-up tile of the reload page pays the tile's amount.
+                app.Send("open https://service.example:8443/reload");
+                app.WaitFor("Top-up 100,000 VND");
+                app.Tap("Top-up 100,000 VND");
+                app.WaitFor("top-up of 100,000 VND for 628120000001");
             }
         }
     }
