@@ -736,7 +736,7 @@ namespace BelreNo
 							GoogleAnalyticService.TrackEvent(null, "Push Notification", "Go To Category", id);
 
 							break;
-						case "email/verifyemail":
+						case "emailverifyemail":
 							// The token is the value of the first query parameter, so
 							// token=abc&x=1 gives abc. It is stored in App.token before the
 							// profile page opens.
@@ -753,7 +753,7 @@ namespace BelreNo
 										App.Toast.SendToast("Please Login first, to set your email account");
 									}
 							break;
-						case "email/forgotpassword":
+						case "emailforgotpassword":
 							App.token = exploUrl[1].Split('&')[0].Split('=')[1];
 
 

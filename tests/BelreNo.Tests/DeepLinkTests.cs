@@ -19,7 +19,7 @@ namespace BelreNo.Tests
                     "category?id=1|== MoviePage", "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage",
                     "3carechat|== SydaRexPage",
                     "leave-message|== LeaveMessagePage", "sub_category?id=103&name=Saving|SMS 100",
-                    "profile|== NewProfilePage", "notification|== NotificationPage",
+                    "profile|== NewProfilePage", "notification|== NotificationPage", "email/verifyemail?token=t1|== NewProfilePage",
                 })
                 {
                     var parts = route.Split('|');
