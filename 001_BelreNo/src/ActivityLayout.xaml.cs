@@ -55,6 +55,11 @@ namespace BelreNo
 
 		public bool IsServiceSpecific { get; set; }
 
+		/// <summary>
+		/// Set by the insurance product list's markup; no pull-notification view is hosted here, so it shows nothing.
+		/// </summary>
+		public bool UsePullNotification { get; set; }
+
 		public void SetRetryEvent(Command retry)
 		{
 			ErrorCallback = () => retry?.Execute(null);

@@ -54,6 +54,14 @@ namespace BelreNo
         public static string PASSPHRASE_CIPHER { get { return "<PASSPHRASE_CIPHER>"; } }
         public const string NotificationKey = "NotificationKey";
         /// <summary>
+        /// The payment method popup of the insurance chain: the product's payment page below BASE_API, the cache folder
+        /// and key of a merchant's insurance payment page, and the call centre that page's "tap" link calls.
+        /// </summary>
+        public const string DisplayProductWebView = "api/v1/product/payment-howto";
+        public const string ObbeTixLocalDataKey = "LocalData";
+        public const string LocalMerchantInsurance = "MerchantInsurance";
+        public const string ObbeTixOperatorCallCenter = "198";
+        /// <summary>
         /// Shared, mutable list instances holding page types; anything added or removed at runtime
         /// is seen by every caller.
         /// </summary>

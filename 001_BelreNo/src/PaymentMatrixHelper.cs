@@ -7,7 +7,7 @@ namespace BelreNo
 {
     public static class PaymentMatrixHelper
     {
-        public static async System.Threading.Tasks.Task NavigateToStep(Product product, int paymentStep = 1)
+        public static async System.Threading.Tasks.Task NavigateToStep(Product product, int paymentStep = 1, bool isInsurance = false, InsuranceCreateRequest insuranceCreateRequest = null)
         {
             try
             {
@@ -33,7 +33,7 @@ namespace BelreNo
                         }
                         else if (paymentMartix[2].Equals(1) && i == 3)
                         {
-                            await App.Root.Navigation.PushPopupAsync(new PurchaseConfirmationPopUp(product, defaultVendor, defaultVendorRate, defaultProductPayment));
+                            await App.Root.Navigation.PushPopupAsync(isInsurance ? new Pages.Payments.PaymentConfirmationPopup(product, defaultVendor, defaultVendorRate, defaultProductPayment, isInsurance, insuranceCreateRequest) : new PurchaseConfirmationPopUp(product, defaultVendor, defaultVendorRate, defaultProductPayment));
                             return;
                         }
                         else if (paymentMartix[3].Equals(1) && i == 4)
@@ -54,7 +54,7 @@ namespace BelreNo
                             await App.Root.Detail.Navigation.PushPopupAsync(new PurchaseVendorSelectionPopUp(product));
                             break;
                         case 3:
-                            await App.Root.Navigation.PushPopupAsync(new PurchaseConfirmationPopUp(product, defaultVendor, defaultVendorRate, defaultProductPayment));
+                            await App.Root.Navigation.PushPopupAsync(isInsurance ? new Pages.Payments.PaymentConfirmationPopup(product, defaultVendor, defaultVendorRate, defaultProductPayment, isInsurance, insuranceCreateRequest) : new PurchaseConfirmationPopUp(product, defaultVendor, defaultVendorRate, defaultProductPayment));
                             break;
                         case 4:
                             await App.Root.Navigation.PushPopupAsync(new TransactionSuccessPopup(product, null));

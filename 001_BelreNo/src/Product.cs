@@ -190,6 +190,7 @@ namespace BelreNo
         public List<Product> UpSell { get; set; }
         public int isTransferable { get; set; }
         public int? campaign { get; set; }
+        public bool IsPullNotifProduct { get; set; }
         public bool IsArticle { get; set; }
         public UtmModel Utm { get; set; }
 

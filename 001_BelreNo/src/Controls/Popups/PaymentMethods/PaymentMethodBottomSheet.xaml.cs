@@ -41,15 +41,14 @@ namespace BelreNo.Controls.Popups.PaymentMethods
 
         private void SetWebViewUrl()
         {
-            webView.Uri = $"{App.BASE_API_NEW}/{Constants.DisplayProductWebView}?productCode={((PaymentMethodViewModel)BindingContext).ProductDetail.ProductCode}";
+            webView.Uri = $"{Constant.BASE_API}{Constant.DisplayProductWebView}?productCode={((PaymentMethodViewModel)BindingContext).ProductDetail.ProductId}";
         }
 
-        protected async override void OnAppearing()
+        protected override void OnAppearing()
         {
             base.OnAppearing();
 
-            FileCacher cacher = new FileCacher(Constants.ObbeTixLocalDataKey);
-            string insuranceUrl = await cacher.Get(Constants.LocalMerchantInsurance);
+            CacheService.TryLoad(Constant.LocalMerchantInsurance, out string insuranceUrl, Constant.ObbeTixLocalDataKey);
             
             if (!string.IsNullOrEmpty(insuranceUrl))
             {
@@ -69,7 +68,7 @@ namespace BelreNo.Controls.Popups.PaymentMethods
                 {
                     if (data.Contains("tap"))
                     {
-                        webView.Uri = $"tel:{Constants.ObbeTixOperatorCallCenter}";
+                        webView.Uri = $"tel:{Constant.ObbeTixOperatorCallCenter}";
                     }
                     else
                     {
