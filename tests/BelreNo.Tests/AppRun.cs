@@ -37,7 +37,7 @@ namespace BelreNo.Tests
             english = language == "English";
             var port = FreePort();
             server = Start(Bin("Server"), "--urls http://127.0.0.1:" + port, serverLines, null);
-            Until(() => Has(serverLines, 0, "[server] listening"), 30, "the server did not start");
+            Until(() => Has(serverLines, 0, "[server] listening"), 30, () => "the server did not start");
             Directory.CreateDirectory(appData);
             File.WriteAllText(Path.Combine(appData, "settings.json"), "{ \"Plugin.Settings/LanguageLocalKey\": \"" + (english ? "0" : "1") + "\" }");
             api = "--api http://127.0.0.1:" + port + "/";
@@ -74,7 +74,7 @@ namespace BelreNo.Tests
                 Thread.Sleep(200);
                 screen = LastScreen();
                 return screen != null && screen.Contains(text);
-            }, seconds, "\"" + text + "\" did not appear; the screen shows:\n" + LastScreen());
+            }, seconds, () => "\"" + text + "\" did not appear; the screen shows:\n" + LastScreen());
             return screen;
         }
 
@@ -89,7 +89,7 @@ namespace BelreNo.Tests
         // Waits for a line that the app printed since the last command (e.g. "[device] open").
         public string WaitForOutput(string text, int seconds = 30)
         {
-            Until(() => Output.Contains(text), seconds, "\"" + text + "\" was not printed; the app printed:\n" + Output);
+            Until(() => Output.Contains(text), seconds, () => "\"" + text + "\" was not printed; the app printed:\n" + Output);
             return Output.Split('\n').Last(l => l.Contains(text));
         }
 
@@ -103,7 +103,7 @@ namespace BelreNo.Tests
                     otp = serverLines.Where(l => l.StartsWith("[sms] to " + msisdn + ":"))
                         .Select(l => Regex.Match(l, @": (\d{4,8}) ").Groups[1].Value).LastOrDefault();
                 return !string.IsNullOrEmpty(otp);
-            }, 30, "no OTP was sent to " + msisdn);
+            }, 30, () => "no OTP was sent to " + msisdn);
             return otp;
         }
 
@@ -122,10 +122,15 @@ namespace BelreNo.Tests
         public string Login(string msisdn)
         {
             RequestOtp(msisdn);
-            var code = english ? "[entry] Enter the authentication code" : "[entry] Nhập mã xác thực";
             Tap(english ? "OK" : "Đồng ý");
+            return EnterOtp(msisdn, Otp(msisdn));
+        }
+
+        // Types the code on the login page, taps Login and returns home as Login does.
+        public string EnterOtp(string msisdn, string otp)
+        {
+            var code = english ? "[entry] Enter the authentication code" : "[entry] Nhập mã xác thực";
             WaitFor(code);
-            var otp = Otp(msisdn);
             Type(NumberOf(code), otp);
             WaitFor(otp);
             // The button is disabled ("Login (disabled)") until the code request has finished.
@@ -141,7 +146,7 @@ namespace BelreNo.Tests
                 Thread.Sleep(50);
                 home = ScreensSince(tapped).LastOrDefault(s => s.Contains("ic_menu_navigation") && Regex.IsMatch(s, @"^\d+\. \[.*" + msisdn, RegexOptions.Multiline));
                 return home != null;
-            }, 60, "the home page did not show " + msisdn);
+            }, 60, () => "the home page did not show " + msisdn);
             return home;
         }
 
@@ -167,7 +172,7 @@ namespace BelreNo.Tests
         // Waits for a line that the server printed (e.g. "[care] ticket", "[sms] to <number>") and returns it.
         public string WaitForServer(string text, int seconds = 30)
         {
-            Until(() => Has(serverLines, 0, text), seconds, "\"" + text + "\" was not printed by the server");
+            Until(() => Has(serverLines, 0, text), seconds, () => "\"" + text + "\" was not printed by the server");
             lock (serverLines) return serverLines.Last(l => l.Contains(text));
         }
 
@@ -214,13 +219,13 @@ namespace BelreNo.Tests
             lock (lines) return lines.Skip(from).Any(l => l.Contains(text));
         }
 
-        static void Until(Func<bool> done, int seconds, string failure)
+        static void Until(Func<bool> done, int seconds, Func<string> failure)
         {
             var until = DateTime.UtcNow.AddSeconds(seconds);
             while (!done())
             {
                 if (DateTime.UtcNow > until)
-                    throw new TimeoutException(failure);
+                    throw new TimeoutException(failure());
                 Thread.Sleep(100);
             }
         }

@@ -42,12 +42,7 @@ namespace BelreNo.Tests
                 app.Tap("Login");
                 Assert.Contains("The OTP code is wrong or has expired.", app.WaitFor("Wrong code"));
                 app.Tap("OK");
-                app.WaitFor("[entry] Enter the authentication code");
-                app.Type(entry, otp);
-                app.WaitFor(otp);
-                app.WaitFor("[button] Login\n");
-                app.Tap("Login");
-                app.WaitFor("ic_menu_navigation", 60);
+                app.EnterOtp("628120000001", otp);
             }
         }
     }
