@@ -32,6 +32,8 @@ namespace BelreNo
 
 		public Action ErrorCallback { get; set; }
 
+		private int _loadingVersion;
+
 		ActivityStates state;
 
 		/// <summary>
@@ -82,7 +84,8 @@ namespace BelreNo
 				if (_errorLayout.IsVisible)
 					HideError();
 
-				if (IsBusy)
+				_loadingVersion++;
+				if (IsBusy && _indicatorLayout.Opacity >= 1)
 					return;
 
 				// Made visible before fading so the fade-in can be seen; if opacity is already 1
@@ -103,7 +106,8 @@ namespace BelreNo
 				if (_errorLayout.IsVisible)
 					HideError();
 
-				if (IsBusy)
+				_loadingVersion++;
+				if (IsBusy && _indicatorLayout.Opacity >= 1)
 					return;
 
 				_indicatorLayout.IsVisible = true;
@@ -126,12 +130,18 @@ namespace BelreNo
 				if (!IsBusy)
 					return;
 
+				var version = _loadingVersion;
 				await Task.Delay(delay);
 
 				// Runs after the delay but before the fade-out starts.
 				additionAction?.Invoke();
 
+				if (version != _loadingVersion)
+					return;
+
 				await _indicatorLayout.FadeTo(0, 600);
+				if (version != _loadingVersion)
+					return;
 				_indicatorLayout.IsVisible = false;
 			}
 			catch (Exception ex)
