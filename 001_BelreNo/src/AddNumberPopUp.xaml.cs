@@ -32,9 +32,8 @@ namespace BelreNo {
             try {
 
 
-                // Matches finds any of these forms anywhere in the prefix slice cut below, not
-                // only at its start.
-                System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex ((@"((\+62|62)89|089|89)"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                // Matches only when the whole prefix slice cut below is exactly one of these forms.
+                System.Text.RegularExpressions.Regex rx = new System.Text.RegularExpressions.Regex ((@"^((\+62|62)89|089|89)$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                 bool dontProceed = true;
                 // Text of ten characters or fewer skips the prefix check and ends in the toast.
                 if (!string.IsNullOrWhiteSpace (txtZenvezaNumber.Text) && txtZenvezaNumber.Text.Length>9) {
