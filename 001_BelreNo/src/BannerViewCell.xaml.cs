@@ -108,7 +108,7 @@ namespace BelreNo
                 RatingStars strips = new RatingStars
                 {
                     HeightRequest = 10,
-                    Rating = (int)product?.Product?.ProductRating,
+                    Rating = (int)(product?.Product?.ProductRating ?? 0),
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
                 strips.updateStarsDisplay();
