@@ -45,6 +45,7 @@ namespace BelreNo
             // Dark primary only for a movie that is not flagged by CheckSearch; every other
             // product gets white.
             bannerFrame.BackgroundColor = productCell?.Category == ProductCategoryEnum.Movie ? productCell?.CheckSearch == true? Color.White: Constant.COLOR_DARK_PRIMARY:Color.White;
+            bannerFrame.GestureRecognizers.Clear();
             bannerFrame.GestureRecognizers.Add(new TapGestureRecognizer() { Command = new Command(async () => {
 
                     try{
