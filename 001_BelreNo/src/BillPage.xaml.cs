@@ -115,9 +115,10 @@ namespace BelreNo
 			}
 				
 		}catch(Exception ex){
-				// An exception from either request or from the label updates ends up here and is
-				// only written to the debug log.
+				// An exception from either request or from the label updates ends up here, is
+				// written to the debug log and is shown as a connection error with a retry.
 				DebugHelper.WriteLine("BillPage ShowBill() ===> "+ex.Message+"\n"+ex.StackTrace,true);
+				activityLayout.ShowError(TextResources.Message_ConnectionProblem, false, ShowBill);
 			}
 	}
 	}
