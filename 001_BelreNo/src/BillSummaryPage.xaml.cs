@@ -113,6 +113,7 @@ namespace BelreNo
             catch (Exception ex)
             {
                 DebugHelper.WriteLine($"BillSummaryPage InitBillList() ===> {ex.Message}\n{ex.StackTrace}", true);
+                activityLayout.ShowError(TextResources.Message_ConnectionProblem, false, InitBillList);
             }
          
         }
