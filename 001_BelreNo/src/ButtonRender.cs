@@ -78,7 +78,7 @@ namespace BelreNo
                                 {
                                     if (Product.CategoryId == "-99")
                                     {
-                                        await Task.Factory.StartNew(async () =>
+                                        await Task.Run(async () =>
                                         {
                                             var productVendor = Product.VendorList?.FirstOrDefault();
                                             var productPayment = Product.PaymentList?.FirstOrDefault();
@@ -197,6 +197,7 @@ namespace BelreNo
                     catch (Exception ex)
                     {
                         DebugHelper.WriteLine("ButtonRender  ButtonRender() ===> " + ex, true);
+                        ReenableButton();
                     }
                 };
             }
