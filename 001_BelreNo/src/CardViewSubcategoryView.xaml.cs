@@ -22,6 +22,8 @@ namespace BelreNo
                 {
                     if (newValue is ProductContentPageViewModel str)
                     {
+                        s.productLayout.Children.Clear();
+                        s.currentIndex = 0;
                         s.InitSubcategory(str, false);
                         if (str.ProductList?.Any() == true && App.Identity.AppMode == Models.User.UserAppMode.Normal)
                         {
@@ -42,7 +44,10 @@ namespace BelreNo
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                ex.ShowConsole();
+            }
         }
 
         public ProductContentPageViewModel SubcategoryData
@@ -56,6 +61,7 @@ namespace BelreNo
         private double currentX;
         private double currentScrollX;
         bool pause, rightDirection = true;
+        private bool _autoRotateStarted;
         public CardViewSubcategoryView()
         {
             InitializeComponent();
@@ -74,6 +80,9 @@ namespace BelreNo
 
         private void StartAutoRotate()
         {
+            if (_autoRotateStarted)
+                return;
+            _autoRotateStarted = true;
             Device.StartTimer(TimeSpan.FromSeconds(8), () =>
             {
                 try
@@ -133,6 +142,7 @@ namespace BelreNo
                 {
                     case GestureStatus.Started:
                         currentScrollX = scrollView.ScrollX;
+                        currentX = 0;
                         pause = true;
                         break;
                     case GestureStatus.Running:
