@@ -9,12 +9,13 @@ namespace BelreNo
         private Label text;
         private Image checkedIcon, uncheckedIcon;
         private StackLayout outer;
+        private bool isChecked;
 
         public bool Checked
         {
             get
             {
-                return checkedIcon.IsVisible;
+                return isChecked;
             }
         }
 
@@ -143,6 +144,7 @@ namespace BelreNo
 
         public void Check()
         {
+            isChecked = true;
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() => 
             {
                 uncheckedIcon.IsVisible = false;
@@ -152,6 +154,7 @@ namespace BelreNo
 
         public void Uncheck()
         {
+            isChecked = false;
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() => 
             {
                 uncheckedIcon.IsVisible = true;

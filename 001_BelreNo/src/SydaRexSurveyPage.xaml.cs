@@ -48,11 +48,12 @@ namespace BelreNo
                         {
                             try
                             {
+                                var wasChecked = item.Checked;
                                 foreach (var s in groupScore)
                                 {
                                     s?.Uncheck();
                                 }
-                                if (!item.Checked)
+                                if (!wasChecked)
                                 {
                                     item?.Check();
                                 }
@@ -77,11 +78,12 @@ namespace BelreNo
                         {
                             try
                             {
+                                var wasChecked = item.Checked;
                                 foreach (var s in groupSatisfication)
                                 {
                                     s?.Uncheck();
                                 }
-                                if (!item.Checked)
+                                if (!wasChecked)
                                 {
                                     item?.Check();
                                 }
