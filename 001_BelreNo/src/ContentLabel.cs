@@ -10,8 +10,9 @@ namespace BelreNo
 {
     public class ContentLabel : Label
     {
-        public BindableProperty LineProperty = BindableProperty.Create(propertyName: "MaxLine", returnType: typeof(int), declaringType: typeof(ContentLabel), defaultValue: 3);
-        public BindableProperty LineCountProperty = BindableProperty.Create(propertyName: "LineCount", returnType: typeof(int), declaringType: typeof(ContentLabel), defaultValue: 0);
+        public static readonly BindableProperty LineProperty = BindableProperty.Create(propertyName: "MaxLine", returnType: typeof(int), declaringType: typeof(ContentLabel), defaultValue: 3);
+        public static readonly BindableProperty MaxLineProperty = LineProperty;
+        public static readonly BindableProperty LineCountProperty = BindableProperty.Create(propertyName: "LineCount", returnType: typeof(int), declaringType: typeof(ContentLabel), defaultValue: 0);
         public int MaxLine { get { return (int)GetValue(LineProperty); } set { SetValue(LineProperty, value); } }
         public int LineCount { get { return (int)GetValue(LineCountProperty); } set { SetValue(LineCountProperty, value); } }
         /// <summary>
