@@ -20,6 +20,8 @@ namespace BelreNo.Controls
     {
         if (bindable is Grid parent)
         {
+            if (oldValue is View oldChild)
+                parent.Children.Remove(oldChild);
             if (newValue is View child)
             {
                 // The new view joins the frame's row and column, and LowerChild moves it first in
