@@ -25,7 +25,11 @@ namespace BelreNo.Controls
         /// </summary>
         public bool ShowBorder { get; set; }
  
-        public TextAlignment HorizontalTextAlignment { get; set; }
+        public TextAlignment HorizontalTextAlignment
+        {
+            get { return (TextAlignment)GetValue(HorizontalTextAlignmentProperty); }
+            set { SetValue(HorizontalTextAlignmentProperty, value); }
+        }
 
         public Color BgColor { get; set; } = Color.Transparent;
  
