@@ -25,14 +25,14 @@ namespace BelreNo.Controls.Bases
         /// The constructor subscribes only to the collection present at construction, so assigning
         /// a different collection later is not mirrored into the header.
         /// </summary>
-        public static readonly BindableProperty LeftMenusProperty = BindableProperty.Create(nameof(LeftMenus), typeof(ObservableRangeCollection<View>), typeof(BaseContentPage), defaultValue: new ObservableRangeCollection<View>(), defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty LeftMenusProperty = BindableProperty.Create(nameof(LeftMenus), typeof(ObservableRangeCollection<View>), typeof(BaseContentPage), defaultBindingMode: BindingMode.OneWay, defaultValueCreator: bindable => new ObservableRangeCollection<View>());
         public ObservableRangeCollection<View> LeftMenus
         {
             get => (ObservableRangeCollection<View>)GetValue(LeftMenusProperty);
             set => SetValue(LeftMenusProperty, value);
         }
 
-        public static readonly BindableProperty RightMenusProperty = BindableProperty.Create(nameof(RightMenus), typeof(ObservableRangeCollection<View>), typeof(BaseContentPage), defaultValue: new ObservableRangeCollection<View>(), defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty RightMenusProperty = BindableProperty.Create(nameof(RightMenus), typeof(ObservableRangeCollection<View>), typeof(BaseContentPage), defaultBindingMode: BindingMode.OneWay, defaultValueCreator: bindable => new ObservableRangeCollection<View>());
         public ObservableRangeCollection<View> RightMenus
         {
             get => (ObservableRangeCollection<View>)GetValue(RightMenusProperty);
