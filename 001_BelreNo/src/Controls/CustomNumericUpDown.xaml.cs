@@ -1,8 +1,8 @@
 /*
  * Keeps an integer value and shows it formatted in the entry. The minus and plus taps change it by
- * StepValue, and typed text is parsed when the entry's Completed fires. Every change goes through
+ * StepValue, and typed text is parsed when the entry's Completed fires. Typed changes go through
  * the Value setter, which rewrites the entry text and then calls OnValueChange with the old and
- * new values.
+ * new values; the taps set the value, rewrite the text and call OnValueChange once themselves.
  */
 using System;
 using System.Text.RegularExpressions;
@@ -39,7 +39,7 @@ namespace BelreNo.Controls
             set
             {
                 formatStr = value;
-                entry.SetBinding(Entry.TextProperty, "FormatString='" + formatStr + "'");
+                UpdateText();
             }
         }
 
@@ -77,10 +77,9 @@ namespace BelreNo.Controls
         private void imageDown_OnTapped(object sender, EventArgs e)
         {
             var currentValue = textValue;
-            // The bound is tested before stepping, so the result is not clamped: Value 1, Minimum
-            // 0 and StepValue 5 give -4.
+            // The bound is tested before stepping, and the result is clamped to Minimum.
             if (Value > Minimum)
-                Value = Value - StepValue;
+                textValue = Math.Max(Minimum, Value - StepValue);
 
             UpdateText();
 
@@ -94,7 +93,7 @@ namespace BelreNo.Controls
         {
             var currentValue = textValue;
             if (Value < Maximum)
-                Value = Value + StepValue;
+                textValue = Math.Min(Maximum, Value + StepValue);
 
             UpdateText();
 
