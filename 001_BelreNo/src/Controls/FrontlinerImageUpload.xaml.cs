@@ -53,7 +53,7 @@ namespace BelreNo.Controls
         public static BindableProperty IsValidProperty = BindableProperty.Create(
             propertyName: nameof(IsValid),
             returnType: typeof(Boolean),
-            declaringType: typeof(FrontlinerEntry),
+            declaringType: typeof(FrontlinerImageUpload),
             defaultValue: false,
             propertyChanged: IsValidPropertyChanged);
 
@@ -149,16 +149,20 @@ namespace BelreNo.Controls
                             return;
                         }
 
+                        var path = file.Path;
                         var stream = file.GetStream();
                         file.Dispose();
                         
-                        uploadImage.Source = ImageSource.FromStream(() => stream);
+                        uploadImage.Source = ImageSource.FromFile(path);
                         // ConvertToBase64 hides indicator before converting.
-                        ConvertToBase64(stream);
+                        using (stream)
+                            ConvertToBase64(stream);
                     }
                     catch (Exception ex)
                     {
                         DebugHelper.WriteLine(ex.Message);
+                        indicator.IsVisible = false;
+                        ToastHelper.SendToast(Localization.TextResources.ImageUploadError);
                     }
                 }
                 else if (action.Equals(actionOptionSelectFromGalery))
@@ -180,11 +184,13 @@ namespace BelreNo.Controls
                         indicator.IsVisible = false;
                         return;
                     }
+                    var path = file.Path;
                     var stream = file.GetStream();
                     file.Dispose();
 
-                    uploadImage.Source = ImageSource.FromStream(() => stream);
-                    ConvertToBase64(stream);
+                    uploadImage.Source = ImageSource.FromFile(path);
+                    using (stream)
+                        ConvertToBase64(stream);
                 }
                 else
                 {
