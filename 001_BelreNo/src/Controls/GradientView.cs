@@ -52,17 +52,19 @@ namespace BelreNo.Controls
                       // and the drawn image as they were.
                       if (r == null || StringHelpers.IsEmpty(r)) return;
                       // Example: "#FF0000,#0000FF" gives two entries and a red-to-blue gradient.
-                      // Entries are not trimmed before FromHex.
+                      // Entries are trimmed before FromHex.
                       foreach (string item in r.Split(','))
                       {
 
-                          gradientView.colors.Add(Xamarin.Forms.Color.FromHex(item));
+                          gradientView.colors.Add(Xamarin.Forms.Color.FromHex(item.Trim()));
                       }
                       gradientView.InvalidateSurface();
                   }
               }
         );
 
+
+        public static readonly Xamarin.Forms.BindableProperty ColorsProperty = TitleProperty;
 
         public static readonly Xamarin.Forms.BindableProperty OrientationProperty =
            Xamarin.Forms.BindableProperty.Create(
@@ -136,6 +138,9 @@ namespace BelreNo.Controls
             // The radii are in surface pixels, because info gives the pixel size.
             var rect1 = new SKRoundRect(rect, 10f, 10f);
             canvas.DrawRoundRect(rect1, paint);
+            rect1.Dispose();
+            paint.Dispose();
+            shader.Dispose();
         }
     }
 }
