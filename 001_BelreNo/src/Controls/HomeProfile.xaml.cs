@@ -113,6 +113,11 @@ namespace BelreNo.Controls
                     QuotaLayout.IsVisible = (int)quotaVal != 0;
                     QuotaButton.IsVisible = !QuotaLayout.IsVisible;
                 }
+                else
+                {
+                    QuotaLayout.IsVisible = true;
+                    QuotaButton.IsVisible = false;
+                }
 
                 CallButton.Text = obj.VoiceButtonText;
                 CallButton.CommandParameter = "Call";
@@ -147,7 +152,10 @@ namespace BelreNo.Controls
                 }
 
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                MessageHelper.Console(ex, false);
+            }
             finally
             {
                 LoadingLayout.IsVisible = false;
@@ -339,8 +347,10 @@ namespace BelreNo.Controls
                     await (Application.Current.MainPage as RootPage).Detail.Navigation.PushPopupAsync(new MessagePopup(TextResources.RequrestFailed, "", null));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageHelper.Console(ex, false);
+                MessageHelper.SendToast(TextResources.RequrestFailed);
             }
         }
 
