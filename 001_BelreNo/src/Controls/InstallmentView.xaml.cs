@@ -158,6 +158,7 @@ namespace BelreNo.Controls
             switch (type)
             {
                 case "1":
+                    shader.Dispose();
                     p2 = new SKPoint(info.Width, 0);
                     shader = SKShader.CreateLinearGradient(
                         p1, p2,
@@ -165,6 +166,7 @@ namespace BelreNo.Controls
                         SKShaderTileMode.Clamp);
                     break;
                 case "2":
+                    shader.Dispose();
                     p2 = new SKPoint(info.Width, 0);
                     shader = SKShader.CreateLinearGradient(
                         p1, p2,
@@ -172,6 +174,7 @@ namespace BelreNo.Controls
                         SKShaderTileMode.Clamp);
                     break;
                 case "3":
+                    shader.Dispose();
                     p2 = new SKPoint(info.Width, 0);
                     shader = SKShader.CreateLinearGradient(
                         p1, p2,
@@ -179,6 +182,7 @@ namespace BelreNo.Controls
                         SKShaderTileMode.Clamp);
                     break;
                 case "4":
+                    shader.Dispose();
                     p2 = new SKPoint(info.Width, 0);
                     shader = SKShader.CreateLinearGradient(
                         p1, p2,
@@ -194,7 +198,10 @@ namespace BelreNo.Controls
             };
 
             // fill the rounded background
-            canvas.DrawRoundRect(new SKRoundRect(new SKRect(0, 0, info.Width, info.Height), 10, 10), paint);
+            using (var rect = new SKRoundRect(new SKRect(0, 0, info.Width, info.Height), 10, 10))
+                canvas.DrawRoundRect(rect, paint);
+            paint.Dispose();
+            shader.Dispose();
         }
     }
 }
