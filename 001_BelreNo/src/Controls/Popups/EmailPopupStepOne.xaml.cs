@@ -94,7 +94,7 @@ namespace BelreNo.Controls.Popups
                     return;
                 }
 
-                if (StringHelpers.CheckNullOrNot(EmailText).ToLower().Equals(_curretEmail))
+                if (StringHelpers.CheckNullOrNot(EmailText).ToLower().Equals(_curretEmail, StringComparison.OrdinalIgnoreCase))
                 {
                     ToastHelper.SendToast(Localization.TextResources.PleaseEnterYourNewEmailAddress);
                     return;
