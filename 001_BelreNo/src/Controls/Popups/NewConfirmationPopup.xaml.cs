@@ -50,6 +50,8 @@ namespace BelreNo.Controls.Popups
             InitializeComponent();
 
             MessageTextPopup = textBody;
+            PositiveButton.Text = yesText ?? PositiveButton.Text;
+            NegativeButton.Text = noText ?? NegativeButton.Text;
 
             if (okAction != null)
             {
