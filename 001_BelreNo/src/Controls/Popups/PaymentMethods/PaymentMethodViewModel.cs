@@ -79,6 +79,8 @@ namespace BelreNo.Controls.Popups.PaymentMethods
 
         async void GetPaymentDetail()
         {
+            if (OnProgress) return;
+
             try
             {
                 PaymentMethodDetailResponseModel response = null;
@@ -117,6 +119,7 @@ namespace BelreNo.Controls.Popups.PaymentMethods
             }
             catch (System.Exception)
             {
+                ErrorMsg = TextResources.MessageServiceProblemTryAgain;
             }
             finally
             {
