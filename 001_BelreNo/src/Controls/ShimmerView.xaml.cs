@@ -10,6 +10,8 @@ namespace BelreNo.Controls
     public partial class ShimmerView : Frame
     {
         private bool isRunning = false;
+        private bool isPageShown = true;
+        private Page page;
         private readonly Action<double> forward;
         private readonly Action<double> backward;
 
@@ -25,7 +27,10 @@ namespace BelreNo.Controls
 
         private async void AnimateBackground()
         {
-            if (!IsVisible || isRunning)
+            if (page == null)
+                AttachToPage();
+
+            if (!IsVisible || isRunning || !isPageShown)
                 return;
 
             isRunning = true;
@@ -41,6 +46,20 @@ namespace BelreNo.Controls
             isRunning = false;
 
             AnimateBackground();
+        }
+
+        private void AttachToPage()
+        {
+            Element element = Parent;
+            while (element != null && !(element is Page))
+                element = element.Parent;
+
+            page = element as Page;
+            if (page == null)
+                return;
+
+            page.Appearing += (s, e) => { isPageShown = true; AnimateBackground(); };
+            page.Disappearing += (s, e) => isPageShown = false;
         }
 
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
