@@ -8,7 +8,7 @@ namespace BelreNo
 
 
         public static long ToUnixEpoch(this DateTime dateTime)
-           => (long)(dateTime.Subtract(UnixEpoch)).TotalSeconds;
+           => (long)(dateTime.ToUniversalTime().Subtract(UnixEpoch)).TotalSeconds;
 
         public static DateTime ToDateTime(this long unixTime)
             => UnixEpoch.AddSeconds(unixTime).ToLocalTime();
