@@ -23,11 +23,14 @@ namespace BelreNo
         ProductViewModel successPostProduct;
         string DownloadUrl;
 
+        private static HttpClient client;
+
         private HttpClient Client
         {
             get
             {
-                var client = new HttpClient() { DefaultRequestHeaders = { CacheControl = CacheControlHeaderValue.Parse("no-cache, no-store, must-revalidate") } };
+                if (client != null) return client;
+                client = new HttpClient() { DefaultRequestHeaders = { CacheControl = CacheControlHeaderValue.Parse("no-cache, no-store, must-revalidate") } };
                 client.DefaultRequestHeaders.Pragma.Add(NameValueHeaderValue.Parse("no-cache"));
                 client.Timeout = TimeSpan.FromSeconds(60);
                 client.DefaultRequestHeaders.Accept.Clear();
@@ -178,7 +181,7 @@ namespace BelreNo
                 {
                     try
                     {
-                        GoogleAnalyticService.TrackEvent(this, "Product", "Share", "Facebook");
+                        GoogleAnalyticService.TrackEvent(this, "Product", "Share", "Share");
                         await Navigation.RemovePopupPageAsync(this);
 
                         var link = Constant.PRODUCT_DEEP_LINK;
@@ -274,12 +277,15 @@ namespace BelreNo
                     if (DownloadUrl.Contains("Tormero/download"))
                     {
                         var response = await GetResponse(DownloadUrl);
+                        var isSuccess = response != null && response.IsSuccessStatusCode;
+                        var mediaType = response?.Content?.Headers.ContentType?.MediaType;
+                        response?.Dispose();
 
 
 
-                        if (response != null)
+                        if (isSuccess)
                         {
-                            if (!response.Content.Headers.ContentType.MediaType.Equals("text/html"))
+                            if (mediaType != "text/html")
                             {
                                 var folder = await FileSystem.Current.GetFolderFromPathAsync(
                                 DependencyService.Get<IFileService>().GetCurrentPath(), System.Threading.CancellationToken.None);
