@@ -70,6 +70,8 @@ namespace BelreNo
 				await ViewHelpers.LoadingFinishAsync(_page, null);
 			}catch (Exception ex) {
 				DebugHelper.WriteLine("EmailLogin LoginWithEmail() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+				await ViewHelpers.LoadingFinishAsync(_page, null);
+				ToastHelper.SendToast(TextResources.SorryTryAgain);
 			}
         }
 
