@@ -113,7 +113,14 @@ namespace BelreNo
                 {
                     if (response.Status)
                     {
-                        App.Identity.Profile.Email = EmailEntry.Text;
+                        if (App.Identity.SubscriberType.Equals("Postpaid"))
+                        {
+                            App.Identity.Profile.Email = EmailEntry.Text;
+                        }
+                        else
+                        {
+                            App.Identity.Profile.EmailHybrid = EmailEntry.Text;
+                        }
                         App.Identity.Update(App.Identity.Profile, true);
 
                         await ViewHelpers.ShowDialog(this, TextResources.EmailHasBeenSuccessfullyUpdated, async () =>
