@@ -25,6 +25,8 @@ namespace BelreNo
         /// </summary>
         ProductViewModel _viewModel;
 
+        static readonly HttpClient _httpClient = new HttpClient();
+
         /// <summary>
         /// Set only inside Update's main-thread block, so PlayVideo does nothing until that block
         /// has run.
@@ -74,13 +76,15 @@ namespace BelreNo
                                     // Asks YouTube's oEmbed endpoint for JSON details of the
                                     // VID_BANNER link.
                                     string url = "https://www.youtube.com/oembed?url=" + _viewModel.Product.Metadata.VID_BANNER + "&format=json&fs=0";
-                                    HttpResponseMessage response = await new HttpClient().GetAsync(url);
-                                    if (response.IsSuccessStatusCode)
+                                    using (HttpResponseMessage response = await _httpClient.GetAsync(url))
                                     {
-                                        string json = await response.Content.ReadAsStringAsync();
-                                        // Replaces the product's stored YouTube details only when
-                                        // the request succeeds.
-                                        _viewModel.Product.Youtube = JsonConvert.DeserializeObject<YoutubeItem>(json);
+                                        if (response.IsSuccessStatusCode)
+                                        {
+                                            string json = await response.Content.ReadAsStringAsync();
+                                            // Replaces the product's stored YouTube details only when
+                                            // the request succeeds.
+                                            _viewModel.Product.Youtube = JsonConvert.DeserializeObject<YoutubeItem>(json);
+                                        }
                                     }
                                 }
                                 catch (Exception ex)
@@ -108,8 +112,9 @@ namespace BelreNo
                             PlayVideo();
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        DebugHelper.WriteLine("FullScreenVideoPopup Update() ===> " + ex.Message + "\n" + ex.StackTrace, true);
                     }
                 });
             }
