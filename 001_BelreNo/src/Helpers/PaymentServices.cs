@@ -48,13 +48,13 @@ namespace BelreNo.Helpers
             if (IsRFUProduct ?? false)
                 await CheckRFUProduct();
             
-            var link = _product.RedirectLink
+            var link = _product.RedirectLink?
                 .Replace("https:/", "https://")
                 .Replace("https:///", "https://")
                 .Replace("http:/", "http://")
                 .Replace("http:///", "http://");
             if(link == null){
-                link = _product.RedirectLink;
+                return;
             }
             if(_product.isInappBrowser == 1)
             {
