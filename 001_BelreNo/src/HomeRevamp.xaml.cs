@@ -188,14 +188,14 @@ namespace BelreNo
 
                     else
                     {
-                        App.mobiledatatag = data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
-                        lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
+                        App.mobiledatatag = (string.IsNullOrEmpty(data.sumOfInternet) || data.sumOfInternet.Length < 2) ? string.Empty : data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
+                        lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Length < 2 ? data.sumOfInternet : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
                     }
                 }
                 else
                 {
-                    App.mobiledatatag = data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
-                    lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
+                    App.mobiledatatag = (string.IsNullOrEmpty(data.sumOfInternet) || data.sumOfInternet.Length < 2) ? string.Empty : data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
+                    lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Length < 2 ? data.sumOfInternet : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
                 }
 
                 lblInternetMsg.Text = App.mobiledatatag;
@@ -418,14 +418,14 @@ namespace BelreNo
 
                                 else
                                 {
-                                    App.mobiledatatag = data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
-                                    lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
+                                    App.mobiledatatag = (string.IsNullOrEmpty(data.sumOfInternet) || data.sumOfInternet.Length < 2) ? string.Empty : data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
+                                    lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Length < 2 ? data.sumOfInternet : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
                                 }
                             }
                             else
                             {
-                                App.mobiledatatag = data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
-                                lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
+                                App.mobiledatatag = (string.IsNullOrEmpty(data.sumOfInternet) || data.sumOfInternet.Length < 2) ? string.Empty : data.sumOfInternet.Substring((data.sumOfInternet.Length - 2));
+                                lblInternet.Text = string.IsNullOrEmpty(data.sumOfInternet) ? "0" : data.sumOfInternet.Length < 2 ? data.sumOfInternet : data.sumOfInternet.Substring(0, data.sumOfInternet.Length - 2);
                             }
 
                             lblInternetMsg.Text = App.mobiledatatag;
