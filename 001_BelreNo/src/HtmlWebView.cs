@@ -59,6 +59,7 @@ namespace BelreNo
             {
                 webView.htmlString = (string)newValue;
             }
+            webView.Source = new HtmlWebViewSource { Html = webView.htmlString };
         }
     }
 }
