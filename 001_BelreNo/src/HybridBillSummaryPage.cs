@@ -97,6 +97,7 @@ namespace BelreNo
                         list.Add(new GenericItem<string>(Response.BillingName));
                     }
 
+                    InvoiceList.Clear();
                     InvoiceList.AddRange(list, System.Collections.Specialized.NotifyCollectionChangedAction.Add);
 
                     InvoiceListView.EndRefresh();
