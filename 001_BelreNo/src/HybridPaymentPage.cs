@@ -60,7 +60,8 @@ namespace BelreNo
             base.OnAppearing();
             Title = TextResources.Payment;
             GoogleAnalyticService.TrackPage(this);
-            LoadData();
+            if (MethodList.Count == 0)
+                LoadData();
         }
 
         private async void LoadData()
