@@ -12,13 +12,17 @@ namespace BelreNo
 
         public static string SESSION_ID;
         public static DateTime Expired = DateTime.Now;
+        private static HttpClient _client;
         private static HttpClient Client
         {
             get
             {
+                if (_client != null)
+                    return _client;
                 var client = new HttpClient() { BaseAddress = new Uri(Constant.IPCC_ENDPOINT), Timeout = TimeSpan.FromSeconds(60) };
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
+                _client = client;
                 return client;
             }
         }
@@ -161,7 +165,7 @@ namespace BelreNo
         {
             get
             {
-                switch (ResultCode.Trim())
+                switch (ResultCode?.Trim())
                 {
                     case "0":
                         return IPCCResultCode.Success;
