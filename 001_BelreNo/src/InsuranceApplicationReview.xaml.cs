@@ -101,7 +101,7 @@ namespace BelreNo
             insuranceCreate.VehicleType = data.BrandType;
             insuranceCreate.VehicleYear = data.YearAssembly;
             insuranceCreate.VehicleMaker = data.Brand;
-            insuranceCreate.PhoneNo = App.Identity?.Msisdn;
+            insuranceCreate.InputMSISDN = data.MobileNo;
             insuranceCreate.InsuranceType = "motor";
             insuranceCreate.ProductType = "motor";
         }
@@ -247,6 +247,7 @@ namespace BelreNo
                     });
 
                     insuranceProduct.VendorList.Add(productVendor);
+                    break;
                 }
                 insuranceProduct.PaymentList = new List<ProductPayment>();
                 foreach (var data in insuranceProdData.PaymentList)
