@@ -31,7 +31,7 @@ namespace BelreNo
                 if (!String.IsNullOrEmpty(productId))
                 {
                     ProductIDResponse response = await ProductService.GetProductById(productId);
-                    if (response != null)
+                    if (response?.Product != null)
                     {
                         response.Product.CategoryName = "Repurchase";
                         response.Product.SubCategoryName = "Repurchase";
@@ -42,7 +42,7 @@ namespace BelreNo
                     }
                     else
                     {
-                        ToastHelper.SendToast(response.Message);
+                        ToastHelper.SendToast(response?.Message ?? Localization.TextResources.ProductNotFound);
                     }
 
 
