@@ -165,10 +165,7 @@ namespace BelreNo
                 }
                 else
                 {
-                    await this.ShowDialog(TextResources.WeHaveReceiveYourMessage, async()=> 
-			        {
-                       await Navigation.PopToRootAsync();
-			        });
+                    await this.ShowDialog(TextResources.CannotSendMessage);
                 }                
 
                     
@@ -176,6 +173,7 @@ namespace BelreNo
 			catch (Exception ex)
 			{
                 DebugHelper.WriteLine("LeaveMessagePage Submit() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                await this.LoadingFinishAsync();
 			}
 		}
 
