@@ -81,13 +81,13 @@ namespace BelreNo
                             Settings.AutoLoginApiNumber = "3";
 
                             User user = await AccountService.AutoLoginWithIP();
-                            Settings.Authorization = user.token;
 
                             Settings.AutoLoginApiNumber = "0";
 
 
-                            if (result != null)
+                            if (user != null)
                             {
+                                Settings.Authorization = user.token;
                                 App.Identity.Update(user);
 
                                 if (App.Identity != null)
@@ -104,6 +104,11 @@ namespace BelreNo
                                             await ViewHelpers.LoadingFinishAsync(this);
                                    
 
+                                            GoToAfterLogin();
+                                        }
+                                        else
+                                        {
+                                            await ViewHelpers.LoadingFinishAsync(this);
                                             GoToAfterLogin();
                                         }
 
