@@ -84,6 +84,7 @@ namespace BelreNo
             catch (Exception e)
             {
                 DebugHelper.WriteLine("LoginView OnLoginComplete() ===> " + e.Message + "\n" + e.StackTrace);
+                await ViewHelpers.LoadingFinishAsync(_page);
             }
         }
 
