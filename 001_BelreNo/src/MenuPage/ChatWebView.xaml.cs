@@ -45,6 +45,8 @@ namespace BelreNo.MenuPage
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            App.Callback -= this.navigatedfrom;
+            App.Callback += this.navigatedfrom;
             if (Device.RuntimePlatform == Device.Android)
             {
                 Device.StartTimer(TimeSpan.FromSeconds(4), () => {
@@ -52,6 +54,11 @@ namespace BelreNo.MenuPage
                     return false;
                 });
             }
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            App.Callback -= this.navigatedfrom;
         }
         void navigatedfrom()
         {
