@@ -90,7 +90,7 @@ namespace BelreNo.MenuPage
                 {
                     await APIHelper.Execute(new Func<Task>(async () =>
                     {
-                        var PriceMapping = await LoadPrice(VOICE, oldValue, ON);
+                        var PriceMapping = await LoadPrice(VOICE, VoiceOnNetSlider.Value, ON);
                         if (PriceMapping != null)
                         {
                             var price = PriceMapping.Price * VoiceOnNetSlider.Value;
@@ -116,7 +116,7 @@ namespace BelreNo.MenuPage
                 {
                     await APIHelper.Execute(new Func<Task>(async () =>
                     {
-                        var PriceMapping = await LoadPrice(VOICE, oldValue, OFF);
+                        var PriceMapping = await LoadPrice(VOICE, VoiceOffNetSlider.Value, OFF);
                         if (PriceMapping != null)
                         {
                             var price = PriceMapping.Price * VoiceOffNetSlider.Value;
@@ -143,7 +143,7 @@ namespace BelreNo.MenuPage
                 {
                     await APIHelper.Execute(new Func<Task>(async () =>
                     {
-                        var PriceMapping = await LoadPrice(SMS, oldValue, ON);
+                        var PriceMapping = await LoadPrice(SMS, SMSOnNetSlider.Value, ON);
                         if (PriceMapping != null)
                         {
                             var price = PriceMapping.Price * SMSOnNetSlider.Value;
@@ -169,7 +169,7 @@ namespace BelreNo.MenuPage
                 {
                     await APIHelper.Execute(new Func<Task>(async () =>
                     {
-                        var PriceMapping = await LoadPrice(SMS, oldValue, OFF);
+                        var PriceMapping = await LoadPrice(SMS, SMSOffNetSlider.Value, OFF);
                         if (PriceMapping != null)
                         {
                             var price = PriceMapping.Price * SMSOffNetSlider.Value;
