@@ -30,6 +30,8 @@ namespace BelreNo.MenuPage
 			}
 			catch (Exception ex)
 			{
+				act.IsRunning = false;
+				await DisplayAlert(string.Empty, Localization.TextResources.Message_ConnectionProblem, Localization.TextResources.OK);
 			}
 
 		}
