@@ -48,8 +48,8 @@ namespace BelreNo.MenuPage
                 var imageurl = res.profilePictureUrl;
                 var currentLang = ((int)App.Identity.Language == (int)EnumLanguage.VI) ? "vn" : "en";
                 App.UserChatURl = res.chatURL + App.Identity.Msisdn +
-                "&uname=" + App.Identity.HomeProfile.profileName+
-                "&upicture=" + imageurl +
+                "&uname=" + Uri.EscapeDataString(App.Identity.HomeProfile.profileName ?? string.Empty) +
+                "&upicture=" + Uri.EscapeDataString(imageurl ?? string.Empty) +
                 "&ulang=" + currentLang;
                  
                 GetChatUrl();
