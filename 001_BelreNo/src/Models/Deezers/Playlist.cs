@@ -46,7 +46,7 @@ namespace BelreNo.Models.Deezers
                 Id = response.Id;                
                 Picture = response.Picture;
                 PictureBig = response.PictureBig;
-                PictureMedium = response.PictureBig;
+                PictureMedium = response.PictureMedium;
                 PictureSmall = response.PictureSmall;
                 PictureXl = response.PictureXl;                
                 Title = response.Title;
