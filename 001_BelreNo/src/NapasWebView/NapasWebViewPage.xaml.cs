@@ -48,7 +48,7 @@ namespace BelreNo.NapasWebView
             TimedOutTimes = 0;
             Content = NapasWebView;
         }
-        public NapasWebViewPage(double amount, string phone, string trxType = E_TOPUP)
+        public NapasWebViewPage(double amount, string phone, string trxType = E_TOPUP) : this(null)
         {
             this.amount = amount;
             this.trxType = trxType;
@@ -116,7 +116,10 @@ namespace BelreNo.NapasWebView
         private async void CheckPaymentStatus(object state)
         {
             if (!Navigation.NavigationStack.Any(c => c == this))
+            {
                 TimeoutTimer.Dispose();
+                return;
+            }
             TimedOutTimes++;
             ContactUsDetail response = await AccountService.CheckPaymentStatus(orderId);
             if (response != null)
@@ -127,7 +130,9 @@ namespace BelreNo.NapasWebView
         {
             try
             {
-                string html = await new HttpClient().GetStringAsync(e.Url);
+                string html;
+                using (var client = new HttpClient())
+                    html = await client.GetStringAsync(e.Url);
                 if (!StringHelpers.IsEmpty(html))
                     NapasChecker(html, false);
             }
@@ -150,7 +155,7 @@ namespace BelreNo.NapasWebView
                 isSuccessful = true;
                 message = TextResources.YourTransactionIsCompleted;
                 App.IsFromNapas = true;
-                Application.Current.MainPage = new RootPage();
+                Device.BeginInvokeOnMainThread(() => Application.Current.MainPage = new RootPage());
             }
             else if (text.Contains(string.Format(NAPAS_VALUE_CHECKER_FORMAT, "2")) || text.Contains("FAIL"))
                 message = TextResources.YourTransactionCouldNotBeProcessed;
