@@ -196,6 +196,7 @@ namespace BelreNo.NapasWebView
 			if (!Navigation.NavigationStack.Any(c => c == this))
 			{
 				TimeoutTimer.Dispose();
+				return;
 			}
 
 			TimedOutTimes++;
@@ -214,13 +215,15 @@ namespace BelreNo.NapasWebView
 			}
 			try
 			{
-				var client = new System.Net.Http.HttpClient();
+				using (var client = new System.Net.Http.HttpClient())
+				{
 				var sourceTest = await client.GetStringAsync(new Uri(e.Url));
 				
 				if (!StringHelpers.IsEmpty(sourceTest))
 				{
 					Counter++;
 					NapasChecker(sourceTest, bypassProcessing: false);
+				}
 				}
 			}
 			catch (Exception ex)
