@@ -93,7 +93,7 @@ namespace BelreNo
                 }
             });
 
-            MessagingCenter.Subscribe<User, int>(App.Identity, "UpdateBadge", (user, unreadCount) =>
+            MessagingCenter.Subscribe<User, int>(this, "UpdateBadge", (user, unreadCount) =>
             {
                 if (barImage.Image.File == "menu")
                 {
@@ -108,6 +108,7 @@ namespace BelreNo
                 }
             }, null);
         }
+
 
         private void Handle_Toggled(object sender, ToggledEventArgs e)
         {
