@@ -316,10 +316,14 @@ namespace BelreNo
                             {
                                 var currentPayment = productData.Product.PaymentList?.FirstOrDefault(x =>
                                     x.MethodCode == "00");
-                                currentPayment.IsSelected = !currentPayment.IsSelected;
-                                productData.Product.PaymentList.Clear();
-                                productData.Product.PaymentList.Add(currentPayment);
-                                await PaymentMatrixHelper.NavigateToStep(productData.Product, 2);
+                                if (currentPayment != null)
+                                {
+                                    currentPayment.IsSelected = !currentPayment.IsSelected;
+                                    productData.Product.PaymentList.Clear();
+                                    productData.Product.PaymentList.Add(currentPayment);
+                                    await PaymentMatrixHelper.NavigateToStep(productData.Product, 2);
+                                }
+
                                 break;
                             }
                         }
@@ -345,7 +349,7 @@ namespace BelreNo
                 case "/3loan":
                 case "/3loan_edit":
                 {
-                    if (!(CurrentPage is MainPage))
+                    if (!((MainMasterDetail?.Detail as NavigationPage)?.CurrentPage is MainPage))
                     {
                         MainMasterDetail.BackToMainPage(false);
                     }
