@@ -7,8 +7,12 @@ namespace BelreNo
     {
         public static async Task<bool> IsInOnNetwork()
         {
-            return StringHelpers.IsZenvezaNumber((await (await new HttpClient().GetAsync(new System.Uri(Constant.BASE_API)))
-                .Content.ReadAsStringAsync()).Replace('{', ' ').Replace('"', ' ').Split(':')[1]);
+            using (var client = new HttpClient())
+            using (var response = await client.GetAsync(new System.Uri(Constant.BASE_API)))
+            {
+                return StringHelpers.IsZenvezaNumber((await response
+                    .Content.ReadAsStringAsync()).Replace('{', ' ').Replace('"', ' ').Split(':')[1]);
+            }
         }
     }
 }
