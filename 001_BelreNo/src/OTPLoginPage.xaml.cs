@@ -145,6 +145,8 @@ namespace BelreNo
             catch (Exception ex)
             {
                 DebugHelper.WriteLine("OTPLoginPage GetOtp() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                ResendOTPLabel.IsEnabled = true;
+                await ViewHelpers.LoadingFinishAsync(this);
             }
         }
 
@@ -153,7 +155,7 @@ namespace BelreNo
             try
             {
                 await ViewHelpers.LoadingStartAsync(this, TextResources.PleaseWait);
-                var result = await AccountService.Login(MSISDNEntry.Text, OTPEntry.Text);
+                var result = await AccountService.Login(StringHelpers.NormalizePhoneNumber(MSISDNEntry.Text), OTPEntry.Text);
                 await ViewHelpers.LoadingFinishAsync(this);
                 if (result != null)
                 {
@@ -185,6 +187,7 @@ namespace BelreNo
             catch (Exception ex)
             {
                 DebugHelper.WriteLine("OTPLoginPage Login() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                await ViewHelpers.LoadingFinishAsync(this);
             }
         }
 
@@ -194,13 +197,13 @@ namespace BelreNo
             {
                 await ViewHelpers.LoadingStartAsync(this, TextResources.PleaseWait);
                 var result = await AccountService.AutoLogin(true);
-                if (App.Identity != null && App.Identity.IsAuthenticated)
-                {
-                    Task.Factory.StartNew(async () => { return await NotificationService.RegisterDevice(); });
-                }
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     App.Identity?.Update(result, false);
+                    if (App.Identity != null && App.Identity.IsAuthenticated)
+                    {
+                        Task.Factory.StartNew(async () => { return await NotificationService.RegisterDevice(); });
+                    }
                 });
                 await ViewHelpers.LoadingFinishAsync(this);
             }
