@@ -76,8 +76,8 @@ namespace BelreNo {
 			try
 			{
 				await ViewHelpers.LoadingStartAsync(contentPage, TextResources.RetreivingOneTimePassword);
-				// Disabled while the request runs; it is re-enabled, and loading finished, only
-				// when no exception is thrown, because the catch just logs.
+				// Disabled while the request runs; it is re-enabled, and loading finished, both
+				// after the request and when an exception is caught.
 				ResendOTPLabel.IsEnabled = false;
 				var result = await AccountService.GetOTP(txtMsisdn.Text.NormalizePhoneNumber());
 				if (result != null)
@@ -108,6 +108,8 @@ namespace BelreNo {
 			catch (Exception ex)
 			{
                 DebugHelper.WriteLine($"OTPLoginPage GetOtp() ===> {ex.Message}\n{ex.StackTrace}");
+                ResendOTPLabel.IsEnabled = true;
+                await ViewHelpers.LoadingFinishAsync(contentPage);
 			}
 		}
 
@@ -185,6 +187,8 @@ namespace BelreNo {
                 DebugHelper.WriteLine(
                     $"OTPLoginView Login_Clicked() ===> {ex.Message}\n{ex.StackTrace}"
                 );
+                LoginButton.IsEnabled = true;
+                await ViewHelpers.LoadingFinishAsync(contentPage);
 			}
 		}
 
