@@ -56,7 +56,7 @@ namespace BelreNo
                                     var v1 = new PackageExpandItemDetailView();
                                     DetailContent.Children.Add(v1);
                                     v1.ShowLine = true;
-                                    v1.Init("Remaining Quota", detail.Value);
+                                    v1.Init("Remaining Quota", detail.remainingAmount);
                                 }
 
                                 if (detail.expOn != "-")
