@@ -57,6 +57,8 @@ namespace BelreNo
             }
             catch (Exception ex)
             {
+                (sender as Button).IsEnabled = true;
+                ToastHelper.SendToast(TextResources.Message_ConnectionProblem_TryAgain);
                 DebugHelper.WriteLine("Profile PackageProduct TransferClicked() ===> " + ex.Message + "\n" + ex.StackTrace, true);
             }
         }
@@ -116,6 +118,8 @@ namespace BelreNo
                 }
                 catch (Exception ex)
                 {
+                    DebugHelper.WriteLine("Profile PackageProduct StopClicked() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                    await ViewHelpers.ShowDialog(App.Root.Detail, TextResources.RequrestFailed);
                 }
             }
             ,
@@ -157,6 +161,15 @@ namespace BelreNo
             }
             catch (Exception ex)
             {
+                DebugHelper.WriteLine("Profile PackageProduct Handle_Tapped() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                try
+                {
+                    await App.Root.Detail.Navigation.RemovePopupPageAsync(loadingMessagePopup);
+                }
+                catch (Exception)
+                {
+                }
+                ToastHelper.SendToast(TextResources.Message_ConnectionProblem_TryAgain);
             }
         }
     }
