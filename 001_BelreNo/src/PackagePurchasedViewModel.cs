@@ -103,10 +103,10 @@ namespace BelreNo
 
         public PackagePurchasedViewModel()
         {
-            LoadTransaction();
             LoadHistoryCommand = new Command(LoadHistoryClicked);
             LoadTodayCommand = new Command(LoadTransaction);
             IsBusy = false;
+            LoadTransaction();
         }
 
         async void LoadTransaction()
@@ -156,6 +156,7 @@ namespace BelreNo
             {
                 DebugHelper.WriteLineError(e);
                 EmptyTransactionMsg = TextResources.EmptyTransactionMsg;
+                IsEmptyMessage = true;
                 return new List<TransactionModel>(); 
             } 
             
