@@ -97,8 +97,7 @@ namespace BelreNo.Pages.Account
                             invoices.Add(item.InvoiceNumber);
                         }
                     }
-                    if (invoiceSummaryModel == null || !invoiceSummaryModel.Any())
-                        NoBillLabel.IsVisible = true;
+                    NoBillLabel.IsVisible = invoiceSummaryModel == null || !invoiceSummaryModel.Any();
 
                     var paymentStatus = await Services.API.BillService.GetPaymentStatus(invoices);
                     if (paymentStatus != null && paymentStatus.Content != null)
