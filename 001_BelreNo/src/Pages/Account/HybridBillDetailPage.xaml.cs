@@ -86,7 +86,7 @@ namespace BelreNo.Pages.Account
                     {
                         new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star) },
                         new ColumnDefinition { Width = new GridLength(0.4, GridUnitType.Star) },
-                        new ColumnDefinition { Width = GridLength.Star }
+                        new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star) }
                     }
                 };
                 usageGrid.Children.Add(new StackLayout { Padding = new Thickness(0, 10), Children = { dateLabel } }, 0, 0);
