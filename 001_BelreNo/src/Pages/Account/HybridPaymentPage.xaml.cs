@@ -65,7 +65,8 @@ namespace BelreNo.Pages.Account
         {
             base.OnAppearing();
             Title = TextResources.Payment;
-            LoadData();
+            if (MethodList.Count == 0)
+                LoadData();
         }
 
         public bool IsLoading
