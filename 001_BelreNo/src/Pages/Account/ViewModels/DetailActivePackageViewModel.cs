@@ -66,7 +66,7 @@ namespace BelreNo.Pages.Account.ViewModels
                             foreach (var p in profile.Data.Packages)
                             {
 
-                                var content = p.Content?.Where(x => (x.BonusType.ToUpper() == "DONGLE" ? "DATA" : x.BonusType) == item.Key.ToUpper()).Select(x => new DetailPackageInfoViewModel(x)).ToList();
+                                var content = p.Content?.Where(x => (x.BonusType.ToUpper() == "DONGLE" ? "DATA" : x.BonusType.ToUpper()) == item.Key.ToUpper()).Select(x => new DetailPackageInfoViewModel(x)).ToList();
 
                                 if (content != null && content.Any())
                                 {
