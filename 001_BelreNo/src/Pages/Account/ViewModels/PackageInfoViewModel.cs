@@ -55,7 +55,7 @@ namespace BelreNo.Pages.Account.ViewModels
                 _ = double.TryParse(data.RemainingRaw, out double remaining);
                 _ = double.TryParse(data.AllocatedRaw, out double allocated);
                 double value = remaining / allocated * 100;
-                return double.IsNaN(value) ? 0 : value;
+                return double.IsNaN(value) || double.IsInfinity(value) ? 0 : value;
             }
         }
 
