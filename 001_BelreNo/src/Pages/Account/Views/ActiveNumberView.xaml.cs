@@ -81,7 +81,21 @@ namespace BelreNo.Pages.Account.Views
         {
             InitializeComponent();
             
-            LocalizationResourceManager.Current.PropertyChanged += OnLocalizationPropertyChanged;
+            SubscribeToLocalization(this);
+        }
+
+        private static void SubscribeToLocalization(ActiveNumberView view)
+        {
+            var weakView = new WeakReference<ActiveNumberView>(view);
+            PropertyChangedEventHandler handler = null;
+            handler = (sender, e) =>
+            {
+                if (weakView.TryGetTarget(out var target))
+                    target.OnLocalizationPropertyChanged(sender, e);
+                else
+                    LocalizationResourceManager.Current.PropertyChanged -= handler;
+            };
+            LocalizationResourceManager.Current.PropertyChanged += handler;
         }
 
         #endregion
