@@ -175,6 +175,10 @@ namespace BelreNo.Pages.Authentication.ViewModels
                         PasswordErrorMessage = result.Message;
                     }
                 }
+                else
+                {
+                    PasswordErrorMessage = TextResources.UnableToConnectTryAgain;
+                }
             }
             catch (Exception e)
             {
@@ -212,6 +216,10 @@ namespace BelreNo.Pages.Authentication.ViewModels
                     {
                         PasswordErrorMessage = result.Message;
                     }
+                }
+                else
+                {
+                    PasswordErrorMessage = TextResources.UnableToConnectTryAgain;
                 }
             }
             catch (Exception e)
