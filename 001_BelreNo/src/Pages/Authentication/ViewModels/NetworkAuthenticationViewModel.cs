@@ -242,6 +242,8 @@ namespace BelreNo.Pages.Authentication.ViewModels
             if (isLoggedIn && StringHelper.IsEmpty(secretKey))
             {
                 AppPreferences.Clear();
+
+                isLoggedIn = false;
             }
 
             Action action = new Action(() =>
