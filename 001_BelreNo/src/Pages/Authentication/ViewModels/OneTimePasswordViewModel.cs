@@ -89,6 +89,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
             catch (Exception e)
             {
                 Logger.SendExecption(e, nameof(RequestOtp));
+                ErrorMessage = TextResources.UnableToConnectTryAgain;
             }
             finally
             {
@@ -142,6 +143,7 @@ namespace BelreNo.Pages.Authentication.ViewModels
             catch (Exception e)
             {
                 Logger.SendExecption(e, nameof(LoginWithOtp));
+                ErrorMessage = TextResources.UnableToConnectTryAgain;
             }
             finally
             {
