@@ -8,7 +8,7 @@ namespace BelreNo.Pages.BasePages
 {
     public class BaseView : ContentView
     {
-        public static readonly BindableProperty TitleProperty = BindableProperty.Create("BaseView", typeof(string), typeof(BaseView));
+        public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(BaseView));
 
         public string Title
         {
