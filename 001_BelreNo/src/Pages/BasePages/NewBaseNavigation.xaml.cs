@@ -140,6 +140,7 @@ namespace BelreNo.Pages.BasePages
 		{
 			NavigationController?.SearchClose();
 			SearchView.IsVisible = true;
+			HomeView.IsVisible = _showHome;
 			CloseView.IsVisible = false;
 		}
 
