@@ -172,6 +172,7 @@ namespace BelreNo.Pages.BasePages
                     MessageLabel.Text = message;
                     LoadingIndicator.IsVisible = false;
                     MessageView.IsVisible = true;
+                    MessageView.Opacity = 1;
                     MessageView.InputTransparent = false;
                 }
                 catch (Exception ex)
@@ -396,6 +397,11 @@ namespace BelreNo.Pages.BasePages
                     var box = (NewBasePage) bindable;
                     if (newValue == null)
                         return;
+                    if (!(bool) newValue)
+                    {
+                        box.MessageView.IsVisible = false;
+                        return;
+                    }
                     box.MessageView.InputTransparent = true;
                     box.MessageLabel.Text = box._loadingMessage;
                     box.LoadingIndicator.IsVisible = true;
@@ -476,7 +482,7 @@ namespace BelreNo.Pages.BasePages
                     var view = (NewBasePage) bindable;
                     if (newValue == null || view._menuHeaderView == null)
                         return;
-                    view._menuHeaderView.MenuImage = (string) newValue;
+                    view._menuHeaderView.MenuAdditionalImage = (string) newValue;
                 }
                 catch (Exception e)
                 {
