@@ -108,7 +108,7 @@ namespace BelreNo.Pages.CashLoan
         {
             try
             {
-                if (view != null)
+                if (sender is Entry)
                 {
                     var entry = sender as Entry;
 
@@ -129,9 +129,10 @@ namespace BelreNo.Pages.CashLoan
                             list = new List<string>() { entry.Text };
                     }
 
-                    CacheService.Save(list, entry.ClassId);
+                    if (list != null)
+                        CacheService.Save(list, entry.ClassId);
 
-                    if (relativeLayout != null)
+                    if (relativeLayout != null && view != null)
                     {
                         relativeLayout.Children.Remove(view);
                     }
