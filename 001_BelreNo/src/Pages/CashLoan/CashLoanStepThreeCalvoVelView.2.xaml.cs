@@ -288,8 +288,13 @@ namespace BelreNo.Pages.CashLoan
 
                 takePictureData.FileName = fileName;
 
-                CheckPermission(new[] { Permission.Camera, Permission.Storage,
-                                  Permission.MediaLibrary});
+                var permissionResult = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera,
+                    Permission.Storage, Permission.MediaLibrary);
+                if (permissionResult.ContainsValue(PermissionStatus.Denied))
+                {
+                    ToastHelper.SendToast("Need camera permission");
+                    return null;
+                }
                 await CrossMedia.Current.Initialize();
 
                 if (CrossMedia.Current.IsCameraAvailable && CrossMedia.Current.IsTakePhotoSupported)
@@ -327,7 +332,8 @@ namespace BelreNo.Pages.CashLoan
 
                         using (var ms = new MemoryStream())
                         {
-                            picture.GetStreamWithImageRotatedForExternalStorage().CopyTo(ms);
+                            using (var source = picture.GetStreamWithImageRotatedForExternalStorage())
+                                source.CopyTo(ms);
 
                             var imageToSave = App.ImageHelper.ResizeImageAndroid(ms.ToArray(), 256, 256, true);
 
@@ -351,7 +357,8 @@ namespace BelreNo.Pages.CashLoan
 
                         using (var ms = new MemoryStream())
                         {
-                            picture.GetStreamWithImageRotatedForExternalStorage().CopyTo(ms);
+                            using (var source = picture.GetStreamWithImageRotatedForExternalStorage())
+                                source.CopyTo(ms);
 
                             var imageToSave = App.ImageHelper.ResizeImageAndroid(ms.ToArray(), 4096, 4096, true);
 
