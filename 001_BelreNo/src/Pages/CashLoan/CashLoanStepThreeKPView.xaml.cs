@@ -264,11 +264,17 @@ namespace BelreNo.Pages.CashLoan
                 var fileName = DateTime.UtcNow.Ticks.ToString() + ".jpg";
 
                 data.FileName = fileName;
-                CheckPermission(new Permission[] {
+                var permissionStatuses = await CrossPermissions.Current.RequestPermissionsAsync(
                     Permission.Camera,
                     Permission.Storage,
                     Permission.MediaLibrary
-                });
+                );
+
+                if (permissionStatuses.ContainsValue(PermissionStatus.Denied))
+                {
+                    ToastHelper.SendToast("Need camera permission");
+                    return null;
+                }
 
                 await CrossMedia.Current.Initialize();
 
@@ -304,7 +310,10 @@ namespace BelreNo.Pages.CashLoan
 
                         using (var memoryStream = new MemoryStream())
                         {
-                            picture.GetStreamWithImageRotatedForExternalStorage().CopyTo(memoryStream);
+                            using (var rotatedStream = picture.GetStreamWithImageRotatedForExternalStorage())
+                            {
+                                rotatedStream.CopyTo(memoryStream);
+                            }
                             var bitmapData = App.ImageHelper.ResizeImageAndroid(memoryStream.ToArray(), 256, 256, true);
 
                             File.WriteAllBytes(newPath, bitmapData);
@@ -324,7 +333,10 @@ namespace BelreNo.Pages.CashLoan
 
                         using (var memoryStream = new MemoryStream())
                         {
-                            picture.GetStreamWithImageRotatedForExternalStorage().CopyTo(memoryStream);
+                            using (var rotatedStream = picture.GetStreamWithImageRotatedForExternalStorage())
+                            {
+                                rotatedStream.CopyTo(memoryStream);
+                            }
                             var bitmapData = App.ImageHelper.ResizeImageAndroid(memoryStream.ToArray(), 4096, 4096, true);
 
                             File.WriteAllBytes(newPath, bitmapData);
