@@ -41,6 +41,7 @@ namespace BelreNo.Pages.CashLoan.Controls
                     MessageHelper.Console(e, false);
                 }
             });
+        public static readonly BindableProperty ItemSourcesProperty = MainViewProperty;
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
         public ObservableCollection<string> ItemSources
         {
