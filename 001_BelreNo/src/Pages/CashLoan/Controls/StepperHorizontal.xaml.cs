@@ -1,9 +1,9 @@
 /*
  * Lays out a one-row grid of numbered circular step markers with titles, with gray separator lines
  * between them, and redraws it when the selected step changes. Setting Items builds the markers
- * with the first step highlighted and then sets isInit. Setting SelectedIndex clears the children
+ * with the current step highlighted and then sets isInit. Setting SelectedIndex clears the children
  * and rebuilds from Items with the new step highlighted, reusing the column definitions made by
- * the first build. CurrentPosition holds the highlighted index, so selecting the same step again
+ * the Items build. CurrentPosition holds the highlighted index, so selecting the same step again
  * does nothing.
  */
 using System;
@@ -37,9 +37,12 @@ namespace BelreNo.Pages.CashLoan.Controls
                         var items = newValue as List<StepperItem>;
                         if (items != null)
                         {
-                            // Index 0 highlights the first step. isInit is still false here, so
+                            // CurrentPosition picks the highlighted step. isInit is reset here, so
                             // this build is the one that creates the column definitions.
-                            stepper.BuildStepper(items, 0);
+                            stepper.Children.Clear();
+                            stepper.ColumnDefinitions.Clear();
+                            stepper.isInit = false;
+                            stepper.BuildStepper(items, stepper.CurrentPosition);
                             //TEMPORARY FLAG FOR DETECTING LOADED STEPPER
                             stepper.isInit = true;
                         }
