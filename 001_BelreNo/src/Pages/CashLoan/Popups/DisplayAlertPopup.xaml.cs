@@ -27,7 +27,7 @@ namespace BelreNo.Pages.CashLoan.Popups
             labelMessage.Text = message;
             buttonPositive.Text = textPositiveButton;
 
-            PositveAction = action;
+            PositveAction = action ?? (() => NavigationService.RemovePopupPage(this));
         }
 
         void NegativeButtonClicked(object sender, EventArgs e)
