@@ -72,7 +72,7 @@ namespace BelreNo.Pages.CashLoan.ViewModels
         {
             // Reads the order stored by RequestDataToServer, so that fetch must have run first,
             // and a null or empty URL shows a toast instead of a page.
-            if (!string.IsNullOrEmpty(CashLoanStatus.RepaymentInfoUrl))
+            if (!string.IsNullOrEmpty(CashLoanStatus?.RepaymentInfoUrl))
             {
                 await NavigationService.PushPage(new BelreNo.WebViewPage(CashLoanStatus.RepaymentInfoUrl, false));
             }
@@ -84,7 +84,7 @@ namespace BelreNo.Pages.CashLoan.ViewModels
 
         async void LoanInformationClicked()
         {
-            if (!string.IsNullOrEmpty(CashLoanStatus.LoanInfoUrl))
+            if (!string.IsNullOrEmpty(CashLoanStatus?.LoanInfoUrl))
             {
                 await NavigationService.PushPage(new BelreNo.WebViewPage(CashLoanStatus.LoanInfoUrl, false));
             }
@@ -96,7 +96,7 @@ namespace BelreNo.Pages.CashLoan.ViewModels
 
         async void CreditAgreementClicked()
         {
-            if (!string.IsNullOrEmpty(CashLoanStatus.LoanAgreementUrl))
+            if (!string.IsNullOrEmpty(CashLoanStatus?.LoanAgreementUrl))
             {
                 await NavigationService.PushPage(new BelreNo.WebViewPage(CashLoanStatus.LoanAgreementUrl, false));
             }
@@ -132,17 +132,21 @@ namespace BelreNo.Pages.CashLoan.ViewModels
                         case 2:
                         case 5:
                         case 6:
+                            IsActive = false;
+                            IsApproved = false;
                             StatusMessage = TextResources.ActiveCashLoanStatusMessage;
                             break;
 
                         case 3:
                             IsActive = true;
+                            IsApproved = false;
                             StatusMessage = TextResources.ActiveCashLoanStatusMessage;
                             break;
 
                         case 0:
                         case 4:
                             IsApproved = true;
+                            IsActive = false;
                             StatusMessage = TextResources.ApprovedCashLoanStatusMessage;
                             break;
 
