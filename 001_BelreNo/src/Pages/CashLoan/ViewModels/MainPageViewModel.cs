@@ -107,6 +107,8 @@ namespace BelreNo.Pages.CashLoan.ViewModels
             catch (Exception e)
             {
                 MessageHelper.Console(e, false);
+                ShowBanner = false;
+                StopLoading();
             }
 
         }
