@@ -119,7 +119,7 @@ namespace BelreNo.Pages.Dashboard.Popups
                     {
                         position--;
                         double sizeOutOfBound = verticalSize - heightScreen;
-                        await scrollView.ScrollToAsync(0, scrollView.Y + sizeOutOfBound, true);
+                        await scrollView.ScrollToAsync(0, scrollView.ScrollY + sizeOutOfBound, true);
                         DrawShowCase(viewHeight, viewWidth, x, y - sizeOutOfBound, message, cornerRadius);
                         return;
                     }
