@@ -118,6 +118,8 @@ namespace BelreNo.Pages.LoanPages
             catch (Exception exception)
             {
                 MessageHelper.Console(exception);
+                this.activityLayout.LoadingFinish();
+                ToastHelper.SendToast(TextResources.SorryConnectionIssue);
             }
         }
 
