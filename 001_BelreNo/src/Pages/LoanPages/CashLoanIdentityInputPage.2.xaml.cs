@@ -153,9 +153,15 @@ namespace BelreNo.Pages.LoanPages
                     Value = LoanHelper.GetEntryValue(txtLastName)
                 });
 
-                parameters.Add("HOME_BASIC_INFO_ADDRESS_KECAMATAN", new NameValueData());
+                parameters.Add("HOME_BASIC_INFO_ADDRESS_KECAMATAN", new NameValueData
+                {
+                    Value = LoanHelper.GetPickerValueArea(pickerKecamatan).ToString()
+                });
                 parameters.Add("HOME_BASIC_INFO_ADDRESS_KELURAHAN", new NameValueData());
-                parameters.Add("HOME_BASIC_INFO_ADDRESS_KOTA", new NameValueData());
+                parameters.Add("HOME_BASIC_INFO_ADDRESS_KOTA", new NameValueData
+                {
+                    Value = LoanHelper.GetPickerValueArea(PickerKabupaten).ToString()
+                });
             }
             catch
             {
