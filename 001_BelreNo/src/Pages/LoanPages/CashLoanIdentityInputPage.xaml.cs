@@ -397,7 +397,7 @@ namespace BelreNo.Pages.LoanPages
                     PickerKartuKreditBind = new List<string> {"Punya", "Tidak Punya"};
                 }
 
-                var previousValue = (homeData.HomeData.BasicFormData["HOME_BASIC_INFO_INCOME"].Value ?? "");
+                var previousValue = (homeData.HomeData.BasicFormData["HOME_BASIC_INFO_CREDITCARD"].Value ?? "");
 
                 string selected = "";
                 if (previousValue == "1")
