@@ -281,12 +281,13 @@ namespace BelreNo.Pages.LoanPages
                 var data = new TakePictureData();
                 var fileName = DateTime.UtcNow.Ticks.ToString() + ".jpg";
                 data.FileName = fileName;
-                CheckPermission(new []
+                var permissionResult = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Camera,
+                    Permission.Storage, Permission.MediaLibrary);
+                if (permissionResult.ContainsValue(PermissionStatus.Denied))
                 {
-                    Permission.Camera,
-                    Permission.Storage,
-                    Permission.MediaLibrary
-                });
+                    ToastHelper.SendToast("Need camera permission");
+                    return null;
+                }
 
                 await CrossMedia.Current.Initialize();
 
@@ -319,7 +320,8 @@ namespace BelreNo.Pages.LoanPages
                         var path = picture.Path.Replace(fileName, file);
                         using (var stream = new MemoryStream())
                         {
-                            picture.GetStreamWithImageRotatedForExternalStorage().CopyTo(stream);
+                            using (var rotated = picture.GetStreamWithImageRotatedForExternalStorage())
+                                rotated.CopyTo(stream);
                             var bytearrayresult = App.ImageHelper.ResizeImageAndroid(stream.ToArray(), 256f, 256f,
                                 true);
                             File.WriteAllBytes(path, bytearrayresult);
@@ -337,7 +339,8 @@ namespace BelreNo.Pages.LoanPages
                         var path = picture.Path.Replace(fileName, file);
                         using (var stream = new MemoryStream())
                         {
-                            picture.GetStreamWithImageRotatedForExternalStorage().CopyTo(stream);
+                            using (var rotated = picture.GetStreamWithImageRotatedForExternalStorage())
+                                rotated.CopyTo(stream);
                             var bytearrayresult = App.ImageHelper.ResizeImageAndroid(stream.ToArray(), 4096f, 4096f,
                                 true);
                             File.WriteAllBytes(path, bytearrayresult);
