@@ -50,7 +50,7 @@ namespace BelreNo.Pages.LoanPages
         protected override bool OnBackButtonPressed()
         {
             Navigation.PopToRootAsync();
-            return false;
+            return true;
         }
 
     }
