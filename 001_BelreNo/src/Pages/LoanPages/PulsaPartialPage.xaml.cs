@@ -62,6 +62,7 @@ namespace BelreNo.Pages.LoanPages
                         JustInitListData(LoanInfo.OfferId, LoanInfo.Offers);
                     }
                 }
+                UpdateLayout?.Invoke();
             }
             catch (Exception ex)
             {
