@@ -6,6 +6,7 @@
  * cancelling returns without using them.
  */
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
@@ -70,7 +71,7 @@ namespace BelreNo.Pages.LoanPages
                 {
                     // A data package shows its value text as given for the nominal, and a single
                     // repayment amount instead of balance plus fee.
-                    DetailPengembalian = String.Format("Rp {0:n0},-", totalAmount);
+                    DetailPengembalian = String.Format("Rp {0:n0},-", ParseAmount(totalAmount));
                     IsShowEnglish = false;
                     IsShowBahasa = false;
                     IsShowEnglishData = true;
@@ -92,7 +93,7 @@ namespace BelreNo.Pages.LoanPages
                 }
                 else
                 {
-                    DetailPengembalian = String.Format("Rp {0:n0},-", totalAmount);
+                    DetailPengembalian = String.Format("Rp {0:n0},-", ParseAmount(totalAmount));
                     IsShowEnglish = false;
                     IsShowBahasa = false;
                     IsShowEnglishData = false;
@@ -106,6 +107,12 @@ namespace BelreNo.Pages.LoanPages
             BindingContext = this;
             // Ends the loading state of the ActivityLayout around the content.
             activityLayout.LoadingFinish();
+        }
+
+        private static object ParseAmount(string amount)
+        {
+            decimal value;
+            return decimal.TryParse(amount, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? (object)value : amount;
         }
 
         private void BtnCancel_OnClicked(object sender, EventArgs e)
