@@ -60,6 +60,7 @@ namespace BelreNo.Pages.MenuPage
                 };
                 float widthMsg = textPaint.MeasureText(TextResources.NoData);
                 canvas.DrawText(TextResources.NoData, (info.Width / 2) - (widthMsg / 2), (info.Height / 2) - 5, textPaint);
+                textPaint.Dispose();
             }
         }
 
@@ -86,6 +87,7 @@ namespace BelreNo.Pages.MenuPage
                 };
                 float widthMsg = textPaint.MeasureText(data.MonthNm);
                 canvas.DrawText(data.MonthNm, pointXY - (widthMsg / 2), pointYFrom + 40, textPaint);
+                textPaint.Dispose();
 
                 if (listDrawPoint.Count != viewModel.ListUsage.Count)
                 {
@@ -93,6 +95,7 @@ namespace BelreNo.Pages.MenuPage
                 }
                 pointXY += pointX;
             }
+            paint.Dispose();
         }
 
         void DrawPointGraph(SKCanvas canvas, SKImageInfo info)
@@ -155,7 +158,12 @@ namespace BelreNo.Pages.MenuPage
                 };
                 float widthMsg = textPaint.MeasureText(widthTxt);
                 canvas.DrawText(widthTxt, listDrawPoint[i].X - (widthMsg / 2), listDrawPoint[i].Y - 25, textPaint);
+                textPaint.Dispose();
             }
+
+            skPath.Dispose();
+            paintCircle.Dispose();
+            paintLine.Dispose();
         }
 
         async Task AnimationLoop()
