@@ -125,6 +125,9 @@ namespace BelreNo.Pages.MenuPage {
                     canvas.DrawText(text, listDrawPoint[i].X - (length / 2), listDrawPoint[i].Y - 25, paintText);
                 }
             }
+            path.Dispose();
+            usePaint.Dispose();
+            blurPaint.Dispose();
         }
 
         async Task AnimationLoop () {
