@@ -14,6 +14,7 @@ namespace BelreNo.Pages.MenuPage
     public partial class FrontlinerWelcomePage : NewBasePage
     {
         private readonly bool _isFromSubmit;
+        private bool _isClosed;
 
         public FrontlinerWelcomePage(bool isFromSubmit = false) : base(ProductCategoryEnum.Home)
         {
@@ -26,8 +27,9 @@ namespace BelreNo.Pages.MenuPage
             base.OnAppearing();
             // The wait runs on every appearance; only the flag decides whether a pop follows.
             await System.Threading.Tasks.Task.Delay(2000);
-            if (_isFromSubmit)
+            if (_isFromSubmit && !_isClosed)
             {
+                _isClosed = true;
                 NavigationService.PopPage();
             }
         }
@@ -37,8 +39,9 @@ namespace BelreNo.Pages.MenuPage
         /// </summary>
         void ImageTapped(object sender, EventArgs e)
         {
-            if (_isFromSubmit)
+            if (_isFromSubmit && !_isClosed)
             {
+                _isClosed = true;
                 NavigationService.PopPage();
             }
         }
