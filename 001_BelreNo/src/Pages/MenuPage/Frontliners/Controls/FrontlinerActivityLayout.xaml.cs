@@ -14,7 +14,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners.Controls
 	public partial class FrontlinerActivityLayout : ContentView
 	{
 		#region BindableProperty
-		public static readonly BindableProperty MainViewProperty = BindableProperty.Create(nameof(FrontlinerActivityLayout),
+		public static readonly BindableProperty MainViewProperty = BindableProperty.Create(nameof(MainView),
 																							typeof(View),
 																							typeof(FrontlinerActivityLayout),
 																							propertyChanged: (bindable, oldValue, newValue) =>
