@@ -148,6 +148,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners
                                     ToastHelper.SendToast(TextResources.ImageUploadError);
                                 }
 
+                                stream.Dispose();
                                 return new MemoryStream(Convert.FromBase64String(viewModel.Base64Image));                              
                             });
                             imageLoadingIndicator.IsVisible = false;
@@ -155,6 +156,8 @@ namespace BelreNo.Pages.MenuPage.Frontliners
                         catch (Exception ex)
                         {
                             ex.Console();
+                            imageLoadingIndicator.IsVisible = false;
+                            ToastHelper.SendToast(TextResources.ImageUploadError);
                         }
                     }
                     else if (result.Equals(actionOptionSelectFromGalery))
@@ -200,6 +203,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners
                                 ToastHelper.SendToast(TextResources.ImageUploadError);
                             }
 
+                            stream.Dispose();
                             return new MemoryStream(Convert.FromBase64String(viewModel.Base64Image));
                         });
 
@@ -218,6 +222,8 @@ namespace BelreNo.Pages.MenuPage.Frontliners
             catch (Exception ex)
             {
                 ex.Console();
+                imageLoadingIndicator.IsVisible = false;
+                ToastHelper.SendToast(TextResources.ImageUploadError);
             }
         }
         #endregion Events
