@@ -150,6 +150,8 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
 
         internal async void SearchBookingMsisdn()
         {
+            try
+            {
             page = 1;
             CanLoadMore = false;
             ShowEmptyMessage = false;
@@ -175,6 +177,12 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
             else
             {
                 ShowEmptyMessage = true;
+            }
+            }
+            catch (Exception e)
+            {
+                MessageHelper.Console(e);
+                ToastHelper.SendToast(TextResources.SorryTryAgain);
             }
         }
 
