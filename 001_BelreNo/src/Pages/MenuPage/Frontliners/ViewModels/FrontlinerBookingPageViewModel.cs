@@ -121,7 +121,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
                         PhoneNumbers.RemoveAt(i);
                 }
 
-                if (PhoneNumbers?.Any(x => x.IsNotPass) != true)
+                if (PhoneNumbers?.All(x => x.IsNotPass) != true)
                     return;
                 
                 StartLoading();
