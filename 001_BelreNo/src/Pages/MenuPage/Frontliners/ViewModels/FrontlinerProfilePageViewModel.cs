@@ -226,6 +226,10 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
                             }
                         });
                     }
+                    else
+                    {
+                        ShowMessage(TextResources.SomethingErrorWithOurServerPleaseTryAgainByTappingOnTheScreen , () => RequestDataToServer());
+                    }
                 }
                 else
                 {
