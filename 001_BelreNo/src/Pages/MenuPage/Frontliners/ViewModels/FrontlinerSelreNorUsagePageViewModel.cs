@@ -73,6 +73,10 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
                             TotalPulsaUsage = string.Format(new CultureInfo("en-US") , "{0:N0}" , totalValue);
                         }
                     }
+                    else
+                    {
+                        ToastHelper.SendToast(TextResources.SorryTryAgain);
+                    }
                 }
                 else
                 {
@@ -82,6 +86,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
             catch(Exception e)
             {
                 MessageHelper.Console(e , false);
+                ToastHelper.SendToast(TextResources.SorryTryAgain);
             }
             finally
             {
