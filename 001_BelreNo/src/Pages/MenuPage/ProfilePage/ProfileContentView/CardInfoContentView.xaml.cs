@@ -32,7 +32,7 @@ namespace BelreNo.Pages.MenuPage.ProfilePage.ProfileContentView
             {
                 if (App.Identity != null)
                 {
-                    MainBalanceMenu.Value = App.Identity?.Profile.Balance;
+                    MainBalanceMenu.Value = App.Identity.Profile?.Balance;
                     ValidityMenu.Value = App.Identity.Profile?.Validity;
                     simName.Value = App.Identity.Profile?.CallPlan;
                     switch (StringHelpers.CheckNullOrNot(App.Identity?.SubscriberType).ToLower())
@@ -56,7 +56,7 @@ namespace BelreNo.Pages.MenuPage.ProfilePage.ProfileContentView
                             }
                     }
 
-                    if (App.Identity.Profile.Segmentation != null && !App.Identity.Profile.Segmentation.Title.Equals("-"))
+                    if (App.Identity.Profile?.Segmentation != null && !App.Identity.Profile.Segmentation.Title.Equals("-"))
                     {
                         SubscriberCategoryMenu.IsVisible = true;
                         SubscriberCategoryMenu.Value = App.Identity.Profile?.Segmentation?.Title;
@@ -67,17 +67,20 @@ namespace BelreNo.Pages.MenuPage.ProfilePage.ProfileContentView
 
                 }
                 // Check null api
-                if(App.Identity!=null)
+                if(App.Identity?.Profile!=null)
                 {
-                    if (App.Identity.Profile.BalanceOnAndOffNet == null || App.Identity.Profile.Balance == null)
+                    if (App.Identity.Profile.BalanceOnAndOffNet == null)
                     {
                         App.Identity.Profile.BalanceOnAndOffNet = "0";
+                    }
+                    if (App.Identity.Profile.Balance == null)
+                    {
                         App.Identity.Profile.Balance = "0";
                     }
                 }
                 Details = new List<DetailModel>{
                     new DetailModel(TextResources.MainBalance1, App.Identity?.Profile?.Balance),
-                    new DetailModel(TextResources.promotionalbalancetext,App.Identity?.Profile.BalanceOnAndOffNet),
+                    new DetailModel(TextResources.promotionalbalancetext,App.Identity?.Profile?.BalanceOnAndOffNet),
                 };
                 if (App.Identity?.SubscriberType?.ToLower() == "prepaid" && Details.Count == 2&&Details[1].DetailTitle== TextResources.promotionalbalancetext)
                 {
