@@ -21,7 +21,7 @@ namespace BelreNo.Pages.MenuPage.ProfilePage.ProfileContentView
             set
             {
                 _listUserPackage = value;
-                OnPropertyChanged("_listUserPackage");
+                OnPropertyChanged(nameof(ListUserPackage));
             }
         }
 
