@@ -177,7 +177,7 @@ namespace BelreNo.Pages.Payments
                 if (await IsMsisdnActive(product.ProductId))
                 {
                     string purchaseLink = Constant.PAYMENT_GATEWAY_URL + "/product?" +
-                                   "PRODUCTNAME=" + product.ProductName +
+                                   "PRODUCTNAME=" + Uri.EscapeDataString(product.ProductName ?? string.Empty) +
                                    "&AMOUNT=" + selectedVendorPrice.Price.ToUpper().Replace("IDR", "").Replace("RP", "").Replace(".", "").Replace(" ", "") + ".00" +
                                    "&TRANSIDMERCHANT=" + Guid.NewGuid() +
                                    "&NAME=you" +
@@ -185,10 +185,10 @@ namespace BelreNo.Pages.Payments
                                    "&MSISDN=" + App.Identity.Msisdn +
                                    "&PRODUCTID=" + product.ProductId +
                                    "&VENDORID=" + selectedVendor.VendorId +
-                                   "&SERVICEPLAN=" + selectedVendorPrice.PlanName +
+                                   "&SERVICEPLAN=" + Uri.EscapeDataString(selectedVendorPrice.PlanName ?? string.Empty) +
                                    "&PAYMENTMETHODCODE=" + selectedPayment.MethodCode +
-                                   "&SUBCATEGORY=" + product.SubCategoryName +
-                                   "&CATEGORY=" + product.CategoryName +
+                                   "&SUBCATEGORY=" + Uri.EscapeDataString(product.SubCategoryName ?? string.Empty) +
+                                   "&CATEGORY=" + Uri.EscapeDataString(product.CategoryName ?? string.Empty) +
                                    "&DEVICE=" + App.DeviceInfo.Model +
                                    "&UTM=" + product.Utm?.Utm +
                                    "&UTMSOURCE=" + product.Utm?.UtmSource +
@@ -434,6 +434,7 @@ namespace BelreNo.Pages.Payments
             catch (TaskCanceledException tcEx)
             {
                 MessageHelper.Console(tcEx);
+                UpdateIsBusy(false);
             }
             catch (AggregateException aex)
             {
