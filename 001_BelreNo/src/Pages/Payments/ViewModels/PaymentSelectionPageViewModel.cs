@@ -141,7 +141,7 @@ namespace BelreNo.Pages.Payments.ViewModels
             EwalletPaymentTheme = unselectedPaymentTheme;
 
             var ewallet = new List<ProductPayment>();
-            foreach (var p in product.PaymentList)
+            foreach (var p in product.PaymentList ?? Enumerable.Empty<ProductPayment>())
             {
                 if (p.MethodCode.Equals("15") ||
                     p.MethodCode.Equals("16") ||
@@ -167,7 +167,7 @@ namespace BelreNo.Pages.Payments.ViewModels
             BankTransferTheme = unselectedPaymentTheme;
 
             var bankTransfer = new List<ProductPayment>();
-            foreach (var p in product.PaymentList)
+            foreach (var p in product.PaymentList ?? Enumerable.Empty<ProductPayment>())
             {
                 if (p.MethodCode.Equals("20") ||
                     p.MethodCode.Equals("21") ||
@@ -187,7 +187,7 @@ namespace BelreNo.Pages.Payments.ViewModels
             InternetBankingPaymentTheme = unselectedPaymentTheme;
 
             var internetBanking = new List<ProductPayment>();
-            foreach (var p in product.PaymentList)
+            foreach (var p in product.PaymentList ?? Enumerable.Empty<ProductPayment>())
             {
                 if (p.MethodCode.Equals("03") ||
                     p.MethodCode.Equals("04") ||
