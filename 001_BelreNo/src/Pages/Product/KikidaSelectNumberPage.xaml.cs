@@ -43,7 +43,15 @@ namespace BelreNo.Pages.Product
                         if (contact == null)
                             return;
 
-                        phoneNumber.Text = contact.Phones.FirstOrDefault().PhoneNumber;
+                        var number = contact.Phones?.FirstOrDefault()?.PhoneNumber;
+
+                        if (string.IsNullOrEmpty(number))
+                        {
+                            ToastHelper.SendToast(TextResources.NumberNotValid);
+                            return;
+                        }
+
+                        phoneNumber.Text = number;
                         buttonSelectDataPacket.IsEnabled = true;
                     }
                     catch { }
