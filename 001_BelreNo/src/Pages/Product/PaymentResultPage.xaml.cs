@@ -14,6 +14,8 @@ namespace BelreNo.Pages.Product
     public partial class PaymentResultPage : BaseContentPage
     {
         private bool isVoucher;
+        private bool isAnimating;
+        private int animationRun;
         private PaymentResultViewModel ViewModel => BindingContext as PaymentResultViewModel;
 
         public PaymentResultPage(ProductInfoViewModel product)
@@ -46,34 +48,53 @@ namespace BelreNo.Pages.Product
         {
             base.OnAppearing();
             AnaltyticsService.TrackScreen("Payment Result", "PaymentResultPage");
+            if (!isAnimating)
+                StartAnimatation();
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            isAnimating = false;
+            animationRun++;
         }
 
         private async void StartAnimatation()
         {
+            isAnimating = true;
+            var run = ++animationRun;
             AnimatePulseOne();
             await Task.Delay(375);
+            if (run != animationRun)
+                return;
             AnimatePulseTwo();
         }
 
         private async void AnimatePulseOne()
         {
+            var run = animationRun;
             viewPulse1.ScaleTo(3, 750);
             viewPulse1.FadeTo(0, 750);
             await Task.Delay(1000);
             viewPulse1.Scale = 1;
             viewPulse1.Opacity = 1;
             await Task.Delay(500);
+            if (run != animationRun)
+                return;
             AnimatePulseOne();
         }
 
         private async void AnimatePulseTwo()
         {
+            var run = animationRun;
             viewPulse2.ScaleTo(3, 750);
             viewPulse2.FadeTo(0, 750);
             await Task.Delay(1000);
             viewPulse2.Scale = 1;
             viewPulse2.Opacity = 1;
             await Task.Delay(500);
+            if (run != animationRun)
+                return;
             AnimatePulseTwo();
         }
 
