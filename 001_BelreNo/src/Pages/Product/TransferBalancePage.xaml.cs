@@ -205,7 +205,7 @@ namespace BelreNo.Pages.Product
                         ViewModel.IsError = true;
                         ViewModel.NominalTextInfo = errorNotAllowedTexInfo;
                     }
-                    else if (nominalAmount > maxBalance)
+                    else if (nominalAmount >= maxBalance)
                     {
                         ViewModel.IsError = true;
                         ViewModel.NominalTextInfo = errorBalanceNotEnoughTexInfo;
