@@ -74,7 +74,8 @@ namespace BelreNo.Pages.Product.ViewModels
             }
             catch (Exception e)
             {
-                Logger.SendExecption(e, nameof(SubmitOtpConfirmation));
+                Logger.SendExecption(e, nameof(RequestOtp));
+                ErrorMessage = TextResources.UnableToConnectTryAgain;
             }
             finally
             {
