@@ -94,7 +94,10 @@ namespace BelreNo.Pages.Product.ViewModels
             }
             finally
             {
-                IsBusy = IsLoading = false;
+                if (page == 1)
+                    IsLoading = false;
+                else
+                    IsBusy = false;
             }
         }
 
@@ -146,7 +149,10 @@ namespace BelreNo.Pages.Product.ViewModels
             }
             finally
             {
-                IsBusy = IsLoading = false;
+                if (page == 1)
+                    IsLoading = false;
+                else
+                    IsBusy = false;
             }
         }
 
