@@ -127,7 +127,7 @@ namespace BelreNo.Pages.Product.ViewModels
                 {
                     Messenger.SendSnackBar(TextResources.UnableToConnectTryAgain, TextResources.TryAgain, () =>
                     {
-                        LoadProductsBySubcategoryId(subcategoryId, subcategoryName);
+                        LoadProductsBySubcategoryId(subcategoryId, subcategoryName, page);
                     });
                 }
             }
