@@ -57,7 +57,7 @@ namespace BelreNo.Pages.Product.ViewModels
                     if (result?.Any() == true)
                         Vouchers = result?.Select(x => new VoucherViewModel(x)).ToList();
                     else
-                        vouchers = new List<VoucherViewModel>();
+                        Vouchers = new List<VoucherViewModel>();
                 }
                 else
                 {
