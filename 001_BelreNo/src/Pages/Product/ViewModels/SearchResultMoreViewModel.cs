@@ -48,6 +48,8 @@ namespace BelreNo.Pages.Product.ViewModels
 
             IsLoading = true;
 
+            page = 0;
+            canLoadMore = true;
             Products = null;
             NoProductMessage = null;
 
