@@ -86,10 +86,10 @@ namespace BelreNo.Pages.Product.ViewModels
                     else
                     {
                         var recommendationResult = await ProductSearchService.GetProductRecommendation();
-                        if (recommendationResult.Data?.Any() == true)
+                        NoProductMessage = string.Format(TextResources.UnfortunatelyNoSearchResultsWereFound, SearchText);
+                        if (recommendationResult?.Data?.Any() == true)
                         {
                             RecommendationProducts = recommendationResult.Data.Select(x => new ProductInfoViewModel(x)).ToList();
-                            NoProductMessage = string.Format(TextResources.UnfortunatelyNoSearchResultsWereFound, SearchText);
                         }
                     }
                 }
