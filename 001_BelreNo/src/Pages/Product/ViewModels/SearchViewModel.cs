@@ -143,8 +143,11 @@ namespace BelreNo.Pages.Product.ViewModels
 
         private void OnSearchDelayElapsed(object sender, ElapsedEventArgs e)
         {
-            LookForAutoComplete(SearchText);
-            LookCategories(SearchText);
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
+            {
+                LookForAutoComplete(SearchText);
+                LookCategories(SearchText);
+            });
         }
 
         private async void LookCategories(string text)
