@@ -94,9 +94,8 @@ namespace BelreNo.Pages.Product.ViewModels
 
             Utils.NavigationService.PushPopup(new TermAndConditionPopup(infoWording.Title, infoWording.Description, () =>
             {
-                if (AppPreferences.IsTermAndConditionTermAndConditionTransferPulsaAgreed())
-                    return;
-                AppPreferences.SetTermAndConditionTransferPulsaAnsweer(true);
+                if (!AppPreferences.IsTermAndConditionTermAndConditionTransferPulsaAgreed())
+                    AppPreferences.SetTermAndConditionTransferPulsaAnsweer(true);
                 Utils.NavigationService.PopPopup();
             }, () => {
                 if (AppPreferences.IsTermAndConditionTermAndConditionTransferPulsaAgreed())
