@@ -39,6 +39,11 @@ namespace BelreNo.Pages.Product.Views
         /// </summary>
         private readonly Grid gridItemContainer;
 
+        /// <summary>
+        /// The tab currently shown as active; -1 when none is.
+        /// </summary>
+        private int shownIndex = -1;
+
         public event EventHandler<SelectedPositionChangedEventArgs> PositionChanged;
 
         public ObservableCollection<ProductTabViewItem> TabItems { get; set; }
@@ -72,6 +77,20 @@ namespace BelreNo.Pages.Product.Views
 
         private void OnTabItemsCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                foreach (var child in gridItemContainer.Children)
+                {
+                    if (child is ProductTabViewItem tab)
+                    {
+                        tab.OnItemClicked -= ItemOnItemClicked;
+                    }
+                }
+
+                gridItemContainer.Children.Clear();
+                SelectedIndex = shownIndex = -1;
+            }
+
             if (e.OldItems != null)
             {
                 foreach (ProductTabViewItem item in e.OldItems)
@@ -91,10 +110,9 @@ namespace BelreNo.Pages.Product.Views
                 }
             }
 
-            // The default argument selects the first tab. On the first add, SelectedIndex is -1,
-            // so tab 0 is activated and SelectedIndex becomes 0. Later changes return at the
-            // equality check.
-            SetPosition();
+            // On the first add, SelectedIndex is -1, so tab 0 is activated and SelectedIndex
+            // becomes 0. Later changes keep the selected index and return at the equality check.
+            SetPosition(SelectedIndex < 0 ? 0 : SelectedIndex);
         }
 
         private void ItemOnItemClicked(object sender, TappedEventArgs e)
@@ -107,14 +125,14 @@ namespace BelreNo.Pages.Product.Views
         internal void SetPosition (int selectedPosition = 0)
         {
 
-            if (gridItemContainer.Children == null)
+            if (gridItemContainer.Children == null || selectedPosition < 0 || selectedPosition >= gridItemContainer.Children.Count)
             {
                 return;
             }
 
             // This check also ends re-entry: assigning SelectedIndex below fires the property
-            // callback, which calls here again with the same value.
-            if (SelectedIndex == selectedPosition)
+            // callback, which calls here again with the index already shown.
+            if (shownIndex == selectedPosition)
             {
                 return;
             }
@@ -126,11 +144,12 @@ namespace BelreNo.Pages.Product.Views
 
 
             // The range check skips -1 and any index past the current children.
-            if (SelectedIndex > -1 && SelectedIndex < gridItemContainer.Children.Count)
+            if (shownIndex > -1 && shownIndex < gridItemContainer.Children.Count)
             {
-                (gridItemContainer.Children[SelectedIndex] as ProductTabViewItem)?.SetInactive();
+                (gridItemContainer.Children[shownIndex] as ProductTabViewItem)?.SetInactive();
             }
 
+            shownIndex = selectedPosition;
             SelectedIndex = selectedPosition;
 
             PositionChanged?.Invoke(this, new SelectedPositionChangedEventArgs(SelectedIndex));
