@@ -116,6 +116,17 @@ namespace BelreNo.Pages.Product.Views
         /// </summary>
         private void OnTabItemsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                // collection is cleared
+                foreach (var child in layoutStripContainer.Children)
+                {
+                    if (child is SubcategoryTabViewItem tab) tab.OnItemClicked -= ItemOnItemClicked;
+                }
+                layoutStripContainer.Children.Clear();
+                SelectedIndex = currentIndex = -1;
+            }
+
             if (e.OldItems != null)
             {
                 // items are removed
@@ -174,14 +185,14 @@ namespace BelreNo.Pages.Product.Views
             ScrollToAsync(layoutStripContainer.Children[selectedPosition] as VisualElement, ScrollToPosition.MakeVisible, true);
             
             //set current tab selected index
-            if (SelectedIndex > -1 && SelectedIndex < layoutStripContainer.Children.Count)
+            if (currentIndex > -1 && currentIndex < layoutStripContainer.Children.Count)
             {
                 // set last Selected Index tab to inactive
-                (layoutStripContainer.Children[SelectedIndex] as SubcategoryTabViewItem)?.SetInactive();
+                (layoutStripContainer.Children[currentIndex] as SubcategoryTabViewItem)?.SetInactive();
             }
             // The chained assignment sets currentIndex first and then SelectedIndex. For example,
             // choosing tab 2 sets currentIndex to 2, then the SelectedIndex callback calls
-            // SetPosition(2), which returns at the same-index check. SelectedIndex was read just
+            // SetPosition(2), which returns at the same-index check. currentIndex was read just
             // above while it still held the previous tab.
             SelectedIndex = currentIndex = selectedPosition;
             // The event sender is the selected tab view itself, and the event arguments carry its
