@@ -143,10 +143,9 @@ namespace BelreNo.Pages
                                 return;
                             }
 
-                            PickPhotoImage.Source = ImageSource.FromStream(() =>
+                            byte[] resizedImageSource;
+                            using (var stream = file.GetStream())
                             {
-                                var stream = file.GetStream();
-                                file.Dispose();
                                 byte[] ByteImage;
                                 using (var memoryStream = new System.IO.MemoryStream())
                                 {
@@ -154,13 +153,14 @@ namespace BelreNo.Pages
                                     ByteImage = memoryStream.ToArray();
                                 }
 
-                                var resizedImageSource = DependencyService.Get<IImageResize>().ResizeImageAndroid(ByteImage, 180, 180);
+                                resizedImageSource = DependencyService.Get<IImageResize>().ResizeImageAndroid(ByteImage, 180, 180);
                                 stream.Read(resizedImageSource, 0, resizedImageSource.Length);
-                                base64Image = Convert.ToBase64String(resizedImageSource);
-                                actionTitle = TextResources.EditPhoto;
+                            }
+                            file.Dispose();
+                            base64Image = Convert.ToBase64String(resizedImageSource);
+                            actionTitle = TextResources.EditPhoto;
 
-                                return new System.IO.MemoryStream(Convert.FromBase64String(base64Image));
-                            });
+                            PickPhotoImage.Source = ImageSource.FromStream(() => new System.IO.MemoryStream(resizedImageSource));
 
                             SetPopupConfirmation();
 
@@ -170,6 +170,8 @@ namespace BelreNo.Pages
                         catch (Exception ex)
                         {
                             DebugHelper.WriteLine(ex.Message);
+                            imageLoadingIndicator.IsVisible = false;
+                            ToastHelper.SendToast(TextResources.RequrestFailed);
                         }
                     }
                     else if (action.Equals(actionOptionSelectFromGalery))
@@ -189,24 +191,23 @@ namespace BelreNo.Pages
                             return;
                         }
 
-                        PickPhotoImage.Source = ImageSource.FromStream(() =>
+                        byte[] resizedImageSource;
+                        using (var stream = file.GetStream())
                         {
-                            var stream = file.GetStream();
-                            file.Dispose();
                             byte[] ByteImage;
                             using (var memoryStream = new System.IO.MemoryStream())
                             {
                                 stream.CopyTo(memoryStream);
                                 ByteImage = memoryStream.ToArray();
                             }
-                            var resizedImageSource = DependencyService.Get<IImageResize>().ResizeImageAndroid(ByteImage, 180, 180);
+                            resizedImageSource = DependencyService.Get<IImageResize>().ResizeImageAndroid(ByteImage, 180, 180);
                             stream.Read(resizedImageSource, 0, resizedImageSource.Length);
-                            base64Image = Convert.ToBase64String(resizedImageSource);
-                            actionTitle = TextResources.EditPhoto;
+                        }
+                        file.Dispose();
+                        base64Image = Convert.ToBase64String(resizedImageSource);
+                        actionTitle = TextResources.EditPhoto;
 
-
-                            return new System.IO.MemoryStream(Convert.FromBase64String(base64Image));
-                        });
+                        PickPhotoImage.Source = ImageSource.FromStream(() => new System.IO.MemoryStream(resizedImageSource));
 
                         SetPopupConfirmation();
 
@@ -233,6 +234,8 @@ namespace BelreNo.Pages
             catch (Exception ex)
             {
                 DebugHelper.ShowConsole(ex.Message);
+                imageLoadingIndicator.IsVisible = false;
+                ToastHelper.SendToast(TextResources.RequrestFailed);
             }
         }
 
@@ -244,6 +247,7 @@ namespace BelreNo.Pages
 
             if (_isEdit)
             {
+                _isEdit = false;
                 OnTappedPickImage(null, null);
             }
 
