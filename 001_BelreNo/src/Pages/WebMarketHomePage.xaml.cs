@@ -110,6 +110,7 @@ namespace BelreNo.Pages
                 {
                     App.ExecuteDeepLink(new Uri(e.Url));
                     e.Cancel = true;
+                    return;
                 }
                 if (!e.Url.Contains("http://")
                          && !e.Url.Contains("https://"))
@@ -179,7 +180,7 @@ namespace BelreNo.Pages
                 if (!StringHelpers.IsEmpty(UrlAddress) && !StringHelpers.IsEmpty(path))
                 {
                     var uri = new Uri(UrlAddress);
-                    var ssokey = uri.Query?.Remove(0, 1);
+                    var ssokey = string.IsNullOrEmpty(uri.Query) ? string.Empty : uri.Query.Remove(0, 1);
                     var PathPage = path.Replace("{ssokey}", ssokey);
                     UrlAddress = uri.Scheme + "://" + uri.Host + PathPage;
                 }
@@ -206,6 +207,8 @@ namespace BelreNo.Pages
             }
             catch (Exception e)
             {
+                _onProgress = false;
+                MessageHelper.Console(e);
             } 
         }
         public void BackToHome()
