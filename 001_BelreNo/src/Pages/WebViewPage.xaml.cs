@@ -13,6 +13,8 @@ namespace BelreNo.Pages
         public WebViewPage(string url, string title = null)
         {
             InitializeComponent();
+            if (title != null)
+                Title = title;
             webView.Source = url;
         }
 
