@@ -24,7 +24,7 @@ namespace BelreNo
             PaymentMethodLabel.Text = paymentDetail.PaymentMethod.MethodName;
             var userType = paymentDetail.HybridInvoice != null ? "hybrid" : "postpaid";
 
-            var paymentUrl = $"{Constant.PAYMENT_GATEWAY_URL}/{userType}?AMOUNT={(int)paymentDetail.TotalBill}.00&AMOUNTPAID={(int)paymentDetail.Amount}.00&PAYMENTMETHODCODE={paymentDetail.PaymentMethod.MethodCode}&NAME={"you"}&EMAIL={(userType == "hybrid" ? App.Identity.Profile.EmailHybrid : App.Identity.Profile.Email)}&MSISDN={App.Identity.Msisdn}&SECRET_KEY={App.Identity.SecretKey}&SUBSCRIBERTYPE={App.Identity.SubscriberType}&ACCOUNTNUMBER={bill.AccountNumber ?? "-"}";
+            var paymentUrl = $"{Constant.PAYMENT_GATEWAY_URL}/{userType}?AMOUNT={(int)paymentDetail.TotalBill}.00&AMOUNTPAID={(int)paymentDetail.Amount}.00&PAYMENTMETHODCODE={paymentDetail.PaymentMethod.MethodCode}&NAME={"you"}&EMAIL={Uri.EscapeDataString((userType == "hybrid" ? App.Identity.Profile.EmailHybrid : App.Identity.Profile.Email) ?? "")}&MSISDN={App.Identity.Msisdn}&SECRET_KEY={App.Identity.SecretKey}&SUBSCRIBERTYPE={App.Identity.SubscriberType}&ACCOUNTNUMBER={Uri.EscapeDataString(bill.AccountNumber ?? "-")}";
 
             BuyButton.Clicked += async (sender, e) =>
             {
