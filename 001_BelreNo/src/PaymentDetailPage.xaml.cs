@@ -58,7 +58,8 @@ namespace BelreNo
             base.OnAppearing();
             Title = TextResources.Payment;
             GoogleAnalyticService.TrackPage(this);
-            LoadData();
+            if (MethodList.Count == 0)
+                LoadData();
         }
 
         async void LoadData()
@@ -106,6 +107,10 @@ namespace BelreNo
             if (inputAmount >= 15000 && inputAmount <= Convert.ToDecimal(MaxPaymentValue.Text))
             {
                 PaymentMethodResponse selectedMethod = (PaymentMethodPicker.SelectedItem as PaymentMethodResponse);
+                if (selectedMethod == null)
+                {
+                    return;
+                }
                 _paymentDetail.PackageName = "Postpaid Payment";
                 _paymentDetail.Amount = inputAmount;
                 _paymentDetail.PaymentMethod = MethodList.Where(x => x.MethodCode == selectedMethod.MethodCode).FirstOrDefault();
