@@ -21,6 +21,23 @@ namespace BelreNo
         [JsonIgnore]
         public Stream IOSData { get; set; }
 
+        private byte[] iosBytes;
+        private Stream iosBytesSource;
+
+        private byte[] GetIOSBytes()
+        {
+            if (iosBytesSource != IOSData)
+            {
+                using (var copy = new MemoryStream())
+                {
+                    IOSData.CopyTo(copy);
+                    iosBytes = copy.ToArray();
+                }
+                iosBytesSource = IOSData;
+            }
+            return iosBytes;
+        }
+
         public ImageSource  Thumbnail
         {
             get
@@ -52,7 +69,8 @@ namespace BelreNo
                     {
                         try
                         {
-                            var imageSource = ImageSource.FromStream(() => IOSData);
+                            var bytes = GetIOSBytes();
+                            var imageSource = ImageSource.FromStream(() => new MemoryStream(bytes));
                             return imageSource;
                         }
                         catch (Exception ex)
