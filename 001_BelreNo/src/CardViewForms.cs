@@ -31,6 +31,8 @@ namespace BelreNo
                     IsRFU = IsRFU
                 };
             }
+            else if (Parent == null)
+                Content = null;
         }
 
         public void LoadMore()

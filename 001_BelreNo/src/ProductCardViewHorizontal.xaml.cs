@@ -19,6 +19,8 @@ namespace BelreNo
         private double currentX = 0.0;
         private int currentIndex = 0;
         private double currentScrollX = 0;
+        private Func<bool> bannerTick;
+        private bool bannerTimerRunning;
         public ProductCardViewHorizontal(ObservableCollection<ProductViewModel> vM, bool isFromHome, bool isBanner = false)
         {
             InitializeComponent();
@@ -32,8 +34,13 @@ namespace BelreNo
             }
             if (isBanner && productList.Count > 0)
             {
-                Device.StartTimer(new TimeSpan(0, 0, 7), () =>
+                bannerTick = () =>
                 {
+                    if (Parent == null)
+                    {
+                        bannerTimerRunning = false;
+                        return false;
+                    }
                     try
                     {
                         if (currentIndex < productList.Count - 1)
@@ -51,7 +58,19 @@ namespace BelreNo
                         return true;
                     }
 
-                });
+                };
+                bannerTimerRunning = true;
+                Device.StartTimer(new TimeSpan(0, 0, 7), bannerTick);
+            }
+        }
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent != null && bannerTick != null && !bannerTimerRunning)
+            {
+                bannerTimerRunning = true;
+                Device.StartTimer(new TimeSpan(0, 0, 7), bannerTick);
             }
         }
 
@@ -128,7 +147,7 @@ namespace BelreNo
             }
             catch (Exception e)
             {
-
+                DebugHelper.WriteLine("LoadMore ===> " + e.ToString());
             }
 
 
