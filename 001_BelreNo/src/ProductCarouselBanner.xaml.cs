@@ -88,6 +88,7 @@ namespace BelreNo
             }
         }
         int multiplier = 1;
+        static readonly HttpClient httpClient = new HttpClient();
         public ProductCarouselBanner()
         {
             InitializeComponent();
@@ -156,7 +157,7 @@ namespace BelreNo
                                         if (StringHelpers.IsEmpty(data.Product.Youtube.Html))
                                         {
                                             var url = $"https://www.youtube.com/oembed?url={data.Product.Metadata.VID_BANNER}&amp;showinfo=0&format=json&fs=1";
-                                            HttpResponseMessage response = await new HttpClient().GetAsync(url);
+                                            using (HttpResponseMessage response = await httpClient.GetAsync(url))
                                             if (response.IsSuccessStatusCode)
                                             {
                                                 var body = await response.Content.ReadAsStringAsync();
@@ -248,9 +249,9 @@ namespace BelreNo
                         try
                         {
                             if (SPCarouselView.Position < 0) SPCarouselView.Position = 0;
-                            if (ItemsSource?.Count > 0)
+                            if (SuccessItemsSource?.Count > 0)
                             {
-                                ProductViewModel data = ItemsSource[SPCarouselView.Position];
+                                ProductViewModel data = SuccessItemsSource[SPCarouselView.Position];
                                 Selected = data;
                                 BANNER_PICTURE_PLAY.IsVisible = data.HasVideo;
                             }
@@ -272,9 +273,9 @@ namespace BelreNo
                                 GoogleAnalyticService.TrackEvent(this, "Product", "tap right icon", Category.ToString());
                    if (SPCarouselView.ItemsSource != null)
                    {
-                       if (ItemsSource.Count > 1)
+                       if (SuccessItemsSource.Count > 1)
                        {
-                           if (SPCarouselView.Position + 1 <= ItemsSource.Count - 1)
+                           if (SPCarouselView.Position + 1 <= SuccessItemsSource.Count - 1)
                            {
 
                                SPCarouselView.Position += 1;
@@ -307,7 +308,7 @@ namespace BelreNo
                                 GoogleAnalyticService.TrackEvent(this, "Product", "tap right icon", Category.ToString());
                         if (SPCarouselView.ItemsSource != null)
                         {
-                            if (ItemsSource.Count > 1)
+                            if (SuccessItemsSource.Count > 1)
                             {
                                 if (SPCarouselView.Position - 1 >= 0)
                                 {
@@ -315,7 +316,7 @@ namespace BelreNo
                                 }
                                 else
                                 {
-                                    SPCarouselView.Position = ItemsSource.Count - 1;
+                                    SPCarouselView.Position = SuccessItemsSource.Count - 1;
                                 }
                             }
                             else
@@ -344,7 +345,7 @@ namespace BelreNo
                             if (App.Connectivity.IsConnected)
                             {
 
-                                ProductViewModel data = ItemsSource[SPCarouselView.Position];
+                                ProductViewModel data = SuccessItemsSource[SPCarouselView.Position];
                                 if (data.HasVideo)
                                 {
                                     if (data.IsYoutube)
@@ -353,15 +354,15 @@ namespace BelreNo
                                         {
 
                                             var url = $"https://www.youtube.com/oembed?url={data.Product.Metadata.VID_BANNER}&amp;showinfo=0&format=json";
-                                            HttpResponseMessage response = await new HttpClient().GetAsync(url);
+                                            using (HttpResponseMessage response = await httpClient.GetAsync(url))
                                             if (response.IsSuccessStatusCode)
                                             {
                                                 BANNER_VIDEO.FullScreenAction = () => 
                                                                 {                                             
                                                                     Device.BeginInvokeOnMainThread(() =>
                                                                     {
-                                                                                            GoogleAnalyticService.TrackProductPerformance(ItemsSource[SPCarouselView.Position].Product.ProductName, "Video Viewed", App.Identity.Msisdn);
-                                                                        Navigation.PushPopupAsync(new FullScreenVideoPopup(ItemsSource[SPCarouselView.Position]));
+                                                                                            GoogleAnalyticService.TrackProductPerformance(SuccessItemsSource[SPCarouselView.Position].Product.ProductName, "Video Viewed", App.Identity.Msisdn);
+                                                                        Navigation.PushPopupAsync(new FullScreenVideoPopup(SuccessItemsSource[SPCarouselView.Position]));
                                                                         IsFullScreen = true;
                                                                     });
 
@@ -423,7 +424,7 @@ namespace BelreNo
                     IsPlayingVideo = false;
                     IsFullScreen = false;
 
-                    if (!disableAnimation)
+                    if (!disableAnimation && !IsAnimateRunning)
                     {
                         Animate();
                     }
@@ -537,10 +538,12 @@ namespace BelreNo
                         }
                     }
                 }
+                IsAnimateRunning = false;
             }
             catch (Exception ex)
             {
                 DebugHelper.WriteLine($"ProductCarouselBanner Animate() ===> {ex.Message}\n{ex.StackTrace}");
+                IsAnimateRunning = false;
             }
         }
         public async void Animate_old()
