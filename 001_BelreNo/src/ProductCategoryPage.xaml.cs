@@ -90,6 +90,7 @@ namespace BelreNo
                     activityLayout.LoadingStart();
 
                     productCategoryGrid.Children.Clear();
+                    productCategoryGrid.RowDefinitions.Clear();
 
                     if (_productCategory == ProductCategoryEnum.RecommendedForYou && _subCategoryID == -99)
                     {
@@ -249,11 +250,18 @@ namespace BelreNo
                             IsLoadingMore = false;
                         });
                     }
-                });
+                }, true);
             }
             catch (Exception ex)
             {
                 DebugHelper.WriteLine("ProductCategoryPage LoadMore() ===> " + ex.Message + "\n" + ex.StackTrace);
+
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    loadMoreLabel.IsVisible = true;
+                    loadMoreIndicator.IsVisible = false;
+                    IsLoadingMore = false;
+                });
             }
         }
 
