@@ -106,9 +106,9 @@ namespace BelreNo
 
                 Content = gridContent;
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
-
+                System.Diagnostics.Debug.WriteLine(ex);
             }
 
         }
