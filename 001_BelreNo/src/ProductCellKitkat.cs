@@ -119,8 +119,9 @@ namespace BelreNo
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
             }
             
         }
