@@ -177,7 +177,7 @@ namespace BelreNo
                 ProductResponse productResponse = await ProductService.ProductsPerCategory(productCategory, 1, (App.RenewUrl ? false : isOnAppearing));
                 if (productResponse != null)
                 {
-                    var batries = productResponse.BannerList?.Select(x => new ProductViewModel(x, productCategory)).ToList();
+                    var batries = productResponse.BannerList?.Select(x => new ProductViewModel(x, productCategory)).ToList() ?? new List<ProductViewModel>();
                     foreach (var banner in batries)
                     {
                         _bannerList.Add(banner);
@@ -189,7 +189,7 @@ namespace BelreNo
                     }
 
                     var cateProducts = productResponse.DetailList?.Where(x => x.ProductList.Any()).Select(x => new ProductContentPageViewModel(x, productCategory) { IsCard = x.IsCard.Value }).ToList();
-                    var productItems = cateProducts;
+                    var productItems = cateProducts ?? new List<ProductContentPageViewModel>();
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
@@ -355,7 +355,7 @@ namespace BelreNo
                     ProductResponse productResponse = await ProductService.ProductsPerCategory(productCategory, CurrentLoadPage, false);
                     if (productResponse != null)
                     {
-                        var cateProducts = productResponse.DetailList.Where(x => x.ProductList.Any()).Select(x => new ProductContentPageViewModel(x, productCategory) { IsCard = x.IsCard.Value }).ToList();
+                        var cateProducts = (productResponse.DetailList ?? new List<ProductCategory>()).Where(x => x.ProductList.Any()).Select(x => new ProductContentPageViewModel(x, productCategory) { IsCard = x.IsCard.Value }).ToList();
 
                         if (cateProducts.Any())
                         {
