@@ -31,7 +31,7 @@ namespace BelreNo
 
                         try
                         {
-                            var url = $"https://www.youtube.com/oembed?url={_viewModel.Product.Metadata.VID_BANNER}&format=json";
+                            var url = $"https://www.youtube.com/oembed?url={Uri.EscapeDataString(_viewModel.Product.Metadata.VID_BANNER ?? string.Empty)}&format=json";
                             var client = new HttpClient();
                             var response = await client.GetAsync(url);
                             if (response.IsSuccessStatusCode)
@@ -84,9 +84,9 @@ namespace BelreNo
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                DebugHelper.WriteLineError(e);
             }
         }
     }
