@@ -36,20 +36,6 @@ namespace BelreNo
         {
 			InitializeComponent();
 
-			MessagingCenter.Subscribe<App>(this, "StopVideo", (obj) =>
-			{
-				try
-				{
-					PopupNavigation.RemovePageAsync(fullScreenPopup);
-					IsPlayingMovie = false;
-                    BANNER_VIDEO.IsVisible = false;
-					BANNER_VIDEO.Clear?.Invoke();
-                    BANNER_PICTURE.IsVisible = true;
-					BANNER_PICTURE_PLAY.IsVisible = true;
-				}
-				catch (Exception) { }
-			});
-
             this.isPlayVideo = isPlayVideo;
 
             NavigationPage.SetHasNavigationBar(this, false);
@@ -266,6 +252,21 @@ namespace BelreNo
         protected async override void OnAppearing()
         {
             base.OnAppearing();
+
+			MessagingCenter.Subscribe<App>(this, "StopVideo", (obj) =>
+			{
+				try
+				{
+					PopupNavigation.RemovePageAsync(fullScreenPopup);
+					IsPlayingMovie = false;
+                    BANNER_VIDEO.IsVisible = false;
+					BANNER_VIDEO.Clear?.Invoke();
+                    BANNER_PICTURE.IsVisible = true;
+					BANNER_PICTURE_PLAY.IsVisible = true;
+				}
+				catch (Exception) { }
+			});
+			App.DetailPage = this;
 
             try
             {
