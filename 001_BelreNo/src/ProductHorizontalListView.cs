@@ -199,6 +199,7 @@ namespace BelreNo
                         }
                         catch (Exception)
                         {
+                            isPagingFetchData = false;
                         }
 
                     }
@@ -222,6 +223,7 @@ namespace BelreNo
                     {
                         try
                         {
+                            int queuedCards = 0;
                             foreach (var item in itemsData)
                             {
                                 // For the "-99" strip ClassId is "-99", so this sets the same
@@ -387,6 +389,14 @@ namespace BelreNo
                                         {
                                             button.HorizontalOptions = LayoutOptions.End;
                                         }
+                                        try
+                                        {
+                                            grid.Children.Add(button, 0, 2);
+                                        }
+                                        catch (Exception ee)
+                                        {
+                                            BelreNo.DebugHelper.WriteLineError(ee);
+                                        }
                                     }
                                 }
                                 // This Id is what the duplicate filter compares against on later
@@ -395,9 +405,10 @@ namespace BelreNo
 
 
                                 // The twenty-card limit is checked against the children already in
-                                // the strip when this line runs.
-                                if ((Content as StackLayout).Children.Count() < 20)
+                                // the strip plus the cards queued in this pass.
+                                if ((Content as StackLayout).Children.Count() + queuedCards < 20)
                                 {
+                                    queuedCards++;
                                     Device.BeginInvokeOnMainThread(() =>
                                     {
                                         try
@@ -431,6 +442,7 @@ namespace BelreNo
                 {
                     // Each card is a shadowed frame holding the image above a padded stack with
                     // the name and an optional PurchaseButton.
+                    int queuedCards = 0;
                     foreach (var item in itemsData)
                     {
                         if (IsRfu)
@@ -581,7 +593,7 @@ namespace BelreNo
                         frame.HasShadow = true;
                         frame.ClassId = item.Id;
 
-                        if ((Content as StackLayout).Children.Count() < 20)
+                        if ((Content as StackLayout).Children.Count() + queuedCards < 20)
                         {
                             // On iOS the frame is added immediately on the current thread. Other
                             // platforms post the add to the main thread and then resize the host
@@ -600,6 +612,7 @@ namespace BelreNo
                             }
                             else
                             {
+                                queuedCards++;
 
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
