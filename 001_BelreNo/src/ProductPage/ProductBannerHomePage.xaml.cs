@@ -182,7 +182,16 @@ namespace BelreNo.ProductPage
 
                          Device.BeginInvokeOnMainThread(() =>
                          {
+                             try
+                             {
+                                 BannerList.Clear();
 
+                                 BannerList.AddRange(items);
+                             }
+                             catch (Exception e)
+                             {
+                                 DebugHelper.WriteLine("ProductBannerHomePage Load() MainThread ===> " + e.Message + "\n" + e.StackTrace, true);
+                             }
                          });
                      }, true, false);
                 }
@@ -194,6 +203,7 @@ namespace BelreNo.ProductPage
             catch (Exception e)
             {
                 DebugHelper.WriteLine("ProductBannerHomePage Load() ===> " + e.Message + "\n" + e.StackTrace, true);
+                Device.BeginInvokeOnMainThread(() => { bannerListView.EndRefresh(); activityLayout.ShowError(TextResources.Message_ConnectionProblem); });
             }
         }
         #endregion
