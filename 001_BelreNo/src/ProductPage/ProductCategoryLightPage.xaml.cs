@@ -195,6 +195,14 @@ namespace BelreNo.ProductPage
             catch(Exception e)
             {
                 DebugHelper.WriteLine("ProductCategoryLightPage Load() ===> " + e.Message + "\n" + e.StackTrace, true);
+                Device.BeginInvokeOnMainThread(delegate {
+                    productListView.EndRefresh();
+                    activityLayout.LoadingFinish();
+                    activityLayout.ShowError(TextResources.SorryConnectionIssue, false, async() =>
+                    {
+                        await Load();
+                    }, null);
+                });
             }
 		}
 
@@ -221,6 +229,11 @@ namespace BelreNo.ProductPage
                                 {
                                     if(result == null)
                                     {
+                                        Device.BeginInvokeOnMainThread(delegate {
+                                            loadMoreLabel.IsVisible     = true;
+                                            loadMoreIndicator.IsVisible = false;
+                                            IsLoadingMore               = false;
+                                        });
                                         activityLayout.ShowError(TextResources.Message_ConnectionProblem, false, null);
                                         return;
                                     }
