@@ -125,7 +125,7 @@ namespace BelreNo
                             IsLoadingMore = false;
                         }
                     }
-                    catch (Exception ex) { DebugHelper.WriteLine("ProductSearchPage LoadMore() ===> " + ex.Message + "\n" + ex.StackTrace); }
+                    catch (Exception ex) { IsLoadingMore = false; DebugHelper.WriteLine("ProductSearchPage LoadMore() ===> " + ex.Message + "\n" + ex.StackTrace); }
 				}), false, false);
 
 			}
