@@ -255,9 +255,12 @@ namespace BelreNo
                     IsLoading = false;
 
                 }
+
+                IsLoading = false;
             }
             catch (Exception ex)
             {
+                IsLoading = false;
                 DebugHelper.WriteLine("ProductViewCell ProductAdd() ===> " + ex.Message + "\n" + ex.StackTrace, true);
             }
         }
