@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using BelreNo.Localization;
 using FFImageLoading.Forms;
 using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Plugin.GoogleAnalytics;
@@ -217,8 +218,9 @@ namespace BelreNo
                                                 GoogleAnalyticService.TrackPurchase(product);
                                                 if (reedem.IsSms)
                                                 {
-                                                    await App.Root?.Detail?.Navigation?.PushPopupAsync(new TransactionSuccessPopup(product));
                                                     var sms = Plugin.Messaging.CrossMessaging.Current.SmsMessenger;
+                                                    if (sms.CanSendSmsInBackground || !sms.CanSendSms || Device.RuntimePlatform != Device.iOS)
+                                                        await App.Root?.Detail?.Navigation?.PushPopupAsync(new TransactionSuccessPopup(product));
                                                     if (sms.CanSendSmsInBackground)
                                                     {
                                                         if (StringHelpers.IsEmpty(reedem.SmsTo) || StringHelpers.IsEmpty(reedem.SmsKeyword)) { return; }
@@ -376,7 +378,8 @@ namespace BelreNo
                                                 if (!showRating)
                                                 {
                                                     loadingUpsell.IsVisible = false;
-                                                    await Navigation.PopAllPopupAsync();
+                                                    if (PopupNavigation.Instance.PopupStack.Count > 0)
+                                                        await Navigation.PopAllPopupAsync();
                                                     await App.Root?.Detail?.Navigation.PushPopupAsync(new RatingPagePopup(product, selectedVendor, selectedVendorPrice, selectedPayment));
                                                 }
                                                 break;
@@ -433,13 +436,13 @@ namespace BelreNo
                                     try
                                     {
                                         string paymentUrl = Constant.PAYMENT_GATEWAY_URL
-                                            + "/product?PRODUCTNAME=" + product.ProductName + "&AMOUNT="
+                                            + "/product?PRODUCTNAME=" + Uri.EscapeDataString(product.ProductName ?? "") + "&AMOUNT="
                                             + selectedVendorPrice.Price.ToUpper().Replace("IDR", "").Replace("RP", "").Replace(".", "").Replace(" ", "") + ".00&TRANSIDMERCHANT="
                                             + Guid.NewGuid().ToString() + "&NAME=you&EMAIL=you@mail.com&MSISDN="
                                             + App.Identity.Msisdn + "&PRODUCTID=" + product.ProductId + "&VENDORID="
-                                            + selectedVendor.VendorId + "&SERVICEPLAN=" + selectedVendorPrice.PlanName + "&PAYMENTMETHODCODE="
-                                            + selectedPayment.MethodCode + "&SUBCATEGORY=" + product.SubCategoryName
-                                            + "&CATEGORY=" + product.CategoryName + "&DEVICE=" + App.DeviceInfo.Model;
+                                            + selectedVendor.VendorId + "&SERVICEPLAN=" + Uri.EscapeDataString(selectedVendorPrice.PlanName ?? "") + "&PAYMENTMETHODCODE="
+                                            + selectedPayment.MethodCode + "&SUBCATEGORY=" + Uri.EscapeDataString(product.SubCategoryName ?? "")
+                                            + "&CATEGORY=" + Uri.EscapeDataString(product.CategoryName ?? "") + "&DEVICE=" + App.DeviceInfo.Model;
                                         GoogleAnalyticService.TrackPurchase(product);
                                         await Navigation.PopAllPopupAsync();
                                         await App.Root?.Detail?.Navigation.PushAsync(new WebViewPage(paymentUrl));
@@ -461,6 +464,7 @@ namespace BelreNo
                         await TaskHelper.OnSuccess(AccountService.GetProfile(), obj => { App.Identity.Update(obj, true); });
                         this.isBuyTapped = false;
                         // Record Event UTMSouce for Product Perfomance Dashboard
+                        if (product.CategoryId != "-99" && !isCampaign)
                         try
                         {
                             if (StringHelpers.IsEmpty(this.product.UTMSource))
