@@ -45,6 +45,7 @@ namespace BelreNo
         /// nothing.
         /// </summary>
         bool isRateTapped = false;
+        bool isClosing = false;
 
         string ddcUrl, downloadUrl;
 
@@ -164,7 +165,10 @@ namespace BelreNo
                 };
                 okButton.InnerLayout.GestureRecognizers.Add(gestureRecognizer);
             }
-            catch (Exception) { }
+            catch (Exception e)
+            {
+                DebugHelper.WriteLine("RatingPagePopUp RatingPagePopup() ===> " + e.Message + "\n" + e.StackTrace, true);
+            }
         }
 
         public async Task Rate()
@@ -174,8 +178,8 @@ namespace BelreNo
                 if (!isRateTapped)
                 {
                     isRateTapped = true;
-                    // Disabled along with the flag; it is not re-enabled here because the popup
-                    // closes right after.
+                    // Disabled along with the flag; it is re-enabled only on failure because the
+                    // popup closes right after.
                     okButton.InnerLayout.IsEnabled = false;
 
                     // Analytics go out before the rating call, so they are recorded even if rating
@@ -202,14 +206,19 @@ namespace BelreNo
             }
             catch (Exception e)
             {
-                // Errors are only logged here, so RunTask receives a completed task and shows no
-                // alert.
+                // Errors are logged, the button is enabled again so the user can retry, and the
+                // error is passed on so RunTask shows an alert.
                 DebugHelper.WriteLine("RatingPagePopUp Rate() ===> " + e.Message + "\n" + e.StackTrace, true);
+                isRateTapped = false;
+                okButton.InnerLayout.IsEnabled = true;
+                throw;
             }
         }
 
 		private async Task ClosePopUp()
 		{
+			if (isClosing) return;
+			isClosing = true;
 			try
 			{ 
 				// Pops every open popup, not just this one; if this fails, the error is logged and
