@@ -68,8 +68,14 @@ namespace BelreNo
                             });
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        DebugHelper.WriteLine($"ReloadPage ReloadPage() GetProductVoucher ===> {ex.Message}\n{ex.StackTrace}", true);
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            reloadGrid?.Children?.RemoveAt(0);
+                            reloadGrid.IsVisible = false;
+                        });
                     }
                 });
             }
@@ -106,16 +112,13 @@ namespace BelreNo
                 if (StringHelpers.IsEmpty(PhoneNumberEntry.Text))
                     return;
 
-                if (PhoneNumberEntry.Text.Length == 12)
-                {
-                    if (StringHelpers.IsEmpty(VoucherEntry.Text))
-                        return;
+                if (StringHelpers.IsEmpty(VoucherEntry.Text))
+                    return;
 
-                    if (VoucherEntry.Text.Length != 12)
-                    {
-                        await ViewHelpers.ShowDialog(this, TextResources.ReloadVoucher16Digits);
-                        return;
-                    }
+                if (VoucherEntry.Text.Length != 12)
+                {
+                    await ViewHelpers.ShowDialog(this, TextResources.ReloadVoucher16Digits);
+                    return;
                 }
 
                 GoogleAnalyticService.TrackEvent(this, "User", "Reload voucher", App.Identity.Msisdn);
@@ -378,7 +381,7 @@ namespace BelreNo
             {
                 if (PhoneNumberEntry.Text.Length > 16)
                 {
-                    PhoneNumberEntry.Text = PhoneNumberEntry.Text.Substring(0, 15);
+                    PhoneNumberEntry.Text = PhoneNumberEntry.Text.Substring(0, 16);
                 }
             }
             catch (Exception ex)
