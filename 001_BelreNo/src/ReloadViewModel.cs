@@ -103,6 +103,7 @@ namespace BelreNo
             catch (Exception e)
             {
                 DebugHelper.ShowConsole(e);
+                IsBusy = false;
             }
         }
 
