@@ -309,6 +309,7 @@ namespace BelreNo
 			}
 			catch (Exception ex)
 			{
+				shakedIsLoading = false;
 				DebugHelper.WriteLine("RootPage Shaked() ===> " + ex.Message + "\n" + ex.StackTrace);
 			}
 		}
