@@ -22,6 +22,10 @@ namespace BelreNo
         /// Assigned once as ItemsSource; later updates replace its contents rather than the source.
         /// </summary>
         ObservableRangeCollection<Product> ListItems = new ObservableRangeCollection<Product>();
+        /// <summary>
+        /// Incremented by every Search call; results of an older call are dropped.
+        /// </summary>
+        int searchVersion;
 		public SearchSuggestionListView() : base(ListViewCachingStrategy.RecycleElement)
         {
             InitializeComponent();
@@ -92,6 +96,7 @@ namespace BelreNo
             try
             {
 
+                var version = ++searchVersion;
                 List<Product> itemsSource = new List<Product>();
 
                 // Length counts spaces, so "ab " passes while "ab" does not.
@@ -100,6 +105,8 @@ namespace BelreNo
                     this.IsVisible = true;                    
 
                     var productList = await ProductService.SearchAutoComplete(text);
+                    if (version != searchVersion)
+                        return;
 
 					if(productList != null && productList.Any())
 						itemsSource.AddRange(productList);
