@@ -71,14 +71,15 @@ namespace BelreNo.Services.API {
             ApiResponse<SearchSuggestion> result = new ApiResponse<SearchSuggestion>();
             string content = null;
             try {
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     var responseBody = await response.Content.ReadAsStringAsync();
                     content = responseBody;
                     result = JsonConvert.DeserializeObject<ApiResponse<SearchSuggestion>>(content);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "SearchSuggestion");
@@ -110,14 +111,15 @@ namespace BelreNo.Services.API {
             ApiResponse<List<ProductInfo>> result = new ApiResponse<List<ProductInfo>>();
             string content = null;
             try {
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     var responseBody = await response.Content.ReadAsStringAsync();
                     content = responseBody;
                     result = JsonConvert.DeserializeObject<ApiResponse<List<ProductInfo>>>(content);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "SearchSuggestion");
@@ -149,14 +151,15 @@ namespace BelreNo.Services.API {
             ApiResponse<List<ProductInfo>> result = new ApiResponse<List<ProductInfo>>();
             string content = null;
             try {
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     var responseBody = await response.Content.ReadAsStringAsync();
                     content = responseBody;
                     result = JsonConvert.DeserializeObject<ApiResponse<List<ProductInfo>>>(content);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "SearchSuggestion");
@@ -184,15 +187,16 @@ namespace BelreNo.Services.API {
             string content = null;
             if(cachePriority && CacheProvider.TryLoad(url, out result)) return result;
             try {
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     content =  await response.Content.ReadAsStringAsync();
                     result = JsonConvert.DeserializeObject<ApiResponse<List<string>>>(content);
                     if(enableCache)
                         CacheProvider.Save(result, url);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "FindAutoComplete");
@@ -268,14 +272,15 @@ namespace BelreNo.Services.API {
             string content = null;
             try {
 
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     var responseBody = await response.Content.ReadAsStringAsync();
                     content = responseBody;
                     result = JsonConvert.DeserializeObject<ApiResponse<SearchResponse<List<SearchSubcategory>>>>(content);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "SearchHomeProducts");
@@ -355,14 +360,15 @@ namespace BelreNo.Services.API {
             string content = null;
             try {
 
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     var responseBody = await response.Content.ReadAsStringAsync();
                     content = responseBody;
                     result = JsonConvert.DeserializeObject<ApiResponse<SearchResponse<List<ProductInfo>>>>(content);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "SearchProductsBySubcategoryId");
@@ -442,14 +448,15 @@ namespace BelreNo.Services.API {
             string content = null;
             try {
 
-                HttpResponseMessage response = await Client.GetAsync(url,
+                using(HttpResponseMessage response = await Client.GetAsync(url,
                                                                     HttpCompletionOption.ResponseHeadersRead,
-                                                                    cancellationTokenSource.Token);
+                                                                    cancellationTokenSource.Token)) {
 
                 if(response.IsSuccessStatusCode) {
                     var responseBody = await response.Content.ReadAsStringAsync();
                     content = responseBody;
                     result = JsonConvert.DeserializeObject<ApiResponse<SearchResponse<List<ProductInfo>>>>(content);
+                }
                 }
             } catch(OperationCanceledException exe) {
                 Logger.SendExecption(exe, "SearchProductsByCategoryId");
