@@ -105,6 +105,7 @@ namespace BelreNo
                 }
                 catch (Exception)
                 {
+                    ViewHelpers.ShowDialog(App.Root.RootDetail.CurrentPage, Localization.TextResources.RequrestFailed, null, false);
                 }
 
             };
@@ -183,6 +184,7 @@ namespace BelreNo
             }
             catch (Exception)
             {
+                ViewHelpers.ShowDialog(App.Root.RootDetail.CurrentPage, Localization.TextResources.RequrestFailed, null, false);
             }
         }
     }
