@@ -323,8 +323,8 @@ namespace BelreNo
                 RemoveQuotaResponse resp = JsonConvert.DeserializeObject<RemoveQuotaResponse>(quotaResponse);
 				if (resp.status == "200")
 				{
-					FirstRowEntry.Text = ThirdRowEntry.Text = string.Empty;
-					FirstRowEntryPicker.ImageWithText.Text = ThirdRowEntryPicker.ImageWithText.Text = Constant.VILLAGE;
+					numberEntry.Text = string.Empty;
+					(numberEntry == SecondRowEntry ? SecondRowEntryPicker : ThirdRowEntryPicker).ImageWithText.Text = Constant.VILLAGE;
 				}
 
 				DependencyService.Get<IAlert>().hideProgressBar();
