@@ -62,6 +62,7 @@ namespace BelreNo
             catch (Exception ex)
             {
                 DebugHelper.WriteLine($"ShareQuotaPage OnAppearing() ===> {ex.Message}\n{ex.StackTrace}", true);
+                await ViewHelpers.LoadingFinishAsync(this, null);
             }
         }
     }
