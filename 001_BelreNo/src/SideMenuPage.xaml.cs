@@ -36,6 +36,7 @@ namespace BelreNo
 					AppVersion.Text = AppVersion.Text ?? "";
 				}
 
+				MessagingCenter.Unsubscribe<User,int>(App.Identity, "UpdateBadge");
 				MessagingCenter.Subscribe<User,int>(App.Identity, "UpdateBadge", (user,unreadCount) => 
 				{
 					UpdateNotificationBadge(unreadCount);
