@@ -62,6 +62,7 @@ namespace BelreNo
 		double currentX, currentScrollX;
 		bool pause;
 		bool _onProgress;
+		int rotateTimerId;
 		double position;
 		double finalPosition;
 		#endregion Properties
@@ -84,10 +85,24 @@ namespace BelreNo
 
 		#region Method
 
+		protected override void OnParentSet()
+		{
+			base.OnParentSet();
+			if (Parent != null && SubcategoryData?.IsAutoRotate == true && productLayout.Children?.Any() == true)
+			{
+				StartAutoRotate();
+			}
+		}
+
 		void StartAutoRotate()
 		{
+			var timerId = ++rotateTimerId;
 			Device.StartTimer(new TimeSpan(0, 0, 8), () =>
 			{
+				if (timerId != rotateTimerId || Parent == null)
+				{
+					return false;
+				}
 				try
 				{
 					if (productLayout.Children?.Any() == true && !pause)
