@@ -30,10 +30,15 @@ namespace BelreNo
                         if (newValue is ProductContentPageViewModel label && label != null)
                         {
                             view.InitSubcategory(label);
-                            view.scrollView.GestureRecognizers.Add(new TapGestureRecognizer
+                            view.rotateGeneration++;
+                            view.productLayout.Children.Clear();
+                            if (view.categoryTap != null)
+                                view.scrollView.GestureRecognizers.Remove(view.categoryTap);
+                            view.categoryTap = new TapGestureRecognizer
                             {
                                 Command = label.CategoryCommand,
-                            });
+                            };
+                            view.scrollView.GestureRecognizers.Add(view.categoryTap);
 
                             if (label.ProductList?.Any() == true && App.Identity.AppMode == UserAppMode.Normal)
                             {
@@ -75,6 +80,17 @@ namespace BelreNo
         bool pause;
         bool rightDirection = true;
         bool hasBannerImage;
+        int rotateGeneration;
+        TapGestureRecognizer categoryTap;
+
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (Parent == null)
+                rotateGeneration++;
+            else if (SubcategoryData?.IsAutoRotate == true && productLayout.Children?.Any() == true)
+                StartAutoRotate();
+        }
 
         public SubcategoryImageBannerView()
         {
@@ -97,8 +113,11 @@ namespace BelreNo
 
         void StartAutoRotate()
         {
+            var generation = ++rotateGeneration;
             Device.StartTimer(new TimeSpan(0, 0, 8), () =>
             {
+                if (generation != rotateGeneration || Parent == null)
+                    return false;
                 try
                 {
                     if (SubcategoryData?.ProductList != null && !pause)
