@@ -46,6 +46,10 @@ namespace BelreNo
             {
                 if (bindable is SubcategoryThreeColumnView productSubcategoryView)
                 {
+                    for (var i = productSubcategoryView.Children.Count - 1; i >= 0; i--)
+                        if (productSubcategoryView.Children[i] is ProductCardSquare)
+                            productSubcategoryView.Children.RemoveAt(i);
+
                     if (newValue is ProductContentPageViewModel productSubcategoryData)
                     {
                         // Column index for the next card: products 0, 1 and 2 land in columns 0, 1
