@@ -40,6 +40,7 @@ namespace BelreNo
             {
                 if (bindable is SubcategoryView productSubcategoryView)
                 {
+                    productSubcategoryView.Children.Clear();
                     if (newValue is ProductContentPageViewModel productSubcategoryData)
                     {
                         var val = 0;
