@@ -16,7 +16,7 @@ namespace BelreNo.SubscriberCredit
             catch (Exception ex)
             {
                 ToastHelper.SendToast("Error GetSubscriberLoanInfoDetail :" + ex.Message);
-                return null;
+                return Task.FromResult(default(SubscriberCreditLoanInfoDetailsResponse));
             }
         }
 
@@ -31,7 +31,7 @@ namespace BelreNo.SubscriberCredit
             catch (Exception ex)
             {
                 ToastHelper.SendToast("Error LoanApply :" + ex.Message);
-                return null;
+                return Task.FromResult(default(SubscriberCreditLoanApplyResponse));
             }
         }
 
@@ -46,7 +46,7 @@ namespace BelreNo.SubscriberCredit
             catch (Exception ex)
             {
                 ToastHelper.SendToast("Error LoanHistory :" + ex.Message);
-                return null;
+                return Task.FromResult(default(SubcsriberCreditLoanHistoryResponse));
             }
         }
 
