@@ -55,8 +55,8 @@ namespace BelreNo
                     bannerFrame.BackgroundColor = Constant.COLOR_DARK_PRIMARY;
                 }
 
-                // Each call adds one more tap recognizer, and its command captures this call's
-                // product.
+                // Earlier tap recognizers are removed, so a tap opens only this call's product.
+                bannerFrame.GestureRecognizers.Clear();
                 bannerFrame.GestureRecognizers.Add(new TapGestureRecognizer()
                 {
                     Command = new Command(async () =>

@@ -87,7 +87,7 @@ namespace BelreNo
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 			};
-            var ratingStars = new RatingStars { HeightRequest=10, Rating = (int)productCell?.Product?.ProductRating, HorizontalOptions = LayoutOptions.FillAndExpand };
+            var ratingStars = new RatingStars { HeightRequest=10, Rating = (int)(productCell?.Product?.ProductRating ?? 0), HorizontalOptions = LayoutOptions.FillAndExpand };
             // Called after Rating is set so the stars reflect the current product.
             ratingStars.updateStarsDisplay();
             var fl_1_1 = new StackLayout
