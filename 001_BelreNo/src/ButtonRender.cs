@@ -24,7 +24,7 @@ namespace BelreNo
         }
 
         public static readonly BindableProperty ProductProperty =
-            BindableProperty.Create("Product", typeof(Product), typeof(PurchaseButton), null,
+            BindableProperty.Create("Product", typeof(Product), typeof(ButtonRender), null,
                 propertyChanged: (bindable, oldValue, newValue) =>
                 {
                     var control = bindable as ButtonRender;

@@ -23,7 +23,7 @@ namespace BelreNo.Controls
             = BindableProperty.Create(
                 propertyName: "Length",
                 returnType: typeof(int),
-                declaringType: typeof(BoxMenuProduct),
+                declaringType: typeof(PinView),
                 propertyChanged: OnLengthPropertyChanged,
                 defaultBindingMode: BindingMode.OneWay,
                 defaultValue: 0
@@ -33,7 +33,7 @@ namespace BelreNo.Controls
           BindableProperty.Create(
                 propertyName: "IsError",
                 returnType: typeof(bool),
-                declaringType: typeof(BoxMenuProduct),
+                declaringType: typeof(PinView),
                 propertyChanged: OnIsErrorPropertyChanged,
                 defaultBindingMode: BindingMode.OneWay,
                 defaultValue: false
@@ -43,7 +43,7 @@ namespace BelreNo.Controls
           BindableProperty.Create(
                 propertyName: "BorderColor",
                 returnType: typeof(Color),
-                declaringType: typeof(BoxMenuProduct),
+                declaringType: typeof(PinView),
                 defaultBindingMode: BindingMode.OneWay,
                 defaultValue: Color.FromHex("#DDDDDD")
           );

@@ -13,7 +13,7 @@ namespace BelreNo.Pages.CashLoan.Controls
 	public partial class ActivityLayout : ContentView
 	{
         #region Binding
-        public static readonly BindableProperty MainViewProperty = BindableProperty.Create(nameof(ActivityLayout),
+        public static readonly BindableProperty MainViewProperty = BindableProperty.Create(nameof(MainView),
             typeof(View),
             typeof(ActivityLayout),
             propertyChanged: (bindable, oldValue, newValue) =>
