@@ -75,7 +75,7 @@ namespace BelreNo
                                 {
                                     // Asks YouTube's oEmbed endpoint for JSON details of the
                                     // VID_BANNER link.
-                                    string url = "https://www.youtube.com/oembed?url=" + _viewModel.Product.Metadata.VID_BANNER + "&format=json&fs=0";
+                                    string url = "https://www.youtube.com/oembed?url=" + Uri.EscapeDataString(_viewModel.Product.Metadata.VID_BANNER ?? string.Empty) + "&format=json&fs=0";
                                     using (HttpResponseMessage response = await _httpClient.GetAsync(url))
                                     {
                                         if (response.IsSuccessStatusCode)

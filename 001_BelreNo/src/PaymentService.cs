@@ -19,16 +19,16 @@ namespace BelreNo
             var price = product?.VendorList?.FirstOrDefault(v => v.VendorId == vendorId)?.PriceList?.FirstOrDefault(p => p.PlanName == planName)?.Price;
 
             return GET<PaymentMethodDetailResponseModel>("payment-gateway/product?" +
-                "PRODUCTNAME=" + product?.ProductName +
+                "PRODUCTNAME=" + Uri.EscapeDataString(product?.ProductName ?? "") +
                 "&AMOUNT=" + price +
                 "&TRANSIDMERCHANT=" + Guid.NewGuid() +
                 "&NAME=you&EMAIL=you@mail.com" +
                 "&MSISDN=" + App.Identity?.Msisdn +
                 "&PRODUCTID=" + product?.ProductId +
                 "&PAYMENTMETHODCODE=" + paymentMethod +
-                "&SUBCATEGORY=" + product?.SubCategoryName +
-                "&CATEGORY=" + product?.CategoryName +
-                "&SERVICEPLAN=" + planName +
+                "&SUBCATEGORY=" + Uri.EscapeDataString(product?.SubCategoryName ?? "") +
+                "&CATEGORY=" + Uri.EscapeDataString(product?.CategoryName ?? "") +
+                "&SERVICEPLAN=" + Uri.EscapeDataString(planName ?? "") +
                 "&VENDORID=" + vendorId +
                 "&DEVICE=" + App.DeviceInfo?.Model +
                 "&LANGUAGE=" + (int)App.Identity?.Language);

@@ -156,7 +156,7 @@ namespace BelreNo
                                     {
                                         if (StringHelpers.IsEmpty(data.Product.Youtube.Html))
                                         {
-                                            var url = $"https://www.youtube.com/oembed?url={data.Product.Metadata.VID_BANNER}&amp;showinfo=0&format=json&fs=1";
+                                            var url = $"https://www.youtube.com/oembed?url={Uri.EscapeDataString(data.Product.Metadata.VID_BANNER ?? string.Empty)}&amp;showinfo=0&format=json&fs=1";
                                             using (HttpResponseMessage response = await httpClient.GetAsync(url))
                                             if (response.IsSuccessStatusCode)
                                             {
@@ -353,7 +353,7 @@ namespace BelreNo
                                         if (StringHelpers.IsEmpty(data.Product.Youtube.Html))
                                         {
 
-                                            var url = $"https://www.youtube.com/oembed?url={data.Product.Metadata.VID_BANNER}&amp;showinfo=0&format=json";
+                                            var url = $"https://www.youtube.com/oembed?url={Uri.EscapeDataString(data.Product.Metadata.VID_BANNER ?? string.Empty)}&amp;showinfo=0&format=json";
                                             using (HttpResponseMessage response = await httpClient.GetAsync(url))
                                             if (response.IsSuccessStatusCode)
                                             {

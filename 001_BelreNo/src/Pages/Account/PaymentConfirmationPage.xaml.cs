@@ -41,12 +41,12 @@ namespace BelreNo.Pages.Account
                 + "?AMOUNT=" + ((int)paymentDetail.TotalBill) + ".00"
                 + "&AMOUNTPAID=" + ((int)paymentDetail.Amount) + ".00"
                 + "&PAYMENTMETHODCODE=" + paymentDetail.PaymentMethod.Code
-                + "&NAME=" + (string.IsNullOrEmpty(AppPreferences.GetSubscriberName()) ? "you" : AppPreferences.GetSubscriberName())
-                + "&EMAIL=" + (method == "hybrid" ? AppPreferences.GetHybridEmail() : AppPreferences.GetEmail())
+                + "&NAME=" + Uri.EscapeDataString(string.IsNullOrEmpty(AppPreferences.GetSubscriberName()) ? "you" : AppPreferences.GetSubscriberName())
+                + "&EMAIL=" + Uri.EscapeDataString((method == "hybrid" ? AppPreferences.GetHybridEmail() : AppPreferences.GetEmail()) ?? "")
                 + "&MSISDN=" + AppPreferences.GetMsisdn()
                 + "&SECRET_KEY=" + await AppPreferences.GetSecretKey()
                 + "&SUBSCRIBERTYPE=" + AppPreferences.GetSubscriberType()
-                + "&ACCOUNTNUMBER=" + (bill.AccountNumber ?? "_");
+                + "&ACCOUNTNUMBER=" + Uri.EscapeDataString(bill.AccountNumber ?? "_");
 
                 if (paymentDetail.PaymentMethod.Code == "20" ||
                 paymentDetail.PaymentMethod.Code == "21" ||

@@ -87,7 +87,7 @@ namespace BelreNo.Services.API
         public static string GeneratePaymentGatewayUrl(ProductInfoViewModel product, VendorInfo selectedVendor,
             PriceInfo selectedPrice, UtmInfo utm = null)
         {
-            return $"payment-gateway/product?MSISDN={AppPreferences.GetMsisdn()}&NAME=you&EMAIL=you@mail.com&IMEI={App.NativeHelper.UniqueIdentifier}&LANGUAGE={((int) AppPreferences.GetLanguage())}&DEVICE={DeviceInfo.Model}&TRANSIDMERCHANT={Guid.NewGuid()}&PRODUCTID={product?.Id}&PRODUCTNAME={product?.Name}&PAYMENTMETHODCODE={product?.SelectedPayment?.Code}&AMOUNT={StringHelper.ToAmount(product.Price)}&VENDORID={selectedVendor?.Id}&SERVICEPLAN={selectedPrice?.PlanName}&CATEGORY={product?.CategoryId}&MENUIDSOURCE={product?.MainCategoryId}&SUBCATEGORY={product?.SubcategoryId}&CATEGORYNAME={GetCategoryNameById(product?.CategoryId)}&SUBCATEGORYNAME={product?.SubcategoryName}&PRODUCTADDONID={product?.ProductAddOn?.Id}&ADDONCATEGORY={product?.ProductAddOn?.CategoryId}&ADDONSUBCATEGORY={product?.ProductAddOn?.SubcategoryId}&UTM={utm?.Utm}&UTMSOURCE={utm?.UtmSource}&UTMCAMPAIGN={utm?.UtmCampaign}&UTMCONTENT={utm?.UtmContent}&UTMMEDIUM={utm?.UtmMedium}&UTMTERM={utm?.UtmTerm}";
+            return $"payment-gateway/product?MSISDN={AppPreferences.GetMsisdn()}&NAME=you&EMAIL=you@mail.com&IMEI={App.NativeHelper.UniqueIdentifier}&LANGUAGE={((int) AppPreferences.GetLanguage())}&DEVICE={DeviceInfo.Model}&TRANSIDMERCHANT={Guid.NewGuid()}&PRODUCTID={product?.Id}&PRODUCTNAME={Uri.EscapeDataString(product?.Name ?? "")}&PAYMENTMETHODCODE={product?.SelectedPayment?.Code}&AMOUNT={StringHelper.ToAmount(product.Price)}&VENDORID={selectedVendor?.Id}&SERVICEPLAN={Uri.EscapeDataString(selectedPrice?.PlanName ?? "")}&CATEGORY={product?.CategoryId}&MENUIDSOURCE={product?.MainCategoryId}&SUBCATEGORY={product?.SubcategoryId}&CATEGORYNAME={Uri.EscapeDataString(GetCategoryNameById(product?.CategoryId) ?? "")}&SUBCATEGORYNAME={Uri.EscapeDataString(product?.SubcategoryName ?? "")}&PRODUCTADDONID={product?.ProductAddOn?.Id}&ADDONCATEGORY={product?.ProductAddOn?.CategoryId}&ADDONSUBCATEGORY={product?.ProductAddOn?.SubcategoryId}&UTM={utm?.Utm}&UTMSOURCE={utm?.UtmSource}&UTMCAMPAIGN={utm?.UtmCampaign}&UTMCONTENT={utm?.UtmContent}&UTMMEDIUM={utm?.UtmMedium}&UTMTERM={utm?.UtmTerm}";
         }
         
         public static async Task<ProductPurchased> Unsubscribe(string productId)
@@ -134,7 +134,7 @@ namespace BelreNo.Services.API
         public static Task<ApiResponse<VirtualAccountInfo>> GetPaymentMethodDetails(ProductInfoViewModel product, string paymentMethod, string vendorId, string planName)
         {
 			return Get<ApiResponse<VirtualAccountInfo>>("payment-gateway/product?" +
-																		"PRODUCTNAME=" + (StringHelper.IsEmpty(product.Name) ? "" : product.Name) +
+																		"PRODUCTNAME=" + Uri.EscapeDataString(StringHelper.IsEmpty(product.Name) ? "" : product.Name) +
 																		"&AMOUNT=" + StringHelper.ToAmount(product.Price) +
 																		"&TRANSIDMERCHANT=" + Guid.NewGuid() +
 																		"&NAME=you&EMAIL=you@mail.com" +
@@ -143,7 +143,7 @@ namespace BelreNo.Services.API
 																		"&PAYMENTMETHODCODE=" + paymentMethod +
 																		"&SUBCATEGORY=" + (StringHelper.IsEmpty(product.SubcategoryId) ? "" : product.SubcategoryId) +
 																		"&CATEGORY=" + (StringHelper.IsEmpty(product.CategoryId) ? "" : product.CategoryId) +
-																		"&SERVICEPLAN=" + planName +
+																		"&SERVICEPLAN=" + Uri.EscapeDataString(planName ?? "") +
 																		"&VENDORID=" + vendorId +
 																		"&DEVICE=" + string.Empty +
 																		"&LANGUAGE=" + AppPreferences.GetLanguage() +
@@ -156,11 +156,11 @@ namespace BelreNo.Services.API
                                                                                 "AMOUNT=" + billAmount +
                                                                                 "&AMOUNTPAID=" + amount +
                                                                                 "&PAYMENTMETHODCODE=" + paymentMethod +
-                                                                                "&NAME=you&EMAIL=" + email  +
+                                                                                "&NAME=you&EMAIL=" + Uri.EscapeDataString(email ?? "") +
                                                                                 "&MSISDN=" + AppPreferences.GetMsisdn() +
 																				"&SECRET_KEY=" + await AppPreferences.GetSecretKey() +
 																				"&SUBSCRIBERTYPE=" + AppPreferences.GetSubscriberType() +
-                                                                                "&ACCOUNTNUMBER=" + accountNumber +
+                                                                                "&ACCOUNTNUMBER=" + Uri.EscapeDataString(accountNumber ?? "") +
                                                                                 $"&LANGUAGE={((int)AppPreferences.GetLanguage())}");
         }
 
