@@ -32,7 +32,7 @@ namespace BelreNo
                         try
                         {
                             var url = $"https://www.youtube.com/oembed?url={Uri.EscapeDataString(_viewModel.Product.Metadata.VID_BANNER ?? string.Empty)}&format=json";
-                            var client = new HttpClient();
+                            using var client = new HttpClient();
                             var response = await client.GetAsync(url);
                             if (response.IsSuccessStatusCode)
                             {

@@ -269,7 +269,7 @@ namespace BelreNo.ViewModels
 		{
 			try
 			{
-				HttpResponseMessage response = await GetResponse(UrlNotification);
+				using HttpResponseMessage response = await GetResponse(UrlNotification);
 				if (response != null)
 				{
 					if (!response.Content.Headers.ContentType.MediaType.Equals("text/html"))
@@ -351,10 +351,13 @@ namespace BelreNo.ViewModels
 			}
 		}
 
+		private static HttpClient _client;
 		private HttpClient Client
 		{
 			get
 			{
+				if (_client != null)
+					return _client;
 				HttpClient obj = new HttpClient
 				{
 					DefaultRequestHeaders =
@@ -366,6 +369,7 @@ namespace BelreNo.ViewModels
 				obj.Timeout = TimeSpan.FromSeconds(60.0);
 				obj.DefaultRequestHeaders.Accept.Clear();
 				obj.DefaultRequestHeaders.CacheControl.NoCache = true;
+				_client = obj;
 				return obj;
 			}
 		}

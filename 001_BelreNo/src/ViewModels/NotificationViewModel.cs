@@ -131,10 +131,13 @@ namespace BelreNo.ViewModels
 		async void DownloadFile(bool inApp)
 		{
 			var response = await GetResponse(_notification.Link);
+			var isSuccess = response != null && response.IsSuccessStatusCode;
+			var mediaType = response?.Content?.Headers.ContentType?.MediaType;
+			response?.Dispose();
 
-			if (response != null)
+			if (isSuccess)
 			{
-				if (!response.Content.Headers.ContentType.MediaType.Equals("text/html"))
+				if (mediaType != "text/html")
 				{
 					IFolder folder = await FileSystem.Current.GetFolderFromPathAsync(DependencyService.Get<IFileService>().GetCurrentPath(inApp));
 
@@ -195,10 +198,13 @@ namespace BelreNo.ViewModels
 			}
 		}
 
+		static HttpClient _client;
 		HttpClient Client
 		{
 			get
 			{
+				if (_client != null)
+					return _client;
 				var client = new HttpClient()
 				{
 					DefaultRequestHeaders =
@@ -214,6 +220,7 @@ namespace BelreNo.ViewModels
 
 				client.DefaultRequestHeaders.Accept.Clear();
 				client.DefaultRequestHeaders.CacheControl.NoCache = true;
+				_client = client;
 
 				return client;
 			}
