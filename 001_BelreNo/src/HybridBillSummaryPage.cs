@@ -115,6 +115,7 @@ namespace BelreNo
             catch (Exception ex)
             {
                 DebugHelper.WriteLine("HybridBillSummaryPage InitBillList() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                activityLayout.ShowError(TextResources.Message_ConnectionProblem, false, InitBillList, null);
             }
 
         }

@@ -91,6 +91,7 @@ namespace BelreNo
             catch (System.Exception _e)
             {
                 DebugHelper.WriteLine("HybridPaymentPage LoadData() ===> " + _e.Message + "\n" + _e.StackTrace, true);
+                activityLayout.ShowError(TextResources.Message_ConnectionProblem, false, LoadData);
             }
         }
 

@@ -70,8 +70,7 @@ namespace BelreNo.MenuPage
             }
             catch (Exception ex)
             {
-               
-
+                this.act.IsRunning = false;
             }
         }
     }

@@ -87,10 +87,15 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
                         OtherValue = string.Format(new CultureInfo("en-US"), "{0:N0}", otherValue);
                     }
                 }
+                else
+                {
+                    ToastHelper.SendToast(TextResources.SorryTryAgain);
+                }
             }
             catch (Exception e)
             {
                 MessageHelper.Console(e);
+                ToastHelper.SendToast(TextResources.SorryTryAgain);
             }
             finally
             {
