@@ -82,6 +82,7 @@ namespace BelreNo
                 case GestureStatus.Started:
                     DebugHelper.WriteLine("Started ===> " + e.TotalX.ToString());
                     currentScrollX = scollView.ScrollX;
+                    currentX = 0;
                     break;
 
                 case GestureStatus.Running:

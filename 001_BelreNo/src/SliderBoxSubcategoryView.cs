@@ -271,6 +271,7 @@ namespace BelreNo
 					case GestureStatus.Started:
 						{
 							currentScrollX = scrollView.ScrollX;
+							currentX = 0;
 							pause = true;
 							break;
 						}

@@ -215,6 +215,7 @@ namespace BelreNo
                     {
                         case GestureStatus.Started:
                             currentScrollX = scrollView.ScrollX;
+                            currentX = 0;
                             pause = true;
                             break;
                         case GestureStatus.Running:
