@@ -1368,7 +1368,7 @@ namespace BelreNo
         /// </summary>
         public static bool ValidateZenvezaNumber(string msisdn)
         {
-            Regex isValidTsel = new Regex("((\\+62|62)89|089|89)", RegexOptions.IgnoreCase);
+            Regex isValidTsel = new Regex("^((\\+62|62)89|089|89)$", RegexOptions.IgnoreCase);
 
             char box = msisdn.ToCharArray()[0];
             int vemSub = 4;
@@ -1384,8 +1384,7 @@ namespace BelreNo
                     vemSub = 5;
                     break;
             }
-            // Matches searches the whole prefix, so an alternative found at any position in it
-            // counts as a match.
+            // Matches only when the whole prefix is one of these forms.
             if (isValidTsel.Matches(msisdn.Substring(0, vemSub)).Count > 0)
             {
                 return true;

@@ -33,7 +33,7 @@ namespace BelreNo.Pages.Product.Popups
         {
             try
             {
-                Regex pattern = new Regex(@"((\+62|62)89|089|89)", RegexOptions.IgnoreCase);
+                Regex pattern = new Regex(@"^((\+62|62)89|089|89)$", RegexOptions.IgnoreCase);
                 bool IsNotValid = true;
                 if (!string.IsNullOrWhiteSpace(txtZenvezaNumber.Text) && txtZenvezaNumber.Text.Length > 9)
                 {
