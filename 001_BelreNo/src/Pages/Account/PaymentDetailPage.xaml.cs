@@ -77,7 +77,8 @@ namespace BelreNo.Pages.Account
         {
             base.OnAppearing();
             this.Title = TextResources.Payment;
-            LoadData();
+            if (MethodList.Count == 0)
+                LoadData();
         }
 
         private async void LoadData()
@@ -126,6 +127,10 @@ namespace BelreNo.Pages.Account
             decimal.TryParse(AmountEntry.Text, out amount); 
 
             var selectedMethod = PaymentMethodPicker.SelectedItem as PaymentInfo;
+            if (selectedMethod == null)
+            {
+                return;
+            }
 
             if ((amount >= Convert.ToDecimal(15000) && amount <= Convert.ToDecimal(MaxPaymentValue.Text))  || selectedMethod.IsFintechGateway)
             {
