@@ -198,10 +198,8 @@ namespace BelreNo
                         // their redirect link opens.
                         if (Product.CategoryId == "-99")
                         {
-                            // StartNew with an async lambda returns a Task<Task>. Awaiting it
-                            // waits only until the lambda reaches its first await, so the redirect
-                            // below can run while redemption is still in progress.
-                            await Task.Factory.StartNew(async () =>
+                            // Task.Run unwraps the async lambda, so the redirect below waits for the redemption.
+                            await Task.Run(async () =>
                             {
                                 try
                                 {
