@@ -46,7 +46,7 @@ namespace BelreNo.Pages.MenuPage.Frontliners
         protected override bool OnBackButtonPressed()
         {
             NavigationService.MainMasterDetail.BackToMainPage();
-            return false;
+            return true;
         }
     }
 }
