@@ -51,9 +51,9 @@ namespace BelreNo.ViewModels.Pages.Accounts
         private async void AddProfileImageAction(object obj)
         {
             MessageHelper.Console("Take profile image");
+            if (OnProgress) return;
             try
             {
-                if (OnProgress) return;
                 OnProgress = true;
 
                 if ((ProfilePicture as FileImageSource)?.File?.Equals("ic_default_photo") == true && StringHelpers.IsEmpty(newProfileImageBase64))
@@ -101,6 +101,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                         ToastHelper.SendToast(TextResources.ImageUploadError);
                                     }
 
+                                    stream.Dispose();
                                     return new MemoryStream(resizeBytes);
                                 });
 
@@ -147,6 +148,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                     ToastHelper.SendToast(TextResources.ImageUploadError);
                                 }
 
+                                stream.Dispose();
                                 return new MemoryStream(resizeBytes);
                             });
 
@@ -199,6 +201,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                         ToastHelper.SendToast(TextResources.ImageUploadError);
                                     }
 
+                                    stream.Dispose();
                                     return new MemoryStream(resizeBytes);
                                 });
 
@@ -245,6 +248,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                     ToastHelper.SendToast(TextResources.ImageUploadError);
                                 }
 
+                                stream.Dispose();
                                 return new MemoryStream(resizeBytes);
                             });
 
@@ -272,9 +276,9 @@ namespace BelreNo.ViewModels.Pages.Accounts
         private async void SaveAction(object obj)
         {
             MessageHelper.Console("Save profile image");
+            if (OnProgress) return;
             try
             {
-                if (OnProgress) return;
                 OnProgress = true;
 
                 EnableSaveButton = false;
