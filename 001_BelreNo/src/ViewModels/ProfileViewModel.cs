@@ -115,6 +115,7 @@ namespace BelreNo.ViewModels
             profileImage = image;
             InitProfile(viewSelected);
 
+            MessagingCenter.Unsubscribe<User, string>(App.Identity, "UpdateName");
             MessagingCenter.Subscribe<User, string>(App.Identity, "UpdateName", (user, name) =>
             {
                 Name = name;      
