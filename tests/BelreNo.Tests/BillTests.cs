@@ -116,6 +116,13 @@ namespace BelreNo.Tests
                 app.WaitFor("== HybridBillListPage");
                 app.Tap(app.NumberOf("[item]").ToString());
                 Assert.Contains("[label] 50,000", Open(app, "Pay", "[button] Submit"));
+                // Back from the confirmation, the picker keeps the method picked and lists each method once.
+                app.Type(app.NumberOf("[picker]"), "Visa / Mastercard");
+                Open(app, "Submit", "[button] Buy");
+                app.Send("back");
+                Assert.Contains("Visa / Mastercard", app.WaitFor("[button] Submit"));
+                app.Type(app.NumberOf("[picker]"), "none");
+                Assert.Contains("holds no \"none\": ATM / domestic bank card, Visa / Mastercard\n", app.WaitForOutput("holds no") + "\n");
                 Open(app, "Submit", "[button] Buy");
                 Assert.Contains("hybrid bill for 628120000003, 50,000 VND", Open(app, "Buy", "the order stays unpaid"));
             }
