@@ -134,6 +134,11 @@ namespace BelreNo.Tests
                 app.WaitFor("== ProductDetailPage");
                 app.Tap("Buy this package for another");
                 app.WaitFor("[entry]");
+                // A number whose prefix holds the operator's digits only in its middle is refused.
+                app.Type(app.NumberOf("[entry]"), "128900000005");
+                app.WaitFor("128900000005");
+                app.Tap("OK");
+                app.WaitForOutput("[device] toast Please enter a Zenveza number.");
                 app.Type(app.NumberOf("[entry]"), "628900000005");
                 app.WaitFor("628900000005");
                 app.Tap("OK");
