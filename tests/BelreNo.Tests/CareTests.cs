@@ -58,6 +58,13 @@ namespace BelreNo.Tests
                 app.Type(app.NumberOf("[picker] Complaint") - 1, "An");
                 app.Type(app.NumberOf("[editor]") - 1, "No signal");
                 app.Type(app.NumberOf("[editor]"), "No signal at home since Monday");
+                // Offline, the message is said not to be sent, and it can be sent once online.
+                app.Send("network off");
+                app.Tap("Submit");
+                app.WaitFor("Your message could not be sent");
+                app.Tap("OK");
+                app.Send("network on");
+                app.WaitFor("== LeaveMessagePage");
                 app.Tap("Submit");
                 app.WaitFor("We have received your message");
                 Assert.Contains("An (628120000001, ): No signal: No signal at home since Monday", app.WaitForServer("[care] ticket"));
