@@ -30,6 +30,8 @@ namespace BelreNo
                 
                     // SurveyType is cast to the enum; a value matching no case shows only the
                     // title and body labels.
+                    view.LeftButton.IsVisible = view.RightButton.IsVisible = false;
+                    view.RatingView.IsVisible = view.ExtraButton.IsVisible = false;
                     switch ((SurveyType)survey.SurveyType)
                     {
                         case SurveyType.YesNoQuestion:
