@@ -222,6 +222,7 @@ namespace BelreNo
 						}), TextResources.TryAgain, new Action(() =>
 						{
 							isTerminate = false;
+							Connect();
 							StartService();
 						})));
 					}
