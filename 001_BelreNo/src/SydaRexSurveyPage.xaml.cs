@@ -155,6 +155,8 @@ namespace BelreNo
 			catch(Exception e)
 			{
 				DebugHelper.WriteLine("SydaRexSurveyPage Submit() ===> " + e.Message + "\n" + e.StackTrace, true);
+				await ViewHelpers.LoadingFinishAsync(this);
+				this.SubmitButton.IsEnabled = true;
 			}
 		}	
 
