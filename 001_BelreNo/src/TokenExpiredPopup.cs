@@ -74,6 +74,7 @@ namespace BelreNo
 
 
                     var response = await AccountService.Logout();
+                    isOkTapped = response?.Status == true;
 
                     await ViewHelpers.LoadingFinishAsync(App.Root.RootDetail, async () =>
                     {
@@ -110,6 +111,7 @@ namespace BelreNo
             }
             catch (Exception exception)
             {
+                isOkTapped = false;
                 DebugHelper.WriteLine($"Token expired Logout==>> {exception.Message}");
             }
         }
