@@ -145,7 +145,7 @@ namespace BelreNo
                 extrenal.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(async () => {
                         try
                         {
-                            GoogleAnalyticService.TrackEvent(this, "Product","Share","Facebook");
+                            GoogleAnalyticService.TrackEvent(this, "Product","Share","Share");
                             await Navigation.RemovePopupPageAsync(this);  
 
                             var url = Constant.PRODUCT_DEEP_LINK + "?id=" + product.ProductId;
@@ -240,7 +240,7 @@ namespace BelreNo
             }
             catch (Exception)
             {
-                
+                Content = mainLayout;
             }
         }
 
