@@ -21,6 +21,8 @@ namespace BelreNo
                 buyButton.Text = Localization.TextResources.Buy;
                 if (product.PaymentList?.Count == 0 || product.PaymentList == null)
                 {
+                    if (product.PaymentList == null)
+                        product.PaymentList = new System.Collections.Generic.List<ProductPayment>();
                     product.PaymentList.Add(new ProductPayment()
                     {
                         MethodCode = "00",
