@@ -26,6 +26,7 @@ namespace BelreNo
                                 view.InitSubcategory(listItems, true);
                                 view.HideTitleSubCategory = true;
                                 view.HideMore = false;
+                                view.listItems.Clear();
                                 if (listItems.ProductList != null)
                                 {
                                     foreach (var item in listItems.ProductList)
