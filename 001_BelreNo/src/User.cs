@@ -438,6 +438,10 @@ namespace BelreNo
 
                 Credit = null;
 
+                HomeProfile = null;
+                IsAlreadyRedeem = false;
+                prepaidDiscountValue = null;
+
                 Balance = null;
                 CallPlan = null;
                 CreditLimit = null;
