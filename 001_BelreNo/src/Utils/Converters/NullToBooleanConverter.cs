@@ -10,7 +10,7 @@ namespace BelreNo.Utils.Converters
         #region IValueConverter implementation
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return parameter is null ? false : true;
+            return value is null ? false : true;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
