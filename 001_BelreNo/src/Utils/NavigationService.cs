@@ -119,13 +119,15 @@ namespace BelreNo.Utils
                 Logger.SendExecption(ex);
             }
         }
-        public static void RemoveModal(params Page[] pages)
+        public static async void RemoveModal(params Page[] pages)
         {
             try
             {
                 foreach (var page in pages)
                 {
-                    GetNavigation()?.PopModalAsync(false);
+                    var navigation = GetNavigation();
+                    if (navigation != null)
+                        await navigation.PopModalAsync(false);
                 }
             }
             catch (Exception ex)
