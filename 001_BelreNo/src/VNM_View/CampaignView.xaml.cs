@@ -159,7 +159,7 @@ namespace BelreNo.VNM_View
             }
             catch (Exception)
             {
-
+                await DisplayAlert(string.Empty, Localization.TextResources.Somethingwentwrong, Localization.TextResources.OK);
             }
         }
     }
