@@ -98,7 +98,7 @@ namespace BelreNo
 
                                 vm.Checkboxs.Add(radio);
 
-                                VendorPriceList.Children.Add(radio, i, 3);
+                                VendorPriceList.Children.Add(radio, i % headers.Count, 3 + i / headers.Count);
                             }
                             else
                             {
@@ -111,7 +111,7 @@ namespace BelreNo
                                     Margin = new Thickness(5, 10, 5, 10),
                                     HorizontalTextAlignment = TextAlignment.Center,
                                     VerticalTextAlignment = TextAlignment.Center
-                                },i,3);
+                                },i % headers.Count, 3 + i / headers.Count);
                             }
 
                         }
@@ -120,7 +120,7 @@ namespace BelreNo
                             VendorPriceList.Children.Add(new StackLayout()
                             {
                                 HorizontalOptions = LayoutOptions.FillAndExpand
-                            },i,3);
+                            },i % headers.Count, 3 + i / headers.Count);
                         }
 
                         i++;
