@@ -47,7 +47,7 @@ namespace BelreNo
                         }
                     }
 
-                    RequestPermission( noUpdateCallBack, permissionsToRequest.ToArray());
+                    CrossPermissions.Current.RequestPermissionsAsync(permissionsToRequest.ToArray()).OnSuccess(retryResult => noUpdateCallBack());
                 }
                 else
                 {
