@@ -49,7 +49,7 @@ namespace BelreNo
         {
             try
             {
-                if (!PopupNavigation.PopupStack.Any(c => c is DialogAlertPopup))
+                if (!PopupNavigation.PopupStack.Any(c => c is TokenExpiredPopup))
                 {
                     await page.Navigation.PushPopupAsync(new TokenExpiredPopup());
                 }
@@ -103,7 +103,8 @@ namespace BelreNo
                     if (PopupNavigation.PopupStack.Any(c => c is LoadingMessagePopup || c is TokenExpiredPopup))
                     {
                         await Task.Delay(200);
-                        await page.Navigation.RemovePopupPageAsync(LoadingPopup);
+                        if (PopupNavigation.PopupStack.Contains(LoadingPopup))
+                            await page.Navigation.RemovePopupPageAsync(LoadingPopup);
                         afterClose?.Invoke();
                     }
                 }
