@@ -258,6 +258,10 @@ namespace BelreNo.ViewModels
                                             await OpenErrorPopup();
                                         }
                                     }
+                                    else
+                                    {
+                                        await OpenErrorPopup();
+                                    }
                                 }
                                 else
                                 {
@@ -273,6 +277,7 @@ namespace BelreNo.ViewModels
                         catch (Exception ex)
                         {
                             MessageHelper.Console(ex);
+                            await OpenErrorPopup();
                         }
                         finally
                         {
