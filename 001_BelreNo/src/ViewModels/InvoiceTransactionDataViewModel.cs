@@ -45,6 +45,7 @@ namespace BelreNo.ViewModels
                 catch (System.Exception ex)
                 {
                     BelreNo.Utils.Helpers.MessageHelper.Console(ex);
+                    ToastHelper.SendToast(TextResources.SorryTryAgain);
                 }
                 finally
                 {
