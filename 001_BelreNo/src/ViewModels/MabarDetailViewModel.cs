@@ -91,9 +91,9 @@ namespace BelreNo.ViewModels
                 ToastHelper.SendToast(TextResources.InvalidPhoneNumberFormat);
                 return;
             }
+            if (ShowLoading) return;
             try
             {
-                if (ShowLoading) return;
                 ShowLoading = true;
 
                 var response = await AccountService.RedeemMaBarKuota(Msisdn);
@@ -103,8 +103,10 @@ namespace BelreNo.ViewModels
                     ToastHelper.SendToast(response.Message);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                ToastHelper.SendToast(ex.Message);
             }
             finally
             {
