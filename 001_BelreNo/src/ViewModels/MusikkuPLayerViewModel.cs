@@ -200,6 +200,7 @@ namespace BelreNo.ViewModels
 
                             if (!Mp3List.Any())
                             {
+                                ChangeInProcess = false;
                                 return;
                             }
 
@@ -264,6 +265,7 @@ namespace BelreNo.ViewModels
 
                             if (!Mp3List.Any())
                             {
+                                ChangeInProcess = false;
                                 return;
                             }
 
@@ -494,6 +496,7 @@ namespace BelreNo.ViewModels
                         ChangeInProcess = false;
                         break;
                     case PlayerStatus.Loaded:
+                        CurrentPosition = Mp3List.IndexOf(audioService.CurrentTrack);
                         TitleSong = audioService.CurrentTrack.TitleSong;
                         ArtistName = audioService.CurrentTrack.ArtistName;
                         DurationSeeker = audioService.Duration > 0 ? audioService.Duration : 1;
@@ -586,6 +589,7 @@ namespace BelreNo.ViewModels
                         }
                         catch (Exception)
                         {
+                            ChangeInProcess = false;
                             ToastHelper.SendToast("Music Error");
                         }
                         break;
