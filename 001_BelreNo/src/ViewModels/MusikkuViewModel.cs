@@ -96,7 +96,7 @@ namespace BelreNo.ViewModels
 										continue;
 									}
 									if (Downloader.CurrentFileDownloaded != null && item.Name.Contains(Downloader.CurrentFileDownloaded.FileName))
-										return;
+										continue;
 
 									string audioFilePath = new Uri(item.Path).AbsolutePath;
 
