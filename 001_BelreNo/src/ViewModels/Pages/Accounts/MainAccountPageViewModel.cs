@@ -176,6 +176,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
             catch (Exception e)
             {
                 OnProgress = false;
+                await _currentPage.ShowError(LoadProfile);
             }
         }
 
