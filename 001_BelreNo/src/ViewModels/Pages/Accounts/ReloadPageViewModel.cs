@@ -36,6 +36,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
         public string EntryOTP { get { return _entryOTP; } set { SetProperty(ref _entryOTP, value); } }
         private bool _visibleEntryOTP;
         public bool VisibleEntryOTP { get { return _visibleEntryOTP; } set { SetProperty(ref _visibleEntryOTP, value); } }
+        private bool _onTransferProgress;
         public ICommand SendCodeCommand => new Command(SendCodeAction);
         public ICommand TransferInfoCommand => new Command(TransferInfoAction);
         public ICommand ResendOtpCommand => new Command(ResendOtpAction);
@@ -114,6 +115,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
         private async void SendCodeAction(object obj)
         {
+            LoadingMessagePopup loadingPopup = null;
             if (OnProgress)
             {
                 return;
@@ -134,7 +136,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                 }
 
                 //Push loader
-                var loadingPopup = new LoadingMessagePopup(TextResources.PleaseWait);
+                loadingPopup = new LoadingMessagePopup(TextResources.PleaseWait);
                 await PopupNavigation.Instance.PushAsync(loadingPopup);
 
                 //Execute Reload
@@ -161,6 +163,11 @@ namespace BelreNo.ViewModels.Pages.Accounts
             catch (System.Exception ex)
             {
                 ex.Console();
+                if (loadingPopup != null && PopupNavigation.Instance.PopupStack.Contains(loadingPopup))
+                {
+                    await PopupNavigation.Instance.RemovePageAsync(loadingPopup);
+                }
+                await PopupNavigation.Instance.PushAsync(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
             }
             finally
             {
@@ -171,14 +178,14 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
         private async void TransferInfoAction(object obj)
         {
-            //Push loader
-            var popupLoading = new LoadingMessagePopup(TextResources.PleaseWait);
-            await PopupNavigation.Instance.PushAsync(popupLoading);
-
             if (OnProgress)
             {
                 return;
             }
+
+            //Push loader
+            var popupLoading = new LoadingMessagePopup(TextResources.PleaseWait);
+            await PopupNavigation.Instance.PushAsync(popupLoading);
 
             try
             {
@@ -209,12 +216,17 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
         private async void ResendOtpAction(object obj)
         {
+            if (!int.TryParse(NominalTransfer, out int nominalTransferValue))
+            {
+                await PopupNavigation.Instance.PushAsync(new MessagePopup(TextResources.ErrorMessageTransferPulsaAmount, TextResources.TransferFailed));
+                return;
+            }
             EntryOTP = "";
             //Push loader
             var loadingPopup = new LoadingMessagePopup(TextResources.PleaseWait);
             await PopupNavigation.Instance.PushAsync(loadingPopup);
 
-            var resultOTP = await AccountService.RequestOtpTransferPulsa(DestinationPhoneNumber, int.Parse(NominalTransfer));
+            var resultOTP = await AccountService.RequestOtpTransferPulsa(DestinationPhoneNumber, nominalTransferValue);
             if (resultOTP == null)
             {
                 await PopupNavigation.Instance.PushAsync(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
@@ -237,6 +249,12 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
         private async void ExecuteTransfeAction()
         {
+            if (_onTransferProgress)
+            {
+                return;
+            }
+            _onTransferProgress = true;
+
             //Push loader
             var loadingPopup = new LoadingMessagePopup(TextResources.PleaseWait);
             await PopupNavigation.Instance.PushAsync(loadingPopup);
@@ -253,9 +271,14 @@ namespace BelreNo.ViewModels.Pages.Accounts
                     await PopupNavigation.Instance.PushAsync(new MessagePopup(resultTransfer.Message.Replace("{getAmount}", NominalTransfer).Replace("{getTargetMsisdn}", DestinationPhoneNumber), TextResources.TransferFailed));
                 }
             }
+            else
+            {
+                await PopupNavigation.Instance.PushAsync(new MessagePopup(TextResources.MessageServiceProblemTryAgain));
+            }
 
             //Remove Loader
             await PopupNavigation.Instance.RemovePageAsync(loadingPopup);
+            _onTransferProgress = false;
         }
 
         //Transfer
