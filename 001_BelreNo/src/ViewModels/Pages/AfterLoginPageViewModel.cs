@@ -29,7 +29,7 @@ namespace BelreNo.ViewModels.Pages
 			}
 			catch (Exception)
 			{
-
+				Application.Current.MainPage = new RootPage();
 			}
 		}
 
