@@ -108,7 +108,7 @@ namespace BelreNo.ViewModels.Pages.CustomerServices
                 var responseConnect = await IPCCProvider.Connect(NameText, SelectedIndexReply == 0 ? EmailText : PhoneNumberText, ListServiceType[SelectedIndexServices]);
                 if (responseConnect != null && responseConnect.ResultCodeEnum == IPCCResultCode.Success) IPCCProvider.SESSION_ID = responseConnect.SessionId;
                 var result = await IPCCProvider.LeaveMessage(MessageTitleText, MessageBodyText, NameText,
-                    SelectedIndexReply == 0 ? PhoneNumberText : EmailText, SelectedIndexServices + 1, SelectedIndexReply + 1);
+                    SelectedIndexReply == 0 ? EmailText : PhoneNumberText, SelectedIndexServices + 1, SelectedIndexReply + 1);
                 await IPCCProvider.Disconnect(NameText, "");
                 await NavigationService.RemovePopupPage(loadingPopup);
                 if (result?.ResultCodeEnum == IPCCResultCode.Success)
