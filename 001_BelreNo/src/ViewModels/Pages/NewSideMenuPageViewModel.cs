@@ -161,7 +161,7 @@ namespace BelreNo.ViewModels.Pages
                     {
                         if (!StringHelpers.IsEmpty(item.Url))
                         {
-                            list.Insert(item.Rank, new MenuViewModel(item.Name, new Command(() => OpenBrowser(item.Url, item.Name))) { TypeMenu = SideMenuType.Url });
+                            list.Insert(Math.Min(item.Rank, list.Count), new MenuViewModel(item.Name, new Command(() => OpenBrowser(item.Url, item.Name))) { TypeMenu = SideMenuType.Url });
                         }
                     }
                 }
