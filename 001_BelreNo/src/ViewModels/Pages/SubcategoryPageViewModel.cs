@@ -19,6 +19,7 @@ namespace BelreNo.ViewModels.Pages
         private readonly int IdSubcategory;
         private bool bannerAdded = false;
         private int _page = 1;
+        private int _loadVersion = 0;
         public bool IsRfu { get; set; }
         public bool CanLoad = false;
         private int counterPosition = -1;
@@ -83,6 +84,8 @@ namespace BelreNo.ViewModels.Pages
                 _page = 1;
                 counterPosition = -1;
                 ProductList?.Clear();
+                _loadVersion++;
+                _onProgress = false;
                 LoadData();
             }
             catch (Exception e)
@@ -93,6 +96,7 @@ namespace BelreNo.ViewModels.Pages
 
         internal async void LoadData()
         {
+            var version = _loadVersion;
             try
             {
                 if (_onProgress)
@@ -103,6 +107,8 @@ namespace BelreNo.ViewModels.Pages
                 if (IsRfu)
                 {
                     RecommendedForYouResponse response = await ProductService.RecommendedAll(false);
+                    if (version != _loadVersion)
+                        return;
                     if (response?.Status == true)
                         ExecuteResult(new ProductCategory()
                         {
@@ -111,18 +117,27 @@ namespace BelreNo.ViewModels.Pages
                     else ExecuteError();
                 }
                 else if (Category == ProductCategoryEnum.ZenvezaProduct && TabId.HasValue)
-                    ExecuteResult(await ProductService.GetMarketZenvezaSubcategory(TabId.Value, IdSubcategory, _page, Category == ProductCategoryEnum.Home));
+                {
+                    var zenvezaCategory = await ProductService.GetMarketZenvezaSubcategory(TabId.Value, IdSubcategory, _page, Category == ProductCategoryEnum.Home);
+                    if (version != _loadVersion)
+                        return;
+                    ExecuteResult(zenvezaCategory);
+                }
                 else
                 {
                     var productCategory =
                         await ProductService.GetMarketSubcategory(IdSubcategory, _page,
                             Category == ProductCategoryEnum.Home);
+                    if (version != _loadVersion)
+                        return;
                     ExecuteResult(productCategory);
                 }
             }
             catch (Exception e)
             {
                 MessageHelper.Console(e);
+                if (version == _loadVersion)
+                    ExecuteError();
             }
         }
 
