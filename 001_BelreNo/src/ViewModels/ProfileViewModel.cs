@@ -137,11 +137,11 @@ namespace BelreNo.ViewModels
                     App.Identity?.Update(obj);
                 });
 
-                Name = StringHelpers.IsEmpty(App.Identity.Profile.ProfileName) ? App.Identity?.HomeProfile?.subscriberName : App.Identity?.Profile?.ProfileName;
+                Name = StringHelpers.IsEmpty(App.Identity?.Profile?.ProfileName) ? App.Identity?.HomeProfile?.subscriberName : App.Identity?.Profile?.ProfileName;
                 Msisdn = App.Identity?.Msisdn;
-                IsRegistred = StringHelpers.IsEmpty(App.Identity.Profile.DukcapilName);
+                IsRegistred = StringHelpers.IsEmpty(App.Identity?.Profile?.DukcapilName);
 
-                if (App.Identity.Profile.Segmentation != null && !App.Identity.Profile.Segmentation.Title.Equals("-"))
+                if (App.Identity?.Profile?.Segmentation?.Title != null && !App.Identity.Profile.Segmentation.Title.Equals("-"))
                 {
                     IsShow = true;
                     SubsciberType = App.Identity?.Profile?.Segmentation?.Title;
@@ -174,6 +174,7 @@ namespace BelreNo.ViewModels
             catch (Exception e)
             {
                 DebugHelper.ShowConsole(e);
+                activityLayout.LoadingFinish(1000, null);
             }
         }
 
