@@ -312,7 +312,7 @@ namespace BelreNo.ViewModels
 			}
 		}
 
-		private ObservableRangeCollection<TransactionModel> _pulsaHistoryList;
+		private ObservableRangeCollection<TransactionModel> _pulsaHistoryList = new ObservableRangeCollection<TransactionModel>();
 		public ObservableRangeCollection<TransactionModel> PulsaHisotryList
 		{
 			get
