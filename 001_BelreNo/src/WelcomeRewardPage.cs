@@ -92,8 +92,18 @@ namespace BelreNo
                 {
                     if (!string.IsNullOrWhiteSpace(_product.Deeplink) && !string.IsNullOrEmpty(_product.Deeplink))
                     {        
-                        await Navigation.PopModalAsync();
-                        App.ExecuteDeepLinkForProduct((((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage).CurrentPage).Navigation, new System.Uri(_product.Deeplink));
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            try
+                            {
+                                await Navigation.PopModalAsync();
+                                App.ExecuteDeepLinkForProduct((((Application.Current.MainPage as MasterDetailPage).Detail as NavigationPage).CurrentPage).Navigation, new System.Uri(_product.Deeplink));
+                            }
+                            catch (Exception ex)
+                            {
+                                DebugHelper.WriteLineError(ex);
+                            }
+                        });
                     }
                     else
                     {
