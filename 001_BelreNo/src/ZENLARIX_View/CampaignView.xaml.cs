@@ -90,6 +90,8 @@ namespace BelreNo.ZENLARIX_View
                     catch (Exception ex)
                     {
                         await LoadingHelper.HideLoading();
+                        DebugHelper.WriteLine("VoiceStack_SelectedItemChanged() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                        ToastHelper.SendToast(TextResources.ProductNotFound);
                     }
 
 
@@ -222,7 +224,7 @@ namespace BelreNo.ZENLARIX_View
                 serviceProduct.CategoryId = productZeroNineTwo != null ? productZeroNineTwo.categoryId.ToString() : "";
                 serviceProduct.LabelDescription = productZeroNineTwo.labelDescription;
                 serviceProduct.LabelHowTo = productZeroNineTwo.labelHowTo;
-                serviceProduct.LabelPricing = productZeroNineTwo.productPrice;
+                serviceProduct.LabelPricing = productZeroNineTwo.labelPricing;
                 serviceProduct.ButtonBuy = productZeroNineTwo.buttonBuy;
                 serviceProduct.PaymentList = getProductPayment(productZeroNineTwo.paymentList);
                 serviceProduct.RedirectLink = productZeroNineTwo.redirectLink;
@@ -335,7 +337,7 @@ namespace BelreNo.ZENLARIX_View
                 serviceProduct.CategoryId = productZeroNineTwo != null ? productZeroNineTwo.categoryId.ToString() : "";
                 serviceProduct.LabelDescription = productZeroNineTwo.labelDescription;
                 serviceProduct.LabelHowTo = productZeroNineTwo.labelHowTo;
-                serviceProduct.LabelPricing = productZeroNineTwo.productPrice;
+                serviceProduct.LabelPricing = productZeroNineTwo.labelPricing;
                 serviceProduct.Metadata = getMetadata(productZeroNineTwo.metadata);
                 serviceProduct.ButtonBuy = productZeroNineTwo.buttonBuy;
                 serviceProduct.RedirectLink = productZeroNineTwo.redirectLink;
@@ -373,6 +375,8 @@ namespace BelreNo.ZENLARIX_View
                 if (dataItems.Count == 0 && voiceItems.Count == 0 && comboItems.Count == 0)
                 {
                     await DisplayAlert(string.Empty, TextResources.SorryNoData, TextResources.OK);
+                    isbusy.IsVisible = false;
+                    return;
                 }
 
                 foreach (CampaignModel.DataList dataItem in new ObservableCollection<CampaignModel.DataList>(result.dataList))
