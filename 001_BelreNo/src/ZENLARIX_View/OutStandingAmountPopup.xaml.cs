@@ -28,9 +28,9 @@ namespace BelreNo.ZENLARIX_View
 
             long oustandingbalance = Convert.ToInt64(balance);
             long uPDamount = Convert.ToInt64(unbilledAmount);
-            // A nonzero unbilled amount selects the outstanding-balance text. For example,
-            // unbilled "35,000 VND" parses to 35000, so the header shows the balance instead.
-            if(uPDamount!=0)
+            // A nonzero outstanding balance selects the outstanding-balance text; otherwise
+            // the unbilled amount is shown.
+            if(oustandingbalance!=0)
             {
                 var credit = App.Identity.Language == UserLanguage.English ? "Your Outstanding Balance is " : "Tổng cước nợ của bạn là ";
                 // The entry sits inside a layout with IsVisible false. It only carries the
@@ -47,14 +47,14 @@ namespace BelreNo.ZENLARIX_View
         }
 
         /// <summary>
-        /// Formats with the current culture's currency pattern, then removes "$", ".00" and "Rp"
-        /// before appending " VND". Under en-US, "1250000" becomes "$1,250,000.00" and then
+        /// Formats with the en-US currency pattern, then removes "$", ".00" and "Rp"
+        /// before appending " VND". For example, "1250000" becomes "$1,250,000.00" and then
         /// "1,250,000 VND". When the language is not English, any remaining dots become commas.
         /// </summary>
         private string format(string availableValue)
         {
-            var x = Convert.ToDouble(availableValue);
-            var temp = x.ToString("C", System.Globalization.CultureInfo.CurrentCulture).Replace("$", "").Replace(".00", "") + " VND";
+            var x = Convert.ToDouble(availableValue, System.Globalization.CultureInfo.InvariantCulture);
+            var temp = x.ToString("C", new System.Globalization.CultureInfo("en-US")).Replace("$", "").Replace(".00", "") + " VND";
             if (App.Identity.Language != UserLanguage.English)
 
             { 
