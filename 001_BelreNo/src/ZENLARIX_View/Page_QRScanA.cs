@@ -119,7 +119,7 @@ namespace BelreNo.ZENLARIX_View
 
         protected override void OnDisappearing()
         {
-            Task.Factory.StartNew(() => ScannerView.IsScanning = false);
+            ScannerView.IsScanning = false;
 
             base.OnDisappearing();
         }
