@@ -91,9 +91,10 @@ namespace BelreNo.ZENLARIX_View
             }
             catch (Exception ex)
             {
-                // Any exception, including one from the service call, is only logged, so the popup
-                // stays open with no message.
+                // Any exception, including one from the service call, is logged and reported with a
+                // failure toast, and the popup stays open.
                 DebugHelper.WriteLine("AddNumberPopUp ConfirmNumberClicked() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                ToastHelper.SendToast(BelreNo.Localization.TextResources.RequrestFailed);
             }
 
         }
@@ -103,7 +104,7 @@ namespace BelreNo.ZENLARIX_View
         public bool IsValidEmailFormat(string emailInput)
         {
 
-            return Regex.Match(emailInput, @"^([a-zA-Z0-9_\-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$", RegexOptions.CultureInvariant | RegexOptions.Singleline).Success;
+            return Regex.Match(emailInput, @"^([a-zA-Z0-9_\-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\.)+))([a-zA-Z]{2,}|[0-9]{1,3})(\]?)$", RegexOptions.CultureInvariant | RegexOptions.Singleline).Success;
 
         }
 
