@@ -60,6 +60,10 @@ namespace BelreNo.Droid
             }
             finally
             {
+                if (mediaPlayer != null)
+                {
+                    mediaPlayer.Release();
+                }
                 mediaPlayer = null;
                 GCHelper.Collect();
             }
@@ -149,6 +153,13 @@ namespace BelreNo.Droid
             catch (Exception ex)
             {
                 DebugHelper.WriteLineError(ex, false);
+            }
+            finally
+            {
+                if (assetFileDescriptor != null)
+                {
+                    assetFileDescriptor.Close();
+                }
             }
         }
 

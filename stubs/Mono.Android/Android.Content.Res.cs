@@ -79,6 +79,8 @@ namespace Android.Content.Res
         public Java.IO.FileDescriptor FileDescriptor { get; }
         public long StartOffset { get; }
         public long Length { get; }
+
+        public void Close() { }
     }
 
     public class ColorStateList : Java.Lang.Object
