@@ -1,8 +1,8 @@
 /*
  * Applies a ContentLabel's line spacing and line limit to the native TextView, and reports the
  * label's rendered line count to the detail page as the label moves. Spacing and maximum lines are
- * set when an element is attached. Later MaxLine changes call SetLines, which fixes the number of
- * lines exactly instead of only capping it. Errors are logged through DebugHelper rather than
+ * set when an element is attached. Later MaxLine changes call SetMaxLines, which caps the number of
+ * lines in the same way. Errors are logged through DebugHelper rather than
  * thrown.
  */
 using System;
@@ -50,7 +50,7 @@ namespace BelreNo
 
                 if (e.PropertyName.Equals("MaxLine"))
                 {
-                    Control?.SetLines(view.MaxLine);
+                    Control?.SetMaxLines(view.MaxLine);
                 }
 
                 // use for get line count of content detail about page
