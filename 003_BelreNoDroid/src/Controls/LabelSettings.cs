@@ -34,8 +34,8 @@ namespace BelreNo.Droid.Controls
 					{
 						AppPaint paint = new AppPaint();
 						paint.Color = Constant.COLOR_ORANGE_THEME.ToAndroid();
-						paint.Flags = Android.Graphics.PaintFlags.StrikeThruText;
-						this.Control.PaintFlags = paint.Flags;
+						paint.Flags = Android.Graphics.PaintFlags.UnderlineText;
+						this.Control.PaintFlags |= paint.Flags;
 					}
 				}
 			}
