@@ -146,7 +146,7 @@ namespace BelreNo.Droid.Controls
                     {
                         case MotionEventActions.Move:
                             {
-                                int movedX = (int)((ev.RawX / baseView.DistanceSwipe) - (startX / baseView.DistanceSwipe));
+                                int movedX = (int)((ev.GetX() / baseView.DistanceSwipe) - (startX / baseView.DistanceSwipe));
                                 if (movedX > 10 || movedX < -10)
                                 {
                                     Parent.RequestDisallowInterceptTouchEvent(true);
