@@ -36,6 +36,10 @@ namespace BelreNo.Droid.Controls
 			base.OnElementChanged(e);
 			try
 			{
+				if (e.OldElement is BaseStackLayout oldView)
+				{
+					oldView.OnDrawBitmap -= NewElement_OnDrawBitmap;
+				}
 				if (e.NewElement != null)
 				{
 					var view = (BaseStackLayout)Element;
@@ -209,6 +213,9 @@ namespace BelreNo.Droid.Controls
                     catch (Exception ex)
                     {
                         MessageHelper.Console(ex);
+                        file.Close();
+                        pdf.Close();
+                        return;
                     }
                     file.Close();
 					pdf.Close();
@@ -220,7 +227,7 @@ namespace BelreNo.Droid.Controls
                                                        MainActivity.Instance.ApplicationContext.PackageName + ".fileprovider",
                                                        new Java.IO.File(path));
                         Intent intent = new Intent(Intent.ActionView);
-                        intent.SetDataAndType(photoURI, PlatformGetContentType(path));
+                        intent.SetDataAndType(photoURI, PlatformGetContentType(Path.GetExtension(path)));
                         intent.SetFlags(ActivityFlags.GrantReadUriPermission);
                         Intent intent2 = Intent.CreateChooser(intent, "Invoice");
                         intent2.SetFlags(ActivityFlags.ClearTop);
