@@ -24,6 +24,7 @@ namespace Android.Runtime
         public static IntPtr FindClass(Type type) { return IntPtr.Zero; }
         public static IntPtr GetFieldID(IntPtr jclass, string name, string sig) { return IntPtr.Zero; }
         public static void SetField(IntPtr jobject, IntPtr jfieldID, int val) { }
+        public static void DeleteGlobalRef(IntPtr jobject) { }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

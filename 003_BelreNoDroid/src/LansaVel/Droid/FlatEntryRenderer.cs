@@ -28,6 +28,7 @@ namespace LansaVel.Droid
             // it has no public setter; it is set to 0 on the native control.
             IntPtr mCursorDrawableResId = JNIEnv.GetFieldID(textViewClass, "mCursorDrawableRes", "I");
             JNIEnv.SetField(Control.Handle, mCursorDrawableResId, 0);
+            JNIEnv.DeleteGlobalRef(textViewClass);
         }
     }
 }
