@@ -129,11 +129,11 @@ namespace BelreNo.Droid
 
                 var bottomTabsHeight = _bottomBar.ItemContainer.MeasuredHeight;
 
-                _bottomBar.Layout(0, bottom - bottomTabsHeight, right, b);
+                _bottomBar.Layout(0, bottom - bottomTabsHeight, right, bottom);
                 // End of layout bottom tabs
 
                 // Custom UI for bottom tab
-                for (var i = 0; i <= _bottomBar.ChildCount; i++)
+                for (var i = 0; i < _bottomBar.ItemContainer.ChildCount; i++)
                 {
                     var viewBottomTab = _bottomBar.ItemContainer.GetChildAt(i);
                     if (viewBottomTab != null)
@@ -218,19 +218,25 @@ namespace BelreNo.Droid
         {
             try
             {
+                _lastSelectedTabIndex = -1;
+
                 // Everything here, including releasing the bar, runs only when a page has been
                 // loaded.
                 if (_currentPage != null)
                 {
-                    var currentPageRenderer = _currentPage.GetRenderer();
-                    if (currentPageRenderer != null)
+                    var pages = element != null ? element.Children.Union(new[] { _currentPage }) : new[] { _currentPage };
+                    foreach (var page in pages)
                     {
-                        currentPageRenderer.ViewGroup.RemoveFromParent();
-                        currentPageRenderer.ViewGroup.Dispose();
-                        currentPageRenderer.Dispose();
-
-                        _currentPage = null;
+                        var pageRenderer = page.GetRenderer();
+                        if (pageRenderer != null)
+                        {
+                            pageRenderer.ViewGroup.RemoveFromParent();
+                            pageRenderer.ViewGroup.Dispose();
+                            pageRenderer.Dispose();
+                        }
                     }
+
+                    _currentPage = null;
 
                     if (_bottomBar != null)
                     {
