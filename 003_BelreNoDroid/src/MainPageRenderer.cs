@@ -67,11 +67,11 @@ namespace BelreNo.Droid
 
                 // Example: in a 1080x1920 px frame whose item container measures 168 px, the bar
                 // is placed from y 1752 to 1920.
-                _bottomBar.Layout(0, b - menuHeight, width, b);
+                _bottomBar.Layout(0, height - menuHeight, width, height);
 
                 // Restyles every tab to show only its icon, at full scale and full opacity, with
                 // the title hidden.
-                for (int i = 0; i <= _bottomBar.ChildCount; i++)
+                for (int i = 0; i < _bottomBar.ItemContainer.ChildCount; i++)
                 {
                     var tab = _bottomBar.ItemContainer.GetChildAt(i);
                     if (tab != null)
@@ -441,6 +441,7 @@ namespace BelreNo.Droid
         {
             try
             {
+                _lastSelectedTabIndex = -1;
                 if (_currentPage != null)
                 {
                     var pageRenderer = FormsAndroid.GetRenderer(_currentPage);
