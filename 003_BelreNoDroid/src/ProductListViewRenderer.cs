@@ -31,7 +31,7 @@ namespace BelreNo.Droid
                     Control.ScrollingCacheEnabled = true;
                     Control.MotionEventSplittingEnabled = true;
 
-                    var parent = Element.Parent?.Parent?.Parent;
+                    var parent = Element?.Parent?.Parent?.Parent;
                     if (e.NewElement != null)
                     {
                         Control.ScrollStateChanged += Control_ScrollStateChanged;
