@@ -16,11 +16,13 @@ namespace BelreNo.Droid
             try
             {
                 base.OnElementChanged(e);
-                var webView = new Android.Webkit.WebView(Context);
-                webView.Settings.JavaScriptEnabled = true;
-                webView.Settings.SetPluginState(WebSettings.PluginState.On);
-                webView.SetWebChromeClient(new WebChromeClient());
-                SetNativeControl(webView);
+                if (e.NewElement != null && Control != null)
+                {
+                    var webView = Control;
+                    webView.Settings.JavaScriptEnabled = true;
+                    webView.Settings.SetPluginState(WebSettings.PluginState.On);
+                    webView.SetWebChromeClient(new WebChromeClient());
+                }
             }
             catch (System.Exception ex)
             {
