@@ -33,7 +33,10 @@ namespace BelreNo.Droid
             {
                 // Exceptions from starting the service are swallowed, so a failed start leaves the
                 // widget as it was.
-                context.StartService(new Intent(context, typeof(ProfileWidgetService)));
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
+                    context.StartForegroundService(new Intent(context, typeof(ProfileWidgetService)));
+                else
+                    context.StartService(new Intent(context, typeof(ProfileWidgetService)));
             }
             catch (System.Exception) {}
         }
@@ -77,7 +80,7 @@ namespace BelreNo.Droid
                     notificationManager.CreateNotificationChannel(channel);
                 }
 
-                StartForeground(0, notificationBuilder.Build());
+                StartForeground(1, notificationBuilder.Build());
             }
         }
 
@@ -87,7 +90,7 @@ namespace BelreNo.Droid
             {
                 // The extra defaults to false, so a start from OnUpdate, which sets no extra, runs
                 // UpdateProfile before building the views.
-                bool isTriggeredFromWidgeter = intent.GetBooleanExtra("IsTriggeredFromWidgeter", false);
+                bool isTriggeredFromWidgeter = intent?.GetBooleanExtra("IsTriggeredFromWidgeter", false) ?? false;
 
                 RemoteViews remoteView = BuildUpdate(this, isTriggeredFromWidgeter);
                 // The ComponentName comes from ProfileWidget's Java class name, so every placed
@@ -95,6 +98,7 @@ namespace BelreNo.Droid
                 ComponentName thisWidget = new ComponentName(this, Class.FromType(typeof(ProfileWidget)).Name);
                 AppWidgetManager manager = AppWidgetManager.GetInstance(this);
                 manager.UpdateAppWidget(thisWidget, remoteView);
+                StopSelf(startId);
             }
             catch (System.Exception e)
             {

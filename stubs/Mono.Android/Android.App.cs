@@ -172,6 +172,11 @@ namespace Android.App
         {
             DeviceOutput.Record(Foreground, new KeyValuePair<int, Notification>(id, notification), "foreground-service", GetType().Name + " #" + id);
         }
+
+        public void StopSelf(int startId)
+        {
+            Context.Stopped(this);
+        }
     }
 
     // Handles each start on a worker thread.

@@ -81,6 +81,19 @@ namespace Android.Content
             return intent.Component;
         }
 
+        // Android 8 and later: the same start, after which the service must call StartForeground.
+        public virtual ComponentName StartForegroundService(Intent intent)
+        {
+            return StartService(intent);
+        }
+
+        // A service that stopped itself is created again on its next start.
+        internal static void Stopped(Service service)
+        {
+            lock (runningServices)
+                runningServices.Remove(service.GetType());
+        }
+
         public virtual void SendBroadcast(Intent intent)
         {
             DeviceOutput.Record(SentBroadcasts, intent, "broadcast", intent.ToString());
