@@ -36,8 +36,13 @@ namespace BelreNo.Droid.Renderers
                 {
                     // Returning true, even after an exception, keeps the timer repeating. With 4
                     // cards, index 3 moves back to 0.
+                    var element = Element;
                     Device.StartTimer(TimeSpan.FromSeconds(7), () =>
                     {
+                        if (Control != viewPage || Element != element || viewPage.Handle == IntPtr.Zero)
+                        {
+                            return false;
+                        }
                         try
                         {
                             if (viewPage.CurrentItem < viewPage.Adapter.Count - 1)
