@@ -68,10 +68,11 @@ namespace BelreNo.Droid.Renderers
             readonly Context _context;
             global::Android.Webkit.WebView _webView;
             /// <summary>
-            /// Set only by the Allow button; once true, every later prompt from any origin is
-            /// granted at once without a dialog.
+            /// Set only by the Allow button; origins allowed are kept in _allowedOrigins, and
+            /// later prompts from those origins are granted at once without a dialog.
             /// </summary>
             bool _permissionGuaranteed;
+            readonly System.Collections.Generic.HashSet<string> _allowedOrigins = new System.Collections.Generic.HashSet<string>();
 
             public MyWebChromeClient(Context context, global::Android.Webkit.WebView webView)
             {
@@ -84,7 +85,7 @@ namespace BelreNo.Droid.Renderers
                 // Disallow does not set the flag, so a refused origin sees the dialog again on its
                 // next request. The third callback argument, false, tells the WebView not to keep
                 // the decision itself.
-                if (!_permissionGuaranteed)
+                if (!_permissionGuaranteed || !_allowedOrigins.Contains(origin))
                 {
                     var builder = new global::Android.App.AlertDialog.Builder(_context);
                     builder.SetTitle("Location")
@@ -93,6 +94,7 @@ namespace BelreNo.Droid.Renderers
                         {
                             callback.Invoke(origin, true, false);
                             _permissionGuaranteed = true;
+                            _allowedOrigins.Add(origin);
 
                             // Hack. We need to reload the page for some reason
                             _webView.LoadUrl("javascript:window.location.reload( true )");
