@@ -94,7 +94,7 @@ namespace BelreNo.Droid.Renderers
                 {
                     if (item.Product.CategoryId == "-99")
                     {
-                        await Task.Factory.StartNew(async () =>
+                        await Task.Run(async () =>
                         {
                             var redeemVendor = item.Product.VendorList?.FirstOrDefault();
                             var redeemPayment = item.Product.PaymentList?.FirstOrDefault();
@@ -126,7 +126,7 @@ namespace BelreNo.Droid.Renderers
                         });
                     }
 
-                    var url = item.Product?.RedirectLink.Replace("https:/", "https://").Replace("https:///", "https://").Replace("http:/", "http://").Replace("http:///", "http://");
+                    var url = item.Product?.RedirectLink?.Replace("https:/", "https://").Replace("https:///", "https://").Replace("http:/", "http://").Replace("http:///", "http://");
                     if (url == null)
                     {
                         url = item.Product?.RedirectLink;
@@ -158,7 +158,7 @@ namespace BelreNo.Droid.Renderers
                             await Task.Run(async () => await ProductService.ProductPerformance(item.Product.ProductId, "CPI"));
                         }
 
-                        var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(item.Product?.RedirectLink));
+                        var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
                         ((Android.App.Activity)Forms.Context).StartActivity(intent);
                     }
 
@@ -242,6 +242,12 @@ namespace BelreNo.Droid.Renderers
         {
             if (disposing)
             {
+                if (_collectionChanged != null)
+                {
+                    _collectionChanged.CollectionChanged -= _collectionChanged_CollectionChanged;
+                    _collectionChanged = null;
+                }
+
                 if (_element != null)
                 {
                     _element = null;
