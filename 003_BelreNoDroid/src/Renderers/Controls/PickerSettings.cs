@@ -38,6 +38,8 @@ namespace BelreNo.Droid.Renderers.Controls
                 if (Control != null && Element != null)
                 {
                     var picker = Element as BasePicker;
+                    if (picker == null)
+                        return;
 
                     // With ShowBorder off the background becomes transparent, but the image
                     // background below replaces it when both apply.
