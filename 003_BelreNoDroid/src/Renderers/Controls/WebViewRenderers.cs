@@ -67,15 +67,22 @@ namespace BelreNo.Droid.Renderers.Controls
             }
 
             /// <summary>
-            /// The base result is returned, so web navigation is not cancelled here; only
-            /// StopLoading in ProcessingUrlDeeplink halts it. One URL may be processed both here
-            /// and in OnPageStarted.
+            /// Deep links and non-web links are cancelled here, so they are not processed again
+            /// in OnPageStarted; other navigation returns the base result.
             /// </summary>
             public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, IWebResourceRequest request)
             {
                 var url = request.Url.ToString();
                 ProcessingUrlDeeplink(view, url);
+                if (Constant.IsDeeplink(url) || !IsWebUrl(url))
+                    return true;
                 return base.ShouldOverrideUrlLoading(view, request);
+            }
+
+            static bool IsWebUrl(string url)
+            {
+                return url.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                    || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
             }
 
             void ProcessingUrlDeeplink(global::Android.Webkit.WebView view, string url)
@@ -87,7 +94,7 @@ namespace BelreNo.Droid.Renderers.Controls
                 }
 
 
-                if (!url.Contains("http://") && !url.Contains("https://"))
+                if (!IsWebUrl(url))
                 {
                     view.StopLoading();
                     try
