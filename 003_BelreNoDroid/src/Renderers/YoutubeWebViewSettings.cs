@@ -22,43 +22,23 @@ namespace BelreNo.Droid.Renderers
             base.OnElementChanged(e);
             try
             {
+                if (e.OldElement is YoutubeWebView oldView)
+                {
+                    oldView.Init -= OnInit;
+                    oldView.Clean -= OnClean;
+                }
+
                 if (e.NewElement != null)
                 {
                     var view = Element as YoutubeWebView;
 
 
 
-                    // Handlers are added for every new element and capture this renderer's
+                    // Handlers are added for every new element and use this renderer's
                     // Control.
-                    view.Init += (obj) =>
-                    {
-                        try
-                        {
-                            // The event's argument is the full HTML text, rendered as UTF-8 with
-                            // no base URL and no history entry.
-                            Control.LoadDataWithBaseURL(null, obj, "text/html", "UTF-8", null);
-                        }
-                        catch (Exception ex)
-                        {
-                            MessageHelper.Console(ex);
-                        }
+                    view.Init += OnInit;
 
-                    };
-
-                    view.Clean += () =>
-                    {
-                        try
-                        {
-                            // Loading empty HTML replaces the current page, which stops anything
-                            // it was playing.
-                            Control.LoadData("", "text/html", "UTF-8");
-                        }
-                        catch (Exception ex)
-                        {
-                            MessageHelper.Console(ex);
-                        }
-
-                    };
+                    view.Clean += OnClean;
 
 
                 }
@@ -75,6 +55,44 @@ namespace BelreNo.Droid.Renderers
             {
                 MessageHelper.Console(ex);
             }
+        }
+
+        private void OnInit(string obj)
+        {
+            try
+            {
+                // The event's argument is the full HTML text, rendered as UTF-8 with
+                // no base URL and no history entry.
+                Control.LoadDataWithBaseURL(null, obj, "text/html", "UTF-8", null);
+            }
+            catch (Exception ex)
+            {
+                MessageHelper.Console(ex);
+            }
+        }
+
+        private void OnClean()
+        {
+            try
+            {
+                // Loading empty HTML replaces the current page, which stops anything
+                // it was playing.
+                Control.LoadData("", "text/html", "UTF-8");
+            }
+            catch (Exception ex)
+            {
+                MessageHelper.Console(ex);
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Element is YoutubeWebView view)
+            {
+                view.Init -= OnInit;
+                view.Clean -= OnClean;
+            }
+            base.Dispose(disposing);
         }
 
     }
