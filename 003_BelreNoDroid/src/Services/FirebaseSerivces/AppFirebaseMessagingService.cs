@@ -48,7 +48,8 @@ namespace BelreNo.Droid.Services.FirebaseSerivces
                 bundle.PutString("Link", link);
 			}
             intent.PutExtra("Data", bundle);
-			PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.UpdateCurrent);
+			int notificationId = (int)(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() % int.MaxValue);
+			PendingIntent pendingIntent = PendingIntent.GetActivity(this, notificationId, intent, PendingIntentFlags.UpdateCurrent);
 			int smallIcon = Resource.Drawable.smallIcon;
 			if ((int)Build.VERSION.SdkInt < 23)
 			{
@@ -71,7 +72,7 @@ namespace BelreNo.Droid.Services.FirebaseSerivces
 			}
 			SetNotificationBanner(ref notificationBuilder, linkImage);
             SetLargeIcon(ref notificationBuilder, iconLarge);
-			notificationManager.Notify(0, notificationBuilder.Build());
+			notificationManager.Notify(notificationId, notificationBuilder.Build());
 		}
 
 		private void SetLargeIcon(ref NotificationCompat.Builder notificationBuilder, string iconLarge)
