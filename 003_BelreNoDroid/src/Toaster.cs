@@ -22,7 +22,7 @@ namespace BelreNo.Droid
             try
             {
                 Context context = activity ?? Application.Context;
-                if (!(context as Activity).IsFinishing)
+                if (!((context as Activity)?.IsFinishing ?? false))
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
