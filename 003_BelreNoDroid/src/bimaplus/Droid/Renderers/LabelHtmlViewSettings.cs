@@ -50,6 +50,7 @@ namespace bimaplus.Droid.Renderers
                 }
                 if (e.NewElement != null)
                 {
+                    Control.SetWebViewClient(new JavascriptWebViewClient(Element));
                     // This handler lets the element push new HTML later. The interface is added
                     // again before loading so that the reloaded page can still reach run.
                     Element.UpdateHtml += () =>
