@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
@@ -8,6 +9,7 @@ using BelreNo.Utils.Helpers;
 using BelreNo.Utils.Interface;
 using PCLStorage;
 using Rg.Plugins.Popup.Extensions;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace BelreNo.ViewModels
@@ -332,6 +334,8 @@ namespace BelreNo.ViewModels
 			catch (Exception ex)
 			{
 				DebugHelper.ShowConsole(ex);
+				if (PopupNavigation.Instance.PopupStack.Contains(popupLoading))
+					await Application.Current.MainPage.Navigation.RemovePopupPageAsync(popupLoading);
 				ToastHelper.SendToast("Failed to download");
 			}
 		}
