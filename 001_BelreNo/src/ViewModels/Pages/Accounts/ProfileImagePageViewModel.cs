@@ -78,8 +78,10 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
                             if (file != null)
                             {
+                                byte[] previewBytes = null;
                                 ProfilePicture = ImageSource.FromStream(() =>
                                 {
+                                    if (previewBytes != null) return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                                     Stream stream = file.GetStream();
                                     file.Dispose();
 
@@ -102,7 +104,8 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                     }
 
                                     stream.Dispose();
-                                    return new MemoryStream(resizeBytes);
+                                    previewBytes = resizeBytes ?? new byte[0];
+                                    return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                                 });
 
                                 EnableSaveButton = true;
@@ -111,6 +114,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                         catch (Exception ex)
                         {
                             DebugHelper.WriteLine(ex.Message);
+                            ToastHelper.SendToast(TextResources.ImageUploadError);
                         }
                     }
                     else if (result.Equals(TextResources.Galery))
@@ -125,8 +129,10 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
                         if (file != null)
                         {
+                            byte[] previewBytes = null;
                             ProfilePicture = ImageSource.FromStream(() =>
                             {
+                                if (previewBytes != null) return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                                 Stream stream = file.GetStream();
                                 file.Dispose();
 
@@ -149,7 +155,8 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                 }
 
                                 stream.Dispose();
-                                return new MemoryStream(resizeBytes);
+                                previewBytes = resizeBytes ?? new byte[0];
+                                return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                             });
 
                             EnableSaveButton = true;
@@ -178,8 +185,10 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
                             if (file != null)
                             {
+                                byte[] previewBytes = null;
                                 ProfilePicture = ImageSource.FromStream(() =>
                                 {
+                                    if (previewBytes != null) return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                                     Stream stream = file.GetStream();
                                     file.Dispose();
 
@@ -202,7 +211,8 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                     }
 
                                     stream.Dispose();
-                                    return new MemoryStream(resizeBytes);
+                                    previewBytes = resizeBytes ?? new byte[0];
+                                    return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                                 });
 
                                 EnableSaveButton = true;
@@ -211,6 +221,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                         catch (Exception ex)
                         {
                             DebugHelper.WriteLine(ex.Message);
+                            ToastHelper.SendToast(TextResources.ImageUploadError);
                         }
                     }
                     else if (result.Equals(TextResources.Galery))
@@ -225,8 +236,10 @@ namespace BelreNo.ViewModels.Pages.Accounts
 
                         if (file != null)
                         {
+                            byte[] previewBytes = null;
                             ProfilePicture = ImageSource.FromStream(() =>
                             {
+                                if (previewBytes != null) return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                                 Stream stream = file.GetStream();
                                 file.Dispose();
 
@@ -249,7 +262,8 @@ namespace BelreNo.ViewModels.Pages.Accounts
                                 }
 
                                 stream.Dispose();
-                                return new MemoryStream(resizeBytes);
+                                previewBytes = resizeBytes ?? new byte[0];
+                                return previewBytes.Length > 0 ? new MemoryStream(previewBytes) : null;
                             });
 
                             EnableSaveButton = true;
@@ -277,6 +291,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
         {
             MessageHelper.Console("Save profile image");
             if (OnProgress) return;
+            bool saved = false;
             try
             {
                 OnProgress = true;
@@ -291,6 +306,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                         if (res.status)
                         {
                             App.Identity.Update(res.profilePicture, TypeUpdateString.ProfilePicture, newProfileImageBase64);
+                            saved = true;
                             await NavigationService.PushPopup(new UploadSuccessPopUp(TextResources.YouHaveSuccessfullyAddedYourProfilePhoto, newProfileImageBase64));
                         }
                         else
@@ -305,7 +321,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                 }
                 else
                 {
-                    if (!App.Identity.ProfilePicture.Equals("ic_default_photo"))
+                    if (!App.Identity.ProfilePicture.Equals("ic_default_photo") && (ProfilePicture as FileImageSource)?.File == "ic_default_photo")
                     {
                         var res = await AccountService.RemoveProfilePicture();
                         if (res != null)
@@ -313,6 +329,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
                             if (res.Status)
                             {
                                 App.Identity.Update("", TypeUpdateString.ProfilePicture, newProfileImageBase64);
+                                saved = true;
                                 await NavigationService.PushPopup(new UploadSuccessPopUp(TextResources.YouHaveSuccessfullyRemoveYourProfilePhoto, newProfileImageBase64));
                             }
                             else
@@ -334,7 +351,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
             finally
             {
                 OnProgress = false;
-                EnableSaveButton = true;
+                EnableSaveButton = !saved;
             }
         }
 
