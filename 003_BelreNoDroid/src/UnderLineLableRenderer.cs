@@ -15,7 +15,7 @@ namespace BelreNo.Droid
             {
                 if (!string.IsNullOrEmpty(e.NewElement.Text) && !e.NewElement.Text.ToLower().Contains("hai"))
                 {
-                    Control.PaintFlags = PaintFlags.UnderlineText;
+                    Control.PaintFlags |= PaintFlags.UnderlineText;
                 }
             }
         }

@@ -48,10 +48,8 @@ namespace BelreNo.Droid.Renderers
                             Color = Android.Graphics.Color.Red,
                             Flags = Android.Graphics.PaintFlags.UnderlineText
                         };
-                        // Only the flags are copied from the paint, so PaintFlags becomes
-                        // UnderlineText alone and any flags set before are replaced. The paint's
-                        // color is not used.
-                        Control.PaintFlags = paint.Flags;
+                        // Only the flags are copied from the paint; its color is not used.
+                        Control.PaintFlags |= paint.Flags;
                     }
 
                     if (button.LineBreakMode == LineBreakMode.TailTruncation)
