@@ -129,6 +129,8 @@ namespace BelreNo.ZENLARIX_View
                     catch (Exception ex)
                     {
                         await LoadingHelper.HideLoading();
+                        DebugHelper.WriteLine("ComboStack_SelectedItemChanged() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                        ToastHelper.SendToast(TextResources.ProductNotFound);
                     }
 
                 }
@@ -162,6 +164,8 @@ namespace BelreNo.ZENLARIX_View
                     catch (Exception ex)
                     {
                         await LoadingHelper.HideLoading();
+                        DebugHelper.WriteLine("mainStack_SelectedItemChanged() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+                        ToastHelper.SendToast(TextResources.ProductNotFound);
                     }
 
                 }
