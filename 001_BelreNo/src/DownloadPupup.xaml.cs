@@ -262,6 +262,7 @@ namespace BelreNo
             }
             catch (Exception e)
             {
+                Content = mainLayout;
 #if DEBUG
                 DebugHelper.WriteLine("DownloadPupup DownloadPupup() ===> " + e.Message + "\n" + e.StackTrace);
 #endif
