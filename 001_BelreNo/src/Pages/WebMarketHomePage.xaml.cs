@@ -112,8 +112,8 @@ namespace BelreNo.Pages
                     e.Cancel = true;
                     return;
                 }
-                if (!e.Url.Contains("http://")
-                         && !e.Url.Contains("https://"))
+                if (!e.Url.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                         && !e.Url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 {
                     e.Cancel = true;
                     try
