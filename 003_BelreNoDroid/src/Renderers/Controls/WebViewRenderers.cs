@@ -128,9 +128,9 @@ namespace BelreNo.Droid.Renderers.Controls
                     Control.Settings.UserAgentString = Control.Settings.UserAgentString + " bimaplus";
                     Control.Settings.JavaScriptEnabled = true;
                     Control.Settings.DomStorageEnabled = true;
-                    // The client is installed only on first attach, while the user agent suffix is
+                    // A client is installed for each new element, and the user agent suffix is
                     // added on every call.
-                    if (e.OldElement == null)
+                    if (e.NewElement != null)
                         Control.SetWebViewClient(new MyFormsWebViewClient(this, (Element as WebViewWelratraMarket)));
                 }
             }
