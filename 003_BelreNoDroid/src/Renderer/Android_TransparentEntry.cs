@@ -23,6 +23,7 @@ namespace BelreNo.Droid.Renderer
                 var entryClass = Android.Runtime.JNIEnv.FindClass(typeof(Android.Widget.TextView));
                 var mCursorDrawableResProperty = Android.Runtime.JNIEnv.GetFieldID(entryClass, "mCursorDrawableRes", "I");
                 Android.Runtime.JNIEnv.SetField(Control.Handle, mCursorDrawableResProperty, 0);
+                Android.Runtime.JNIEnv.DeleteGlobalRef(entryClass);
             }
             catch (Exception ex)
             {
