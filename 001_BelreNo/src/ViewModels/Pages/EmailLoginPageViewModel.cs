@@ -51,11 +51,11 @@ namespace BelreNo.ViewModels.Pages
 
 		async Task LoginAction(object obj)
 		{
+			if (_onProgress)
+				return;
+
 			try
 			{
-				if (_onProgress)
-					return;
-
 				_onProgress = true;
 
 				ErrorEmailMessage = string.Empty;

@@ -34,11 +34,11 @@ namespace BelreNo.ViewModels.Pages
 
 		async Task LoginAction(object obj)
 		{
+			if (_onProgress)
+				return;
+
 			try
 			{
-				if (_onProgress)
-					return;
-
 				_onProgress = true;
 
 				InvalidPhoneNumber = false;
@@ -67,11 +67,11 @@ namespace BelreNo.ViewModels.Pages
 
 		async Task RequestOtpAction(object obj)
 		{
+			if (_onProgress)
+				return;
+
 			try
 			{
-				if (_onProgress)
-					return;
-
 				_onProgress = true;
 
 				InvalidPhoneNumber = false;

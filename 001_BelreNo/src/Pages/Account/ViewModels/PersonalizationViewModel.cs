@@ -25,10 +25,10 @@ namespace BelreNo.Pages.Account.ViewModels
 
         internal async void LoadPersonalization()
         {
+            if (IsLoading)
+                return;
             try
             {
-                if (IsLoading)
-                    return;
                 IsLoading = true;
                 var response = await PersonalizationtService.GetListPersonalization();
 

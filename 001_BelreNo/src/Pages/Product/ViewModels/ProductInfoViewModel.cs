@@ -385,13 +385,13 @@ namespace BelreNo.Pages.Product.ViewModels
         /// </summary>
         internal async Task<PaymentStatusType> ExecuteBuy()
         {
+            if (IsLoading)
+            {
+                return PaymentStatusType.Loading;
+            }
+
             try
             {
-                if (IsLoading)
-                {
-                    return PaymentStatusType.Loading;
-                }
-
                 IsLoading = true;
                 await Task.Delay(1000);
 

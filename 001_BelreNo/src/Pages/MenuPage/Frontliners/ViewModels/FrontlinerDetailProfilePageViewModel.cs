@@ -217,9 +217,9 @@ namespace BelreNo.Pages.MenuPage.Frontliners.ViewModels
 
         async void EditAction(object obj)
         {
+            if (OnProgress) return;
             try
             {
-                if (OnProgress) return;
                 OnProgress = true;
                 
                 SetEditState();
