@@ -63,6 +63,7 @@ namespace BelreNo
 			catch (Exception ex)
 			{
 				DebugHelper.WriteLine("AfterLoginPage OnAppearing() ===> " + ex.Message + "\n" + ex.StackTrace, true);
+				Application.Current.MainPage = new RootPage();
 			}
 		}
 	}
