@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace BelreNo.Tests
@@ -25,9 +26,14 @@ namespace BelreNo.Tests
             {
                 app.Home("628120000001");
                 app.Send("push {\"title\":\"Data sale\",\"body\":\"10GB for less today\",\"link\":\"http://portal.example/product?id=D3\"}");
-                app.WaitForOutput("[device] notification #0 Data sale: 10GB for less today");
+                var first = app.WaitForOutput("Data sale: 10GB for less today");
+                Assert.Matches(@"\[device\] notification #\d+ Data sale: 10GB for less today", first);
                 app.Send("notification");
                 Assert.Contains("Data 10GB - 30 days", app.WaitFor("== ProductDetailPage"));
+                // A second push gets a notification of its own: the first one and its link stay.
+                app.Send("push {\"title\":\"Bill ready\",\"body\":\"Your bill is ready\",\"link\":\"http://portal.example/product?id=D3\"}");
+                var second = app.WaitForOutput("Bill ready: Your bill is ready");
+                Assert.NotEqual(Regex.Match(first, @"#(\d+) ").Value, Regex.Match(second, @"#(\d+) ").Value);
             }
         }
 
