@@ -105,7 +105,7 @@ namespace BelreNo.ViewModels
             }
             catch (Exception ex)
             {
-                System.Diagnostics.Debug.WriteLine(ex);
+                DebugHelper.WriteLineError(ex);
                 ToastHelper.SendToast(ex.Message);
             }
             finally

@@ -68,10 +68,9 @@ namespace BelreNo.Droid.Renderers
             readonly Context _context;
             global::Android.Webkit.WebView _webView;
             /// <summary>
-            /// Set only by the Allow button; origins allowed are kept in _allowedOrigins, and
-            /// later prompts from those origins are granted at once without a dialog.
+            /// Filled only by the Allow button; later prompts from these origins are granted at
+            /// once without a dialog.
             /// </summary>
-            bool _permissionGuaranteed;
             readonly System.Collections.Generic.HashSet<string> _allowedOrigins = new System.Collections.Generic.HashSet<string>();
 
             public MyWebChromeClient(Context context, global::Android.Webkit.WebView webView)
@@ -82,10 +81,10 @@ namespace BelreNo.Droid.Renderers
 
             public override void OnGeolocationPermissionsShowPrompt(string origin, GeolocationPermissions.ICallback callback)
             {
-                // Disallow does not set the flag, so a refused origin sees the dialog again on its
+                // Disallow does not add the origin, so a refused origin sees the dialog again on its
                 // next request. The third callback argument, false, tells the WebView not to keep
                 // the decision itself.
-                if (!_permissionGuaranteed || !_allowedOrigins.Contains(origin))
+                if (!_allowedOrigins.Contains(origin))
                 {
                     var builder = new global::Android.App.AlertDialog.Builder(_context);
                     builder.SetTitle("Location")
@@ -93,7 +92,6 @@ namespace BelreNo.Droid.Renderers
                         .SetPositiveButton("Allow", (sender, args) =>
                         {
                             callback.Invoke(origin, true, false);
-                            _permissionGuaranteed = true;
                             _allowedOrigins.Add(origin);
 
                             // Hack. We need to reload the page for some reason
@@ -105,7 +103,7 @@ namespace BelreNo.Droid.Renderers
                 }
                 else
                 {
-                    callback.Invoke(origin, _permissionGuaranteed, false);
+                    callback.Invoke(origin, true, false);
                 }
             }
 
