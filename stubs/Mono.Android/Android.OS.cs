@@ -1,6 +1,6 @@
 // Stands in for Mono.Android's small namespaces: Android.OS (Bundle, Build), Android.Net.Uri, Android.Util (Base64 as
 // Android writes it, TypedValue), Android.Provider.Settings, Android.Telephony, Android.Text, Android.Manifest, and the
-// namespaces that 003 only names in a using (Android.Database, Android.Net.Rtp, Android.Views.InputMethods).
+// namespaces that the Android project only names in a using (Android.Database, Android.Net.Rtp, Android.Views.InputMethods).
 // Device values (API level, maker, screen, operator, phone number, Android id) are settable statics.
 using System;
 using System.Collections.Generic;

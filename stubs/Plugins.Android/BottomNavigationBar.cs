@@ -1,4 +1,4 @@
-// Stands in for the BottomNavigationBar Android library that 003's tab renderers build on: a bar holding one tab view
+// Stands in for the BottomNavigationBar Android library that the Android project's tab renderers build on: a bar holding one tab view
 // per item, the tab listener and the library's resource ids. The device stand-in's tab taps select the bar's tabs.
 using System.Collections.Generic;
 using Android.Content;

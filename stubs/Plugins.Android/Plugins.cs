@@ -1,4 +1,4 @@
-// Stands in for the Android halves of the plugins 003 names: Plugin.CurrentActivity (the current activity, as the
+// Stands in for the Android halves of the plugins the Android project names: Plugin.CurrentActivity (the current activity, as the
 // app sets it), Rg.Plugins.Popup's Popup.Init, FFImageLoading's CachedImageRenderer.Init, ImageViewAsync and Into,
 // XamEffects.Droid's Effects.Init, and Syncfusion's Android picker and numeric up-down renderers.
 using Android.App;

@@ -1,4 +1,4 @@
-// Stands in for the Android renderer of SkiaSharp.Views.Forms (SKCanvasViewRenderer), the base of 001's
+// Stands in for the Android renderer of SkiaSharp.Views.Forms (SKCanvasViewRenderer), the base of the shared project's
 // GradientViewRenderer. It is not run here (drawing is the phone's).
 using Android.Content;
 

@@ -1,4 +1,4 @@
-// Stands in for the renderer side of Xamarin.Forms' Android platform assembly: the renderer base classes 003 derives
+// Stands in for the renderer side of Xamarin.Forms' Android platform assembly: the renderer base classes the Android project derives
 // from, the renderer attached to each element, and the colour/view/resource helpers. Drawing is the phone's: the bases
 // hold the element and the native control and call the virtuals in their order. A renderer that the app exports for a
 // page is made when the page comes on the screen (FormsAppCompatActivity); other elements get none.
