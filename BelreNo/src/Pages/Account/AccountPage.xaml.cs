@@ -15,7 +15,7 @@ namespace BelreNo.Pages.Account
     {
         AccountViewModel ViewModel => BindingContext as AccountViewModel;
 
-        private Timer aTimer;
+        private Timer snapTimer;
 
         public AccountPage()
         {
@@ -78,10 +78,10 @@ namespace BelreNo.Pages.Account
 
         void StartTimer()
         {
-            aTimer?.Stop();
+            snapTimer?.Stop();
 
-            aTimer = new System.Timers.Timer();
-            aTimer.Elapsed += (sender, e) =>
+            snapTimer = new Timer();
+            snapTimer.Elapsed += (sender, e) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -89,9 +89,9 @@ namespace BelreNo.Pages.Account
                     navigation.IsLightTheme = navigation.Opacity > 0.3;
                 });
             };
-            aTimer.Interval = 500;
-            aTimer.AutoReset = false;
-            aTimer.Start();
+            snapTimer.Interval = 500;
+            snapTimer.AutoReset = false;
+            snapTimer.Start();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace BelreNo.Pages.Dashboard
         /// </summary>
         DashboardViewModel ViewModel => BindingContext as DashboardViewModel;
 
-        Timer aTimer;
+        Timer snapTimer;
         /// <summary>
         /// Starts false and turns true on the first OnAppearing, so the tutorial and banner choice
         /// runs once per page instance.
@@ -121,9 +121,9 @@ namespace BelreNo.Pages.Dashboard
         void StartTimer()
         {
             // Stopping the earlier timer leaves only the latest one able to snap the bar.
-            aTimer?.Stop();
-            aTimer = new Timer(500);
-            aTimer.Elapsed += (sender, e) => {
+            snapTimer?.Stop();
+            snapTimer = new Timer(500);
+            snapTimer.Elapsed += (sender, e) => {
                 // Elapsed runs off the UI thread, so the view changes are posted to the main
                 // thread.
                 MainThread.BeginInvokeOnMainThread(() =>
@@ -134,8 +134,8 @@ namespace BelreNo.Pages.Dashboard
                     navigation.IsLightTheme = navigation.Opacity > 0.4;
                 });
             };
-            aTimer.AutoReset = false;
-            aTimer.Start();
+            snapTimer.AutoReset = false;
+            snapTimer.Start();
         }
         
         async void ExecuteTutorial(bool isBeforeLogin)
@@ -197,7 +197,7 @@ namespace BelreNo.Pages.Dashboard
 
         /// <summary>
         /// Scrolls to the target view for the given position and highlights it, then waits for the
-        /// popup; a result of 0 recurses with the next position, and any other result saves
+        /// popup; a Next result recurses with the next position, and any other result saves
         /// progress and closes the popup.
         /// </summary>
         async void ExecuteStepsBeforeLogin(int position = 0)
@@ -225,7 +225,7 @@ namespace BelreNo.Pages.Dashboard
             }
             // Pushed after ShowStep on every step, so the popup appears with that step's content.
             Utils.NavigationService.PushPopup(stepPopup);
-            if ((int)await stepPopup.Result == 0)
+            if (await stepPopup.Result == StepCondition.Next)
             {
                 Logger.Send("Next");
                 ExecuteStepsBeforeLogin(position + 1);
@@ -273,7 +273,7 @@ namespace BelreNo.Pages.Dashboard
                         Margin = new Thickness(10, 0, 10, 0)
                     };
                     #region RadioButtons
-                    RadioButton rb1 = new RadioButton
+                    RadioButton normalRadioButton = new RadioButton
                     {
                         IsChecked = true,
                         ControlTemplate = (Xamarin.Forms.ControlTemplate)Application.Current.Resources["RadioButtonTemplate"],
@@ -284,7 +284,7 @@ namespace BelreNo.Pages.Dashboard
                             VerticalTextAlignment = TextAlignment.Center
                         }
                     };
-                    RadioButton rb2 = new RadioButton
+                    RadioButton lightRadioButton = new RadioButton
                     {
                         ControlTemplate = (Xamarin.Forms.ControlTemplate)Application.Current.Resources["RadioButtonTemplate"],
                         Content = new BaseLabel
@@ -294,8 +294,8 @@ namespace BelreNo.Pages.Dashboard
                             VerticalTextAlignment = TextAlignment.Center
                         }
                     };
-                    layoutRadio.Children.Add(rb1);
-                    layoutRadio.Children.Add(rb2);
+                    layoutRadio.Children.Add(normalRadioButton);
+                    layoutRadio.Children.Add(lightRadioButton);
                     #endregion RadioButtons
                     layoutMode.Children.Add(tvMode);
                     layoutMode.Children.Add(layoutRadio);
@@ -304,7 +304,7 @@ namespace BelreNo.Pages.Dashboard
                     stepPopup.ShowStep(58, Width / 4, Width - (Width / 4), Height, TextResources.StepAfterLogin1, layoutMode, cornerRadius: 15);
                     break;
             }
-            if ((int) await stepPopup.Result == 0)
+            if (await stepPopup.Result == StepCondition.Next)
             {
                 Logger.Send("Next");
                 ExecuteStepsAfterLogin(position + 1);
