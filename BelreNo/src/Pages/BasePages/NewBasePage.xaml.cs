@@ -134,9 +134,9 @@ namespace BelreNo.Pages.BasePages
             });
         }
 
-        public virtual async Task ShowError(Action v)
+        public virtual async Task ShowError(Action retryAction)
         {
-            _errorAction = v;
+            _errorAction = retryAction;
             try
             {
                 if (MainView == null)

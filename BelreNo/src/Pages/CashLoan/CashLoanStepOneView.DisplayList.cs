@@ -10,21 +10,21 @@ namespace BelreNo.Pages.CashLoan
     {
         View listView;
 
-        protected void DisplayList(View view, IEnumerable<object> e)
+        protected void DisplayList(View view, IEnumerable<object> items)
         {
             var entry = new Entry { WidthRequest = 5, IsVisible = false };
             var stack = new StackLayout();
             stack.Children.Add(entry);
             relativeLayout.Children.Add(stack, (Constraint)null);
 
-            var table = new ListView { WidthRequest = e is IEnumerable<KeyValue> ? 2.15 * view.Width : (double)view.Width, BackgroundColor = Colors.MidAqua, RowHeight = 60 };
+            var table = new ListView { WidthRequest = items is IEnumerable<KeyValue> ? 2.15 * view.Width : view.Width, BackgroundColor = Colors.MidAqua, RowHeight = 60 };
             table.ItemTemplate = new DataTemplate(() =>
             {
                 var label = new Label { BackgroundColor = Colors.MidAqua, TextColor = Colors.White, HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Center };
                 label.SetBinding(Label.TextProperty, ".");
                 return new ViewCell { View = label };
             });
-            table.ItemsSource = e.Select(str => str is string s ? s : (str as KeyValue)?.Key).ToList();
+            table.ItemsSource = items.Select(item => item is string s ? s : (item as KeyValue)?.Key).ToList();
 
             relativeLayout.Children.Add(table,
                 Constraint.RelativeToView(view, (parent, sibling) => sibling.X + 2),

@@ -299,11 +299,11 @@ namespace BelreNo.Pages.CashLoan
                         return picture.GetStreamWithImageRotatedForExternalStorage();
                     });
                     data.Path = picture.Path;
-                    var count = App.ImageHelper.GetImageSize(data.Path);
+                    var size = App.ImageHelper.GetImageSize(data.Path);
 
-                    MessageHelper.Console($"IMAGE SIZE First :  Height = {count.Height}\n Width = {count.Width}", false);
+                    MessageHelper.Console($"IMAGE SIZE First :  Height = {size.Height}\n Width = {size.Width}", false);
 
-                    if (count.Width < 256 || count.Height < 256)
+                    if (size.Width < 256 || size.Height < 256)
                     {
                         var newFileName = DateTime.UtcNow.Ticks.ToString() + ".jpg";
                         var newPath = picture.Path.Replace(fileName, newFileName);
@@ -321,12 +321,12 @@ namespace BelreNo.Pages.CashLoan
                             memoryStream.Close();
                         }
 
-                        var count2 = App.ImageHelper.GetImageSize(newPath);
+                        var newSize = App.ImageHelper.GetImageSize(newPath);
 
-                        MessageHelper.Console($"IMAGE SIZE Second :  Height = {count2.Height}\n Width = {count2.Width}", false);
+                        MessageHelper.Console($"IMAGE SIZE Second :  Height = {newSize.Height}\n Width = {newSize.Width}", false);
                         data.Path = newPath;
                     }
-                    else if (count.Width > 4096 || count.Height > 4096)
+                    else if (size.Width > 4096 || size.Height > 4096)
                     {
                         var newFileName = DateTime.UtcNow.Ticks.ToString() + ".jpg";
                         var newPath = picture.Path.Replace(fileName, newFileName);
@@ -344,9 +344,9 @@ namespace BelreNo.Pages.CashLoan
                             memoryStream.Close();
                         }
 
-                        var count2 = App.ImageHelper.GetImageSize(newPath);
+                        var newSize = App.ImageHelper.GetImageSize(newPath);
 
-                        MessageHelper.Console($"IMAGE SIZE Second :  Height = {count2.Height}\n Width = {count2.Width}", false);
+                        MessageHelper.Console($"IMAGE SIZE Second :  Height = {newSize.Height}\n Width = {newSize.Width}", false);
                         data.Path = newPath;
                     }
 

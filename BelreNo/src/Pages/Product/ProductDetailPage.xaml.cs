@@ -140,7 +140,7 @@ namespace BelreNo.Pages.Product
         {
             try
             {
-                var e = (TappedEventArgs)(object)ea;
+                var e = (TappedEventArgs)ea;
                 if (AppPreferences.IsAuthenticated())
                     await Utils.NavigationService.PushPopup(new Popups.AddNumberPopUp(ViewModel.Product));
                 else
