@@ -21,60 +21,60 @@ namespace BelreNo.Pages.LoanPages
     {
         private void __InitComponentRuntime()
         {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(global::BelreNo.Pages.LoanPages.CashLoanKYCPartialPage));
-            activityLayout = global::Xamarin.Forms.NameScopeExtensions.FindByName<ActivityLayout>(this, "activityLayout");
-            mainScroll = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ScrollView>(this, "mainScroll");
-            labelMiveNia = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "labelMiveNia");
-            ButtonBalance = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.ImageButton>(this, "ButtonBalance");
-            ButtonCash = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.ImageButton>(this, "ButtonCash");
-            ImageStep = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "ImageStep");
-            LabelCashLoanHead = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "LabelCashLoanHead");
-            kpLogo = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "kpLogo");
-            imageKtp = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FFImageLoading.Forms.CachedImage>(this, "imageKtp");
-            imageKtpPemilik = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::FFImageLoading.Forms.CachedImage>(this, "imageKtpPemilik");
-            txtEmail = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtEmail");
-            pickerBirthplace = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerBirthplace");
-            txtMotherChildName = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtMotherChildName");
-            pickerEducation = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerEducation");
-            pickerMarital = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerMarital");
+            Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(CashLoanKYCPartialPage));
+            activityLayout = NameScopeExtensions.FindByName<ActivityLayout>(this, "activityLayout");
+            mainScroll = NameScopeExtensions.FindByName<ScrollView>(this, "mainScroll");
+            labelMiveNia = NameScopeExtensions.FindByName<Label>(this, "labelMiveNia");
+            ButtonBalance = NameScopeExtensions.FindByName<BelreNo.Controls.ImageButton>(this, "ButtonBalance");
+            ButtonCash = NameScopeExtensions.FindByName<BelreNo.Controls.ImageButton>(this, "ButtonCash");
+            ImageStep = NameScopeExtensions.FindByName<Image>(this, "ImageStep");
+            LabelCashLoanHead = NameScopeExtensions.FindByName<Label>(this, "LabelCashLoanHead");
+            kpLogo = NameScopeExtensions.FindByName<Image>(this, "kpLogo");
+            imageKtp = NameScopeExtensions.FindByName<FFImageLoading.Forms.CachedImage>(this, "imageKtp");
+            imageKtpPemilik = NameScopeExtensions.FindByName<FFImageLoading.Forms.CachedImage>(this, "imageKtpPemilik");
+            txtEmail = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtEmail");
+            pickerBirthplace = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerBirthplace");
+            txtMotherChildName = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtMotherChildName");
+            pickerEducation = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerEducation");
+            pickerMarital = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerMarital");
 
-            txtDependant = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtDependant");
+            txtDependant = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtDependant");
 
-            txtEmergencyContactName = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtEmergencyContactName");
-            txtEmergencyContactNumber = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtEmergencyContactNumber");
-            pickerRelation = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerRelation");
-            txtEmergencyContactName2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtEmergencyContactName2");
-            txtEmergencyContactNumber2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtEmergencyContactNumber2");
-            pickerRelation2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerRelation2");
+            txtEmergencyContactName = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtEmergencyContactName");
+            txtEmergencyContactNumber = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtEmergencyContactNumber");
+            pickerRelation = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerRelation");
+            txtEmergencyContactName2 = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtEmergencyContactName2");
+            txtEmergencyContactNumber2 = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtEmergencyContactNumber2");
+            pickerRelation2 = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerRelation2");
             
-            pickerCitizenStatus = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerCitizenStatus");
+            pickerCitizenStatus = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerCitizenStatus");
 
-            txtTeleponeRumah = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtTeleponeRumah");
-            pickerProvince = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerProvince");
-            pickerKabupaten = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerKabupaten");
-            pickerKecamatan = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerKecamatan");
-            pickerKelurahan = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerKelurahan");
-            txtAlamatLengkap = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EditorNoUnderline>(this, "txtAlamatLengkap");
-            pickerResidenceStatus = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerResidenceStatus");
+            txtTeleponeRumah = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtTeleponeRumah");
+            pickerProvince = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerProvince");
+            pickerKabupaten = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerKabupaten");
+            pickerKecamatan = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerKecamatan");
+            pickerKelurahan = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerKelurahan");
+            txtAlamatLengkap = NameScopeExtensions.FindByName<EditorNoUnderline>(this, "txtAlamatLengkap");
+            pickerResidenceStatus = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerResidenceStatus");
 
-            pickerJobKind = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerJobKind");
-            pickerIndustry = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerIndustry");
-            txtCompanyName = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtCompanyName");
-            pickerWorkStartMonth = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerWorkStartMonth");
-            pickerWorkStartYear = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerWorkStartYear");
-            txtSalary = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtSalary");
-            pickerPayout = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerPayout");
-            txtCompanyNumber = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtCompanyNumber");
-            txtCompanyAddress = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EditorNoUnderline>(this, "txtCompanyAddress");
+            pickerJobKind = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerJobKind");
+            pickerIndustry = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerIndustry");
+            txtCompanyName = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtCompanyName");
+            pickerWorkStartMonth = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerWorkStartMonth");
+            pickerWorkStartYear = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerWorkStartYear");
+            txtSalary = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtSalary");
+            pickerPayout = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerPayout");
+            txtCompanyNumber = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtCompanyNumber");
+            txtCompanyAddress = NameScopeExtensions.FindByName<EditorNoUnderline>(this, "txtCompanyAddress");
 
-            pickerBankName = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerBankName");
-            txtAccountName = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtAccountName");
-            txtAccountNumber1 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtAccountNumber1");
-            txtAccountNumber2 = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.EntryNoUnderline>(this, "txtAccountNumber2");
-            pickerPurpose = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::BelreNo.Controls.PickerNoUnderline>(this, "pickerPurpose");
+            pickerBankName = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerBankName");
+            txtAccountName = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtAccountName");
+            txtAccountNumber1 = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtAccountNumber1");
+            txtAccountNumber2 = NameScopeExtensions.FindByName<EntryNoUnderline>(this, "txtAccountNumber2");
+            pickerPurpose = NameScopeExtensions.FindByName<PickerNoUnderline>(this, "pickerPurpose");
 
-            ButtonBatal = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Button>(this, "ButtonBatal");
-            ButtonLanjut = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Button>(this, "ButtonLanjut");
+            ButtonBatal = NameScopeExtensions.FindByName<Button>(this, "ButtonBatal");
+            ButtonLanjut = NameScopeExtensions.FindByName<Button>(this, "ButtonLanjut");
         }
     }
 
