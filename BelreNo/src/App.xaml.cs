@@ -358,8 +358,7 @@ namespace BelreNo
 		{
 			get
 			{
-				var service = DependencyService.Get<BelreNo.Socials.FacebookLoginService>();
-				return service;
+				return DependencyService.Get<BelreNo.Socials.FacebookLoginService>();
 			}
 		}
 		public static MusikkuPlayer MusikkuPlayer
@@ -395,8 +394,7 @@ namespace BelreNo
 		{
 			get
 			{
-				var note = DependencyService.Get<INotification>();
-				return note;
+				return DependencyService.Get<INotification>();
 			}
 		}
 		public static ILogger Log
@@ -445,8 +443,7 @@ namespace BelreNo
 		{
 			get
 			{
-				var con = CrossConnectivity.Current;
-				return con;
+				return CrossConnectivity.Current;
 			}
 		}
 
@@ -579,12 +576,12 @@ namespace BelreNo
 					// Every slash in the path part is removed, so /product and product/ both
 					// become product.
 					var deeplinkUrl = (uri.LocalPath + uri.Query).ToString().Replace(appDomain, string.Empty).Trim();
-					var exploUrl = deeplinkUrl.Split('?');
-					var key = exploUrl[0];
+					var urlParts = deeplinkUrl.Split('?');
+					var key = urlParts[0];
 
-					if (exploUrl[0].Contains("/"))
+					if (urlParts[0].Contains("/"))
 					{
-						key = Regex.Replace(exploUrl[0], "/", "");
+						key = Regex.Replace(urlParts[0], "/", "");
 					}
 
 					try
@@ -616,10 +613,10 @@ namespace BelreNo
                         // prefixes removed. Nothing is pushed when the id is empty, and a
                         // non-numeric id throws inside Int32.Parse and is only logged.
                         case "sub_category":
-                            var querystringss = exploUrl[1].Split('&');
-                            var catlnkid = querystringss.FirstOrDefault(x => x.Contains("id"))?.Replace("id=", "");
-                            var linkname = querystringss.FirstOrDefault(x => x.Contains("name"))?.Replace("name=", "");
-                            if (!StringHelpers.IsEmpty(catlnkid))
+                            var queryParts = urlParts[1].Split('&');
+                            var subCategoryId = queryParts.FirstOrDefault(x => x.Contains("id"))?.Replace("id=", "");
+                            var subCategoryName = queryParts.FirstOrDefault(x => x.Contains("name"))?.Replace("name=", "");
+                            if (!StringHelpers.IsEmpty(subCategoryId))
                             {
                                 try
                                 {
@@ -629,23 +626,23 @@ namespace BelreNo
                                     if (Root != null)
                                         if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
                                         {
-                                            await Root.Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
+                                            await Root.Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(subCategoryId), false, subCategoryName));
                                         }
                                         else
                                         {
-                                            await Root.Detail.Navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
+                                            await Root.Detail.Navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(subCategoryId), false, subCategoryName));
                                         }
 
                                     else if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
                                     {
-                                        await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
+                                        await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(subCategoryId), false, subCategoryName));
                                     }
                                     else
                                     {
-                                        await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, linkname));
+                                        await (Application.Current.MainPage as RootPage).Detail.Navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(subCategoryId), false, subCategoryName));
                                     }
 
-                                    GoogleAnalyticService.TrackEvent(null, "Push Notification", "Go To Sub Category", catlnkid);
+                                    GoogleAnalyticService.TrackEvent(null, "Push Notification", "Go To Sub Category", subCategoryId);
                                 }
                                 catch (Exception ex)
                                 {
@@ -709,7 +706,7 @@ namespace BelreNo
 						// categories switch tabs only when the root detail is currently showing
 						// MainPage.
 						case "category":
-							var split = exploUrl[1];
+							var split = urlParts[1];
 							var id = string.Empty;
 							id = split.Remove(0, 3);
 
@@ -740,7 +737,7 @@ namespace BelreNo
 							// The token is the value of the first query parameter, so
 							// token=abc&x=1 gives abc. It is stored in App.token before the
 							// profile page opens.
-							App.token = exploUrl[1].Split('&')[0].Split('=')[1];
+							App.token = urlParts[1].Split('&')[0].Split('=')[1];
 
           				    if (App.Identity.IsAuthenticated)
 									{
@@ -754,7 +751,7 @@ namespace BelreNo
 									}
 							break;
 						case "emailforgotpassword":
-							App.token = exploUrl[1].Split('&')[0].Split('=')[1];
+							App.token = urlParts[1].Split('&')[0].Split('=')[1];
 
 
          					if (App.Identity.IsAuthenticated)
@@ -770,12 +767,12 @@ namespace BelreNo
 						case "product":
 							// After the three-character id= prefix is dropped, the text before the
 							// first '&' is the product id: id=12&utm_source=sms gives 12.
-							var list = exploUrl[1];
+							var list = urlParts[1];
 							var remove = list.Remove(0, 3);
 							var querystrings = remove.Split('&');
-							var productIdTo = querystrings[0];
+							var productId = querystrings[0];
 							await LoadingHelper.ShowLoading();
-							var result = await ProductService.GetProductById(productIdTo);
+							var result = await ProductService.GetProductById(productId);
 							await LoadingHelper.HideLoading();
 							if (result != null)
 							{
@@ -891,16 +888,16 @@ namespace BelreNo
 					// Closes any loading view on the root detail before routing starts.
 					await ViewHelpers.LoadingFinishAsync(Root.Detail, null);
 					var deeplinkUrl = uri.ToString().Replace(appDomain, string.Empty).Trim();
-                    var exploUrl = deeplinkUrl.Split('?');
-					var key = exploUrl[0];
+                    var urlParts = deeplinkUrl.Split('?');
+					var key = urlParts[0];
 
 					switch (key)
 					{
 						case "product":
-							var list = exploUrl[1];
-							var productIdTo = list.Remove(0, 3);
+							var query = urlParts[1];
+							var productId = query.Remove(0, 3);
 
-							var result = await ProductService.GetProductById(productIdTo);
+							var result = await ProductService.GetProductById(productId);
 							if (result != null)
 							{
 								try
@@ -923,18 +920,18 @@ namespace BelreNo
 							// and the name is everything after the last &name= (six characters are
 							// skipped): id=7&name=Games gives 7 and Games. Without '&', only the
 							// id is read and the name stays empty.
-							var querystringss = exploUrl[1];
-							var catlnkid = string.Empty;
-							var querystringsname = "";
-							if (querystringss.Contains("&"))
+							var subCategoryQuery = urlParts[1];
+							var subCategoryId = string.Empty;
+							var subCategoryName = "";
+							if (subCategoryQuery.Contains("&"))
 							{
-								var splitquery = querystringss.Split('&');
-								var number = querystringss.LastIndexOf("&name=", StringComparison.Ordinal);
-								catlnkid = splitquery[0].Remove(0, 3);
+								var queryParts = subCategoryQuery.Split('&');
+								var nameIndex = subCategoryQuery.LastIndexOf("&name=", StringComparison.Ordinal);
+								subCategoryId = queryParts[0].Remove(0, 3);
 
 								try
 								{
-									querystringsname = querystringss.Substring(number + 6);
+									subCategoryName = subCategoryQuery.Substring(nameIndex + 6);
 								}
 								catch (Exception ex)
 								{
@@ -943,7 +940,7 @@ namespace BelreNo
 							}
 							else
 							{
-								catlnkid = querystringss.Remove(0, 3);
+								subCategoryId = subCategoryQuery.Remove(0, 3);
 							}
 
 							try
@@ -952,11 +949,11 @@ namespace BelreNo
 								// given an empty name.
 								if (App.Identity.AppMode == Models.User.UserAppMode.Normal)
 								{
-									await navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, ""));
+									await navigation.PushAsync(new ProductCategoryPage(ProductCategoryEnum.Home, Int32.Parse(subCategoryId), false, ""));
 								}
 								else
 								{
-									await navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(catlnkid), false, querystringsname));
+									await navigation.PushAsync(new ProductCategoryLightPage(ProductCategoryEnum.Home, Int32.Parse(subCategoryId), false, subCategoryName));
 
 								}
 							}
@@ -1002,7 +999,7 @@ namespace BelreNo
 
 							break;
 						case "category":
-							var split = exploUrl[1];
+							var split = urlParts[1];
 							var id = string.Empty;
 							id = split.Remove(0, 3);
 							var categoryId = Convert.ToInt32(id);
@@ -1370,22 +1367,22 @@ namespace BelreNo
         {
             Regex isValidTsel = new Regex("^((\\+62|62)89|089|89)$", RegexOptions.IgnoreCase);
 
-            char box = msisdn.ToCharArray()[0];
-            int vemSub = 4;
-            switch (box)
+            char firstChar = msisdn.ToCharArray()[0];
+            int prefixLength = 4;
+            switch (firstChar)
             {
                 case '0':
-                    vemSub = 3;
+                    prefixLength = 3;
                     break;
                 case '8':
-                    vemSub = 2;
+                    prefixLength = 2;
                     break;
                 case '+':
-                    vemSub = 5;
+                    prefixLength = 5;
                     break;
             }
             // Matches only when the whole prefix is one of these forms.
-            if (isValidTsel.Matches(msisdn.Substring(0, vemSub)).Count > 0)
+            if (isValidTsel.Matches(msisdn.Substring(0, prefixLength)).Count > 0)
             {
                 return true;
             }
