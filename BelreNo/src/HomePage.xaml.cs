@@ -22,8 +22,8 @@ namespace BelreNo
         static DialogAlertPopup DialogAlert = new DialogAlertPopup();
         bool isreffreshing = true;
         int state;
-        int index1;
-        int index2;
+        int appearingIndex;
+        int previousAppearingIndex;
         bool isAppeared = false;
         bool IsFirstCardBanner = true;
         public bool IsLightVersion => _productList.Any(x => (x as ProductContentPageViewModel).IsLightVersion);
@@ -502,20 +502,20 @@ namespace BelreNo
                                         grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                                         grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-                                        var campaignheading = new Label { Text = item.CategoryName, Margin = new Thickness(5, 0, 0, 0) };
-                                        campaignheading.Style = (Style)Application.Current.Resources["LightGrayLabel"];
-                                        campaignheading.FontSize = 16;
-                                        campaignheading.FontAttributes = FontAttributes.Bold;
-                                        grid.Children.Add(campaignheading, 0, 0);
+                                        var categoryHeading = new Label { Text = item.CategoryName, Margin = new Thickness(5, 0, 0, 0) };
+                                        categoryHeading.Style = (Style)Application.Current.Resources["LightGrayLabel"];
+                                        categoryHeading.FontSize = 16;
+                                        categoryHeading.FontAttributes = FontAttributes.Bold;
+                                        grid.Children.Add(categoryHeading, 0, 0);
 
-                                        var campaignView = new Label { Text = TextResources.More, Margin = new Thickness(5, 0, 0, 0)};
-                                        campaignView.Style = (Style)Application.Current.Resources["LightGrayLabel"];
-                                        campaignView.FontSize = 14;
-                                        campaignView.FontAttributes = FontAttributes.Bold;
-                                        campaignView.HorizontalOptions = LayoutOptions.End;
-                                        campaignView.VerticalOptions = LayoutOptions.Center;
+                                        var moreLabel = new Label { Text = TextResources.More, Margin = new Thickness(5, 0, 0, 0)};
+                                        moreLabel.Style = (Style)Application.Current.Resources["LightGrayLabel"];
+                                        moreLabel.FontSize = 14;
+                                        moreLabel.FontAttributes = FontAttributes.Bold;
+                                        moreLabel.HorizontalOptions = LayoutOptions.End;
+                                        moreLabel.VerticalOptions = LayoutOptions.Center;
 
-                                        grid.Children.Add(campaignView, 1, 0);
+                                        grid.Children.Add(moreLabel, 1, 0);
 
                                         bannerLayout.Children.Add(grid);
 
@@ -537,13 +537,13 @@ namespace BelreNo
                                                 bannerLayout.Children.Add(view);
                                                 break;
                                             case Device.iOS:
-                                                var view2 = new ProductCardViewHorizontal(new ObservableCollection<ProductViewModel>(item.ProductList),true,true)
+                                                var horizontalCardView = new ProductCardViewHorizontal(new ObservableCollection<ProductViewModel>(item.ProductList),true,true)
                                                 {
                                                     CategoryId = int.Parse(item.CategoryID),
                                                     CategoryEnum = item._categoryEnum,
                                                     IsRFU = true
                                                 };
-                                                bannerLayout.Children.Add(view2);
+                                                bannerLayout.Children.Add(horizontalCardView);
                                                 break;
                                         }
 
@@ -691,20 +691,20 @@ namespace BelreNo
 
                 if (check != null)
                 {
-                    index1 = _productList.IndexOf(check);
+                    appearingIndex = _productList.IndexOf(check);
                 }
 
-                if (index2 > index1)
+                if (previousAppearingIndex > appearingIndex)
                 {
-                    state = index1;
+                    state = appearingIndex;
                 }
 
-                index2 = index1;
+                previousAppearingIndex = appearingIndex;
 
 
-                if (index1 > state + 1)
+                if (appearingIndex > state + 1)
                 {
-                    state = index1;
+                    state = appearingIndex;
                 }
 
                 if (check == _productList[_productList.Count - 1] && CanLoadMore)
