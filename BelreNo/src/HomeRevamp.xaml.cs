@@ -90,11 +90,11 @@ namespace BelreNo
             }
         }
 
-        private void HomRevampDataConsumed(RevampModel obj)
+        private void HomRevampDataConsumed(RevampModel revampData)
         {
             try
             {
-                data = obj;
+                data = revampData;
                 App.Identity.Update(data);
 
                 lblgreetingUser.IsVisible = string.IsNullOrEmpty(data.subscriberName) ? false : true;
@@ -212,14 +212,14 @@ namespace BelreNo
                 }
                 else
                 {
-                    string stotalval = string.Format("{0:n0}", data.promotionBalance.totalValue) + " VND";
-                    if (stotalval.Contains("."))
+                    string totalValueText = string.Format("{0:n0}", data.promotionBalance.totalValue) + " VND";
+                    if (totalValueText.Contains("."))
                     {
-                        promotionbalancval.Text = stotalval.Replace(".",",");
+                        promotionbalancval.Text = totalValueText.Replace(".",",");
                     }
                     else
                     {
-                        promotionbalancval.Text = stotalval;
+                        promotionbalancval.Text = totalValueText;
                     }
 
                 }
@@ -443,14 +443,14 @@ namespace BelreNo
                             }
                             else
                             {
-                                string stotalval = string.Format("{0:n0}", data.promotionBalance.totalValue) + " VND";
-                                if (stotalval.Contains("."))
+                                string totalValueText = string.Format("{0:n0}", data.promotionBalance.totalValue) + " VND";
+                                if (totalValueText.Contains("."))
                                 {
-                                    promotionbalancval.Text = stotalval.Replace(".", ",");
+                                    promotionbalancval.Text = totalValueText.Replace(".", ",");
                                 }
                                 else
                                 {
-                                    promotionbalancval.Text = stotalval;
+                                    promotionbalancval.Text = totalValueText;
                                 }
 
                             }
@@ -628,7 +628,7 @@ namespace BelreNo
                 StackLayout layout = (StackLayout)sender;
                 double totalX = layout.X + layout.Width;
                 double stackX = reloadLayout.X;
-                if (((double)App.NativeHelper.GetDisplayScreenWidth - reloadWidth) < totalX)
+                if ((App.NativeHelper.GetDisplayScreenWidth - reloadWidth) < totalX)
                 {
                     lbluserName.IsVisible = false;
                     lbluserName2.IsVisible = true;
@@ -645,8 +645,8 @@ namespace BelreNo
             try
             {
                 GoogleAnalyticService.TrackEvent(this, "Revamp", "Clicked", "Internet");
-                var newPage_new = new NewProfilePage(RedirectTo.Paket);
-                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(newPage_new);
+                var profilePage = new NewProfilePage(RedirectTo.Paket);
+                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(profilePage);
             }
             catch (Exception ex)
             {
@@ -659,8 +659,8 @@ namespace BelreNo
             try
             {
                 GoogleAnalyticService.TrackEvent(this, "Revamp", "Clicked", "Voice");
-                var newPage_new = new NewProfilePage(RedirectTo.Paket);
-                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(newPage_new);
+                var profilePage = new NewProfilePage(RedirectTo.Paket);
+                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(profilePage);
             }
             catch (Exception ex)
             {
@@ -673,8 +673,8 @@ namespace BelreNo
             try
             {
                 GoogleAnalyticService.TrackEvent(this, "Revamp", "Clicked", "SMS");
-                var newPage_new = new NewProfilePage(RedirectTo.Paket);
-                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(newPage_new);
+                var profilePage = new NewProfilePage(RedirectTo.Paket);
+                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(profilePage);
             }
             catch (Exception ex)
             {
@@ -734,8 +734,8 @@ namespace BelreNo
             try
             {
                 GoogleAnalyticService.TrackEvent(this, "Revamp", "Clicked", "MSISDN");
-                var newPage_new = new NewProfilePage(RedirectTo.Card);
-                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(newPage_new);
+                var profilePage = new NewProfilePage(RedirectTo.Card);
+                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(profilePage);
             }
             catch (Exception ex)
             {
@@ -749,8 +749,8 @@ namespace BelreNo
             {
                 if (App.Identity.SubscriberType.ToLower().Equals("postpaid"))
                 {
-                    var newPage_new = new NewProfilePage(RedirectTo.Card);
-                    ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(newPage_new);
+                    var profilePage = new NewProfilePage(RedirectTo.Card);
+                    ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(profilePage);
 
                     return;
                 }
@@ -801,8 +801,8 @@ namespace BelreNo
         {
             try
             {
-                var newPage_new = new NewProfilePage(RedirectTo.Profile);
-                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(newPage_new);
+                var profilePage = new NewProfilePage(RedirectTo.Profile);
+                ((Application.Current.MainPage as RootPage)?.Master as SideMenuPage)?.NavigateTo(profilePage);
             }
             catch (Exception ex)
             {
