@@ -105,13 +105,13 @@ namespace BelreNo
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
 
-                RatingStars strips = new RatingStars
+                RatingStars ratingStars = new RatingStars
                 {
                     HeightRequest = 10,
                     Rating = (int)(product?.Product?.ProductRating ?? 0),
                     HorizontalOptions = LayoutOptions.FillAndExpand
                 };
-                strips.updateStarsDisplay();
+                ratingStars.updateStarsDisplay();
 
                 StackLayout nameLayout = new StackLayout
                 {
@@ -151,7 +151,7 @@ namespace BelreNo
                 priceAvailableLayout.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 
                 nameLayout.Children.Add(nameLabel);
-                nameLayout.Children.Add(strips);
+                nameLayout.Children.Add(ratingStars);
 
                 // The button is created only when HasButton is true and goes to column 1, row 0,
                 // to the right of the name; its inner background follows IsFromMovie to match the
@@ -215,12 +215,12 @@ namespace BelreNo
                     priceAvailableLayout.Margin = new Thickness(0, 5, 0, 5);
                     priceAvailableLayout.Children.Add(nameLayout, 0, 0);
 
-                    Divider divider1 = new Divider
+                    Divider divider = new Divider
                     {
                         Margin = new Thickness(0, 5, 0, 0),
                     };
-                    priceAvailableLayout.Children.Add(divider1, 0, 1);
-                    Grid.SetColumnSpan(divider1, 2);
+                    priceAvailableLayout.Children.Add(divider, 0, 1);
+                    Grid.SetColumnSpan(divider, 2);
 
                     bannerFrame.HasShadow = false;
                     bannerFrame.Margin = new Thickness(0);

@@ -81,7 +81,7 @@ namespace BelreNo
             // Three columns (star, auto, auto) and two rows: name or name-and-rating in column 0,
             // the optional purchase button in column 1, and, in the light version, a divider in
             // row 1.
-            var fl_1 = new Grid
+            var infoGrid = new Grid
 			{
 				Padding = new Thickness(10, 0),
 				VerticalOptions = LayoutOptions.FillAndExpand,
@@ -90,7 +90,7 @@ namespace BelreNo
             var ratingStars = new RatingStars { HeightRequest=10, Rating = (int)(productCell?.Product?.ProductRating ?? 0), HorizontalOptions = LayoutOptions.FillAndExpand };
             // Called after Rating is set so the stars reflect the current product.
             ratingStars.updateStarsDisplay();
-            var fl_1_1 = new StackLayout
+            var nameLayout = new StackLayout
 			{
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				VerticalOptions = LayoutOptions.FillAndExpand,
@@ -106,16 +106,16 @@ namespace BelreNo
 				Style = (Style)Application.Current.Resources["LightGrayLabel"],
 				Margin = new Thickness(0)
 			};
-            fl_1.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            fl_1.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
-            fl_1.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+            infoGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            infoGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+            infoGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-            fl_1.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-            fl_1.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+            infoGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+            infoGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 
 
-            fl_1_1.Children.Add(txtNameLabel);
-            fl_1_1.Children.Add(ratingStars);
+            nameLayout.Children.Add(txtNameLabel);
+            nameLayout.Children.Add(ratingStars);
             // The purchase button goes in column 1 of row 0, beside the name, only when the
             // product asks for one.
             if (productCell.HasButton)
@@ -131,12 +131,12 @@ namespace BelreNo
 					VerticalOptions = LayoutOptions.Center
 				};
                 purchaseButton.InnerLayout.Padding = new Thickness(7.0, 3.0);
-                fl_1.Children.Add(purchaseButton, 1, 0);
+                infoGrid.Children.Add(purchaseButton, 1, 0);
 			}
 
             // The content stack and the play icon share one grid cell; the icon is added last, so
             // it is drawn centred on top of the content.
-            var child = new Grid {HorizontalOptions= LayoutOptions.FillAndExpand, VerticalOptions= LayoutOptions.FillAndExpand  };
+            var overlayGrid = new Grid {HorizontalOptions= LayoutOptions.FillAndExpand, VerticalOptions= LayoutOptions.FillAndExpand  };
             var contentLayout = new StackLayout
             {
                 Margin = new Thickness(0),
@@ -171,10 +171,10 @@ namespace BelreNo
             // above a row with only the name label, so its rating stars are not displayed.
             if(productCell.IsLightVersion)
             {
-                fl_1.Margin = new Thickness(0,5,0,5);
-				fl_1.Children.Add(fl_1_1, 0, 0);
+                infoGrid.Margin = new Thickness(0,5,0,5);
+				infoGrid.Children.Add(nameLayout, 0, 0);
                 var divider = new Divider() { Margin = new Thickness(0,5,0,0) };
-				fl_1.Children.Add(divider, 0, 1);
+				infoGrid.Children.Add(divider, 0, 1);
 				Grid.SetColumnSpan(divider, 2);
                 bannerFrame.HasShadow = false;
                 bannerFrame.Margin = new Thickness(0);
@@ -184,18 +184,18 @@ namespace BelreNo
             }
             else{
                 // Android gets 10 above and below, other platforms 15 above and 20 below.
-                fl_1.Margin = (Device.RuntimePlatform == "Android") ? new Thickness(0, 10, 0, 10) : new Thickness(0, 15, 0, 20);
+                infoGrid.Margin = (Device.RuntimePlatform == Device.Android) ? new Thickness(0, 10, 0, 10) : new Thickness(0, 15, 0, 20);
                 bannerFrame.HasShadow = true;
                 bannerFrame.Margin = new Thickness(10,5);
                 bannerFrame.Padding = new Thickness(0);
-				fl_1.Children.Add(txtNameLabel, 0, 0);
+				infoGrid.Children.Add(txtNameLabel, 0, 0);
                 contentLayout.Children.Add(img);
             }
-            contentLayout.Children.Add(fl_1);
-			child.Children.Add(contentLayout);
-			child.Children.Add(iconPlay);
+            contentLayout.Children.Add(infoGrid);
+			overlayGrid.Children.Add(contentLayout);
+			overlayGrid.Children.Add(iconPlay);
 
-            bannerFrame.Content = child;
+            bannerFrame.Content = overlayGrid;
         	base.OnBindingContextChanged();
             }
 
