@@ -120,7 +120,7 @@ namespace BelreNo
             {
                 if (productLayout.Children?.Any() == true)
                 {
-                    scrollView.ScrollToAsync(productLayout.Children[currentIndex], ScrollToPosition.Center, useAnimation && Device.RuntimePlatform == "iOS");
+                    scrollView.ScrollToAsync(productLayout.Children[currentIndex], ScrollToPosition.Center, useAnimation && Device.RuntimePlatform == Device.iOS);
                     if (currentIndex == productLayout.Children.Count - 1)
                     {
                         LoadData();
@@ -155,13 +155,13 @@ namespace BelreNo
                         pause = true;
                         break;
                     case GestureStatus.Completed:
-                        var v = ((VisualElement)Application.Current.MainPage).Width * 0.3;
-                        if (currentX > v && currentX > 0 && currentIndex < productLayout.Children.Count - 1)
+                        var swipeThreshold = Application.Current.MainPage.Width * 0.3;
+                        if (currentX > swipeThreshold && currentX > 0 && currentIndex < productLayout.Children.Count - 1)
                         {
                             currentIndex++;
                             SwitchProduct();
                         }
-                        else if (currentX < 0 && currentX < -v && currentIndex > 0)
+                        else if (currentX < 0 && currentX < -swipeThreshold && currentIndex > 0)
                         {
                             currentIndex--;
                             SwitchProduct();

@@ -37,7 +37,7 @@ namespace BelreNo
             try
             {
                 _autoLogin = autoLogin;
-                if (Device.RuntimePlatform == "iOS" && App.IoSModel.Contains("iPhone X"))
+                if (Device.RuntimePlatform == Device.iOS && App.IoSModel.Contains("iPhone X"))
                 {
                     Padding = new Thickness(0, 25, 0, 8);
                 }
@@ -383,7 +383,7 @@ namespace BelreNo
                     var categorylist = Enum.GetValues(typeof(ProductCategoryEnum)).Cast<ProductCategoryEnum>().ToList();
                     categorylist.Remove(ProductCategoryEnum.SelviRio);
                     
-                    if (Device.RuntimePlatform == "iOS")
+                    if (Device.RuntimePlatform == Device.iOS)
                     {
                         categorylist.Remove(ProductCategoryEnum.Game);
                     }

@@ -69,7 +69,7 @@ namespace BelreNo
             });
 
             //to add padding
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 if (App.IoSModel.Contains("iPhone X") || App.IoSModel.Contains("iPhone11"))
                 {
