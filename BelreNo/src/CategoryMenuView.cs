@@ -17,20 +17,20 @@ namespace BelreNo
 				if (ctrl != null) {
 					var list = newValue as List<Models.CategoryModel>;
 					if (list != null) {
-						Grid cont = new Grid();
-						cont.BackgroundColor = Color.FromHex("#EDEDEF");
-						cont.Padding = new Thickness(10,10);
-						cont.ColumnSpacing = 10;
-						cont.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-						cont.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-						cont.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-						cont.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
-						cont.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
-						cont.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
+						Grid grid = new Grid();
+						grid.BackgroundColor = Color.FromHex("#EDEDEF");
+						grid.Padding = new Thickness(10,10);
+						grid.ColumnSpacing = 10;
+						grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
+						grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
+						grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
+						grid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
+						grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
+						grid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Auto) });
 
-						var device = DependencyService.Get<INativeHelper>().GetDisplayScreenWidth;
+						var screenWidth = DependencyService.Get<INativeHelper>().GetDisplayScreenWidth;
 						const double padding = 70;
-						double hReq = (device - padding - (10*4)) / 4;
+						double hReq = (screenWidth - padding - (10*4)) / 4;
 
 						var x = 1;
 						var y = 1;
@@ -40,13 +40,13 @@ namespace BelreNo
 								x = 1;
 							}
 
-							cont.Children.Add(new CategoryBox(data) {
+							grid.Children.Add(new CategoryBox(data) {
 								HeightRequest = hReq
 							}, x - 1, y);
 							x++;
 						}
 
-						ctrl.Content = cont;
+						ctrl.Content = grid;
 						ctrl.IsVisible = list.Any();
 					}
 				}
