@@ -37,25 +37,25 @@ namespace BelreNo {
                 bool dontProceed = true;
                 // Text of ten characters or fewer skips the prefix check and ends in the toast.
                 if (!string.IsNullOrWhiteSpace (txtZenvezaNumber.Text) && txtZenvezaNumber.Text.Length>9) {
-                    var first = txtZenvezaNumber.Text.ToCharArray ()[0];
+                    var firstChar = txtZenvezaNumber.Text.ToCharArray ()[0];
                     // The slice length depends on the first character so each form is cut whole:
                     // '0' gives 3 as in "089", '8' gives 2 as in "89", '+' gives 5 as in "+6289",
                     // and anything else, such as "6289", keeps 4.
-                    int printLe = 4;
-                    switch (first) {
+                    int prefixLength = 4;
+                    switch (firstChar) {
                         case '0':
-                            printLe = 3;
+                            prefixLength = 3;
                             break;
                         case '8':
-                            printLe = 2;
+                            prefixLength = 2;
                             break;
                         case '+':
-                            printLe = 5;
+                            prefixLength = 5;
                             break;
                     }
 
-                    var dataTest = txtZenvezaNumber.Text.Substring (0, printLe);
-                    if(rx.Matches (dataTest).Count>0) {
+                    var prefix = txtZenvezaNumber.Text.Substring (0, prefixLength);
+                    if(rx.Matches (prefix).Count>0) {
                         dontProceed = false;
                         Product.ToTransferNumber = txtZenvezaNumber.Text;
                         CacheService.Save (txtZenvezaNumber.Text, CacheKey.PreviousTransferredNumber.ToString ());
