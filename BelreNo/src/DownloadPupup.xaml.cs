@@ -82,7 +82,7 @@ namespace BelreNo
                 })
                 });
 
-                var spThank = new StackLayout()
+                var thankYouLayout = new StackLayout()
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Orientation = StackOrientation.Horizontal,
@@ -92,7 +92,7 @@ namespace BelreNo
                     Margin = new Thickness(15, 0, 15, 0),
                 };
 
-                var sdownload = new StackLayout
+                var downloadLayout = new StackLayout
                 {
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Padding = new Thickness(0, 15),
@@ -131,13 +131,13 @@ namespace BelreNo
                 })
                 });
 
-                sdownload.Children.Add(new Label() { Text = string.Format(TextResources.DownloadApp, data.Name), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, FontSize = 14, TextColor = Color.White });
-                sdownload.Children.Add(imgDownload);
+                downloadLayout.Children.Add(new Label() { Text = string.Format(TextResources.DownloadApp, data.Name), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, FontSize = 14, TextColor = Color.White });
+                downloadLayout.Children.Add(imgDownload);
 
-                var syourpurchase = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(0, 0), Spacing = 15,
+                var yourPurchaseLayout = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(0, 0), Spacing = 15,
                     Children = {
                         new Label() { Text = string.Format(TextResources.YourPurchase, data.Name), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, HorizontalTextAlignment = TextAlignment.Center,FontSize = 14, Margin = new Thickness(15, 0) },
-                        sdownload,
+                        downloadLayout,
                         new Label() { Text = TextResources.Share, HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Center, FontSize = 14 }
                     },
                     Margin = new Thickness(0, 0, 0, 10)
@@ -195,17 +195,17 @@ namespace BelreNo
                 })
                 });
 
-                var gfr = new Grid();
-                gfr.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                gfr.ColumnDefinitions.Add(new ColumnDefinition { Width = 10 });
-                gfr.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                var shareGrid = new Grid();
+                shareGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                shareGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 10 });
+                shareGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
-                firstLayout.Children.Add(spThank);
-                firstLayout.Children.Add(syourpurchase);
+                firstLayout.Children.Add(thankYouLayout);
+                firstLayout.Children.Add(yourPurchaseLayout);
 
-                gfr.Children.Add(imgFacebook, 0,0);
-                gfr.Children.Add(imgShare, 2, 0);
-                firstLayout.Children.Add(gfr);
+                shareGrid.Children.Add(imgFacebook, 0,0);
+                shareGrid.Children.Add(imgShare, 2, 0);
+                firstLayout.Children.Add(shareGrid);
 
                 mainLayout.Children.Add(firstLayout);
             }
