@@ -34,9 +34,9 @@ namespace BelreNo
             (bindable, oldValue, newValue) =>
             {
                 try {
-                    var ucBase = (BaseSubcategoryView)bindable;
-                    if (ucBase != null && newValue != null) {
-                        ucBase.BaseContent.Content = newValue as View;
+                    var view = (BaseSubcategoryView)bindable;
+                    if (view != null && newValue != null) {
+                        view.BaseContent.Content = newValue as View;
                     }
                 } catch (Exception e) {
                 }
@@ -57,11 +57,11 @@ namespace BelreNo
             (bindable, oldValue, newValue) =>
             {
                 try {
-                    var ucBase = (BaseSubcategoryView)bindable;
+                    var view = (BaseSubcategoryView)bindable;
 
-                    if (ucBase != null && newValue is bool) {
+                    if (view != null && newValue is bool) {
                         bool useHeader = (bool)newValue;
-                        ucBase.HeaderLayout.IsVisible = useHeader;
+                        view.HeaderLayout.IsVisible = useHeader;
                     }
                 } catch (Exception e) {
                 }

@@ -157,8 +157,8 @@ namespace BelreNo
         public static Task<System.Collections.Generic.List<ResultHistory>> GetCallAndSMSHistory()
         {
             int lang = (int)App.Identity?.Language;
-            string predata = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(Helpers.Settings.Authorization));
-            return GET<System.Collections.Generic.List<ResultHistory>>($"https://api.example:4200/api/v1//subscriber/usagehistory/{predata}/{lang}", true);
+            string encodedAuthorization = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(Helpers.Settings.Authorization));
+            return GET<System.Collections.Generic.List<ResultHistory>>($"https://api.example:4200/api/v1//subscriber/usagehistory/{encodedAuthorization}/{lang}", true);
         }
 
     }

@@ -29,7 +29,7 @@ namespace BelreNo
                 HasSystemPadding = true;
                 Padding = new Thickness(20, 20, 20, 20);
 
-                var bg = new Frame
+                var cardFrame = new Frame
                 {
                     BackgroundColor = Color.White,
                     CornerRadius = 5,
@@ -113,9 +113,9 @@ namespace BelreNo
                     }
                 };
 
-                bg.Content = mainStack;
+                cardFrame.Content = mainStack;
 
-                Content = bg;
+                Content = cardFrame;
             }
             catch (Exception)
             {
