@@ -52,13 +52,13 @@ namespace BelreNo
             if (App.AppSettings.GetValueOrDefault(Constant.LanguageLocalKey, null, null) == Constant.EnglishVal)
             {
                 LanguageIndex = UserLanguage.English;
-                App.Identity?.ChangeLanguage(1 == (int)LanguageIndex ? UserLanguage.English : UserLanguage.Vietnamese);
+                App.Identity?.ChangeLanguage(LanguageIndex == UserLanguage.English ? UserLanguage.English : UserLanguage.Vietnamese);
 
             }
             else
             {
                 LanguageIndex = UserLanguage.Vietnamese;
-                App.Identity?.ChangeLanguage(1 == (int)LanguageIndex ? UserLanguage.English : UserLanguage.Vietnamese);
+                App.Identity?.ChangeLanguage(LanguageIndex == UserLanguage.English ? UserLanguage.English : UserLanguage.Vietnamese);
             }
 
             mySwitch.Toggled += Handle_Toggled;
@@ -147,7 +147,7 @@ namespace BelreNo
                                     {
                                         HomeRevamp.IsAppeared = false;
                                         // Track event for Change Language
-                                        string languageCode = (0 == (int) LanguageIndex) ? "vi" : "en";
+                                        string languageCode = (LanguageIndex == UserLanguage.Vietnamese) ? "vi" : "en";
                                         GoogleAnalyticService.TrackEvent(this, "User", "Change Language",
                                             App.Identity.Msisdn + "," + languageCode);
 
@@ -160,7 +160,7 @@ namespace BelreNo
                                                 {
                                                     try
                                                     {
-                                                        App.Identity?.ChangeLanguage((1 == (int) LanguageIndex)
+                                                        App.Identity?.ChangeLanguage((LanguageIndex == UserLanguage.English)
                                                             ? UserLanguage.English
                                                             : UserLanguage.Vietnamese);
                                                         Application.Current.MainPage = new RootPage();
@@ -182,7 +182,7 @@ namespace BelreNo
                                         }
                                         else
                                         {
-                                            App.Identity?.ChangeLanguage((1 == (int) LanguageIndex)
+                                            App.Identity?.ChangeLanguage((LanguageIndex == UserLanguage.English)
                                                 ? UserLanguage.English
                                                 : UserLanguage.Vietnamese);
                                             Application.Current.MainPage = new RootPage();
