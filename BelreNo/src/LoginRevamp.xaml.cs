@@ -68,12 +68,12 @@ namespace BelreNo
             {
                 Settings.AutoLoginApiNumber = "1";
 
-                var getAutoToken = await AccountService.getAutoLoginToken();
-                if (getAutoToken != null)
+                var autoLoginToken = await AccountService.getAutoLoginToken();
+                if (autoLoginToken != null)
                 {
                     Settings.AutoLoginApiNumber = "2";
 
-                    var result = await AccountService.GetMSISDNAutoLogin(getAutoToken.random_token);
+                    var result = await AccountService.GetMSISDNAutoLogin(autoLoginToken.random_token);
                     if (result != null && result.message.Equals("SUCCESS"))
                     {
                         try
@@ -171,7 +171,7 @@ namespace BelreNo
                 App.IsShakePage = true;
                 if (_autoLogin)
                 {
-                    var langdetain = App.Identity.Language.ToString();
+                    var languageName = App.Identity.Language.ToString();
                     await ViewHelpers.LoadingStartAsync(this, TextResources.PleaseWait);
 
                     DebugHelper.WriteLine("After check version and permission");
@@ -365,7 +365,7 @@ namespace BelreNo
 
         public void GoToAfterLogin()
         {
-            string langDetain = App.Identity.Language.ToString();
+            string languageName = App.Identity.Language.ToString();
 
             Device.BeginInvokeOnMainThread(async () =>
             {
