@@ -69,12 +69,12 @@ namespace BelreNo
 
         public static Task<IPCCResponse> Connect(string name, string number, string serviceType)
         {
-            var Numbers = number;
-            if (Numbers.Length > 18)
-                Numbers = number.Substring(0, 18);
+            var truncatedNumber = number;
+            if (truncatedNumber.Length > 18)
+                truncatedNumber = number.Substring(0, 18);
             return POST<IPCCResponse>(new
             {
-                cpn = Numbers, //number
+                cpn = truncatedNumber, //number
                 extfield = name, //name,
                 calequpidno = App.DeviceIdentifier.GetIpAddress(),
                 noautosrid = "1",
