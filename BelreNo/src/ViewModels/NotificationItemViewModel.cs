@@ -205,26 +205,17 @@ namespace BelreNo.ViewModels
 		public Command ImageCommand => new Command(ImageAction);
 
 
-        public NotificationItemViewModel(NotificationItem notificationItemViewModel)
+        public NotificationItemViewModel(NotificationItem notificationItem)
 		{
-			TitleNotification = notificationItemViewModel.Title;
-			MessageNotification = notificationItemViewModel.Message;
-			DateNotification = notificationItemViewModel.Date;
-			TimeNotification = notificationItemViewModel.Time;
-			UrlNotification = notificationItemViewModel.Link;
-			ImageUrlNotification = notificationItemViewModel.Image;
-			int num;
-			if (notificationItemViewModel.IsRead == 0)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			IsNotRead = num != 0;
-			IdNotification = notificationItemViewModel.Id;
-            ProductNotification = notificationItemViewModel.Product;
+			TitleNotification = notificationItem.Title;
+			MessageNotification = notificationItem.Message;
+			DateNotification = notificationItem.Date;
+			TimeNotification = notificationItem.Time;
+			UrlNotification = notificationItem.Link;
+			ImageUrlNotification = notificationItem.Image;
+			IsNotRead = notificationItem.IsRead == 0;
+			IdNotification = notificationItem.Id;
+            ProductNotification = notificationItem.Product;
 		}
 
 		private void OfflineAction(object obj)
@@ -285,8 +276,8 @@ namespace BelreNo.ViewModels
 						if (productIDResponse != null)
 						{
 							await Application.Current.MainPage.Navigation.RemovePopupPageAsync(popupLoading);
-							string text = productIDResponse.Product.ProductName;
-							string[] array = new string[7]
+							string fileName = productIDResponse.Product.ProductName;
+							string[] charsToStrip = new string[7]
 							{
 							"@",
 							",",
@@ -296,15 +287,15 @@ namespace BelreNo.ViewModels
 							"/",
 							"\\"
 							};
-							foreach (string oldValue in array)
+							foreach (string oldValue in charsToStrip)
 							{
-								text = text.Replace(oldValue, string.Empty);
+								fileName = fileName.Replace(oldValue, string.Empty);
 							}
-							if ((await rootFolder.CheckExistsAsync(text + ".mp3")) == ExistenceCheckResult.NotFound)
+							if ((await rootFolder.CheckExistsAsync(fileName + ".mp3")) == ExistenceCheckResult.NotFound)
 							{
-								Downloader.StartDownload(text, FileExtension.MP3, UrlNotification, inApp);
+								Downloader.StartDownload(fileName, FileExtension.MP3, UrlNotification, inApp);
 							}
-							else if (Downloader.CurrentFileDownloaded != null && text == Downloader.CurrentFileDownloaded.FileName)
+							else if (Downloader.CurrentFileDownloaded != null && fileName == Downloader.CurrentFileDownloaded.FileName)
 							{
 								ToastHelper.SendToast("Downloading your file : " + ((float)Downloader.File.TotalBytesWritten / 1000000f).ToString("0.00") + "/" + ((float)Downloader.File.TotalBytesExpected / 1000000f).ToString("0.00") + " MB");
 							}
@@ -362,19 +353,19 @@ namespace BelreNo.ViewModels
 			{
 				if (_client != null)
 					return _client;
-				HttpClient obj = new HttpClient
+				HttpClient client = new HttpClient
 				{
 					DefaultRequestHeaders =
 					{
 						CacheControl = CacheControlHeaderValue.Parse("no-cache, no-store, must-revalidate")
 					}
 				};
-				obj.DefaultRequestHeaders.Pragma.Add(NameValueHeaderValue.Parse("no-cache"));
-				obj.Timeout = TimeSpan.FromSeconds(60.0);
-				obj.DefaultRequestHeaders.Accept.Clear();
-				obj.DefaultRequestHeaders.CacheControl.NoCache = true;
-				_client = obj;
-				return obj;
+				client.DefaultRequestHeaders.Pragma.Add(NameValueHeaderValue.Parse("no-cache"));
+				client.Timeout = TimeSpan.FromSeconds(60.0);
+				client.DefaultRequestHeaders.Accept.Clear();
+				client.DefaultRequestHeaders.CacheControl.NoCache = true;
+				_client = client;
+				return client;
 			}
 		}
 	}
