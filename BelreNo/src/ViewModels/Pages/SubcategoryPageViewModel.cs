@@ -35,7 +35,7 @@ namespace BelreNo.ViewModels.Pages
         }
         ProductCategory productSubcategory;
         
-        public ICommand BannerCommand => new Command(fts);
+        public ICommand BannerCommand => new Command(BannerAction);
 
         public ObservableCollection<object> ProductList
         {
@@ -282,7 +282,7 @@ namespace BelreNo.ViewModels.Pages
             }
         }
         
-        void fts(object obj)
+        void BannerAction(object obj)
         {
             try
             {
