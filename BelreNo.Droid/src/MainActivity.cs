@@ -113,7 +113,7 @@ namespace BelreNo.Droid
                     RequestedOrientation = ScreenOrientation.Portrait;
                 });
 
-                global::Xamarin.Forms.Forms.SetFlags(experimentFlags);
+                Xamarin.Forms.Forms.SetFlags(experimentFlags);
                 IsPlayServicesAvailable();
 
                 Rg.Plugins.Popup.Popup.Init(this, savedInstanceState);

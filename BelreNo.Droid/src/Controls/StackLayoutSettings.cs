@@ -223,7 +223,7 @@ namespace BelreNo.Droid.Controls
                     //Opening the PDF in the external app
                     try
                     {
-                        global::Android.Net.Uri photoURI = FileProvider.GetUriForFile(MainActivity.Instance,
+                        Android.Net.Uri photoURI = FileProvider.GetUriForFile(MainActivity.Instance,
                                                        MainActivity.Instance.ApplicationContext.PackageName + ".fileprovider",
                                                        new Java.IO.File(path));
                         Intent intent = new Intent(Intent.ActionView);

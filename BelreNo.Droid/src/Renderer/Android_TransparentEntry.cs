@@ -36,7 +36,7 @@ namespace BelreNo.Droid.Renderer
     {
         #region Local variables
 
-        private global::Android.Widget.SearchView searchView;
+        private Android.Widget.SearchView searchView;
         private TransparentEntryNoPadding element;
 
         #endregion
@@ -63,7 +63,7 @@ namespace BelreNo.Droid.Renderer
                 searchView.SetPadding(0, 0, 0, 0);
 
                 var searchBoxResId = searchView.Context.Resources.GetIdentifier("android:id/search_src_text", null, null);
-                global::Android.Widget.EditText searchBox = searchView.FindViewById(searchBoxResId) as global::Android.Widget.EditText;
+                Android.Widget.EditText searchBox = searchView.FindViewById(searchBoxResId) as Android.Widget.EditText;
                 searchBox.SetPadding(0, 0, 0, 0);
 
                 int plateId = searchView.Context.Resources.GetIdentifier("android:id/search_plate", null, null);

@@ -27,7 +27,7 @@ namespace BelreNo.Droid.Renderers
                     var bEntry = Element as BaseEntry;
                     if (!(bool)bEntry.ShowBorder)
                     {
-                        Control.SetBackgroundColor(global::Android.Graphics.Color.Transparent);
+                        Control.SetBackgroundColor(Android.Graphics.Color.Transparent);
                     }
                     Control.Gravity = Android.Views.GravityFlags.CenterVertical;
 

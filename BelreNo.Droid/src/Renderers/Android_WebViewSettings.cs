@@ -36,9 +36,9 @@ namespace BelreNo.Droid.Renderers
                     Control.Settings.LoadWithOverviewMode = true;
                     Control.Settings.JavaScriptCanOpenWindowsAutomatically = true;
                     Control.Settings.DomStorageEnabled = true;
-                    var renderPriority = global::Android.Webkit.WebSettings.RenderPriority.High;
+                    var renderPriority = Android.Webkit.WebSettings.RenderPriority.High;
                     Control.Settings.SetRenderPriority(renderPriority);
-                    Control.Settings.SetPluginState(global::Android.Webkit.WebSettings.PluginState.OnDemand);
+                    Control.Settings.SetPluginState(Android.Webkit.WebSettings.PluginState.OnDemand);
                     Control.Settings.BuiltInZoomControls = true;
                     Control.Settings.DisplayZoomControls = false;
                     Control.Settings.LoadWithOverviewMode = true;
@@ -66,14 +66,14 @@ namespace BelreNo.Droid.Renderers
         public class MyWebChromeClient : WebChromeClient
         {
             readonly Context _context;
-            global::Android.Webkit.WebView _webView;
+            Android.Webkit.WebView _webView;
             /// <summary>
             /// Filled only by the Allow button; later prompts from these origins are granted at
             /// once without a dialog.
             /// </summary>
             readonly System.Collections.Generic.HashSet<string> _allowedOrigins = new System.Collections.Generic.HashSet<string>();
 
-            public MyWebChromeClient(Context context, global::Android.Webkit.WebView webView)
+            public MyWebChromeClient(Context context, Android.Webkit.WebView webView)
             {
                 _context = context;
                 _webView = webView;
@@ -86,7 +86,7 @@ namespace BelreNo.Droid.Renderers
                 // the decision itself.
                 if (!_allowedOrigins.Contains(origin))
                 {
-                    var builder = new global::Android.App.AlertDialog.Builder(_context);
+                    var builder = new Android.App.AlertDialog.Builder(_context);
                     builder.SetTitle("Location")
                         .SetMessage(string.Format("{0} would like to use your current location", origin))
                         .SetPositiveButton("Allow", (sender, args) =>
@@ -107,7 +107,7 @@ namespace BelreNo.Droid.Renderers
                 }
             }
 
-            public override bool OnShowFileChooser(global::Android.Webkit.WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams)
+            public override bool OnShowFileChooser(Android.Webkit.WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams)
             {
                 MainActivity activity = Xamarin.Forms.Forms.Context as MainActivity;
                 // Kept until OnActivityResult runs; returning true below promises the WebView that
@@ -121,7 +121,7 @@ namespace BelreNo.Droid.Renderers
             IValueCallback mUploadMessage;
             static int FILECHOOSER_RESULTCODE = 1;
 
-            void OnActivityResult(int requestCode, global::Android.App.Result resultCode, Intent data)
+            void OnActivityResult(int requestCode, Android.App.Result resultCode, Intent data)
             {
                 if (requestCode == FILECHOOSER_RESULTCODE)
                 {

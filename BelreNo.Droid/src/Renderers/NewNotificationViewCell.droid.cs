@@ -16,7 +16,7 @@ namespace BelreNo.Droid.Renderers
 {
     public class NewNotificationViewCellSettings : ViewCellRenderer
     {
-        protected override global::Android.Views.View GetCellCore(Cell item, Android.Views.View convertView, ViewGroup parent, global::Android.Content.Context context)
+        protected override Android.Views.View GetCellCore(Cell item, Android.Views.View convertView, ViewGroup parent, Android.Content.Context context)
         {
             var cell = base.GetCellCore(item, convertView, parent, context);
             // Listeners are attached on each call, including when a recycled convertView is

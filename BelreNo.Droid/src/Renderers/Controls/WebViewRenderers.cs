@@ -44,7 +44,7 @@ namespace BelreNo.Droid.Renderers.Controls
                 _control = control;
             }
 
-            public override void OnPageFinished(global::Android.Webkit.WebView view, string url)
+            public override void OnPageFinished(Android.Webkit.WebView view, string url)
             {
                 base.OnPageFinished(view, url);
                 // For example, a page finishing at progress 100 raises the event, while one the
@@ -55,13 +55,13 @@ namespace BelreNo.Droid.Renderers.Controls
                 }
             }
 
-            public override void OnPageStarted(global::Android.Webkit.WebView view, string url, global::Android.Graphics.Bitmap favicon)
+            public override void OnPageStarted(Android.Webkit.WebView view, string url, Android.Graphics.Bitmap favicon)
             {
                 base.OnPageStarted(view, url, favicon);
                 ProcessingUrlDeeplink(view, url);
             }
 
-            public override void OnLoadResource(global::Android.Webkit.WebView view, string url)
+            public override void OnLoadResource(Android.Webkit.WebView view, string url)
             {
                 base.OnLoadResource(view, url);
             }
@@ -70,7 +70,7 @@ namespace BelreNo.Droid.Renderers.Controls
             /// Deep links and non-web links are cancelled here, so they are not processed again
             /// in OnPageStarted; other navigation returns the base result.
             /// </summary>
-            public override bool ShouldOverrideUrlLoading(global::Android.Webkit.WebView view, IWebResourceRequest request)
+            public override bool ShouldOverrideUrlLoading(Android.Webkit.WebView view, IWebResourceRequest request)
             {
                 var url = request.Url.ToString();
                 ProcessingUrlDeeplink(view, url);
@@ -85,7 +85,7 @@ namespace BelreNo.Droid.Renderers.Controls
                     || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
             }
 
-            void ProcessingUrlDeeplink(global::Android.Webkit.WebView view, string url)
+            void ProcessingUrlDeeplink(Android.Webkit.WebView view, string url)
             {
                 if (Constant.IsDeeplink(url))
                 {
