@@ -57,13 +57,13 @@ namespace BelreNo.Droid.Renderers
             }
         }
 
-        private void OnInit(string obj)
+        private void OnInit(string html)
         {
             try
             {
                 // The event's argument is the full HTML text, rendered as UTF-8 with
                 // no base URL and no history entry.
-                Control.LoadDataWithBaseURL(null, obj, "text/html", "UTF-8", null);
+                Control.LoadDataWithBaseURL(null, html, "text/html", "UTF-8", null);
             }
             catch (Exception ex)
             {

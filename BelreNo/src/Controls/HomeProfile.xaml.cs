@@ -28,15 +28,15 @@ namespace BelreNo.Controls
             MessagingCenter.Subscribe<HomeProfileViewModel>(this, "UpdateHomeProfileInfo", UpdateView);
         }
 
-        void UpdateView(HomeProfileViewModel obj)
+        void UpdateView(HomeProfileViewModel homeData)
         {
             try
             {
-                if (obj == null)
+                if (homeData == null)
                 {
                     return;
                 }
-                NameValue.Text = (StringHelpers.IsEmpty(obj.ProfileName) || obj.ProfileName.Equals("-") ? $"({obj.SubscriberName})" : $"({obj.ProfileName})");
+                NameValue.Text = (StringHelpers.IsEmpty(homeData.ProfileName) || homeData.ProfileName.Equals("-") ? $"({homeData.SubscriberName})" : $"({homeData.ProfileName})");
                 if (NameValue.Text.ToLower().Contains("complete") || NameValue.Text.ToLower().Contains("lengkapi") || NameValue.Text.ToLower().Equals("!name") || NameValue.Text.ToLower().Equals("!nama"))
                 {
                     NameValue.FontAttributes = FontAttributes.Bold;
@@ -49,7 +49,7 @@ namespace BelreNo.Controls
                 }
 
                 PhoneNumberValue.Text = App.Identity.Msisdn;
-                BalanceValue.Text = obj.CreditBalance;
+                BalanceValue.Text = homeData.CreditBalance;
                 if (App.Identity.SubscriberType.ToLower().Equals("postpaid"))
                 {
                     BalanceTitle.Text = TextResources.RemainingCredit;
@@ -61,54 +61,54 @@ namespace BelreNo.Controls
 
                 ValidityTitle.Text = (App.Identity.SubscriberType.ToLower().Equals("postpaid") ? TextResources.PaymentDueDate : TextResources.valideTimeMsg) + " ";
 
-                if (DateTime.TryParseExact(obj.ActiveUntil, "dd/MM/yyyy", new CultureInfo("id-ID"), DateTimeStyles.None, out var d))
+                if (DateTime.TryParseExact(homeData.ActiveUntil, "dd/MM/yyyy", new CultureInfo("id-ID"), DateTimeStyles.None, out var activeUntil))
                 {
-                    ValidUntilValue.Text = d.ToString("dd-MMM-yyyy");
+                    ValidUntilValue.Text = activeUntil.ToString("dd-MMM-yyyy");
                 }
                 else
                 {
-                    ValidUntilValue.Text = obj.ActiveUntil;
+                    ValidUntilValue.Text = homeData.ActiveUntil;
                 }
 
-                ExtraButton.Text = obj.LabelButtton;
-                ExtraButtonLayout.IsVisible = !StringHelpers.IsEmpty(obj.LabelButtton) && App.Identity.SubscriberType.ToLower().Equals("prepaid");
-                ExtraButton.ClassId = obj.DeeplinkButton?.ToString();
-                ExtraButton.BackgroundColor = Color.FromHex(obj.ColorButton);
-                ServerTimeLbl.Text = obj.ServerTime;
-                if (DateTime.TryParseExact(obj.ServerTime, "dd/MM/yyyy HH:mm", new CultureInfo("id-ID"), DateTimeStyles.None, out var d2))
+                ExtraButton.Text = homeData.LabelButtton;
+                ExtraButtonLayout.IsVisible = !StringHelpers.IsEmpty(homeData.LabelButtton) && App.Identity.SubscriberType.ToLower().Equals("prepaid");
+                ExtraButton.ClassId = homeData.DeeplinkButton?.ToString();
+                ExtraButton.BackgroundColor = Color.FromHex(homeData.ColorButton);
+                ServerTimeLbl.Text = homeData.ServerTime;
+                if (DateTime.TryParseExact(homeData.ServerTime, "dd/MM/yyyy HH:mm", new CultureInfo("id-ID"), DateTimeStyles.None, out var serverTime))
                 {
-                    ServerTimeLbl.Text = $"{d2:dd-MMM} {d2:hh:mm tt}";
+                    ServerTimeLbl.Text = $"{serverTime:dd-MMM} {serverTime:hh:mm tt}";
                 }
                 else
                 {
-                    ServerTimeLbl.Text = obj.ServerTime;
+                    ServerTimeLbl.Text = homeData.ServerTime;
                 }
 
-                if (obj.TitleSegmentation?.Equals("-") == false)
+                if (homeData.TitleSegmentation?.Equals("-") == false)
                 {
                     CustomerClassificationValue.IsVisible = true;
-                    CustomerClassificationValue.Text = obj.TitleSegmentation;
+                    CustomerClassificationValue.Text = homeData.TitleSegmentation;
                 }
                 else
                 {
                     CustomerClassificationValue.IsVisible = false;
                 }
-                ImageQuota.Source = GenerateColorImage(InfoType.Internet, obj.InternetColor);
+                ImageQuota.Source = GenerateColorImage(InfoType.Internet, homeData.InternetColor);
                 string[] quota;
                 string firstQuotaPart;
-                if ((quota = obj.InternetValue.Split(' ')) != null && quota.Length > 1)
+                if ((quota = homeData.InternetValue.Split(' ')) != null && quota.Length > 1)
                 {
                     firstQuotaPart = QuotaValue.Text = quota[0];
                     InternetUnitLabel.Text = quota[1];
                 }
                 else
                 {
-                    firstQuotaPart = QuotaValue.Text = obj.InternetValue;
+                    firstQuotaPart = QuotaValue.Text = homeData.InternetValue;
                 }
 
                 if (double.TryParse(firstQuotaPart, out double quotaVal))
                 {
-                    QuotaButton.Text = obj.InternetButtonText;
+                    QuotaButton.Text = homeData.InternetButtonText;
                     QuotaButton.CommandParameter = "Quota";
                     QuotaLayout.IsVisible = (int)quotaVal != 0;
                     QuotaButton.IsVisible = !QuotaLayout.IsVisible;
@@ -119,19 +119,19 @@ namespace BelreNo.Controls
                     QuotaButton.IsVisible = false;
                 }
 
-                CallButton.Text = obj.VoiceButtonText;
+                CallButton.Text = homeData.VoiceButtonText;
                 CallButton.CommandParameter = "Call";
-                CallLayout.IsVisible = !obj.VoiceValue.Equals("0");
+                CallLayout.IsVisible = !homeData.VoiceValue.Equals("0");
                 CallButton.IsVisible = !CallLayout.IsVisible;
-                ImageCall.Source = GenerateColorImage(InfoType.Call, obj.VoiceColor);
-                CallValue.Text = obj.VoiceValue;
+                ImageCall.Source = GenerateColorImage(InfoType.Call, homeData.VoiceColor);
+                CallValue.Text = homeData.VoiceValue;
 
-                SMSButton.Text = obj.SMSButtonText;
+                SMSButton.Text = homeData.SMSButtonText;
                 SMSButton.CommandParameter = "SMS";
-                SMSLayout.IsVisible = !obj.SMSValue.Equals("0");
+                SMSLayout.IsVisible = !homeData.SMSValue.Equals("0");
                 SMSButton.IsVisible = !SMSLayout.IsVisible;
-                ImageSMS.Source = GenerateColorImage(InfoType.SMS, obj.SMSColor);
-                SMSValue.Text = obj.SMSValue;
+                ImageSMS.Source = GenerateColorImage(InfoType.SMS, homeData.SMSColor);
+                SMSValue.Text = homeData.SMSValue;
 
 
                 if (App.Identity.SubscriberType.ToLower().Equals("postpaid") == false)
@@ -143,7 +143,7 @@ namespace BelreNo.Controls
                             InfoLayout.Children.Add(selvirioView, 3, 0);
                             selvirioView.PointClicked += SelvirioClicked;
                         }
-                        selvirioView.SetValuePoin(obj.SelvirioValue);
+                        selvirioView.SetValuePoin(homeData.SelvirioValue);
                     }
                     catch (Exception ex)
                     {

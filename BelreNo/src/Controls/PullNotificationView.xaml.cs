@@ -80,7 +80,7 @@ namespace BelreNo.Controls
             }
         }
 
-        private void UpdatePromoProducts(List<ProductViewModel> obj)
+        private void UpdatePromoProducts(List<ProductViewModel> promoProducts)
         {
             // Broadcasts may arrive off the UI thread, so all view changes run on the main thread.
             Device.BeginInvokeOnMainThread(() =>
@@ -89,15 +89,15 @@ namespace BelreNo.Controls
                 {
                     // An empty list changes nothing, so the previous items and badge count stay in
                     // place.
-                    if (obj.Any() && obj.Count > 0)
+                    if (promoProducts.Any() && promoProducts.Count > 0)
                     {
                         // Clearing first makes the banner reload even when the same list instance
                         // is broadcast again.
                         promoList.ItemsSource = null;
-                        promoList.ItemsSource = obj;
-                        pullLayout.IsVisible = badgeLayout.IsVisible = obj.Any();
+                        promoList.ItemsSource = promoProducts;
+                        pullLayout.IsVisible = badgeLayout.IsVisible = promoProducts.Any();
                         // The badge is capped at 99, so 150 products show "99" and 7 show "7".
-                        badgeLabel.Text = obj.Count > 99 ? "99" : obj.Count.ToString();
+                        badgeLabel.Text = promoProducts.Count > 99 ? "99" : promoProducts.Count.ToString();
                     }
                 }
                 catch (Exception e)
