@@ -26,7 +26,7 @@ namespace BelreNo.Controls
         #region Property
         public object DataSource
         {
-            get { return (object)GetValue(DataSourceProperty); }
+            get { return GetValue(DataSourceProperty); }
             set { SetValue(DataSourceProperty, value); }
         }
 

@@ -47,13 +47,12 @@ namespace BelreNo.Controls
 
                   if (gradientView != null)
                   {
-                      string r = newValueString;
                       // A null value returns before InvalidateSurface, leaving the stored colours
                       // and the drawn image as they were.
-                      if (r == null || StringHelpers.IsEmpty(r)) return;
+                      if (newValueString == null || StringHelpers.IsEmpty(newValueString)) return;
                       // Example: "#FF0000,#0000FF" gives two entries and a red-to-blue gradient.
                       // Entries are trimmed before FromHex.
-                      foreach (string item in r.Split(','))
+                      foreach (string item in newValueString.Split(','))
                       {
 
                           gradientView.colors.Add(Xamarin.Forms.Color.FromHex(item.Trim()));

@@ -113,13 +113,11 @@ namespace BelreNo.Droid.Renderers.Controls
 
             Bitmap bitmap = ((BitmapDrawable)drawable).Bitmap;
 
-            BitmapDrawable drawable1 = new BitmapDrawable(Resources,
+            return new BitmapDrawable(Resources,
                 Bitmap.CreateScaledBitmap(bitmap, 30, 15, true))
             {
                 Gravity = GravityFlags.Right
             };
-
-            return drawable1;
 
         }
     }
