@@ -223,16 +223,16 @@ namespace BelreNo.Droid.Controls
                     //Opening the PDF in the external app
                     try
                     {
-                        Android.Net.Uri photoURI = FileProvider.GetUriForFile(MainActivity.Instance,
+                        Android.Net.Uri pdfUri = FileProvider.GetUriForFile(MainActivity.Instance,
                                                        MainActivity.Instance.ApplicationContext.PackageName + ".fileprovider",
                                                        new Java.IO.File(path));
                         Intent intent = new Intent(Intent.ActionView);
-                        intent.SetDataAndType(photoURI, PlatformGetContentType(Path.GetExtension(path)));
+                        intent.SetDataAndType(pdfUri, PlatformGetContentType(Path.GetExtension(path)));
                         intent.SetFlags(ActivityFlags.GrantReadUriPermission);
-                        Intent intent2 = Intent.CreateChooser(intent, "Invoice");
-                        intent2.SetFlags(ActivityFlags.ClearTop);
-                        intent2.SetFlags(ActivityFlags.NewTask);
-                        MainActivity.Instance.StartActivity(intent2);
+                        Intent chooser = Intent.CreateChooser(intent, "Invoice");
+                        chooser.SetFlags(ActivityFlags.ClearTop);
+                        chooser.SetFlags(ActivityFlags.NewTask);
+                        MainActivity.Instance.StartActivity(chooser);
                     }
                     catch (Exception ex)
                     {
