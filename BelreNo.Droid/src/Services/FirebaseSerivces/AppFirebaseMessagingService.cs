@@ -51,7 +51,7 @@ namespace BelreNo.Droid.Services.FirebaseSerivces
 			int notificationId = (int)(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() % int.MaxValue);
 			PendingIntent pendingIntent = PendingIntent.GetActivity(this, notificationId, intent, PendingIntentFlags.UpdateCurrent);
 			int smallIcon = Resource.Drawable.smallIcon;
-			if ((int)Build.VERSION.SdkInt < 23)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.M)
 			{
 				smallIcon = Resource.Drawable.Icon;
 			}
@@ -64,7 +64,7 @@ namespace BelreNo.Droid.Services.FirebaseSerivces
 				.SetContentIntent(pendingIntent)
 				.SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification));
 			var notificationManager = NotificationManager.FromContext(this);
-			if ((int)Build.VERSION.SdkInt >= 26)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
 			{
 				notificationBuilder = notificationBuilder.SetChannelId(DefaultNotificationChannelId);
 				NotificationChannel notificationChannel = new NotificationChannel(DefaultNotificationChannelId, DefaultNotificationChannelName, NotificationImportance.High);
