@@ -50,7 +50,7 @@ namespace BelreNo.Droid
         {
             try
             {
-                if ((int)Build.VERSION.SdkInt > 28)
+                if (Build.VERSION.SdkInt > BuildVersionCodes.P)
                 {
                     return $"Android { Build.VERSION.SdkInt }({Build.VERSION.Release})";
                 }

@@ -79,7 +79,7 @@ namespace BelreNo.Droid
                 TabLayoutResource = Resource.Layout.Tabbar;
                 ToolbarResource = Resource.Layout.Toolbar;
 
-                if ((int)Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 {
                     var statusBarHeight = typeof(FormsAppCompatActivity).GetField("statusBarHeight", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
                     if (statusBarHeight == null)
@@ -88,7 +88,7 @@ namespace BelreNo.Droid
                 }
 
                 base.OnCreate(savedInstanceState);
-                if ((int)Build.VERSION.SdkInt >= 21)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
                 {
                     this.Window.SetStatusBarColor(Android.Graphics.Color.Argb(255, 211, 211, 211));
                 }

@@ -33,8 +33,10 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Lollipop = 21,
         M = 23,
         O = 26,
+        P = 28,
         Q = 29,
     }
 
