@@ -53,7 +53,7 @@ namespace BelreNo
 
             QuotaPicker.SelectedIndexChanged += (sender, e) =>
             {
-                if ((string)ActionButton.Text == Localization.TextResources.ReSet)
+                if (ActionButton.Text == Localization.TextResources.ReSet)
                 {
                     ActionButton.IsEnabled = true;
                 }
@@ -70,7 +70,7 @@ namespace BelreNo
                 try
                 {
 
-                    if ((string)ActionButton.Text == Localization.TextResources.Set)
+                    if (ActionButton.Text == Localization.TextResources.Set)
                     {
                         var productId = QuotaPicker.SelectedIndex == 0 ? "64083" : "36347";
 
@@ -96,7 +96,7 @@ namespace BelreNo
                             ViewHelpers.ShowDialog(App.Root.RootDetail.CurrentPage, Localization.TextResources.RequrestFailed, null, false);
                         }
                     }
-                    else if ((string)ActionButton.Text == Localization.TextResources.ReSet)
+                    else if (ActionButton.Text == Localization.TextResources.ReSet)
                     {
                         MsisdnEntry.Text = childMsisdn;
                         QuotaPicker.SelectedIndex = 0;

@@ -280,7 +280,7 @@ namespace BelreNo.ProductPage
 			try
 			{
 				var productList = (sender as ListView).ItemsSource as ObservableRangeCollection<ProductViewModel>;
-				if((object)(e.Item as ProductViewModel) == (object)productList[productList.Count - 1])
+				if((e.Item as ProductViewModel) == productList[productList.Count - 1])
 				{
 					await LoadMore();
 				}
