@@ -22,8 +22,8 @@ namespace BelreNo
         private DeezerHeader deezerHeader;
         private SelvirioHeader selvirioHeader;
         private int state;
-        private int index1;
-        private int index2;
+        private int appearingIndex;
+        private int lastAppearingIndex;
 
         public bool isAppeared = false;
         public static bool isFirstTime = false;
@@ -418,15 +418,15 @@ namespace BelreNo
             {
                 var item = e.Item as ProductContentPageViewModel;
                 if (item != null)
-                    index1 = _productList.IndexOf(item);
+                    appearingIndex = _productList.IndexOf(item);
 
-                if (index2 > index1)
-                    state = index1;
+                if (lastAppearingIndex > appearingIndex)
+                    state = appearingIndex;
 
-                index2 = index1;
+                lastAppearingIndex = appearingIndex;
 
-                if (index1 > state + 1)
-                    state = index1;
+                if (appearingIndex > state + 1)
+                    state = appearingIndex;
 
                 if (item == _productList[_productList.Count - 1] && CanLoadMore)
                 {

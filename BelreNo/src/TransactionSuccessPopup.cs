@@ -203,9 +203,9 @@ namespace BelreNo
 
             try
             {
-                var b = await ProductService.GetSuccessfulPost(successPostProduct.ProductId);
+                var successPosts = await ProductService.GetSuccessfulPost(successPostProduct.ProductId);
 
-                if (b != null && b.Count() != 0)
+                if (successPosts != null && successPosts.Count() != 0)
                 {
                     banner = new ProductCarouselBanner(true)
                     {
@@ -213,9 +213,9 @@ namespace BelreNo
                         VerticalOptions = LayoutOptions.StartAndExpand
                     };
 
-                    var a = b.Select(x=>new ProductViewModel(x,ProductCategoryEnum.ZenvezaProduct)).ToList();
+                    var successPostItems = successPosts.Select(x=>new ProductViewModel(x,ProductCategoryEnum.ZenvezaProduct)).ToList();
                     
-                    bannerItems = new ObservableCollection<ProductViewModel>(a);
+                    bannerItems = new ObservableCollection<ProductViewModel>(successPostItems);
 
                     banner.ItemsSource = bannerItems;
                     banner.SuccessItemsSource = bannerItems;
@@ -230,10 +230,10 @@ namespace BelreNo
 
                     if (App.Identity.IsAuthenticated)
                     {
-                        var x = await NotificationService.GetAll(1);
-                        if (x?.Notifications != null)
+                        var notificationResponse = await NotificationService.GetAll(1);
+                        if (notificationResponse?.Notifications != null)
                         {
-                            App.Identity.Update(x.Notifications);
+                            App.Identity.Update(notificationResponse.Notifications);
                         }
                     }
                 });

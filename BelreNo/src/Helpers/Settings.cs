@@ -113,8 +113,7 @@ namespace BelreNo.Helpers
     {
       get
       {
-        bool lVar = AppSettings.GetValueOrDefault("IsEnglish", false);
-                return lVar;
+        return AppSettings.GetValueOrDefault("IsEnglish", false);
             }
 
       // Beyond storing the flag, the setter switches the running culture: true gives "en", false
@@ -124,15 +123,15 @@ namespace BelreNo.Helpers
       {
         bool isEnglish = value;
         AppSettings.AddOrUpdateValue("IsEnglish",isEnglish);
-                string l4Str = String.Empty;
+                string cultureName = String.Empty;
                 if(isEnglish){
-                    l4Str = "en";
+                    cultureName = "en";
                 }else{
-                    l4Str  = "vi-VN";
+                    cultureName  = "vi-VN";
                 }
-                System.Globalization.CultureInfo l4Cinf = new System.Globalization.CultureInfo(l4Str);
-                App.NativeHelper.SetCulture(l4Cinf);
-                TextResources.Culture = l4Cinf;
+                System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(cultureName);
+                App.NativeHelper.SetCulture(culture);
+                TextResources.Culture = culture;
  
       }
     }
