@@ -206,7 +206,7 @@ namespace BelreNo.ZENLARIX_View
                 serviceProduct.isInappBrowser = productZeroNineTwo.isInappBrowser;
                 serviceProduct.Deeplink = productZeroNineTwo.deeplink;
                 serviceProduct.isTransferable = productZeroNineTwo.isTransferable;
-                serviceProduct.campaign = new int?(productZeroNineTwo.campaign);
+                serviceProduct.campaign = productZeroNineTwo.campaign;
                 if(productZeroNineTwo.metadata.VID_BANNER==null)
                 {
                     serviceProduct.HasVideo = false;
@@ -247,7 +247,7 @@ namespace BelreNo.ZENLARIX_View
                 serviceProduct.isInappBrowser = productZeroNineTwo.isInappBrowser;
                 serviceProduct.Deeplink = productZeroNineTwo.deeplink;
                 serviceProduct.isTransferable = productZeroNineTwo.isTransferable;
-                serviceProduct.campaign = new int?(productZeroNineTwo.campaign);
+                serviceProduct.campaign = productZeroNineTwo.campaign;
             }
             return serviceProduct;
         }
@@ -286,32 +286,32 @@ namespace BelreNo.ZENLARIX_View
         }
         private List<ProductVendor> getvendorList(List<CampaignModel.VendorList> vendorList)
         {
-            List<ProductVendor> productPaymentsList = new List<ProductVendor>();
+            List<ProductVendor> productVendors = new List<ProductVendor>();
 
             if (vendorList != null && vendorList.Count > 0)
             {
-                foreach (CampaignModel.VendorList payment in vendorList)
+                foreach (CampaignModel.VendorList vendor in vendorList)
                 {
-                    ProductVendor productPayment = new ProductVendor();
-                    productPayment.VendorId = Convert.ToString(payment.vendorId);
-                    productPayment.VendorName = payment.vendorName;
-                    List<ProductVendorPrice> abc = new List<ProductVendorPrice>();
-                    foreach (CampaignModel.PriceList pricelist in payment.priceList)
+                    ProductVendor productVendor = new ProductVendor();
+                    productVendor.VendorId = Convert.ToString(vendor.vendorId);
+                    productVendor.VendorName = vendor.vendorName;
+                    List<ProductVendorPrice> vendorPrices = new List<ProductVendorPrice>();
+                    foreach (CampaignModel.PriceList pricelist in vendor.priceList)
                     {
-                        ProductVendorPrice productPayment1 = new ProductVendorPrice();
-                        productPayment1.PlanName = pricelist.planName;
-                        productPayment1.Price = pricelist.price;
-                        abc.Add(productPayment1);
+                        ProductVendorPrice vendorPrice = new ProductVendorPrice();
+                        vendorPrice.PlanName = pricelist.planName;
+                        vendorPrice.Price = pricelist.price;
+                        vendorPrices.Add(vendorPrice);
                     }
-                    productPayment.PriceList = abc;
+                    productVendor.PriceList = vendorPrices;
 
 
-                    productPaymentsList.Add(productPayment);
+                    productVendors.Add(productVendor);
 
                 }
             }
 
-            return productPaymentsList;
+            return productVendors;
         }
 
         private ProductMeta getMetadata(CampaignModel.Metadata metadata)
@@ -362,7 +362,7 @@ namespace BelreNo.ZENLARIX_View
                 serviceProduct.Deeplink = productZeroNineTwo.deeplink;
                 serviceProduct.VendorList = getvendorList(productZeroNineTwo.vendorList);
                 serviceProduct.isTransferable = productZeroNineTwo.isTransferable;
-                serviceProduct.campaign = new int?(productZeroNineTwo.campaign);
+                serviceProduct.campaign = productZeroNineTwo.campaign;
             }
             return serviceProduct;
         }
