@@ -53,14 +53,14 @@ namespace BelreNo.ZENLARIX_View
         /// </summary>
         private string format(string availableValue)
         {
-            var x = Convert.ToDouble(availableValue, System.Globalization.CultureInfo.InvariantCulture);
-            var temp = x.ToString("C", new System.Globalization.CultureInfo("en-US")).Replace("$", "").Replace(".00", "") + " VND";
+            var amount = Convert.ToDouble(availableValue, System.Globalization.CultureInfo.InvariantCulture);
+            var formatted = amount.ToString("C", new System.Globalization.CultureInfo("en-US")).Replace("$", "").Replace(".00", "") + " VND";
             if (App.Identity.Language != UserLanguage.English)
 
             { 
-                temp = temp.Replace(".", ",");
+                formatted = formatted.Replace(".", ",");
             }
-            return temp.Replace("Rp", "").Replace("rp", "");
+            return formatted.Replace("Rp", "").Replace("rp", "");
 
         }
 

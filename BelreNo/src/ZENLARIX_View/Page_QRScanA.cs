@@ -33,33 +33,33 @@ namespace BelreNo.ZENLARIX_View
             Grid_Main.Children.Add(ScannerView);
 
 
-            Grid Grid_01 = new Grid()
+            Grid overlayGrid = new Grid()
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 ColumnSpacing = 0,
                 RowSpacing = 0
             };
-            Grid_01.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-            Grid_01.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100) });
-            Grid_01.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+            overlayGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+            overlayGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100) });
+            overlayGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
 
-            Grid_01.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            Grid_01.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(100) });
-            Grid_01.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(100) });
+            overlayGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
 
 
-            StackLayout sl_01 = new StackLayout
+            StackLayout topStrip = new StackLayout
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
             };
-            Grid_01.Children.Add(sl_01, 0, 0);
-            Grid.SetColumnSpan(sl_01, 3);
+            overlayGrid.Children.Add(topStrip, 0, 0);
+            Grid.SetColumnSpan(topStrip, 3);
 
-            Grid_01.Children.Add(new StackLayout
+            overlayGrid.Children.Add(new StackLayout
             {
                 BackgroundColor = Color.Black.MultiplyAlpha(0),
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -78,9 +78,9 @@ namespace BelreNo.ZENLARIX_View
                 Margin = new Thickness(0, 0, 0, 0)
             };
 
-            Grid_01.Children.Add(label_Text, 0, 2);
+            overlayGrid.Children.Add(label_Text, 0, 2);
             Grid.SetColumnSpan(label_Text, 3);
-            Grid_01.Children.Add(new Button
+            overlayGrid.Children.Add(new Button
             {
                 BorderColor = Color.FromHex("FF6E00"),
                 WidthRequest = 100,
@@ -91,7 +91,7 @@ namespace BelreNo.ZENLARIX_View
                 BackgroundColor = Color.Transparent
             },1,1);
 
-            Grid_01.Children.Add(new StackLayout
+            overlayGrid.Children.Add(new StackLayout
             {
                 BackgroundColor = Color.Black.MultiplyAlpha(0),
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -99,7 +99,7 @@ namespace BelreNo.ZENLARIX_View
             }, 2, 1);
 
 
-            Grid_Main.Children.Add(Grid_01);
+            Grid_Main.Children.Add(overlayGrid);
 
             Content = Grid_Main;
         }
