@@ -71,87 +71,87 @@ namespace BelreNo.VNM_View
                 }
                 else
                 {
-                    var data2 = _CampaignViewModel.VoiceListCollection
+                    var voiceItem = _CampaignViewModel.VoiceListCollection
             .Where(a => (object)a.productId == button.CommandParameter).FirstOrDefault();
 
-                    if (data2 != null)
+                    if (voiceItem != null)
                     {
-                    if (data2.buttonBuy == "Details")
+                    if (voiceItem.buttonBuy == "Details")
                     {
-                        if (data2.isRedirectToLink)
+                        if (voiceItem.isRedirectToLink)
                         {
-                            if (data2.isInappBrowser == 1)
+                            if (voiceItem.isInappBrowser == 1)
                             {
                                 if (Application.Current.MainPage is RootPage)
                                 {
                                     var rootParentPage = Application.Current.MainPage as RootPage;
                                     await rootParentPage.Detail.Navigation.PushAsync(
-                                                        new WebViewPage(data2.redirectLink, false));
+                                                        new WebViewPage(voiceItem.redirectLink, false));
                                 }
                                 else
                                     await Navigation.PushAsync(
-                                                       new WebViewPage(data2.redirectLink, false));
+                                                       new WebViewPage(voiceItem.redirectLink, false));
                             }
-                            else if (data2.isInappBrowser == 0)
+                            else if (voiceItem.isInappBrowser == 0)
                             {
-                                Device.OpenUri(new Uri(data2.redirectLink));
+                                Device.OpenUri(new Uri(voiceItem.redirectLink));
                             }
                             else
                             {
-                                await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(data2), 1);
+                                await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(voiceItem), 1);
                             }
 
                         }
                         else
                         {
-                            await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(data2), 1);
+                            await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(voiceItem), 1);
                         }
                     }
                     else
                     {
-                        await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(data2), 1);
+                        await PaymentMatrixHelper.NavigateToStep(GetProductVoiceList(voiceItem), 1);
                     }
                 }
                     else
                     {
-                        var data3 = _CampaignViewModel.ComboListCollection
+                        var comboItem = _CampaignViewModel.ComboListCollection
                            .Where(a => (object)a.productId == button.CommandParameter).FirstOrDefault();
 
-                        if (data3 != null)
+                        if (comboItem != null)
                         {
-                        if (data3.buttonBuy == "Details")
+                        if (comboItem.buttonBuy == "Details")
                         {
-                            if (data3.isRedirectToLink)
+                            if (comboItem.isRedirectToLink)
                             {
-                                if (data3.isInappBrowser == 1)
+                                if (comboItem.isInappBrowser == 1)
                                 {
                                     if (Application.Current.MainPage is RootPage)
                                     {
                                         var rootParentPage = Application.Current.MainPage as RootPage;
                                         await rootParentPage.Detail.Navigation.PushAsync(
-                                                            new WebViewPage(data3.redirectLink, false));
+                                                            new WebViewPage(comboItem.redirectLink, false));
                                     }
                                     else
                                         await Navigation.PushAsync(
-                                                           new WebViewPage(data3.redirectLink, false));
+                                                           new WebViewPage(comboItem.redirectLink, false));
                                 }
-                                else if (data3.isInappBrowser == 0)
+                                else if (comboItem.isInappBrowser == 0)
                                 {
-                                    Device.OpenUri(new Uri(data3.redirectLink));
+                                    Device.OpenUri(new Uri(comboItem.redirectLink));
                                 }
                                 else
                                 {
-                                    await PaymentMatrixHelper.NavigateToStep(GetProductComboList(data3), 1);
+                                    await PaymentMatrixHelper.NavigateToStep(GetProductComboList(comboItem), 1);
                                 }
                             }
                             else
                             {
-                                await PaymentMatrixHelper.NavigateToStep(GetProductComboList(data3), 1);
+                                await PaymentMatrixHelper.NavigateToStep(GetProductComboList(comboItem), 1);
                             }
                         }
                         else
                         {
-                            await PaymentMatrixHelper.NavigateToStep(GetProductComboList(data3), 1);
+                            await PaymentMatrixHelper.NavigateToStep(GetProductComboList(comboItem), 1);
                         }
                     }
                     }
