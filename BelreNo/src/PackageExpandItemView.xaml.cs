@@ -53,17 +53,17 @@ namespace BelreNo
                                 // gets no detail row.
                                 if (detail.remainingAmount != "-")
                                 {
-                                    var v1 = new PackageExpandItemDetailView();
-                                    DetailContent.Children.Add(v1);
-                                    v1.ShowLine = true;
-                                    v1.Init("Remaining Quota", detail.remainingAmount);
+                                    var remainingQuotaRow = new PackageExpandItemDetailView();
+                                    DetailContent.Children.Add(remainingQuotaRow);
+                                    remainingQuotaRow.ShowLine = true;
+                                    remainingQuotaRow.Init("Remaining Quota", detail.remainingAmount);
                                 }
 
                                 if (detail.expOn != "-")
                                 {
-                                    var v2 = new PackageExpandItemDetailView();
-                                    DetailContent.Children.Add(v2);
-                                    v2.Init("Validity", detail.expOn);
+                                    var validityRow = new PackageExpandItemDetailView();
+                                    DetailContent.Children.Add(validityRow);
+                                    validityRow.Init("Validity", detail.expOn);
                                 }
                             }
 
