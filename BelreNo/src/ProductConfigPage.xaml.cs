@@ -118,12 +118,12 @@ namespace BelreNo
                                         }
                                         Device.BeginInvokeOnMainThread(() =>
                                         {
-                                            var temp = resultArtileDetail.Article?.SubCategoryList?.Where(x => x.ProductList?.Any() == true).Select((x) =>
+                                            var subcategoryItems = resultArtileDetail.Article?.SubCategoryList?.Where(x => x.ProductList?.Any() == true).Select((x) =>
                                             {
                                                 x.LayoutId = _article.LayoutSubcategoryArticle;
                                                 return new ProductContentPageViewModel(x, ProductCategoryEnum.Home, "", false);
                                             }).ToList();
-                                            foreach (var item in temp)
+                                            foreach (var item in subcategoryItems)
                                             {
                                                 GenerateLayout(item);
                                             }
@@ -236,12 +236,12 @@ namespace BelreNo
         {
             try
             {
-                var temp = new List<ProductViewModel>();
+                var bannerItems = new List<ProductViewModel>();
                 if (_article.Product.Metadata?.More?.Any() == true)
                 {
                     foreach (var item in _article.Product.Metadata?.More)
                     {
-                        temp.Add(new ProductViewModel(new Product()
+                        bannerItems.Add(new ProductViewModel(new Product()
                         {
                             Metadata = new ProductMeta
                             {
@@ -255,7 +255,7 @@ namespace BelreNo
                 }
                 else
                 {
-                    temp.Add(new ProductViewModel(new Product()
+                    bannerItems.Add(new ProductViewModel(new Product()
                     {
                         Metadata = _article.Product.Metadata,
                         FlagUrl = _article.FlagUrl,
@@ -263,7 +263,7 @@ namespace BelreNo
                     }, false, false));
                 }
                 bannerView.UseSquareBanner = _article.IsSquarebanner;
-                bannerView.ItemsSource = BannerList = new ObservableCollection<ProductViewModel>(temp);
+                bannerView.ItemsSource = BannerList = new ObservableCollection<ProductViewModel>(bannerItems);
             }
             catch (Exception ex)
             {

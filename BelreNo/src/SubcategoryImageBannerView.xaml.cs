@@ -155,17 +155,17 @@ namespace BelreNo
                     {
                         if (isRight)
                         {
-                            var temp = productLayout.Children[0];
-                            productLayout.Children.Remove(temp);
-                            productLayout.Children.Insert(productLayout.Children.Count, temp);
-                            temp.Opacity = 1;
+                            var firstCard = productLayout.Children[0];
+                            productLayout.Children.Remove(firstCard);
+                            productLayout.Children.Insert(productLayout.Children.Count, firstCard);
+                            firstCard.Opacity = 1;
                             scrollView.ScrollToAsync(0, 0, false);
                         }
                         else
                         {
-                            var temp = productLayout.Children[productLayout.Children.Count - 1];
-                            productLayout.Children.Remove(temp);
-                            productLayout.Children.Insert(0, temp);
+                            var lastCard = productLayout.Children[productLayout.Children.Count - 1];
+                            productLayout.Children.Remove(lastCard);
+                            productLayout.Children.Insert(0, lastCard);
                             scrollView.ScrollToAsync(0, 0, false);
                         }
                     }
