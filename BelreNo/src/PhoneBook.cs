@@ -48,8 +48,7 @@ namespace BelreNo
                     {
                         try
                         {
-                            var imageSource = ImageSource.FromStream(() => new MemoryStream(Data));
-                            return imageSource;
+                            return ImageSource.FromStream(() => new MemoryStream(Data));
                         }
                         catch (Exception ex)
                         {
@@ -70,8 +69,7 @@ namespace BelreNo
                         try
                         {
                             var bytes = GetIOSBytes();
-                            var imageSource = ImageSource.FromStream(() => new MemoryStream(bytes));
-                            return imageSource;
+                            return ImageSource.FromStream(() => new MemoryStream(bytes));
                         }
                         catch (Exception ex)
                         {

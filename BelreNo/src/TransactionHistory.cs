@@ -27,9 +27,7 @@ namespace BelreNo
 		public object Convert (object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			var dateValue = (DateTime)value;
-            string result = dateValue.ToString("dd/MM/yy");
-
-            return result;
+            return dateValue.ToString("dd/MM/yy");
 		}
 
 		public object ConvertBack (object value, Type targetType, object parameter, CultureInfo culture)
