@@ -38,12 +38,12 @@ namespace BelreNo
                     {
 
                         OuterContent.WidthRequest = _realWidth;
-                        OuterContent.HeightRequest = _realWidth * 0.3740689655172416;
+                        OuterContent.HeightRequest = _realWidth * Constant.SUCCESS_POST_IMG_BANNER_WIDTH_TO_HEIGHT_RATIO;
                     }
                     else
                     {
                         OuterContent.WidthRequest = _realWidth;
-                        OuterContent.HeightRequest = _realWidth * 0.467586206896552;
+                        OuterContent.HeightRequest = _realWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO;
                     }
 
                     AbsoluteLayout.SetLayoutBounds(BANNER_PICTURE_PLAY, new Rectangle(OuterContent.WidthRequest / 2 - 24, OuterContent.HeightRequest / 2 - 24, 48, 48));
@@ -70,12 +70,12 @@ namespace BelreNo
                     {
 
                         OuterContent.WidthRequest = _realWidth;
-                        OuterContent.HeightRequest = _realWidth * 0.3740689655172416;
+                        OuterContent.HeightRequest = _realWidth * Constant.SUCCESS_POST_IMG_BANNER_WIDTH_TO_HEIGHT_RATIO;
                     }
                     else
                     {
                         OuterContent.WidthRequest = _realWidth;
-                        OuterContent.HeightRequest = _realWidth * 0.467586206896552;
+                        OuterContent.HeightRequest = _realWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO;
                     }
 
                     AbsoluteLayout.SetLayoutBounds(BANNER_PICTURE_PLAY, new Rectangle(OuterContent.WidthRequest / 2 - 24, OuterContent.HeightRequest / 2 - 24, 48, 48));

@@ -354,11 +354,11 @@ namespace BelreNo
 
                     if (isBanner || (isRFU && !isBreaker))
                     {
-                        cachedImage.HeightRequest = widthSize * 0.467586206896552d;
+                        cachedImage.HeightRequest = widthSize * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO;
                     }
                     else if (!isBanner && !isBreaker)
                     {
-                        cachedImage.HeightRequest = item.IsSquare ? widthSize : widthSize * 1.4860557769d;
+                        cachedImage.HeightRequest = item.IsSquare ? widthSize : widthSize * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO;
                     }
                     #endregion
                     

@@ -36,12 +36,12 @@ namespace BelreNo
                         }
                         else
                         {
-                            gridContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength((itemWidth * 1.4860557769), GridUnitType.Absolute) });
+                            gridContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength((itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO), GridUnitType.Absolute) });
                         }
                         break;
                     case ProductCategoryEnum.Movie:
                     case ProductCategoryEnum.ZenvezaProduct:
-                        gridContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength((itemWidth * 1.4860557769), GridUnitType.Absolute) });
+                        gridContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength((itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO), GridUnitType.Absolute) });
                         break;
                     default:
                         gridContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
@@ -58,7 +58,7 @@ namespace BelreNo
                     RetryCount = 0,
                     RetryDelay = 200,
                     TransparencyEnabled = false,
-                    HeightRequest = isRfu ? (itemWidth * 0.467586206896552) : product.IsSquare ? itemWidth : (itemWidth * 1.4860557769),
+                    HeightRequest = isRfu ? (itemWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO) : product.IsSquare ? itemWidth : (itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO),
                     Aspect = Aspect.AspectFill,
                     DownsampleWidth = itemWidth,
                     IsOpaque = Device.RuntimePlatform == "Android",

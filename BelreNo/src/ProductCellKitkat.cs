@@ -32,14 +32,14 @@ namespace BelreNo
                     if ((isRfu | isProductPerfomance)) {
                         this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                         } else {
-                        this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(itemWidth * 1.4860557769, GridUnitType.Absolute) }); 
+                        this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO, GridUnitType.Absolute) }); 
 
                     }
                     break;
 
                 case ProductCategoryEnum.Movie:
                 case ProductCategoryEnum.ZenvezaProduct:
-                    this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(itemWidth * 1.4860557769, GridUnitType.Absolute) });
+                    this.RowDefinitions.Add(new RowDefinition { Height = new GridLength(itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO, GridUnitType.Absolute) });
                     break;
 
                 default:
@@ -63,9 +63,9 @@ namespace BelreNo
                 ErrorPlaceholder = placeholder,
                 RetryCount = 1,
                 RetryDelay = 200,
-                HeightRequest = isRfu ? itemWidth * 0.467586206896552 :
+                HeightRequest = isRfu ? itemWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO :
                                 product.IsSquare ? itemWidth :
-                                itemWidth * 1.4860557769,
+                                itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO,
                 Aspect = Aspect.AspectFill,                
                 DownsampleWidth = itemWidth,
                 IsOpaque = Device.RuntimePlatform == Device.Android,

@@ -257,7 +257,7 @@ namespace BelreNo
                                     RetryCount = 1,
                                     RetryDelay = 200,
                                     CacheType = FFImageLoading.Cache.CacheType.All,
-                                    HeightRequest = IsRfu ? _itemWidth * 0.467586206896552 : (item.IsSquare ? _itemWidth : _itemWidth * 1.4860557769),
+                                    HeightRequest = IsRfu ? _itemWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO : (item.IsSquare ? _itemWidth : _itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO),
                                     Aspect = Aspect.AspectFill,
                                     DownsampleWidth = _itemWidth,
                                     Source = IsRfu ? item.IMG_BANNER : (item.IsSquare ? item.IMG_PRODUCT_SQUARE : item.IMG_PRODUCT_PORTRAIT),
@@ -456,7 +456,7 @@ namespace BelreNo
 
                         // The same height is used for the view size and the downsample size, so
                         // the decoded bitmap matches the displayed area.
-                        double imgHeight = IsRfu ? _itemWidth * 0.467586206896552 : (item.IsSquare ? _itemWidth : _itemWidth * 1.4860557769);
+                        double imgHeight = IsRfu ? _itemWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO : (item.IsSquare ? _itemWidth : _itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO);
                         CachedImage img = new CachedImage
                         {
                             LoadingPlaceholder = imgbackground,

@@ -18,7 +18,7 @@ namespace BelreNo
                 try
                 {
                     selviRioTopBanner.WidthRequest = Application.Current.MainPage.Width;
-                    selviRioTopBanner.HeightRequest = Application.Current.MainPage.Width * 0.467586206896552;
+                    selviRioTopBanner.HeightRequest = Application.Current.MainPage.Width * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO;
                     if (App.Identity.IsAuthenticated)
                     {
                         selvirioVal = await AccountService.GetPoin();

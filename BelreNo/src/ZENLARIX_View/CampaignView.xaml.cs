@@ -407,7 +407,7 @@ namespace BelreNo.ZENLARIX_View
                         dataItem.buttonBuy = dataItem.productPrice;
                     }
                     dataItem.image = dataItem.metadata.IMG_PRODUCT_PORTRAIT;
-                    dataItem.Hieght = _itemWidth * 1.4860557769;
+                    dataItem.Hieght = _itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO;
                     dataItem.Witdh = _itemWidth;
                 }
                 DataList.ItemsSource = _CampaignViewModel.DataListCollection;
@@ -419,7 +419,7 @@ namespace BelreNo.ZENLARIX_View
                         comboItem.buttonBuy = comboItem.productPrice;
                     }
                     comboItem.image = comboItem.metadata.IMG_PRODUCT_PORTRAIT;
-                    comboItem.Hieght = _itemWidth * 1.4860557769;
+                    comboItem.Hieght = _itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO;
                     comboItem.Witdh = _itemWidth;
                 }
                 ComboList.ItemsSource = _CampaignViewModel.ComboListCollection;
@@ -431,7 +431,7 @@ namespace BelreNo.ZENLARIX_View
                         voiceItem.buttonBuy = voiceItem.productPrice;
                     }
                     voiceItem.image = voiceItem.metadata.IMG_PRODUCT_PORTRAIT;
-                    voiceItem.Hieght = _itemWidth * 1.4860557769;
+                    voiceItem.Hieght = _itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO;
                     voiceItem.Witdh = _itemWidth;
                 }
                 VoiceList.ItemsSource = _CampaignViewModel.VoiceListCollection;
