@@ -125,9 +125,9 @@ namespace BelreNo.Helpers
         AppSettings.AddOrUpdateValue("IsEnglish",isEnglish);
                 string cultureName = String.Empty;
                 if(isEnglish){
-                    cultureName = "en";
+                    cultureName = Constant.CULTURE_INFO_EN;
                 }else{
-                    cultureName  = "vi-VN";
+                    cultureName  = Constant.CULTURE_INFO_VI;
                 }
                 System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(cultureName);
                 App.NativeHelper.SetCulture(culture);
