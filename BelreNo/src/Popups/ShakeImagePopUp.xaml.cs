@@ -24,7 +24,7 @@ namespace BelreNo.Popups
             InitializeComponent();
             ShakeImagevn.IsVisible = false;
             ShakeImagen.IsVisible = false;
-            if ((int)App.Identity.Language == 0)
+            if (App.Identity.Language == UserLanguage.Vietnamese)
             {
                 ShakeImagevn.IsVisible = true;
             }
@@ -51,7 +51,7 @@ namespace BelreNo.Popups
 
             ShakeImagevn.IsVisible = false;
             ShakeImagen.IsVisible = false;
-            if ((int)App.Identity.Language == 0)
+            if (App.Identity.Language == UserLanguage.Vietnamese)
             {
                 ShakeImagevn.IsVisible = true;
             }
