@@ -42,7 +42,7 @@ namespace BelreNo
         {
             get
             {
-                if ( Device.RuntimePlatform == "Android" )
+                if ( Device.RuntimePlatform == Device.Android )
                 {
                     if ( Data != null )
                     {

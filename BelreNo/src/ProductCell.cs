@@ -61,7 +61,7 @@ namespace BelreNo
                     HeightRequest = isRfu ? (itemWidth * Constant.IMG_BANNER_WIDTH_TO_HEIGHT_RATIO) : product.IsSquare ? itemWidth : (itemWidth * Constant.IMG_POTRAIT_WIDTH_TO_HEIGHT_RATIO),
                     Aspect = Aspect.AspectFill,
                     DownsampleWidth = itemWidth,
-                    IsOpaque = Device.RuntimePlatform == "Android",
+                    IsOpaque = Device.RuntimePlatform == Device.Android,
                     DownsampleToViewSize = true,
                     Source = (isRfu ? (ImageSource)product.IMG_BANNER : (product.IsSquare ? product.IMG_PRODUCT_SQUARE : (ImageSource)product.IMG_PRODUCT_PORTRAIT))
 
@@ -79,7 +79,7 @@ namespace BelreNo
                 gridContent.Children.Add(labelTitle, 0, 1);
                 if (product.HasButton && isNotNco)
                 {
-                    if (App.NativeHelper.OSVersion < 21 && Device.RuntimePlatform == "Android")
+                    if (App.NativeHelper.OSVersion < 21 && Device.RuntimePlatform == Device.Android)
                     {
                         var newBTN = new ButtonRender(product.ButtonDisplay)
                         {

@@ -224,7 +224,7 @@ namespace BelreNo
 				});
 
 				HowToWebView.Data = viewModel;
-				if (Device.RuntimePlatform == "Android")
+				if (Device.RuntimePlatform == Device.Android)
 				{
 					HowToWebView.Update(_viewModel.ProductHowToHtml);
 				}
@@ -272,7 +272,7 @@ namespace BelreNo
             {
 				GoogleAnalyticService.TrackPage(this);
 
-				if (Device.RuntimePlatform == "iOS")
+				if (Device.RuntimePlatform == Device.iOS)
 				{
 					HowToWebView.Update(_viewModel.ProductHowToHtml);
 				}
@@ -377,7 +377,7 @@ namespace BelreNo
 
 					if (IsYoutubeInitialized)
 					{
-						if (Device.RuntimePlatform == "iOS")
+						if (Device.RuntimePlatform == Device.iOS)
 						{
 							BANNER_VIDEO.Update();
 							BANNER_VIDEO.NormalscreenAction();
@@ -408,7 +408,7 @@ namespace BelreNo
                         {
                             try
                             {
-                                if (Device.RuntimePlatform == "iOS")
+                                if (Device.RuntimePlatform == Device.iOS)
                                 {
                                     BANNER_VIDEO.Update();
                                     BANNER_VIDEO.NormalscreenAction();

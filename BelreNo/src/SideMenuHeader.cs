@@ -206,7 +206,7 @@ namespace BelreNo
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand;
                 BackgroundColor = Color.FromHex("#EEEEEE");
-                HasShadow = Device.RuntimePlatform == "Android" ? true : false;
+                HasShadow = Device.RuntimePlatform == Device.Android ? true : false;
                 CornerRadius = 0;
                 // Only Android and iOS set a padding; on any other platform the Frame keeps its
                 // default.
@@ -243,7 +243,7 @@ namespace BelreNo
                 {
                     Margin = new Thickness(0),
                     Style = (Style)Application.Current.Resources["DarkGrayLabel"],
-                    FontFamily = Device.RuntimePlatform == "iOS" ? "HelveticaNeueLTStd-Bd" : "HelveticaNeueLTStd-Bd.otf#HelveticaNeueLTStd-Bd",
+                    FontFamily = Device.RuntimePlatform == Device.iOS ? "HelveticaNeueLTStd-Bd" : "HelveticaNeueLTStd-Bd.otf#HelveticaNeueLTStd-Bd",
                     FontSize = 16,
                     VerticalOptions = LayoutOptions.Center,
                     VerticalTextAlignment = TextAlignment.Center,

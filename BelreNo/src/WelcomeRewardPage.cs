@@ -27,7 +27,7 @@ namespace BelreNo
             GetButton.IsVisible = true;
             TitleLabel.IsVisible = true;
 
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 if (App.IoSModel.Contains("iPhone X") || App.IoSModel.Contains("iPhone11"))
                     CloseLayout.Margin = new Thickness(0, 26, 0, -20);

@@ -106,7 +106,7 @@ namespace BelreNo.MenuPage
                 var browser = new WebView();
                 browser.Source = htmlSource; 
 
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     active.IsRunning = true;
                     AndridWeb.IsVisible = true;

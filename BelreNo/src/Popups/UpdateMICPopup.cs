@@ -95,7 +95,7 @@ namespace BelreNo.Popups
         async void BtnProceedOnClicked(object sender, EventArgs eventArgs)
         {
             await Rg.Plugins.Popup.Services.PopupNavigation.PopAsync(true);
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 await ((RootPage)Application.Current.MainPage).Detail.Navigation.PushAsync(new WebViewPage(App.MICUrl, true));
             }

@@ -29,7 +29,7 @@ namespace BelreNo.Popups
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 App.NativeHelper.RequestOrientation(_orientation);
             }
@@ -40,7 +40,7 @@ namespace BelreNo.Popups
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 App.NativeHelper.RequestOrientation(OrientationView.Potrait);
             }

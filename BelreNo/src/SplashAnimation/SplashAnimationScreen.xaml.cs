@@ -23,7 +23,7 @@ namespace BelreNo.SplashAnimation
 
 			Init();
 			BackgroundColor = Color.FromHex("#fbfbfb");
-			if (Device.RuntimePlatform == "iOS")
+			if (Device.RuntimePlatform == Device.iOS)
 			{
 			  Device.StartTimer(TimeSpan.FromSeconds(3), () =>
 				 {

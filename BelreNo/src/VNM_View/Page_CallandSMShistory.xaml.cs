@@ -59,7 +59,7 @@ namespace BelreNo.VNM_View
 			base.OnAppearing();
 			InitCallHistoryList();
 			InitSMSHistoryList();
-			if (Device.RuntimePlatform == "Android")
+			if (Device.RuntimePlatform == Device.Android)
 			{
 				CallHistoryList.HeightRequest = App.ScreenHeight - mainStack.Height;
 				SMSHistoryList.HeightRequest = App.ScreenHeight - mainStack.Height;
