@@ -121,7 +121,7 @@ namespace BelreNo
                                         {
                                             try
                                             {
-                                                App.Identity?.ChangeLanguage((UserLanguage)(LanguagePicker.SelectedIndex == 0 ? 0 : 1));
+                                                App.Identity?.ChangeLanguage(LanguagePicker.SelectedIndex == 0 ? UserLanguage.Vietnamese : UserLanguage.English);
 
                                                 if (LanguagePicker.SelectedIndex == 0)
                                                 {
@@ -151,7 +151,7 @@ namespace BelreNo
                                 }
                                 else
                                 {
-                                    App.Identity?.ChangeLanguage((UserLanguage)(LanguagePicker.SelectedIndex == 0 ? 0 : 1));
+                                    App.Identity?.ChangeLanguage(LanguagePicker.SelectedIndex == 0 ? UserLanguage.Vietnamese : UserLanguage.English);
                                     if (LanguagePicker.SelectedIndex == 0)
                                     {
                                         App.AppSettings.AddOrUpdateValue(Constant.LanguageLocalKey, Constant.IndoVal);
