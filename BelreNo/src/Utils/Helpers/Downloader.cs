@@ -122,6 +122,7 @@ namespace BelreNo.Utils.Helpers
         /// </summary>
         internal static void AbortAllDowndload()
         {
+            ListQueue.Clear();
             CrossDownloadManager.Current.AbortAll();
         }
 
@@ -154,7 +155,7 @@ namespace BelreNo.Utils.Helpers
                         MessageHelper.ShowConsole("Donwload PAUSED");
                         break;
                     case DownloadFileStatus.CANCELED:
-                        DownloadInProgress = false;
+                        Reinit();
                         MessageHelper.ShowConsole("Donwload CANCELED");
                         break;
                     case DownloadFileStatus.COMPLETED:
