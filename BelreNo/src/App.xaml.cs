@@ -1332,9 +1332,8 @@ namespace BelreNo
         /// <summary>
         /// Assigns the current activity for the permission plugin, then requests all permissions in
         /// one call. The loop stops at the first denied permission. If none is denied, i reaches
-        /// the array length and true is returned; otherwise the whole set is requested again by
-        /// recursion, so the method only ever returns true. Any status other than Denied counts as
-        /// granted.
+        /// the array length and true is returned; otherwise false. Any status other than Denied
+        /// counts as granted.
         /// </summary>
         public static async Task<bool> RequestPermission(params Permission[] permissions)
         {
@@ -1347,7 +1346,7 @@ namespace BelreNo
                 if (results[permissions[i]] == PermissionStatus.Denied)
                     break;
             }
-            return i >= permissions.Length || await RequestPermission(permissions);
+            return i >= permissions.Length;
         }
         public static int TimeLoader
         {
