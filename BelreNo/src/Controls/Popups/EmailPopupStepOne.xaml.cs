@@ -112,7 +112,7 @@ namespace BelreNo.Controls.Popups
                             {
                                 if (response2.Status)
                                 {
-                                    PopupController.ShowPopup(_currentPage, new EmailPopupStepTwo(_currentPage, response2.Message));
+                                    PopupController.ShowPopup(_currentPage, new EmailPopupStepTwo(_currentPage, response2.Message, EmailText.ToLower()));
                                 }
                                 else
                                 {
@@ -170,7 +170,7 @@ namespace BelreNo.Controls.Popups
                 {
                     if (response.Status)
                     {
-                        PopupController.ShowPopup(_currentPage, new EmailPopupStepTwo(_currentPage, response.Message));
+                        PopupController.ShowPopup(_currentPage, new EmailPopupStepTwo(_currentPage, response.Message, _curretEmail));
                     }
                     else
                     {

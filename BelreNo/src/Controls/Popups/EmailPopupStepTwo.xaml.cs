@@ -1,7 +1,7 @@
 /*
  * Shows a server message in a popup bound to itself, with line-break tags turned into newlines,
- * and lets the user ask for the email again. The resend button passes the shown text to
- * AccountService.AddEmailLogin and reports the outcome in a toast. When the popup disappears, the
+ * and lets the user ask for the email again. The resend button passes the email address it was
+ * given to AccountService.AddEmailLogin and reports the outcome in a toast. When the popup disappears, the
  * profile view of the page it was given is put into loading and reloaded. Each step only logs its
  * failures.
  */
@@ -22,6 +22,7 @@ namespace BelreNo.Controls.Popups
     public partial class EmailPopupStepTwo : BasePopup
     {
         string _emailText;
+        readonly string _email;
         /// <summary>
         /// The setter raises PropertyChanged so the Label bound to EmailText updates when the text
         /// is set after construction.
@@ -35,10 +36,11 @@ namespace BelreNo.Controls.Popups
                 OnPropertyChanged("EmailText");
             }
         }
-        public EmailPopupStepTwo(Page currentPage, string emailText)
+        public EmailPopupStepTwo(Page currentPage, string emailText, string email = null)
         : base(currentPage)
         {
             InitializeComponent();
+            _email = email;
             try
             {
                 // A null message stays null through the ?. call; "Verify<br/>email" becomes
@@ -64,10 +66,10 @@ namespace BelreNo.Controls.Popups
             try
             {
                 StartLoading();
-                var emailPopupStepOne = await AccountService.AddEmailLogin(EmailText);
-                // A non-null Data from AddEmailLogin counts as success. Null, including the null
-                // it returns after any exception, shows the retry toast.
-                if (emailPopupStepOne != null)
+                var emailPopupStepOne = await AccountService.AddEmailLogin(_email);
+                // Only an answer whose Status is true counts as success. Null, including the null
+                // it returns after any exception, and a refusal show the retry toast.
+                if (emailPopupStepOne?.Status == true)
                 {
                     ToastHelper.SendToast(TextResources.Success);
                 }
