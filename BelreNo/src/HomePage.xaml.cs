@@ -332,7 +332,7 @@ namespace BelreNo
                                         {
                                             try
                                             {
-                                                if (language.ToString() == Constant.EnglishVal)
+                                                if (language == UserLanguage.Vietnamese)
                                                 {
                                                     App.AppSettings.AddOrUpdateValue(Constant.LanguageLocalKey, Constant.IndoVal);
                                                     
@@ -382,7 +382,7 @@ namespace BelreNo
                                 DebugHelper.WriteLine("SettingPage LanguangeSave_Clicked() ===> " + ex.Message + "\n" + ex.StackTrace, true);
                             }
                         },
-                            TextResources.No, () => { }));
+                            TextResources.No, () => App.AppSettings.AddOrUpdateValue(Constant.LanguageLocalKey, App.Identity.Language == UserLanguage.English ? Constant.EnglishVal : Constant.IndoVal)));
                     }
                 }
             }
@@ -655,7 +655,7 @@ namespace BelreNo
                 }
                 loadMoreIndicator.IsRunning = false;
                 loadMoreLabel.IsVisible = false;
-                await Load(false,1);
+                ProductListView_Refreshing(null, null);
 
             }
             catch (Exception ex)
