@@ -996,7 +996,7 @@ namespace BelreNo
             {
                 itemCode = new System.Random().Next(1000000, 9999999).ToString();
             }
-            string url = Constant.BASE_API + "/api/v1/napas/trx/initpayment/?trxType=E_TOPUP&AMOUNT=" + exactAmount + "&Actual_AMOUNT=" + exactAmount + "&MSISDN=" + phonenumber + "&loginmsisdn=" + App.Identity?.Msisdn + "&lang=" + (int)App.Identity?.Language + "&DISCOUNT=APPLICABLE";
+            string url = Constant.BASE_API + "/api/v1/napas/trx/initpayment/?trxType=E_TOPUP&AMOUNT=" + afterOfferAmount + "&Actual_AMOUNT=" + exactAmount + "&MSISDN=" + phonenumber + "&loginmsisdn=" + App.Identity?.Msisdn + "&lang=" + (int)App.Identity?.Language + "&DISCOUNT=APPLICABLE";
             return GET<IntpaymentResponse>(url, true);
         }
      }
