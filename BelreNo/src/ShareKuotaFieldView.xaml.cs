@@ -164,7 +164,7 @@ namespace BelreNo
 
                     GoogleAnalyticService.TrackEvent(this, "User", gaEventName, gaTry);
 
-                    var respond = await ShareQuotaService.UpdateChild(MsisdnEntry.Text, QuotaPicker.SelectedIndex == 0 ? "64083" : "36347", ShareQuotaService.ShareQuotaAction.Remove);
+                    var respond = await ShareQuotaService.UpdateChild(MsisdnEntry.Text, QuotaPicker.SelectedIndex == 0 ? "512" : "1024", ShareQuotaService.ShareQuotaAction.Remove);
 
                     if (respond != null && respond.Status)
                     {

@@ -158,7 +158,7 @@ namespace BelreNo
                             // start loading
                             await this.LoadingStartAsync(TextResources.PleaseWait);
 
-                            ShareQuotaResponse result = await ShareQuotaService.UpdateChild(FirstRowEntry.Text, FirstRowEntryPicker.SelectedIndex == 0 ? "64083" : "36347", ShareQuotaService.ShareQuotaAction.Remove);
+                            ShareQuotaResponse result = await ShareQuotaService.UpdateChild(FirstRowEntry.Text, FirstRowEntryPicker.SelectedIndex == 0 ? "512" : "1024", ShareQuotaService.ShareQuotaAction.Remove);
 
                             await this.LoadingFinishAsync(null);
 
@@ -197,7 +197,7 @@ namespace BelreNo
                             // start loading
                             await this.LoadingStartAsync(TextResources.PleaseWait);
 
-                            ShareQuotaResponse result = await ShareQuotaService.UpdateChild(SecondRowEntry.Text, SecondRowEntryPicker.SelectedIndex == 0 ? "64083" : "36347", ShareQuotaService.ShareQuotaAction.Remove);
+                            ShareQuotaResponse result = await ShareQuotaService.UpdateChild(SecondRowEntry.Text, SecondRowEntryPicker.SelectedIndex == 0 ? "512" : "1024", ShareQuotaService.ShareQuotaAction.Remove);
 
                             await this.LoadingFinishAsync(null);
 
@@ -234,7 +234,7 @@ namespace BelreNo
                 {
                     await Navigation.PushPopupAsync(new AlertPopup(TextResources.ClearThisRow, "", TextResources.Yes, async () =>
                     {
-                        ShareQuotaResponse result = await ShareQuotaService.UpdateChild(ThirdRowEntry.Text, ThirdRowEntryPicker.SelectedIndex == 0 ? "64083" : "36347", ShareQuotaService.ShareQuotaAction.Remove);
+                        ShareQuotaResponse result = await ShareQuotaService.UpdateChild(ThirdRowEntry.Text, ThirdRowEntryPicker.SelectedIndex == 0 ? "512" : "1024", ShareQuotaService.ShareQuotaAction.Remove);
 
                         if (result != null)
                         {
