@@ -153,7 +153,7 @@ namespace BelreNo
             {
                 if (isConfirmation)
                 {
-                    if(base64String!=null)
+                    if(!StringHelpers.IsEmpty(base64String))
                     {
                         UploadPhotoProfileResponse response = await AccountService.UploadImage(base64String);
 
@@ -176,6 +176,24 @@ namespace BelreNo
                                 ToastHelper.SendToast(TextResources.RequrestFailed);
                                 await Navigation.RemovePopupPageAsync(this, true);
                             }
+                        }
+                    }
+                    else if (_isRemove)
+                    {
+                        var response = await AccountService.RemoveProfilePicture();
+
+                        if (response?.Status == true)
+                        {
+                            App.Identity?.Update("", TypeUpdateString.ProfilePicture);
+
+                            await Navigation.RemovePopupPageAsync(this, true);
+
+                            await App.Root.Navigation.PushPopupAsync(new UploadSuccessPopUp(TextResources.YouHaveSuccessfullyRemoveYourProfilePhoto), true);
+                        }
+                        else
+                        {
+                            ToastHelper.SendToast(TextResources.RequrestFailed);
+                            await Navigation.RemovePopupPageAsync(this, true);
                         }
                     }
                 }
