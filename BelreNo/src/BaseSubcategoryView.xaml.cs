@@ -2,8 +2,9 @@
  * Builds one catalogue section: a tappable header (title, optional tag, "more" label), a hosted
  * main view, a hidden expand grid and an optional survey prompt placed above them. The host sets
  * MainView and then calls InitSubcategory once with a ProductContentPageViewModel, which fills the
- * header and may insert the survey view at index 0 of MainLayout. UpdateSurvey later relies on
- * that index to fade out and remove the prompt after the service accepts an answer. A header tap
+ * header and may insert the survey view at index 0 of MainLayout. UpdateSurvey takes the prompt
+ * from that index when an answer is sent, and fades out and removes it after the service accepts
+ * the answer. A header tap
  * either runs the model's CategoryCommand or, in Normal app mode for expandable sections, fetches
  * products once into MoreExpandItems and toggles between BaseContent and a grid built by
  * GenerateExpandLayout.
@@ -140,8 +141,7 @@ namespace BelreNo
                             MessageHelper.ShowConsole(xe);
                         }
                     };
-                    // Index 0 puts the prompt above the header. UpdateSurvey depends on it staying
-                    // first in MainLayout.
+                    // Index 0 puts the prompt above the header, where UpdateSurvey finds it.
                     MainLayout.Children.Insert(0, surveyView);
                 }
 
@@ -162,23 +162,24 @@ namespace BelreNo
 
         /// <summary>
         /// Sends the answer together with the survey's SubMenuCategoryId, SurveyType and SurveyId.
-        /// No waiting indicator is shown. An accepted answer fades out the first MainLayout child
-        /// over 500 ms and then removes it on the main thread. A refused one shows the server's
+        /// No waiting indicator is shown. An accepted answer fades out the survey prompt, the first
+        /// MainLayout child when the answer was sent, over 500 ms and then removes it on the main thread. A refused one shows the server's
         /// message (TaskHelper.OnSuccess), and failures are only logged.
         /// </summary>
         private void UpdateSurvey(string value) {
             var survey = _subcategoryData?.Survey;
             if (survey == null) return;
+            var surveyView = MainLayout.Children[0];
             TaskHelper.OnError(TaskHelper.OnSuccess(ProductService.UpdateSurvey(survey.SubMenuCategoryId,
                 survey.SurveyType, survey.SurveyId, value),async (obj) => {
                         try {
                             if (obj != null) {
                                 // The fade is awaited first, so the removal runs only after the
                                 // animation finishes.
-                                await MainLayout.Children[0].FadeTo(0, 500, Easing.SpringOut);
+                                await surveyView.FadeTo(0, 500, Easing.SpringOut);
                         Device.BeginInvokeOnMainThread(() => {
                             try {
-                                MainLayout.Children.RemoveAt(0);
+                                MainLayout.Children.Remove(surveyView);
                             } catch (Exception e) {
                                 MessageHelper.Console(e);
                             }
@@ -267,6 +268,7 @@ namespace BelreNo
                     _subcategoryData.CategoryCommand?.Execute(_subcategoryData);
                 }
             } catch (Exception ex) {
+                _onProgres = false;
                 MessageHelper.ShowConsole(ex);
             }
         }
