@@ -24,6 +24,7 @@ namespace BelreNo.Pages.LoanPages
 		private string fileNameImageKtp;
 		private string fileNamePhotoWithKtp;
 		private bool moreEmergencyContact;
+		private bool popRequested;
 
 		public CashLoanKYCPartialPage(string productIdSelected, Uri logoImageUri, KYCResponse data, long partnerId)
 		{
@@ -318,14 +319,18 @@ namespace BelreNo.Pages.LoanPages
 				else
 				{
 					ToastHelper.SendToast(TextResources.MessageServiceProblemTryAgain);
-					Navigation.PopAsync();
+					if (!popRequested)
+						Navigation.PopAsync();
+					popRequested = true;
 				}
 			}
 			catch (Exception e)
 			{
 				ToastHelper.SendToast(TextResources.MessageServiceProblemTryAgain);
 				MessageHelper.Console(e);
-				Navigation.PopAsync();
+				if (!popRequested)
+					Navigation.PopAsync();
+				popRequested = true;
 			}
 		}
 
