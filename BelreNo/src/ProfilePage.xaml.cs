@@ -216,7 +216,7 @@ namespace BelreNo
                 ValidityMenu.IsVisible = !ValidityMenu.Value.IsLabelEmpty();
                 DueDateMenu.IsVisible = !DueDateMenu.Value.IsLabelEmpty();
                 PackageMenu.IsVisible = PackageMenu.Value?.Count > 0;
-                EmailMenu.IsVisible = !EmailMenu.Value.IsLabelEmpty() && App.Identity.SubscriberType.ToLower() != "prepaid";
+                EmailMenu.IsVisible = !EmailMenu.Value.IsLabelEmpty() && App.Identity.SubscriberType?.ToLower() != "prepaid";
                 BillMenu.IsVisible = App.Identity.SubscriberType?.ToLower() != "prepaid";
                 RemainingCreditMenu.IsVisible = App.Identity.SubscriberType?.ToLower() != "prepaid";
 
@@ -243,6 +243,8 @@ namespace BelreNo
             }
             catch (Exception ex)
             {
+                activityLayout.LoadingFinish();
+                activityLayout.SideMenuHeader.RefreshVisibility = true;
                 DebugHelper.WriteLine("ProfilePage InitProfile() ===> " + ex.Message + "\n" + ex.StackTrace);
             }
         }

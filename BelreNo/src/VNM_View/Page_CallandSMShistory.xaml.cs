@@ -117,6 +117,7 @@ namespace BelreNo.VNM_View
 			}
 			catch (Exception ex)
 			{
+				activityLayout.LoadingFinish(100);
 				DebugHelper.WriteLine("BillSummaryPage InitBillList() ===> " + ex.Message + "\n" + ex.StackTrace, true);
 			}
 		}
@@ -158,6 +159,7 @@ namespace BelreNo.VNM_View
 			}
 			catch (Exception ex)
 			{
+				activityLayout.LoadingFinish(100);
 				DebugHelper.WriteLine("BillSummaryPage InitBillList() ===> " + ex.Message + "\n" + ex.StackTrace, true);
 			}
 		}
