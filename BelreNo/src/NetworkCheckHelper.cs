@@ -7,11 +7,18 @@ namespace BelreNo
     {
         public static async Task<bool> IsInOnNetwork()
         {
-            using (var client = new HttpClient())
-            using (var response = await client.GetAsync(new System.Uri(Constant.BASE_API)))
+            try
             {
-                return StringHelpers.IsZenvezaNumber((await response
-                    .Content.ReadAsStringAsync()).Replace('{', ' ').Replace('"', ' ').Split(':')[1]);
+                using (var client = new HttpClient())
+                using (var response = await client.GetAsync(new System.Uri(Constant.BASE_API)))
+                {
+                    return StringHelpers.IsZenvezaNumber((await response
+                        .Content.ReadAsStringAsync()).Replace('{', ' ').Replace('"', ' ').Split(':')[1]);
+                }
+            }
+            catch (HttpRequestException)
+            {
+                return false;
             }
         }
     }

@@ -104,11 +104,11 @@ namespace BelreNo.Controls
         private void Entry_OnCompleted(object sender, EventArgs e)
         {
             // clear out non-numeric characters from the result
-            var rawNumber = Regex.Replace(entry.Text ?? string.Empty, "[^0-9]", string.Empty);
-            // Only digits survive, so '1,234' parses as 1234 and a minus sign is dropped; typed
-            // values skip the Minimum and Maximum checks, and a failed parse keeps the old Value.
+            var rawNumber = Regex.Replace(entry.Text ?? string.Empty, "[^0-9-]", string.Empty);
+            // Only digits and the minus sign survive, so '1,234' parses as 1234; typed values are
+            // clamped to Minimum and Maximum, and a failed parse keeps the old Value.
             if (int.TryParse(rawNumber, out var number))
-                Value = number;
+                Value = Math.Max(Minimum, Math.Min(Maximum, number));
 
             // Replaces whatever was typed with the formatted current value.
             UpdateText();

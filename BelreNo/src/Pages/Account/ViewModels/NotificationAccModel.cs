@@ -59,7 +59,7 @@ namespace BelreNo.Pages.Account.ViewModels
         }
         public static DateTime UnixTimeStampToDateTime(long unixTimeStamp)
         {
-            return DateTimeOffset.FromUnixTimeMilliseconds(unixTimeStamp).DateTime;
+            return DateTimeOffset.FromUnixTimeMilliseconds(unixTimeStamp).LocalDateTime;
         }
     }
 
