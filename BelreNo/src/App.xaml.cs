@@ -701,12 +701,12 @@ namespace BelreNo
                             GoogleAnalyticService.TrackEvent(null, "Push Notification", "Go To Leave Message", Identity?.Msisdn);
 
 							break;
-						// The query is expected as id=<number>: its first three characters are
-						// dropped, so id=3 gives 3. Home returns to the main page; the other
-						// categories switch tabs only when the root detail is currently showing
-						// MainPage.
+						// The first query parameter is expected as id=<number>: its first three
+						// characters are dropped, so id=3&x=1 gives 3. Home returns to the main
+						// page; the other categories switch tabs only when the root detail is
+						// currently showing MainPage.
 						case "category":
-							var split = urlParts[1];
+							var split = urlParts[1].Split('&')[0];
 							var id = string.Empty;
 							id = split.Remove(0, 3);
 
@@ -894,7 +894,7 @@ namespace BelreNo
 					switch (key)
 					{
 						case "product":
-							var query = urlParts[1];
+							var query = urlParts[1].Split('&')[0];
 							var productId = query.Remove(0, 3);
 
 							var result = await ProductService.GetProductById(productId);
@@ -999,7 +999,7 @@ namespace BelreNo
 
 							break;
 						case "category":
-							var split = urlParts[1];
+							var split = urlParts[1].Split('&')[0];
 							var id = string.Empty;
 							id = split.Remove(0, 3);
 							var categoryId = Convert.ToInt32(id);

@@ -16,8 +16,8 @@ namespace BelreNo.Tests
                 app.Home("628120000001");
                 foreach (var route in new[]
                 {
-                    "category?id=1|== MoviePage", "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage",
-                    "3carechat|== SydaRexPage",
+                    "category?id=1|== MoviePage", "category?id=2&utm_source=sms|== MusicPage",
+                    "settings|== SettingPage", "reload|== ReloadPage", "selvirio|== SelviRioPage", "3carechat|== SydaRexPage",
                     "leave-message|== LeaveMessagePage", "sub_category?id=103&name=Saving|SMS 100",
                     "profile|== NewProfilePage", "notification|== NotificationPage", "email/verifyemail?token=t1|== NewProfilePage",
                 })
