@@ -1,7 +1,7 @@
 /*
  * Paints a rounded rectangle filled with a linear gradient on a SkiaSharp canvas. Colours arrive
  * as a comma-separated hex string through the Colors property, whose change callback parses each
- * entry with Color.FromHex, appends it to the colors list and calls InvalidateSurface.
+ * entry with Color.FromHex, puts it in the emptied colors list and calls InvalidateSurface.
  * OnPaintSurface then converts that list to SKColor values, picks the axis from Orientation and
  * fills the surface. Orientation has no change callback, so a new value shows only at the next
  * repaint.
@@ -17,8 +17,8 @@ namespace BelreNo.Controls
         List<Xamarin.Forms.Color> colors;
 
         /// <summary>
-        /// The caller's list becomes the colors store itself, so later Colors values are appended
-        /// to that same list.
+        /// The caller's list becomes the colors store itself, so later Colors values replace the
+        /// entries of that same list.
         /// </summary>
         public GradientView(List<Xamarin.Forms.Color> colors)
         {
@@ -51,7 +51,8 @@ namespace BelreNo.Controls
                       // and the drawn image as they were.
                       if (newValueString == null || StringHelpers.IsEmpty(newValueString)) return;
                       // Example: "#FF0000,#0000FF" gives two entries and a red-to-blue gradient.
-                      // Entries are trimmed before FromHex.
+                      // Entries are trimmed before FromHex; the colours of an earlier value are dropped.
+                      gradientView.colors.Clear();
                       foreach (string item in newValueString.Split(','))
                       {
 

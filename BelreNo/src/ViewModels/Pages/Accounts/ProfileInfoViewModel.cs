@@ -83,7 +83,7 @@ namespace BelreNo.ViewModels.Pages.Accounts
             }
 
 
-            UrlAddress = App.Identity.HomeData.EcommerceUrl?.EcommerceAddressUrl;
+            UrlAddress = App.Identity?.HomeData?.EcommerceUrl?.EcommerceAddressUrl;
             if (UrlAddress.IsEmpty())
             {
                 var url = await AccountService.GetHomeRevampData(false);
